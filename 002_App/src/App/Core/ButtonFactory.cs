@@ -1,0 +1,21 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+using App;
+
+namespace App.Core {
+    internal static class ButtonFactory {
+        /// <summary>
+        /// Each button gets its own Font instance.
+        /// </summary>
+        internal static Button CreateButton(string text, Action onClick) {
+            Button button = new Button {Text = text, Height = 36, FlatStyle = FlatStyle.Flat, BackColor = Color.FromArgb(39, 45, 59), ForeColor = IconPainter.White, Font = new Font(TextPainter.FontName, 10, FontStyle.Bold), Cursor = Cursors.Hand};
+            button.FlatAppearance.BorderColor = IconPainter.Line;
+            button.FlatAppearance.MouseOverBackColor = Color.FromArgb(55, 65, 85);
+            // onClick must not be null; it is called on every click with no check.
+            button.Click += delegate { onClick(); };
+            return button;
+        }
+    }
+}

@@ -1,0 +1,531 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Collections.Generic;
+using System.Management;
+using System.Net.NetworkInformation;
+using System.Windows.Forms;
+using System.Drawing.Drawing2D;
+using System.Linq;
+using Microsoft.Win32;
+using ActionBar;
+using App.LiveMonitor;
+using App.Core;
+using Localization;
+
+namespace App {
+public partial class MainForm : Form {
+    /// <summary>
+    /// Draws the panel in two halves split at bz. Capture history is on the left, clipboard entries
+    /// are on the right. Hit areas are registered only when by is true, so the same routine can
+    /// paint without becoming clickable.
+    /// </summary>
+    private void DrawPanel(Graphics bw, float bx, bool by) {
+        float bz = bx / 2f;
+        int ca = Copies.Entries.Count;
+        // Both copiesIndex and the scroll level are clamped to the last full page of three. With 5
+        // entries the largest start is 2, and with fewer than 3 entries the start is 0.
+        copiesIndex = Math.Min(copiesIndex, Math.Max(0, ca - 3));
+        // panelAnimationLevel is fractional so scrolling can move smoothly. It stays within
+        // 0..max(0, count-3) so the scrollbar ratio further down stays between 0 and 1.
+        panelAnimationLevel = Math.Max(0, Math.Min(Math.Max(0, ca - 3), panelAnimationLevel));
+        TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString154(), StringTable.CachedString155()), 51f, 38f, bz - 56f, 25f, 10f, this.GetForeColor(), true, false, false, false);
+        TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString156(), StringTable.CachedString157()), bz + 13f, 38f, bz - 75f, 25f, 10f, this.GetForeColor(), true, false, false, false);
+        using (Pen cb = new Pen(IconPainter.Line)) {
+            bw.DrawLine(cb, bz, 42f, bz, 151f);
+        }
+        if (historyStore.Entries.Count == 0) {
+            TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString158(), StringTable.CachedString159()), 51f, 73f, bz - 65f, 37f, 9f, this.GetMutedColor(), false, false, true, false);
+            this.DrawLinkButton(bw, this.GetLocalizedText(StringTable.CachedString160(), StringTable.CachedString161()), new RectangleF(51f, 119f, bz - 68f, 28f), RefreshAsync2, true, by);
+        } else {
+            // History is re-clamped on every draw because entries can be removed between frames.
+            historyIndex = Math.Min(historyIndex, Math.Max(0, historyStore.Entries.Count - 3));
+            // Three cards share the left half with 4px gaps. A half-width of 250 gives (250-66)/3
+            // ≈ 61.3 per card.
+            float cc = (bz - 66f) / 3f;
+            for (int cd = 0; cd < 3 && cd + historyIndex < historyStore.Entries.Count; cd++) {
+                var entry = historyStore.Entries[cd + historyIndex];
+                RectangleF ce = new RectangleF(51f + cd * (cc + 4f), 74f, cc, 51f);
+                TextPainter.FillRoundedRect(bw, ce, this.GetCardColor(), 8f);
+                if (entry.gB != null) {
+                    // The clip is reset through Save/Restore so the rounded clip for one thumbnail
+                    // cannot leak into the next card or into the right half.
+                    GraphicsState cf = bw.Save();
+                    using (GraphicsPath cg = TextPainter.CreateRoundedPath(ce, 8f)) {
+                        bw.SetClip(cg);
+                    }
+                    bw.DrawImage(entry.gB, ce);
+                    bw.Restore(cf);
+                }
+                // The lambda captures the loop-local entry, so each card replays its own capture.
+                if (by) this.AddHitArea(ce, () => historyStore.A(entry));
+            }
+            this.DrawLinkButton(bw, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(51f, 130f, bz - 68f, 23f), OpenDataFolderOnClick, false, by);
+        }
+        // right: Copies
+        if (ca == 0) { TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString164(), StringTable.CachedString165()), bz + 13f, 73f, bz - 65f, 44f, 9f, this.GetMutedColor(), false, false, true, false); return; }
+        RectangleF ci = new RectangleF(bz + 13f, 70f, bz - 65f, 81f);
+        // The clip confines rows that are partly scrolled out to the 81px viewport.
+        GraphicsState cj = bw.Save();
+        bw.SetClip(ci);
+        // Rows are drawn starting from the floor of the scroll level. Up to 4 are drawn because a
+        // fractional offset can leave parts of four rows visible at once.
+        int ck = (int)Math.Floor(panelAnimationLevel);
+        for (int cl = ck; cl < ca && cl < ck + 4; cl++) {
+            var entry = Copies.Entries[cl];
+            var cr = new Action(() => Copies.AddEntry(entry));
+            // Each row is 27px high. When the level is 1.5, row 1 sits at 70-13.5 and row 2 at
+            // 83.5.
+            float cm = 70f + (float) (cl - panelAnimationLevel) * 27f;
+            RectangleF cn = new RectangleF(bz + 13f, cm, bz - 65f, 24f);
+            var co = this.AnimateHover(StringTable.CachedString166() + entry.Key, cn);
+            TextPainter.FillRoundedRect(bw, cn, BlendColor(this.GetCardColor(), Color.FromArgb(56, 71, 88), (float) (co * 0.65)), 7f);
+            if (entry.Thumbnail != null) bw.DrawImage(entry.Thumbnail, new RectangleF(cn.X + 5f, cm + 3f, 18f, 18f));
+            else TextPainter.DrawText(bw, entry.Kind == StringTable.CachedString167() ? StringTable.CachedString169() : StringTable.CachedString168(), cn.X + 4f, cm, 24f, 24f, 8f, IconPainter.Mint, true, true, false, false);
+            string cp = string.IsNullOrWhiteSpace(entry.Label) ? this.GetLocalizedText(StringTable.CachedString170(), StringTable.CachedString171()) : entry.Label;
+            TextPainter.DrawText(bw, cp, cn.X + 32f, cm, cn.Width - 39f, 24f, 8.5f, this.GetForeColor(), false, false, false, true);
+            // The hit area is cut down to the visible part so a row that is half clipped cannot be
+            // clicked outside the viewport.
+            if (by) { var cq = RectangleF.Intersect(cn, ci); this.AddHitArea(cq, cr); }
+        }
+        bw.Restore(cj);
+        if (ca > 3) {
+            // The thumb shrinks as entries grow, but never below 10px. With 10 entries it is
+            // max(10, 23.4) = 23.4.
+            float ct = Math.Max(10f, 234f / ca);
+            TextPainter.FillRoundedRect(bw, new RectangleF(bx - 48f, 72f, 3f, 78f), this.GetCardColor(), 1.5f);
+            // The thumb travels (78 - thumb height) × level / (count - 3). It reaches the bottom
+            // when the level equals count - 3.
+            TextPainter.FillRoundedRect(bw, new RectangleF(bx - 48f, 72f + (78f - ct) * (float) (panelAnimationLevel / (ca - 3)), 3f, ct), this.GetMutedColor(), 1.5f);
+        }
+    }
+
+    public void DismissAllNotifications() {
+        // Mute and dismiss state lives on the primary window. Calls made on a secondary window are
+        // forwarded so all windows act on one state.
+        if (primaryWindow != this) { primaryWindow.DismissAllNotifications(); return; }
+        foreach (MainForm bw in this.AllWindows()) { if (bw.activeCall != null) bw.activeCall.Dismissed = true; }
+    }
+
+    public void SetMuted(bool bx) {
+        if (primaryWindow != this) { primaryWindow.SetMuted(bx); return; }
+        AppState.NotificationsMuted = bx;
+        // Muting stops every sound source and clears toasts on all windows. Toggling the tray
+        // icon's visibility hides any balloon that is already showing.
+        if (bx) { this.DismissAllNotifications(); Kick.StopSounds(); Twitch.StopPlayback(); if (alertSound != null) alertSound.Stop(); foreach (MainForm bw in this.AllWindows()) { bw.currentAlbum = StringTable.CachedString3(); bw.toastUntilUtc = DateTime.MinValue; } if (trayIcon != null) { trayIcon.Visible = false; trayIcon.Visible = true; } }
+        this.SaveSettings();
+    }
+
+    private void DrawTray(Graphics bw, float bx) {
+        RectangleF by = ToolbarLayout.MinusButtonBounds(bx);
+        this.DrawHoverIcon(bw, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), by, new RectangleF(by.X + 3, 9f, 16f, 16f), this.GetIconColorAt(by.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
+        this.AddHitArea(by, RefreshMuteState);
+    }
+    private void ResetHover() {
+        pendingTargetText = StringTable.CachedString3();
+        pendingStatusText = StringTable.CachedString3();
+    }
+    /// <summary>
+    /// The eased hover level is stored per key in serviceLevels, so each control fades on its own.
+    /// In preview a synthetic pressed point stands in for the mouse.
+    /// </summary>
+    private float AnimateHover(string bw, RectangleF bx, string by) {
+        bool bz = Program.Preview && pressedPoint != null ? bx.Contains(pressedPoint.Value) : this.IsHovered(bx);
+        double ca;
+        serviceLevels.TryGetValue(StringTable.CachedString178() + bw, out ca);
+        // Easing.Damp moves toward 1 while hovered and toward 0 otherwise. It uses rate 22 and
+        // step glowLevel, which the constructor sets to 1/120 to match the 120 Hz frame timer.
+        ca = Easing.Damp(ca, bz ? 1 : 0, 22d, glowLevel);
+        serviceLevels[StringTable.CachedString178() + bw] = ca;
+        // A hovered control becomes the tooltip target only when the bar is not stowed and the
+        // card animation has settled.
+        if (!isBusy && cardAnimation < 0.01) {
+            if (bz) {
+                pendingTargetText = bw;
+                pendingStatusText = by;
+                pendingBounds = bx;
+            }
+        }
+        return (float) ca;
+    }
+
+    private void DrawHoverIcon(Graphics bw, string bx, string by, RectangleF bz, RectangleF ca, Color cb, string cc) {
+        float cd = this.AnimateHover(bx, bz, cc);
+        // A fully hovered icon grows by up to 16%. The growth is centred by shifting the origin
+        // back by half the extra size.
+        float ce = 1f + 0.16f * cd;
+        RectangleF cf = new RectangleF(ca.X + ca.Width * (1f - ce) / 2f, ca.Y + ca.Height * (1f - ce) / 2f, ca.Width * ce, ca.Height * ce);
+        IconPainter.DrawIcon(bw, by, cf, cb, 1.85f);
+    }
+    internal static RectangleF GetIconBounds(RectangleF bw) {
+        // The icon side is the smaller bound minus 10, kept between 8 and 18. A 24×30 cell gives a
+        // 14px icon, and anything 28 or larger gives 18.
+        float bx = Math.Max(8f, Math.Min(18f, Math.Min(bw.Width, bw.Height) - 10f));
+        return new RectangleF(bw.X + (bw.Width - bx) / 2f, bw.Y + (bw.Height - bx) / 2f, bx, bx);
+    }
+    private void DrawButton(Graphics bw, string bx, string by, RectangleF bz, Action ca, Color cb, string cc) {
+        this.DrawHoverIcon(bw, bx, by, bz, GetIconBounds(bz), cb, cc);
+        this.AddHitArea(bz, ca);
+    }
+
+    private void DrawToast(Graphics bw, float bx) {
+        DateTime by = DateTime.UtcNow;
+        // Changing the target restarts the delay timer and the fade, so the tooltip does not carry
+        // over between controls.
+        if (pendingSourceText != pendingTargetText) { pendingSourceText = pendingTargetText; pendingSince = by; pendingAnimation = 0; }
+        // The tooltip appears only after 220 ms on the same target, when the bar is mostly shown
+        // and neither stowed nor animating.
+        bool bz = pendingStatusText.Length > 0 && bounceLevel > 0.8 && !isBusy && cardAnimation < 0.01 && (by - pendingSince).TotalMilliseconds >= 220;
+        pendingAnimation = Approach(pendingAnimation, bz ? 1 : 0, 0.24);
+        if (pendingAnimation < 0.01 || !bz) return;
+        // The tooltip width is text width + 22, at least 108 and at most the bar width - 44. It is
+        // then centred under the control and kept 22px from both edges.
+        float ca = Math.Min(bx - 44f, Math.Max(108f, TextPainter.MeasureText(bw, pendingStatusText, 8.5f, true).Width + 22f));
+        float cb = Math.Max(22f, Math.Min(bx - ca - 22f, pendingBounds.X + pendingBounds.Width / 2f - ca / 2f));
+        // The global alpha is scaled for the fade and must be put back afterwards. If it were not
+        // restored, every later draw would stay faded.
+        float cc = TextPainter.Alpha; TextPainter.Alpha *= (float) pendingAnimation;
+        RectangleF cd = new RectangleF(cb, 37f + (float) (1d - pendingAnimation) * 3f, ca, 27f);
+        TextPainter.FillRoundedRect(bw, cd, Color.FromArgb(247, 29, 38, 53), 8f);
+        TextPainter.DrawText(bw, pendingStatusText, cd.X + 6f, cd.Y, cd.Width - 12f, cd.Height, 8.5f, IconPainter.White, true, true, false, false);
+        TextPainter.Alpha = cc;
+    }
+
+    /// <summary>
+    /// Renders a still image of the bar to a file with one hover state forced on. Panels are
+    /// closed, mute is cleared and the language is chosen before capture.
+    /// </summary>
+    internal void ShowOverlay(string bw, bool bx, string by = "bell") {
+        showTranslation = false; translatorProgress = 0; drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0; AppState.Language = bx ? StringTable.CachedString6() : StringTable.CachedString16(); AppState.NotificationsMuted = false;
+        RectangleF bz = by == StringTable.CachedString179() ? ToolbarLayout.TimeFieldBounds(520) : by == StringTable.CachedString180() ? ToolbarLayout.ProgressBarBounds(520, Media.State.Playing ? 1 : 0) : ToolbarLayout.MinusButtonBounds(520);
+        pressedPoint = new PointF(bz.X + bz.Width / 2f, 17f);
+        // Backdating pendingSince by 1 s gets past the 220 ms tooltip delay, so the tooltip shows
+        // in the single captured frame.
+        pendingSourceText = by; pendingSince = DateTime.UtcNow.AddSeconds(-1); pendingAnimation = 1; serviceLevels[StringTable.CachedString178() + by] = 1;
+        // pressedPoint is cleared in finally. If it stayed set, later live hover checks would keep
+        // using the fake point.
+        try { this.CaptureToFile(bw, true, 0); } finally { pressedPoint = null; }
+    }
+    public bool TrySetFocusTime(string bw) { int bx; if (!DurationParser.TryParseDuration(bw, out bx)) return false; this.SetFocusSeconds(bx); return true; }
+    private void SetFocusSeconds(int bw) {
+        // Focus length is clamped to 1..10800 seconds, which is 3 hours.
+        bw = Math.Max(1, Math.Min(10800, bw));
+        // A timer that is already running is rescheduled to the new length. A stopped timer only
+        // gets its remaining time updated.
+        bool bx = Focus.End != null;
+        AppState.FocusSeconds = bw;
+        // Minutes round up, so 90 s is stored as 2 minutes and 1 s as 1 minute.
+        AppState.FocusMinutes = Math.Max(1, (int) Math.Ceiling(bw / 60d));
+        Focus.Left = bw;
+        if (bx) Focus.End = DateTime.UtcNow.AddSeconds(bw);
+        this.SaveSettings();
+    }
+    /// <summary>
+    /// isClosing is set for as long as the modal dialog is open. The dialog is placed below the bar
+    /// and clamped to the monitor's working area, and it is owned by the tray menu when that menu
+    /// is visible.
+    /// </summary>
+    private void ShowSettingsDialog() { isClosing = true; try { using (EntryPromptForm bw = new EntryPromptForm(this)) { Rectangle bx = Screen.FromControl(this).WorkingArea; bw.Location = new Point(Math.Max(bx.Left, Math.Min(bx.Right - bw.Width, Left + (Width - bw.Width) / 2)), Math.Max(bx.Top, Math.Min(bx.Bottom - bw.Height, Top + (int) (186 * dpiScale) + 12))); bw.ShowDialog((primaryWindow.trayMenu == null || !primaryWindow.trayMenu.Visible) ? (IWin32Window) this : primaryWindow.trayMenu); } } finally { isClosing = false; } }
+
+    public bool Locked => primaryWindow.isLocked;
+    public bool SettingsVisible => primaryWindow.trayMenu != null && primaryWindow.trayMenu.Visible;
+    public MainForm() : this(null, 0) { }
+    /// <summary>
+    /// A null bw makes this the primary window, which creates every shared service. A non-null bw
+    /// makes a secondary window for monitor bx that reuses the primary's instances.
+    /// </summary>
+    private MainForm(MainForm bw, int bx) {
+        this.AutoScaleMode = AutoScaleMode.None;
+        levelHistory = new float[29];
+        nextLevelSample = DateTime.MinValue;
+        autoHideAt = DateTime.MaxValue;
+        clipboardWriter = new Action<string>(Clipboard.SetText);
+        pendingSourceText = StringTable.CachedString3();
+        pendingTargetText = StringTable.CachedString3();
+        pendingStatusText = StringTable.CachedString3();
+        clickAreas = new List<ClickArea>();
+        openWindows = new List<MainForm>();
+        lastPingTime = DateTime.UtcNow;
+        hoverUntil = DateTime.MaxValue;
+        lastDragEnd = DateTime.UtcNow;
+        lastClickTime = DateTime.MinValue;
+        hideAfterTime = DateTime.MinValue;
+        contentVisibility = 1d;
+        avatarFade = 1d;
+        pageIndex2 = 1;
+        rowCount = 1;
+        dpiScale = 1f;
+        lastScale = 1f;
+        currentArtist = StringTable.CachedString3();
+        currentAlbum = StringTable.CachedString3();
+        waveformSamples = new double[] { 18d, 6d, 6d, 6d, 6d };
+        spectrumBars = new float[5];
+        lastFrameTime = DateTime.MinValue;
+        lastInputTime = DateTime.MinValue;
+        lastRenderTime = DateTime.MinValue;
+        hitScale = 1f;
+        hoverStart = DateTime.UtcNow;
+        hoverEnd = DateTime.UtcNow;
+        accentColor = Color.White;
+        accentColor2 = Color.FromArgb(48, 135, 255);
+        activeColor = Color.FromArgb(48, 135, 255);
+        flipDirection = 1;
+        currentLineIndex = -2;
+        lineTop = -2;
+        lastRequestTime = DateTime.UtcNow;
+        lastResponseTime = DateTime.UtcNow;
+        searchQuery = StringTable.CachedString3();
+        lastQueryText = StringTable.CachedString3();
+        pendingQuery = StringTable.CachedString3();
+        displayQuery = StringTable.CachedString3();
+        hitButtons = new List<KeyValuePair<RectangleF, Action>>();
+        serviceLevels = new Dictionary<string, double>();
+        iconCache = new Dictionary<string, Icon>(StringComparer.OrdinalIgnoreCase);
+        lastTitle = StringTable.CachedString3();
+        channelFade = new Dictionary<string, double>();
+        layoutEngine = new SmoothingFilter();
+        lastRefreshTime = DateTime.MinValue;
+        clockGate = new ItemAnimator();
+        glowLevel = 1d / 120d;
+        lastSeekTime = DateTime.MinValue;
+        urlOpener = new Action<string>(Program.OpenUrl);
+        blockedRegions = new List<RectangleF>();
+        // Only a primary window outside preview needs a valid session. Secondary windows trust the
+        // primary that already passed this check.
+        if (bw == null && !Program.Preview && !OAuthClient.Instance.HasValidSession()) throw new SessionException(StringTable.CachedString181());
+        primaryWindow = bw == null ? this : bw;
+        monitorIndex = bx;
+        if (bw == null) {
+            AppState = AppSettings.Load();
+            Recognition = new VoiceRecorder();
+            Translator = new TranslationSession();
+            Copies = new ClipboardMonitor();
+            historyStore = new CaptureHistory(null);
+            // Voice input is forced off when audio support is unavailable, even if it was saved as
+            // enabled.
+            if (!AudioSupport.Available) AppState.VoiceEnabled = false;
+            Weather = new WeatherReport();
+            Media = new MediaSessionMonitor();
+            Media.SetEnabled(AppState.SpotifyEnabled);
+            Lyrics = new LyricsFetcher();
+            Gmail = new MailWatcher(null);
+            // Gmail resumes once after startup and the choice is saved at once. The flag is then
+            // cleared so it cannot run again.
+            if (Program.ResumeGmail && Gmail.Linked) { Gmail.SetEnabled(AppState, true); AppState.Save(); Program.ResumeGmail = false; }
+            Gmail.AddCodeReceived(new Action<Notification>(OnNotificationReceived));
+            Gmail.AddCodeReceived(new Action<string>(CopyWithRetry));
+            Gmail.AddCodeReceived(new Action(RefreshView));
+            Telegram = new TelegramNotifier();
+            telegramNotified = AppState.TelegramLinked;
+            Telegram.AddAvatarHandler(new Action<Notification>(OnNotificationReceived));
+            Telegram.AddAvatarHandler(new Action<string>(RefreshTelegramAvatar));
+            Telegram.AddAvatarHandler(new Action(UpdateTelegramLink));
+            Twitch = new AlertHub(null);
+            Twitch.AddAlertHandler(new Action<Notification>(OnNotificationReceived));
+            YouTube = new ChannelMonitor(null);
+            YouTube.AddChangeHandler(new Action<Notification>(OnNotificationReceived));
+            YouTube.AddChangeHandler(new Action(RequestRedraw));
+            WhatsApp = new WhatsAppSession();
+            isDraggingCopies = AppState.WhatsAppLinked;
+            WhatsApp.AddChatImageUpdated(new Action<Notification>(OnNotificationReceived));
+            WhatsApp.AddChatImageUpdated(new Action<string>(RefreshWhatsAppAvatar));
+            WhatsApp.AddChatImageUpdated(new Action(UpdateWhatsAppLink));
+            Discord = new NotificationWatcher();
+            Discord.AddRefreshRequested(new Action(InvokeSafely));
+            Discord.AddCatalogChanged(new Action(RefreshLayout));
+            Discord.AddCatalogChanged(new Action<Notification>(OnNotificationReceived));
+            Kick = new KickChannelNotifier(null);
+            Kick.AddNotified(new Action<Notification>(OnNotificationReceived));
+            Voice = new VoiceListener();
+            Voice.SetCommands(AppState);
+            Voice.CommandRecognized(new Action<VoiceCommand>(OnVoiceCommandAsync));
+            Voice.CommandRecognized(new Action(HideOverlay));
+            Voice.GoogleRequested(new Action(ShowOverlay));
+            Audio = new AudioMeter();
+            Focus = new CountdownState(AppState.FocusMinutes) { Left = AppState.TimerSeconds };
+        } else {
+            AppState = primaryWindow.AppState;
+            Recognition = primaryWindow.Recognition;
+            Translator = primaryWindow.Translator;
+            Copies = primaryWindow.Copies;
+            historyStore = primaryWindow.historyStore;
+            Weather = primaryWindow.Weather;
+            Media = primaryWindow.Media;
+            Lyrics = primaryWindow.Lyrics;
+            Gmail = primaryWindow.Gmail;
+            Telegram = primaryWindow.Telegram;
+            Twitch = primaryWindow.Twitch;
+            YouTube = primaryWindow.YouTube;
+            WhatsApp = primaryWindow.WhatsApp;
+            Discord = primaryWindow.Discord;
+            Kick = primaryWindow.Kick;
+            Voice = primaryWindow.Voice;
+            isBusy = primaryWindow.isBusy;
+            Audio = primaryWindow.Audio;
+            Focus = primaryWindow.Focus;
+        }
+        FormBorderStyle = FormBorderStyle.None;
+        ShowInTaskbar = Program.Preview;
+        StartPosition = FormStartPosition.Manual;
+        TopMost = true;
+        Text = StringTable.CachedString182();
+        Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StringTable.CachedString183()));
+        AllowDrop = true;
+        // The DPI scale is never below 1, so low-DPI screens do not shrink the layout.
+        using (Graphics bz = CreateGraphics()) dpiScale = lastScale = Math.Max(1, bz.DpiX / 96f);
+        if (bw == null) {
+            ContextMenuStrip cb = new ContextMenuStrip();
+            cb.Items.Add(StringTable.CachedString184(), null, OnTrayMenuOpen);
+            cb.Items.Add(StringTable.CachedString185(), null, (sender, ev) => Program.A());
+            cb.Items.Add(StringTable.CachedString186(), null, (sender, ev) => SetMuted(!AppState.NotificationsMuted));
+            cb.Items.Add(new ToolStripSeparator());
+            cb.Items.Add(StringTable.CachedString187(), null, (sender, ev) => Environment.Exit(0));
+            // The menu is rebuilt every time it opens so its labels reflect the current state. It
+            // is also built once up front.
+            cb.Opening += (sender, ev) => BuildTrayMenu(cb);
+            BuildTrayMenu(cb);
+            trayIcon = new NotifyIcon { Icon = Icon, Text = StringTable.CachedString182(), ContextMenuStrip = cb, Visible = true };
+            trayIcon.DoubleClick += (sender, ev) => SetLocked(false);
+            ContextMenuStrip = cb;
+            SystemEvents.DisplaySettingsChanged += OnDisplaySettingsChanged;
+            pendingResource = NativeMethods.SubscribeWinEvent(new Action(BeginRefresh));
+        }
+        if (bw == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
+        // Each window has its own 120 Hz frame timer driving UpdateFrame.
+        hotkeyListener = new NativeMethods.FrameTimer(this, UpdateFrame) { Rate = 120 };
+        commandBus = bw == null ? new KeyboardHook(this, AppState, RunIdentityUpdateAsync, !Program.Preview) : primaryWindow.commandBus;
+        if (bw == null) {
+            refreshTimer = new Timer { Interval = 500 };
+            refreshTimer.Tick += (sender, ev) => {
+                // Timer ticks are posted through BeginInvoke, and skipped once the window is
+                // disposed.
+                if (!IsDisposed) BeginInvoke(new Action(ResetStatus));
+            };
+            refreshTimer.Start();
+        }
+        MouseDown += OnMouseDown;
+        MouseMove += OnFileMouseDown;
+        MouseUp += OnMouseUp;
+        MouseWheel += OnMouseWheel;
+        MouseClick += OnMouseClick;
+        MouseDoubleClick += OnMouseDoubleClick;
+        DragEnter += OnDragEnter;
+        DragOver += OnDragOver;
+        DragLeave += OnDragLeave;
+        DragDrop += OnDragDrop;
+        Shown += (sender, ev) => ResetHover();
+    }
+    public string GetLocalizedText(string bw, string bx) { return IconPainter.ResolveText(AppState, bw, bx); }
+    protected override bool ShowWithoutActivation { get { return true; } }
+    protected override CreateParams CreateParams { get {
+        CreateParams bw = base.CreateParams;
+        // This style bit is always added. The two below are added only outside preview.
+        bw.ExStyle |= 524288;
+        if (!Program.Preview) bw.ExStyle |= 134217728 | 128;
+        return bw;
+    } }
+    protected override void WndProc(ref Message bw) {
+        // Every window re-syncs its state on this message before anything else. While
+        // IsActiveOwner holds, it answers -1 and skips the base handler.
+        if (bw.Msg == 132) { this.SyncWindowState(false); if (this.IsActiveOwner()) { bw.Result = (IntPtr) (-1); return; } }
+        // This message is always answered with 3 and never reaches the base handler, whatever the
+        // window's state.
+        if (bw.Msg == 33) { bw.Result = (IntPtr) 3; return; }
+        // Only the primary window reacts to this message, and only once Copies exists. Secondary
+        // windows share the same ClipboardMonitor, so letting each of them start polling would
+        // repeat the work.
+        if (bw.Msg == 797 && primaryWindow == this && Copies != null) { Copies.StartPolling(); return; }
+        base.WndProc(ref bw);
+    }
+    private void OnDisplaySettingsChanged(object bw, EventArgs bx) { if (!IsDisposed) BeginInvoke(new Action(ResetStatus)); }
+    private void HandleClose() { this.SyncWindowState(true);
+        // When bridge state exists, the close is handed to channelState and no window is forced
+        // topmost.
+        if (HasBridgeState()) { primaryWindow.channelState.D(); return; } foreach (MainForm bw in this.AllWindows()) { NativeMethods.ForceTopmost(bw); if (bw.previewForm != null) NativeMethods.ForceTopmost(bw.previewForm); } if (primaryWindow.channelState != null) primaryWindow.channelState.D(); }
+    public void SaveSettings() {
+        try { AppState.Save(); } catch (Exception bw) { Program.LogException(bw); this.ShowNotice(this.GetLocalizedText(StringTable.CachedString188(), StringTable.CachedString189())); }
+    }
+    public void RefreshScreens() {
+        if (primaryWindow != this) { primaryWindow.RefreshScreens(); return; }
+        this.SaveSettings();
+        try { AppState.ResetAutostart(); } catch (Exception bw) { Program.LogException(bw); }
+        lastClickTime = DateTime.MinValue;
+        // The saved device name takes priority over the saved index, because indices can shift
+        // when screens are added or removed.
+        if (AppState.Monitor >= 0 && !string.IsNullOrEmpty(AppState.MonitorDevice)) {
+            int bx = Array.FindIndex(Screen.AllScreens, bz => string.Equals(bz.DeviceName, AppState.MonitorDevice, StringComparison.OrdinalIgnoreCase));
+            if (bx >= 0) AppState.Monitor = bx;
+        }
+        // A negative Monitor means every screen: the primary takes screen 0 and one secondary
+        // window is created for each other screen.
+        monitorIndex = AppState.Monitor < 0 ? 0 : Math.Max(0, Math.Min(AppState.Monitor, Screen.AllScreens.Length - 1));
+        // Old secondaries are marked as resizing before they close, so their close runs as part of
+        // a rebuild. A copy of the list is iterated because closing can change it.
+        foreach (MainForm by in openWindows.ToArray()) { by.isResizing = true; by.Close(); }
+        openWindows.Clear();
+        if (AppState.Monitor < 0) {
+            for (int bz = 1; bz < Screen.AllScreens.Length; bz++) {
+                MainForm ca = new MainForm(this, bz);
+                openWindows.Add(ca);
+                ca.Show();
+                NativeMethods.SetClickThrough(ca, Locked);
+            }
+        }
+        if (trayMenu != null) trayMenu.Invalidate();
+    }
+    public void OpenSettings() {
+        if (primaryWindow != this) { primaryWindow.OpenSettings(); return; }
+        foreach (MainForm bw in this.AllWindows()) { bw.isDragActive = false; bw.animationStart = DateTime.UtcNow.AddMilliseconds(750); }
+        if (trayMenu == null || trayMenu.IsDisposed) trayMenu = new OverlayForm(this);
+        trayMenu.ShowAtCursor();
+        ResetBridge();
+        if (Program.OpenConnections) { trayMenu.SelectCategory(1); Program.OpenConnections = false; }
+    }
+    /// <summary>
+    /// Yields the primary window first, then a snapshot of the secondaries. Callers can therefore
+    /// close or add windows while iterating.
+    /// </summary>
+    private IEnumerable<MainForm> AllWindows() {
+        yield return primaryWindow;
+        foreach (MainForm bw in primaryWindow.openWindows.ToArray()) yield return bw;
+    }
+    public void SetLocked(bool bw) {
+        if (primaryWindow != this) { primaryWindow.SetLocked(bw); return; }
+        isLocked = bw;
+        // Locking turns on ghost mode. Unlocking does not turn it off; ExitGhostMode does that.
+        if (bw) AppState.Ghost = true;
+        // Unlocking disposes any preview form, which is left in place while locked.
+        foreach (MainForm bx in this.AllWindows()) { bx.isDragActive = false; bx.hoverUntil = DateTime.MaxValue; NativeMethods.SetClickThrough(bx, bw); if (!bw && bx.previewForm != null) { bx.previewForm.Dispose(); bx.previewForm = null; } }
+        this.SaveSettings();
+        if (bw && !AppState.NotificationsMuted) trayIcon.ShowBalloonTip(3500, StringTable.CachedString182(), this.GetLocalizedText(StringTable.CachedString190(), StringTable.CachedString191()), ToolTipIcon.Info);
+    }
+    public void ExitGhostMode() { primaryWindow.SetLocked(false); primaryWindow.AppState.Ghost = false; primaryWindow.SaveSettings(); }
+    private void ResumeFromStow() { this.SetStowed(true); }
+    public bool Stowed { get { return isBusy; } }
+    public void SetStowed(bool bw) {
+        if (primaryWindow != this) { primaryWindow.SetStowed(bw); return; }
+        // Stowing stops recognition and translation first and closes all panels.
+        if (bw) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm bx in this.AllWindows()) { bx.drawerOpen = false; bx.showTranslation = false; bx.isPanelOpen = false; } }
+        foreach (MainForm by in this.AllWindows()) { by.isBusy = bw; by.isDragActive = false; by.hoverUntil = DateTime.MaxValue; by.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
+        // Unstowing always clears ghost mode and saves.
+        if (!bw) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.C(); }
+    }
+    public void Restore() { this.SetStowed(false); if (isLocked) this.ExitGhostMode(); }
+    private void SeekAudio(float bw) {
+        // Maps the cursor x to a volume from 0 to 1 across the card, after removing DPI scaling
+        // and the left offset. A card with zero width is skipped so there is no division by zero.
+        if (cardBounds.Width > 0f) Audio.SetVolume((float) Math.Max(0, Math.Min(1, (bw / dpiScale - this.GetLeftOffset() - cardBounds.X) / cardBounds.Width)));
+    }
+    public void CloseAll() {
+        if (primaryWindow != this) { primaryWindow.CloseAll(); return; }
+        // The primary is marked as resizing before the secondaries close, then closes last.
+        isResizing = true;
+        if (connectionMonitor != null) connectionMonitor.Close();
+        if (channelState != null) channelState.Dispose();
+        if (trayMenu != null) trayMenu.Dispose();
+        foreach (MainForm bw in openWindows.ToArray()) { bw.isResizing = true; bw.Close(); }
+        openWindows.Clear();
+        Close();
+    }
+}
+}

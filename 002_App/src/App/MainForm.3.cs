@@ -1,0 +1,1011 @@
+using ActionBar;
+using App.LiveMonitor;
+using Localization;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Text;
+using System.Globalization;
+using System.IO;
+using System.Windows.Forms;
+
+namespace App
+{
+	public partial class MainForm : Form
+	{
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			bool flag = !isResizing && e.CloseReason == CloseReason.UserClosing;
+			if (flag)
+			{
+				e.Cancel = true;
+				this.isDragActive = false;
+			}
+			else
+			{
+				this.hotkeyListener.Stop();
+				this.hotkeyListener.Dispose();
+				bool flag2 = this.previewForm != null;
+				if (flag2)
+				{
+					this.previewForm.Dispose();
+				}
+				bool flag3 = this.backBuffer != null;
+				if (flag3)
+				{
+					this.backBuffer.Dispose();
+				}
+				bool flag4 = this.rightSlide != null;
+				if (flag4)
+				{
+					this.rightSlide.Dispose();
+				}
+				bool flag5 = this.pendingResource != null;
+				if (flag5)
+				{
+					this.pendingResource.Dispose();
+				}
+				bool flag6 = primaryWindow == this;
+				if (flag6)
+				{
+					this.obsClient.Dispose();
+					bool flag7 = this.sessionStore != null;
+					if (flag7)
+					{
+						this.sessionStore.Dispose();
+					}
+					bool flag8 = this.channelState != null;
+					if (flag8)
+					{
+						this.channelState.Dispose();
+					}
+					bool flag9 = this.refreshTimer != null;
+					if (flag9)
+					{
+						this.refreshTimer.Stop();
+						this.refreshTimer.Dispose();
+					}
+					bool flag10 = commandBus != null;
+					if (flag10)
+					{
+						commandBus.Dispose();
+					}
+					Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(this.OnDisplaySettingsChanged);
+					bool flag11 = trayIcon != null;
+					if (flag11)
+					{
+						trayIcon.Visible = false;
+						trayIcon.Dispose();
+					}
+					this.Media.Dispose();
+					this.Translator.Dispose();
+					this.Recognition.Dispose();
+					bool flag12 = this.notifier != null;
+					if (flag12)
+					{
+						this.notifier.Dispose();
+					}
+					this.historyStore.Dispose();
+					this.Copies.Dispose();
+					this.Gmail.Dispose();
+					this.Telegram.Dispose();
+					this.Twitch.Dispose();
+					this.YouTube.Dispose();
+					this.WhatsApp.Dispose();
+					this.Discord.Dispose();
+					this.Kick.Dispose();
+					this.Voice.Dispose();
+					this.Audio.Dispose();
+					bool flag13 = this.alertSound != null;
+					if (flag13)
+					{
+						this.alertSound.Dispose();
+					}
+				}
+				foreach (Icon icon in this.iconCache.Values)
+				{
+					icon.Dispose();
+				}
+				bool flag14 = this.albumArt != null;
+				if (flag14)
+				{
+					this.albumArt.Dispose();
+				}
+				bool flag15 = this.placeholderArt != null;
+				if (flag15)
+				{
+					this.placeholderArt.Dispose();
+				}
+				bool flag16 = activeCall != null;
+				if (flag16)
+				{
+					activeCall.Dispose();
+				}
+				Icon.Dispose();
+				base.OnFormClosing(e);
+			}
+		}
+
+		private void ShowNotice(string text)
+		{
+			bool notificationsMuted = this.AppState.NotificationsMuted;
+			if (!notificationsMuted)
+			{
+				this.hoverEnd = DateTime.UtcNow;
+				this.currentAlbum = text;
+				this.toastUntilUtc = DateTime.UtcNow.AddSeconds(4.0);
+			}
+		}
+
+		private int GetItemAt(int offset)
+		{
+			return this.modeOrder[(Array.IndexOf<int>(this.modeOrder, this.pageIndex2) + offset + 5) % 5];
+		}
+
+		private void SnapToPageWrapped(int index)
+		{
+			int num = (index + 5) % 5;
+			this.SnapToPage(num);
+		}
+
+		private static double EaseOutCubic(double progress)
+		{
+			double num = Math.Max(0.0, Math.Min(1.0, progress));
+			return 1.0 - Math.Pow(1.0 - num, 3.0);
+		}
+
+		private static double Approach(double current, double target, double factor)
+		{
+			bool flag = Math.Abs(target - current) >= 0.001;
+			double result;
+			if (flag)
+			{
+				result = current + (target - current) * factor;
+			}
+			else
+			{
+				result = target;
+			}
+			return result;
+		}
+
+		private void UpdateFrame()
+		{
+			bool historyOpen = this.primaryWindow.isHistoryOpen;
+			if (!historyOpen)
+			{
+				try
+				{
+					this.dpiScale = this.lastScale * this.GetLayout().Scale / 100f;
+					this.SyncWindowState(false);
+					double maxStep = 0.05;
+					double minStep = 0.001;
+					double deltaSeconds = Math.Min(maxStep, Math.Max(minStep, (DateTime.UtcNow - this.hoverStart).TotalSeconds));
+					this.hoverStart = DateTime.UtcNow;
+					this.UpdateAnimations(deltaSeconds);
+					this.AdvanceAnimation(deltaSeconds);
+					this.UpdateMediaProgress(deltaSeconds);
+					this.StepMotion(deltaSeconds);
+					bool flag = this.activeDrawerKey == null;
+					if (flag)
+					{
+						bool flag2 = this.GetLayout().A() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().A() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.isAccentLocked ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().A() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
+						bool flag3 = !flag2;
+						if (flag3)
+						{
+							this.isPlaying = false;
+						}
+						bool hoverHandled = false;
+						bool flag4 = flag2 && !this.isPlaying;
+						if (flag4)
+						{
+							bool flag5 = this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.A(DateTime.UtcNow);
+							if (flag5)
+							{
+								bool flag6 = !this.IsActiveOwner() && !this.HasBridgeState() && !this.Locked && !this.isBusy && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart;
+								if (flag6)
+								{
+									bool flag7 = this.hoverUntil == DateTime.MaxValue;
+									if (flag7)
+									{
+										this.hoverUntil = DateTime.UtcNow;
+									}
+									this.lastDragEnd = DateTime.UtcNow;
+									TimeSpan t = DateTime.UtcNow - this.hoverUntil;
+									bool flag8 = t.TotalMilliseconds > (double)this.GetLayout().HoverDelay && this.cardOffset < 0.05;
+									if (flag8)
+									{
+										this.isDragActive = true;
+									}
+									hoverHandled = true;
+								}
+							}
+						}
+						if (!hoverHandled)
+						{
+							this.hoverUntil = DateTime.MaxValue;
+							bool flag9 = !this.IsGestureActive() && !this.isAnimating && !this.isDragging && !this.isClosing && Control.MouseButtons == MouseButtons.None;
+							if (flag9)
+							{
+								this.isDragActive = false;
+							}
+						}
+						bool flag10 = this.IsActiveOwner() || this.isBusy || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating);
+						if (flag10)
+						{
+							this.isDragActive = false;
+						}
+						bool flag11 = this.isDragActive && this.bounceLevel < 0.015;
+						if (flag11)
+						{
+							this.hoverEnd = DateTime.UtcNow;
+						}
+						bool flag12 = !this.IsActiveOwner() && this.IsBridgeActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35;
+						if (flag12)
+						{
+							this.isDragActive = true;
+						}
+						this.bounceLevel = MainForm.Spring(this.bounceLevel, this.isDragActive ? 1.0 : 0.0, ref this.hoverLevel, this.isDragActive ? 0.115 : 0.065, deltaSeconds);
+					}
+					this.cardAnimation = Easing.Damp(this.cardAnimation, this.isBusy ? 1.0 : 0.0, 16.0, deltaSeconds);
+					bool flag13 = this.Voice.State.Visible && !this.isBusy;
+					if (flag13)
+					{
+						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 1.0, 0.18);
+					}
+					else
+					{
+						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 0.0, 0.18);
+					}
+					this.copiesTarget = MainForm.Approach(this.copiesTarget, (double)this.Voice.Level, 0.3);
+					bool flag14 = this.activeCall != null && this.activeCall.Kind == StringTable.CachedString192() && !this.activeCall.A(DateTime.UtcNow) && this.cardOffset < 0.005;
+					if (flag14)
+					{
+						this.activeCall.Dispose();
+						this.activeCall = null;
+					}
+					bool flag15 = this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.A(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isBusy && !this.Voice.State.Visible;
+					if (flag15)
+					{
+						this.cardOffset = MainForm.Approach(this.cardOffset, 1.0, 0.2);
+					}
+					else
+					{
+						this.cardOffset = MainForm.Approach(this.cardOffset, 0.0, 0.2);
+					}
+					this.layoutScale = Easing.Damp(this.layoutScale, this.Media.State.Playing ? 1.0 : 0.0, 18.0, deltaSeconds);
+					this.fadeInLevel = MainForm.Approach(this.fadeInLevel, this.AppState.Ghost ? 1.0 : 0.0, 0.14);
+					this.contentVisibility = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRenderTime).TotalSeconds / 0.28);
+					this.panelAnimationLevel = MainForm.Approach(this.panelAnimationLevel, (double)this.copiesIndex, 0.25);
+					this.avatarFade = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRequestTime).TotalSeconds / 0.28);
+					this.lyricsPanelProgress = MainForm.Approach(this.lyricsPanelProgress, this.isAccentLocked ? 1.0 : 0.0, 0.16);
+					this.progressCurrent = MainForm.Approach(this.progressCurrent, 0.0, 0.17);
+					this.accentColor2 = ColorExtractor.Blend(this.accentColor2, this.activeColor, 0.1);
+					for (int i = 0; i < 5; i++)
+					{
+						this.waveformSamples[i] = Easing.Damp(this.waveformSamples[i], (double)((this.GetActivePage() == this.modeOrder[i]) ? 19 : 6), 32.0, deltaSeconds);
+					}
+					this.OnRecognitionTick();
+					this.UpdateAnimations();
+					bool flag16 = this.primaryWindow == this;
+					if (flag16)
+					{
+						this.Audio.A(this.Media.State.Playing);
+					}
+					for (int j = 4; j > 0; j--)
+					{
+						this.spectrumBars[j] = this.spectrumBars[j - 1];
+					}
+					this.spectrumBars[0] = this.Audio.Value;
+					string text = string.Concat(new string[]
+					{
+						this.Media.State.Title,
+						StringTable.CachedString193(),
+						this.Media.State.Artist,
+						StringTable.CachedString193(),
+						this.Media.State.Album
+					});
+					bool flag17 = text != this.currentArtist;
+					if (flag17)
+					{
+						this.pendingQuery = this.searchQuery;
+						this.displayQuery = this.searchArtist;
+						this.searchQuery = this.Media.State.Title;
+						this.searchArtist = this.Media.State.Artist;
+						this.lastRequestTime = DateTime.UtcNow;
+						this.currentLineIndex = -2;
+						this.fallbackLineIndex = 0;
+						this.currentArtist = text;
+						bool flag18 = this.placeholderArt != null;
+						if (flag18)
+						{
+							this.placeholderArt.Dispose();
+						}
+						this.placeholderArt = this.albumArt;
+						this.albumArt = null;
+						bool flag19 = this.Media.State.Cover != null;
+						if (flag19)
+						{
+							try
+							{
+								using (MemoryStream memoryStream = new MemoryStream(this.Media.State.Cover))
+								{
+									using (Image image = Image.FromStream(memoryStream))
+									{
+										this.albumArt = new Bitmap(image);
+										this.activeColor = ColorExtractor.DominantColor(this.albumArt);
+									}
+								}
+							}
+							catch
+							{
+							}
+						}
+						this.avatarFade = 0.0;
+					}
+					else
+					{
+						bool flag20 = this.albumArt == null && this.Media.State.Cover != null;
+						if (flag20)
+						{
+							try
+							{
+								using (MemoryStream memoryStream2 = new MemoryStream(this.Media.State.Cover))
+								{
+									using (Image image2 = Image.FromStream(memoryStream2))
+									{
+										this.albumArt = new Bitmap(image2);
+										this.activeColor = ColorExtractor.DominantColor(this.albumArt);
+									}
+								}
+							}
+							catch
+							{
+							}
+						}
+					}
+					bool flag21 = this.activeDrawerKey != null;
+					if (flag21)
+					{
+						this.avatarFade = 1.0;
+						this.accentColor2 = this.activeColor;
+						this.lyricsPanelProgress = (this.isAccentLocked ? 1.0 : 0.0);
+					}
+					this.Paint();
+					this.UpdateCursor();
+					this.hotkeyListener.Rate = ((this.isDragActive || (this.bounceLevel > 0.001 && this.bounceLevel < 0.999) || this.IsFrameStable() || this.avatarFade < 0.999 || (this.cardOffset > 0.001 && this.cardOffset < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
+					bool flag22 = DateTime.UtcNow >= this.lastFrameTime;
+					if (flag22)
+					{
+						this.lastFrameTime = DateTime.UtcNow.AddMilliseconds(200.0);
+						bool flag23 = this.HasBridgeState();
+						if (flag23)
+						{
+							this.primaryWindow.channelState.D();
+						}
+						else
+						{
+							NativeMethods.ForceTopmost(this);
+							bool flag24 = this.previewForm != null;
+							if (flag24)
+							{
+								NativeMethods.ForceTopmost(this.previewForm);
+							}
+						}
+					}
+				}
+				catch (Exception ex)
+				{
+					TextPainter.Alpha = 1f;
+					TextPainter.Outline = 0f;
+					this.hotkeyListener.Stop();
+					Program.LogException(ex);
+					bool flag25 = primaryWindow == this && !this.AppState.NotificationsMuted;
+					if (flag25)
+					{
+						this.trayIcon.ShowBalloonTip(4000, StringTable.CachedString182(), StringTable.CachedString194(), ToolTipIcon.Error);
+					}
+				}
+			}
+		}
+
+		public static bool ContainsExpanded(Rectangle bounds, Point point, bool expanded, float scale, int width = 520, int height = 186)
+		{
+			bool flag = bounds.Width == 0;
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				Rectangle rectangle = bounds;
+				bool flag2 = expanded;
+				if (flag2)
+				{
+					int scaledWidth = (int)(width * scale);
+					int scaledHeight = (int)(height * scale);
+					rectangle = Rectangle.Union(bounds, new Rectangle(bounds.Left + bounds.Width / 2 - scaledWidth / 2, bounds.Top, scaledWidth, scaledHeight));
+				}
+				result = rectangle.Contains(point);
+			}
+			return result;
+		}
+
+		public static double Spring(double current, double target, ref double velocity, double duration, double deltaSeconds)
+		{
+			double omega = 3.7 / duration;
+			double damping = 0.72;
+			double dampedOmega = omega * Math.Sqrt(1.0 - damping * damping);
+			double offset = current - target;
+			double decay = Math.Exp(-damping * omega * deltaSeconds);
+			double sin = Math.Sin(dampedOmega * deltaSeconds);
+			double cos = Math.Cos(dampedOmega * deltaSeconds);
+			double next = target + decay * (offset * cos + (velocity + damping * omega * offset) / dampedOmega * sin);
+			velocity = decay * (velocity * cos - (damping * omega * velocity + omega * omega * offset) / dampedOmega * sin);
+			bool flag = Math.Abs(next - target) < 0.0006 && Math.Abs(velocity) < 0.025;
+			double result;
+			if (flag)
+			{
+				velocity = 0.0;
+				result = target;
+			}
+			else
+			{
+				result = Math.Max(-0.025, Math.Min(1.045, next));
+			}
+			return result;
+		}
+
+		public static float GetBarHeight(float level, double time, int index)
+		{
+			double num = Math.Pow((double)Math.Max(0f, Math.Min(1f, level)), 0.65);
+			double num2 = 0.4 + 0.6 * Math.Abs(Math.Sin(time * 7.5 + (double)index * 0.82));
+			return 2f + (float)(17.0 * num * num2);
+		}
+
+		private int GetCurrentWidth()
+		{
+			int result;
+			if (!this.GetLayout().Floating)
+			{
+				result = ExpandedWidth;
+			}
+			else
+			{
+				result = this.GetLayout().FloatWidth;
+			}
+			return result;
+		}
+
+		private int GetTotalWidth()
+		{
+			return this.GetCurrentWidth() + (int)Math.Ceiling(this.expectedScrollA);
+		}
+
+		internal int GetDiscordFlags()
+		{
+			return (this.AppState.DiscordShowMute ? 1 : 0) | (this.AppState.DiscordShowDeafen ? 2 : 0) | (this.AppState.DiscordShowLeave ? 4 : 0);
+		}
+
+		private bool IsDiscordVoiceActive()
+		{
+			return this.AppState.DiscordEnabled && this.Discord.VoiceActive;
+		}
+
+		private int GetCurrentHeight()
+		{
+			int result;
+			if (!this.GetLayout().Floating)
+			{
+				result = ExpandedHeight;
+			}
+			else
+			{
+				result = this.GetLayout().FloatHeight;
+			}
+			return result;
+		}
+
+		private float GetBodyHeight()
+		{
+			return (238f + (float)Math.Max(cardOffset, copiesAnimation) * 180f + (float)bounceLevel * ((float)GetTotalWidth() + 120f * (float)lyricsPanelProgress + 208f * (float)layoutProgress + GetPanelWidth() * (float)this.fadeProgress - 238f)) * (1f - (float)cardAnimation) + 119f * (float)cardAnimation;
+		}
+
+		public void RenderSnapshot(string path, bool expanded, int page)
+		{
+			this.ResetDrag();
+			this.bounceLevel = (expanded ? 1.0 : 0.0);
+			this.isDragActive = expanded;
+			this.pageIndex2 = page;
+			this.contentVisibility = 1.0;
+			this.avatarFade = 1.0;
+			this.fadeInLevel = (this.AppState.Ghost ? 1.0 : 0.0);
+			this.layoutScale = (this.Media.State.Playing ? 1.0 : 0.0);
+			this.lastPingTime = DateTime.UtcNow.AddSeconds(-3.0);
+			this.currentArtist = StringTable.CachedString3();
+			for (int i = 0; i < 5; i++)
+			{
+				this.waveformSamples[i] = ((this.modeOrder[i] == page) ? 19 : 6);
+			}
+			this.toastUntilUtc = DateTime.MinValue;
+			this.activeDrawerKey = path;
+			this.UpdateFrame();
+			this.activeDrawerKey = null;
+		}
+
+		private Color GetForeColor()
+		{
+			return MainForm.BlendColor(this.GetLayout().B().GetBrightness() > 0.65f ? Color.FromArgb(25, 31, 42) : IconPainter.White, accentColor, (float)fadeInLevel);
+		}
+
+		private Color GetMutedColor()
+		{
+			return MainForm.BlendColor(this.GetLayout().B().GetBrightness() > 0.65f ? Color.FromArgb(77, 87, 103) : IconPainter.Gray, accentColor, (float)fadeInLevel);
+		}
+
+		private Color GetCardColor()
+		{
+			return MainForm.BlendColor(this.GetLayout().B().GetBrightness() > 0.65f ? Color.FromArgb(215, 223, 235) : IconPainter.Card, Color.FromArgb(210, 237, 240, 242), (float)fadeInLevel);
+		}
+
+		private static Color BlendColor(Color from, Color to, float amount)
+		{
+			int alpha = (int)((float)from.A + (float)((int)to.A - (int)from.A) * amount);
+			int red = (int)((float)from.R + (float)((int)to.R - (int)from.R) * amount);
+			int green = (int)((float)from.G + (float)((int)to.G - (int)from.G) * amount);
+			int blue = (int)((float)from.B + (float)((int)to.B - (int)from.B) * amount);
+			return Color.FromArgb(alpha, red, green, blue);
+		}
+
+		private void Paint()
+		{
+			bool flag = !this.Visible || this.IsDisposed;
+			if (!flag)
+			{
+				bool flag2 = this.GetLayout().A();
+				if (flag2)
+				{
+					this.RecalculateLayout();
+				}
+				else
+				{
+					float width = this.GetBodyHeight();
+					float height = (bounceLevel < 0.0) ? (34f + (float)bounceLevel * 70f) : (34f + (float)Math.Pow(Math.Max(0.0, bounceLevel), 1.12) * (float)(GetCurrentHeight() - 34));
+					height += (float)Math.Max(cardOffset, copiesAnimation) * (float)((this.activeCall != null && !string.IsNullOrEmpty(this.activeCall.CallId)) ? 96 : 64) + (float)Math.Max(0.0, bounceLevel) * 108f * (float)translatorProgress;
+					height = height * (1f - (float)cardAnimation) + 24f * (float)cardAnimation;
+					double startProgress = Math.Min(1.0, (DateTime.UtcNow - this.lastPingTime).TotalSeconds / 0.9);
+					double easedStart = 1.0 - Math.Pow(1.0 - startProgress, 3.0);
+					width = (float)(140.0 + (double)(width - 140f) * easedStart);
+					float zoom = 1f - 0f * (float)bounceLevel;
+					int pixelWidth = Math.Max(1, (int)Math.Ceiling((double)(width * this.dpiScale * zoom)));
+					int pixelHeight = Math.Max(1, (int)Math.Ceiling((double)(height * this.dpiScale * zoom)));
+					Screen screen = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))];
+					Rectangle rc = DockLayout.ComputePosition(screen.WorkingArea, new Size(pixelWidth, pixelHeight), this.GetLayout(), false);
+					int left = rc.X;
+					int top = rc.Y;
+					bool flag3 = !this.GetLayout().Floating;
+					if (flag3)
+					{
+						int inset = (int)(6f * this.dpiScale * cardAnimation);
+						bool flag4 = this.GetLayout().Edge == StringTable.CachedString195();
+						if (flag4)
+						{
+							top -= inset;
+						}
+						else
+						{
+							bool flag5 = this.GetLayout().Edge == StringTable.CachedString196();
+							if (flag5)
+							{
+								top += inset;
+							}
+							else
+							{
+								bool flag6 = this.GetLayout().Edge == StringTable.CachedString197();
+								if (flag6)
+								{
+									left -= inset;
+								}
+								else
+								{
+									left += inset;
+								}
+							}
+						}
+					}
+					bool flag7 = this.activeCall != null && ServiceStyle.IsLiveKind(this.activeCall.Kind) && this.cardOffset > 0.01;
+					if (flag7)
+					{
+						double totalSeconds = (DateTime.UtcNow - this.activeCall.Created).TotalSeconds;
+						bool flag8 = totalSeconds < 0.9;
+						if (flag8)
+						{
+							top -= (int)(Math.Abs(Math.Sin(totalSeconds * 3.141592653589793 / 0.45)) * 8.0 * (double)this.dpiScale);
+						}
+					}
+					bool flag9 = this.GetLayout().Edge == StringTable.CachedString195() || this.GetLayout().Edge == StringTable.CachedString196();
+					if (flag9)
+					{
+						Rectangle workingArea = screen.WorkingArea;
+						left = Math.Max(workingArea.Left, Math.Min(screen.WorkingArea.Right - pixelWidth, left + (int)((208.0 * this.layoutProgress * Math.Max(0.0, bounceLevel) - (double)GetSlideOffset()) * (double)this.dpiScale / 2.0)));
+					}
+					this.clipBounds = new Rectangle(left, top, pixelWidth, pixelHeight);
+					bool flag10 = fadeInLevel > 0.5 && DateTime.UtcNow >= this.lastInputTime;
+					if (flag10)
+					{
+						this.lastInputTime = DateTime.UtcNow.AddMilliseconds(100.0);
+						bool flag11 = this.rightSlide == null || this.rightSlide.Width != pixelWidth;
+						if (flag11)
+						{
+							bool flag12 = this.rightSlide != null;
+							if (flag12)
+							{
+								this.rightSlide.Dispose();
+							}
+							this.rightSlide = new NativeMethods.DibCanvas(pixelWidth, 1);
+						}
+						this.rightSlide.BlitLine(left, top + (int)(32f * this.dpiScale));
+						this.accentColor = NativeMethods.GetContrastingTextColor(this.rightSlide.GetPixelColor(pixelWidth / 2));
+					}
+					bool flag13 = this.backBuffer == null || this.backBuffer.Width != pixelWidth || this.backBuffer.Height != pixelHeight;
+					if (flag13)
+					{
+						bool flag14 = this.backBuffer != null;
+						if (flag14)
+						{
+							this.backBuffer.Dispose();
+						}
+						this.backBuffer = new NativeMethods.DibCanvas(pixelWidth, pixelHeight);
+					}
+					Bitmap bitmap = this.backBuffer.Bitmap;
+					Graphics graphics = this.backBuffer.Graphics;
+					graphics.ResetTransform();
+					graphics.ResetClip();
+					IconPainter.ApplyHighQualityRendering(graphics);
+					graphics.Clear(Color.Transparent);
+					graphics.ScaleTransform(this.dpiScale, this.dpiScale);
+					graphics.ScaleTransform(zoom, zoom);
+					GraphicsPath graphicsPath = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
+					try
+					{
+						Brush brush = new SolidBrush(Color.FromArgb(Locked ? 0 : 255, Color.Black));
+						try
+						{
+							graphics.FillPath(brush, graphicsPath);
+						}
+						finally
+						{
+							bool flag15 = brush != null;
+							if (flag15)
+							{
+								((IDisposable)brush).Dispose();
+							}
+						}
+					}
+					finally
+					{
+						bool flag16 = graphicsPath != null;
+						if (flag16)
+						{
+							((IDisposable)graphicsPath).Dispose();
+						}
+					}
+					GraphicsPath graphicsPath2 = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
+					try
+					{
+						graphics.SetClip(graphicsPath2, CombineMode.Intersect);
+					}
+					finally
+					{
+						bool flag17 = graphicsPath2 != null;
+						if (flag17)
+						{
+							((IDisposable)graphicsPath2).Dispose();
+						}
+					}
+					this.hitButtons.Clear();
+					this.clickAreas.Clear();
+					graphics.ScaleTransform(1f / zoom, 1f / zoom);
+					this.hitScale = 1f;
+					graphics.ScaleTransform(zoom, zoom);
+					this.hitScale = zoom;
+					this.LastPageDrawCount = 0;
+					bool flag18 = bounceLevel > 0.65;
+					if (flag18)
+					{
+						TextPainter.Outline = (float)fadeInLevel;
+						TextPainter.Alpha = (float)Math.Max(0.0, Math.Min(1.0, (bounceLevel - 0.65) / 0.35));
+						this.DrawContentLayers(graphics, width);
+						TextPainter.Alpha = 1f;
+					}
+					graphics.ScaleTransform(1f / zoom, 1f / zoom);
+					graphics.ResetClip();
+					GraphicsPath graphicsPath3 = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
+					try
+					{
+						graphics.SetClip(graphicsPath3, CombineMode.Intersect);
+					}
+					finally
+					{
+						bool flag19 = graphicsPath3 != null;
+						if (flag19)
+						{
+							((IDisposable)graphicsPath3).Dispose();
+						}
+					}
+					this.hitScale = 1f;
+					TextPainter.Alpha = 1f;
+					TextPainter.Outline = (float)fadeInLevel;
+					this.DrawCollapsedBar(graphics, (width - 208f * (float)layoutProgress * (float)Math.Max(0.0, bounceLevel)) * zoom);
+					bool flag20 = copiesAnimation > 0.02;
+					if (flag20)
+					{
+						this.DrawVoicePanel(graphics, width * zoom);
+					}
+					else
+					{
+						bool flag21 = cardOffset > 0.02 && this.activeCall != null;
+						if (flag21)
+						{
+							this.DrawNotification(graphics, width * zoom);
+						}
+					}
+					graphics.Flush(FlushIntention.Sync);
+					bool flag22 = this.activeDrawerKey != null;
+					if (flag22)
+					{
+						bitmap.Save(this.activeDrawerKey);
+					}
+					this.backBuffer.PresentTo(this, left, top);
+					this.PresentedFrames++;
+					bool locked = this.Locked;
+					if (locked)
+					{
+						bool flag23 = this.previewForm == null || this.previewForm.IsDisposed;
+						if (flag23)
+						{
+							this.previewForm = new TrayIconForm(this);
+						}
+						this.previewForm.UpdateIcon(left + (int)((width * zoom / 2f - 96f) * this.dpiScale), top + (int)(3f * this.dpiScale), this.dpiScale, this.GetBarForeColor(width * zoom / 2f - 79f));
+					}
+					TextPainter.Outline = 0f;
+				}
+			}
+		}
+
+		private void AddHitArea(RectangleF bounds, Action action)
+		{
+			this.hitButtons.Add(new KeyValuePair<RectangleF, Action>(new RectangleF((bounds.X + cornerRadius + cardHeight) * hitScale, bounds.Y * hitScale, bounds.Width * hitScale, bounds.Height * hitScale), action));
+		}
+
+		private bool IsCursorOver(RectangleF bounds)
+		{
+			bool flag = this.IsActiveOwner();
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				Point point = this.PointToClient(Cursor.Position);
+				result = bounds.Contains(new PointF((float)point.X / (dpiScale * hitScale) - cornerRadius - cardHeight, (float)point.Y / (dpiScale * hitScale)));
+			}
+			return result;
+		}
+
+		private double GetHoverLevel(string key, RectangleF bounds)
+		{
+			double num;
+			this.serviceLevels.TryGetValue(key, out num);
+			num = MainForm.Approach(num, this.IsCursorOver(bounds) ? 1.0 : 0.0, 0.23);
+			this.serviceLevels[key] = num;
+			return num;
+		}
+
+		private void DrawIconAction(Graphics g, string icon, RectangleF bounds, Action action, Color color, bool clickable = true)
+		{
+			float num = (float)this.GetHoverLevel(icon + bounds.X, bounds);
+			float num2 = Math.Max(8f, Math.Min(bounds.Width, bounds.Height) - 14f) + num * 2f;
+			RectangleF rectangleF = new RectangleF(bounds.X + (bounds.Width - num2) / 2f, bounds.Y + (bounds.Height - num2) / 2f, num2, num2);
+			IconPainter.DrawIcon(g, icon, rectangleF, color, 1.7f);
+			bool flag = clickable;
+			if (flag)
+			{
+				this.AddHitArea(bounds, action);
+			}
+		}
+
+		private void DrawTextButton(Graphics g, string text, RectangleF bounds, Action action, bool primary = false, bool clickable = true)
+		{
+			float num = (float)this.GetHoverLevel(text + bounds.X, bounds);
+			TextPainter.FillRoundedRect(g, bounds, primary ? MainForm.BlendColor(IconPainter.Mint, Color.White, num * 0.15f) : MainForm.BlendColor(this.GetCardColor(), Color.FromArgb(65, 69, 81), num * 0.4f), 12f);
+			TextPainter.DrawText(g, text, bounds.X, bounds.Y, bounds.Width, bounds.Height, 10f, primary ? IconPainter.Ink : this.GetForeColor(), true, true, false, false);
+			bool flag = clickable;
+			if (flag)
+			{
+				this.AddHitArea(bounds, action);
+			}
+		}
+
+		private Color GetBarForeColor(float x)
+		{
+			bool flag = fadeInLevel <= 0.5;
+			Color result;
+			if (flag)
+			{
+				result = this.GetForeColor();
+			}
+			else
+			{
+				result = MainForm.BlendColor(IconPainter.White, (this.rightSlide == null) ? Color.White : NativeMethods.GetContrastingTextColor(this.rightSlide.GetPixelColor((int)(x * this.dpiScale))), (float)fadeInLevel);
+			}
+			return result;
+		}
+
+		private void DrawCollapsedBar(Graphics g, float width)
+		{
+			this.ResetHover();
+			double totalSeconds = (DateTime.UtcNow - this.lastPingTime).TotalSeconds;
+			float num = (float)Math.Max(0.0, Math.Min(1.0, (totalSeconds - 1.02) / 0.33));
+			bool flag = num < 1f;
+			if (flag)
+			{
+				this.DrawStartupGauge(g, width, totalSeconds, 1f - num);
+				bool flag2 = num <= 0f;
+				if (flag2)
+				{
+					return;
+				}
+				TextPainter.Alpha = num;
+			}
+			List<KeyValuePair<string, RectangleF>> list = ActionBarLayout.LayoutHorizontalItems(this.GetLayout(), width, bounceLevel > 0.001, this.Media.State.Playing, this.IsDiscordVoiceActive(), this.GetDiscordFlags(), this.IsObsConnected());
+			PointF pointF = this.CalculateAnchorPoint(false);
+			for (int i = 0; i < list.Count; i++)
+			{
+				KeyValuePair<string, RectangleF> keyValuePair = list[i];
+				RectangleF value = keyValuePair.Value;
+				value.Offset(pointF.X - width / 2f, 0f);
+				list[i] = new KeyValuePair<string, RectangleF>(list[i].Key, value);
+			}
+			this.DrawItems(g, list, pointF);
+			bool flag3 = list.Count == 0;
+			if (flag3)
+			{
+				TextPainter.DrawText(g, StringTable.CachedString182(), 0f, 2f, width, 30f, 10f, IconPainter.White, true, true, false, false);
+			}
+			this.DrawToast(g, width);
+			TextPainter.Alpha = 1f;
+		}
+
+		private void DrawBarItem(Graphics g, string key, RectangleF bounds)
+		{
+			Color color = this.GetBarForeColor(bounds.X + bounds.Width / 2f);
+			bool flag = key == StringTable.CachedString179();
+			if (flag)
+			{
+				TextPainter.DrawText(g, this.AppState.Now.ToString(StringTable.CachedString198(), CultureInfo.InvariantCulture), bounds.X - (float)(this.GetLayout().A() ? 0 : 6), bounds.Y, bounds.Width + (float)(this.GetLayout().A() ? 0 : 12), bounds.Height, this.GetLayout().A() ? 8f : 10.5f, color, true, true, false, false);
+			}
+			else
+			{
+				bool flag2 = key == StringTable.CachedString180();
+				if (flag2)
+				{
+					TextPainter.DrawText(g, this.Weather.Temperature, bounds.X, bounds.Y, bounds.Width, bounds.Height, this.GetLayout().A() ? 8f : 10f, color, true, true, false, false);
+				}
+				else
+				{
+					bool flag3 = key == StringTable.CachedString131();
+					if (flag3)
+					{
+						float num = this.AnimateHover(StringTable.CachedString199(), bounds, this.GetLocalizedText(StringTable.CachedString200(), StringTable.CachedString201()));
+						for (int i = 0; i < 5; i++)
+						{
+							float num2 = MainForm.GetBarHeight(this.spectrumBars[i], (double)Environment.TickCount / 1000.0, i) * (1f + 0.12f * num);
+							TextPainter.FillRoundedRect(g, new RectangleF(bounds.X + bounds.Width / 2f - 9f + (float)(i * 4), bounds.Y + bounds.Height / 2f - num2 / 2f, 2f, num2), Color.FromArgb((int)(layoutScale * 255.0), accentColor2), 1f);
+						}
+					}
+					else
+					{
+						bool flag4 = key == StringTable.CachedString202();
+						if (flag4)
+						{
+							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StartFocusSession), MainForm.BlendColor(color, Color.White, (float)cardAnimation), this.isBusy ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
+						}
+						else
+						{
+							bool flag5 = key == StringTable.CachedString172();
+							if (flag5)
+							{
+								this.DrawButton(g, key, this.AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), bounds, new Action(this.ToggleNotifications), color, this.AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
+							}
+							else
+							{
+								bool flag6 = key == StringTable.CachedString207();
+								if (flag6)
+								{
+									this.DrawButton(g, key, StringTable.CachedString208(), bounds, new Action(this.OpenSettings), color, this.GetLocalizedText(StringTable.CachedString209(), StringTable.CachedString210()));
+								}
+								else
+								{
+									bool flag7 = key == StringTable.CachedString211();
+									if (flag7)
+									{
+										this.DrawButton(g, key, StringTable.CachedString211(), bounds, new Action(this.ToggleDrawer), this.isPanelOpen ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString212(), StringTable.CachedString213()));
+									}
+									else
+									{
+										bool flag8 = key == StringTable.CachedString214();
+										if (flag8)
+										{
+											this.DrawButton(g, key, StringTable.CachedString214(), bounds, new Action(this.RefreshAsync2), color, this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
+										}
+										else
+										{
+											bool flag9 = key == StringTable.CachedString217();
+											if (flag9)
+											{
+												this.DrawButton(g, key, StringTable.CachedString131(), bounds, new Action(this.RefreshRecognitionAsync), this.drawerOpen ? this.accentColor2 : color, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
+											}
+											else
+											{
+												bool flag10 = key.StartsWith(StringTable.CachedString218());
+												if (flag10)
+												{
+													string command = key.Substring(8);
+													this.DrawButton(g, key, (command == StringTable.CachedString219()) ? (this.Discord.VoiceMuted ? StringTable.CachedString225() : StringTable.CachedString224()) : ((command == StringTable.CachedString220()) ? (this.Discord.VoiceDeafened ? StringTable.CachedString223() : StringTable.CachedString222()) : StringTable.CachedString221()), bounds, delegate()
+													{
+														this.Discord.A(command);
+													}, (command == StringTable.CachedString221()) ? Color.FromArgb(248, 111, 126) : color, (command == StringTable.CachedString219()) ? this.GetLocalizedText(StringTable.CachedString230(), StringTable.CachedString231()) : ((command == StringTable.CachedString220()) ? this.GetLocalizedText(StringTable.CachedString228(), StringTable.CachedString229()) : this.GetLocalizedText(StringTable.CachedString226(), StringTable.CachedString227())));
+												}
+												else
+												{
+													bool flag11 = key == StringTable.CachedString98();
+													if (flag11)
+													{
+														this.DrawButton(g, key, StringTable.CachedString98(), bounds, new Action(this.RunStartupAsync), this.showTranslation ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
+													}
+												}
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		private void DrawStartupGauge(Graphics g, float width, double elapsed, float alpha)
+		{
+			IconPainter.DrawGauge(g, new PointF(width / 2f, 17f), 11f, elapsed, alpha);
+		}
+
+		private void DrawModeBar(Graphics g, float width)
+		{
+			float totalWidth = 0f;
+			foreach (double sample in this.waveformSamples)
+			{
+				totalWidth += (float)sample + 7f;
+			}
+			totalWidth -= 7f;
+			float x = width / 2f - totalWidth / 2f;
+			this.DrawIconButton(g, StringTable.CachedString197(), new RectangleF(18f, 83f, 22f, 22f), new Action(this.PreviousTrack));
+			for (int j = 0; j < 5; j++)
+			{
+				int mode = this.modeOrder[j];
+				float segmentWidth = (float)this.waveformSamples[j];
+				TextPainter.FillRoundedRect(g, new RectangleF(x, (float)(GetCurrentHeight() - 12), segmentWidth, 3.5f), (this.GetActivePage() == mode) ? this.GetForeColor() : MainForm.BlendColor(this.GetMutedColor(), Color.FromArgb(65, 70, 83), 0.45f), 1.7f);
+				this.AddHitArea(new RectangleF(x - 5f, (float)(GetCurrentHeight() - 22), segmentWidth + 10f, 20f), new Action(delegate()
+				{
+					this.SnapToPageWrapped(mode);
+				}));
+				x += segmentWidth + 7f;
+			}
+			this.DrawIconButton(g, StringTable.CachedString232(), new RectangleF(width - 40f, 83f, 22f, 22f), new Action(this.NextTrack));
+		}
+	}
+}

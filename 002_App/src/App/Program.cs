@@ -1,0 +1,540 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using ActionBar;
+using App.Core;
+using App.LiveMonitor;
+using Localization;
+
+namespace App
+{
+  public partial class MainForm : Form
+  {
+    private void AdvanceAnimation(double elapsed)
+    {
+      glowLevel = elapsed;
+      double widthTarget = Math.Max(0, ActionBarLayout.ComputeBarWidth(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetCurrentWidth());
+      double heightTarget = Math.Max(0, ActionBarLayout.ComputeBarHeight(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetLayout().SideHeight);
+      expectedScrollA = activeDrawerKey != null ? widthTarget : Easing.Damp(expectedScrollA, widthTarget, 20d, elapsed);
+      sideHeightOffset = activeDrawerKey != null ? heightTarget : Easing.Damp(sideHeightOffset, heightTarget, 20d, elapsed);
+      if (isMuted != GetLayout().IsVertical()) { clockGate.Reset(); isMuted = GetLayout().IsVertical(); }
+      bool playing = IsMediaPlaying();
+      if (!isFavorite) { isFavorite = true; isRepeat = playing; glowTarget = playing ? 1 : 0; }
+      if (playing != isRepeat) { isRepeat = playing; if ((DateTime.UtcNow - lastSeekTime).TotalSeconds > 0.3) lastSeekTime = DateTime.UtcNow; }
+      glowTarget = Easing.Damp(glowTarget, playing ? 1 : 0, 24d, elapsed);
+    }
+
+    private bool IsPointInAnchor(Point point)
+    { Rectangle anchor = clipBounds; return anchor.Contains(point); }
+
+    internal bool HasBlockingWindow()
+    {
+      if (!isHistoryOpen && !isClosing && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasBridgeState())
+        return AllWindows().Any(ShouldCaptureMouse);
+      return false;
+    }
+
+    internal void ResetNotifications()
+    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.isAccentLocked = false; others.isPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.hotkeyListener.Rate = 120; others.hotkeyListener.Wake(); } }
+
+    private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)
+    {
+      double sinceSeek = (DateTime.UtcNow - lastSeekTime).TotalSeconds;
+      float pop = sinceSeek >= 0d && sinceSeek < 0.24 ? 1f + 0.12f * (float)Math.Sin(Math.PI * sinceSeek / 0.24) : 1f;
+      float hover = (float)GetHoverLevel(StringTable.CachedString379(), bounds);
+      if (hover > 0.01) TextPainter.FillRoundedRect(graphics, bounds, Color.FromArgb((int)(hover * 38f), GetForeColor()), 8f);
+      float alpha = TextPainter.Alpha;
+      float size = 18f * pop * (1f + 0.1f * hover);
+      GraphicsState state = graphics.Save();
+      graphics.TranslateTransform(bounds.X + bounds.Width / 2f, bounds.Y + bounds.Height / 2f);
+      graphics.RotateTransform((float)(Math.Sin(glowTarget * Math.PI) * -12d));
+      var icon = new RectangleF(-size / 2f, -size / 2f, size, size);
+      TextPainter.Alpha = alpha * (float)(1d - glowTarget);
+      IconPainter.DrawIcon(graphics, StringTable.CachedString380(), icon, GetForeColor(), 1.7f);
+      TextPainter.Alpha = alpha * (float)glowTarget;
+      IconPainter.DrawIcon(graphics, StringTable.CachedString381(), icon, GetForeColor(), 1.7f);
+      TextPainter.Alpha = alpha;
+      graphics.Restore(state);
+      if (interactive) AddHitArea(bounds, StartListeningLoop);
+    }
+
+    private PointF CalculateAnchorPoint(bool side)
+    {
+      Rectangle area = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))].WorkingArea;
+      Size size = new Size((int)Math.Ceiling((double)((side ? GetLayout().SideWidth : GetTotalWidth()) * dpiScale)), (int)Math.Ceiling((double)((side ? GetLayout().SideHeight + (int)Math.Ceiling(sideHeightOffset) : GetCurrentHeight()) * dpiScale)));
+      Rectangle bounds = DockLayout.ComputePosition(area, size, GetLayout(), false);
+      if (!side) return new PointF((bounds.Left + size.Width / 2 - clipBounds.Left) / dpiScale, 17f);
+      return new PointF(0f, (bounds.Top + size.Height / 2 - clipBounds.Top) / dpiScale);
+    }
+
+    internal static RectangleF LerpRect(RectangleF from, RectangleF to, float amount)
+    {
+      float t = Math.Max(0f, Math.Min(1f, amount));
+      return new RectangleF(from.X + (to.X - from.X) * t, from.Y + (to.Y - from.Y) * t, from.Width + (to.Width - from.Width) * t, from.Height + (to.Height - from.Height) * t);
+    }
+
+    private void DrawItems(Graphics graphics, List<KeyValuePair<string, RectangleF>> items, PointF anchor)
+    {
+      bool hasDrawer = activeDrawerKey != null;
+      if (cardAnimation > 0.001 && !items.Any(MatchesTimeKey))
+        items.Add(new KeyValuePair<string, RectangleF>(StringTable.CachedString202(), new RectangleF(anchor.X - 14f, anchor.Y - 14f, 28f, 28f)));
+      foreach (LayoutItem item in clockGate.Arrange(items, anchor, glowLevel, GetOpacityForKey, hasDrawer))
+      {
+        float alpha = TextPainter.Alpha;
+        TextPainter.Alpha = alpha * item.Scale * (item.Label == StringTable.CachedString202() ? 1f : 1f - (float)cardAnimation);
+        RectangleF bounds = item.Bounds;
+        if (item.Label == StringTable.CachedString202())
+        {
+          RectangleF target = GetLayout().IsVertical() ? new RectangleF(bounceOffset / 2f - 14f, accentWidth / 2f - 14f, 28f, 28f) : new RectangleF(backBuffer.Width / dpiScale / 2f - 14f, -2f, 28f, 28f);
+          bounds = LerpRect(bounds, target, (float)cardAnimation);
+        }
+        DrawItem(graphics, item.Label, bounds);
+        TextPainter.Alpha = alpha;
+      }
+    }
+
+    internal bool IsHitInteractive(PointF point)
+    {
+      var tester = new PointHitTester();
+      tester.point = point;
+      return isBusy || hitButtons.Any(tester.Contains6) || clickAreas.Any(tester.Contains5) || pageIndex2 == 1 && bounceLevel > 0.98 && (headerBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)) || cardBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)));
+    }
+
+    private void UpdateCursor()
+    {
+      if (isDragging || IsActiveOwner() || isHistoryOpen) return;
+      Point client = PointToClient(Cursor.Position);
+      Cursor cursor = IsGestureActive() ? Cursors.SizeWE : IsHitInteractive(new PointF(client.X / dpiScale, client.Y / dpiScale)) ? Cursors.Hand : Cursors.Default;
+      if (Cursor != cursor) Cursor = cursor;
+    }
+
+    internal static string ResolveProtocolPath(string path)
+    {
+      try
+      {
+        using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(StringTable.CachedString382()))
+        {
+          if (key != null) return StringTable.CachedString383();
+        }
+      }
+      catch { }
+      return path;
+    }
+
+    private void OpenDataFolder()
+    {
+      string folder = primaryWindow.historyStore.GetDirectory();
+      Directory.CreateDirectory(folder);
+      urlOpener(ResolveProtocolPath(folder));
+    }
+
+    private bool OpenSettingsWindow()
+    {
+      var handler = new FormClosedHandler();
+      handler.Owner = this;
+      if (Program.Preview || !WhatsNewHelper.ShouldShowWhatsNew(AppState)) return false;
+      if (connectionMonitor != null && !connectionMonitor.IsDisposed) return true;
+      handler.window = connectionMonitor = new OnboardingForm(AppState);
+      handler.window.FormClosed += handler.OnFormClosed;
+      handler.window.Show();
+      return true;
+    }
+
+    internal UpdatePackage GetReleaseInfo()
+    { return primaryWindow.sessionStore != null ? primaryWindow.sessionStore.Latest() : null; }
+
+    private void BuildTrayMenu(ContextMenuStrip strip)
+    {
+      trayDivider = new ToolStripSeparator { Visible = false };
+      strip.Items.Add(trayDivider);
+      trayItem = strip.Items.Add(GetLocalizedText(StringTable.CachedString384(), StringTable.CachedString385()), null, OnResizeRequested);
+      trayItem.Visible = false;
+      strip.Opening += UpdateMenuVisibility;
+    }
+
+    private void CheckForUpdates()
+    {
+      if (Program.Preview || primaryWindow != this || !UpdateManager.PathsEqual(Application.ExecutablePath, UpdateManager.GetStagingRoot())) return;
+      Version version = typeof(Program).Assembly.GetName().Version;
+      sessionStore = new UpdateChecker(version, CheckForUpdatesAsync, DateTime.UtcNow, null);
+      sessionStore.Updated(ApplyUpdateInfo);
+    }
+
+    internal static bool NoneTrue(bool first, bool second, bool third)
+    { return !first && !second && !third; }
+
+    private void NotifyIfPending()
+    {
+      if (!isConnected || GetReleaseInfo() == null || isReady) return;
+      if (AppState.NotificationsMuted) { isConnected = false; return; }
+      bool anyIdle = AllWindows().Any(IsRecognitionIdle);
+      bool blocked = isHistoryOpen || isClosing || HasBridgeState() || IsActiveOwner() || (connectionMonitor != null && !connectionMonitor.IsDisposed) || Screen.AllScreens.Any(IsScreenSupported);
+      if (!NoneTrue(AppState.NotificationsMuted, anyIdle, blocked)) return;
+      isConnected = false;
+      OnNotificationReceived(new Notification
+      {
+        Kind = StringTable.CachedString386(),
+        Name = GetLocalizedText(StringTable.CachedString387(), StringTable.CachedString388()),
+        Body = GetLocalizedText(StringTable.CachedString384(), StringTable.CachedString385()) + StringTable.CachedString389() + new Version(GetReleaseInfo().version).ToString(3),
+        Activate = ShowLicenseDialog
+      });
+    }
+
+    internal void ShowLicenseDialog()
+    {
+      if (primaryWindow != this) { primaryWindow.ShowLicenseDialog(); return; }
+      if (isReady || GetReleaseInfo() == null || isResizing) return;
+      isReady = true;
+      DismissNotifications(StringTable.CachedString386());
+      try
+      {
+        if (trayMenu != null && !trayMenu.IsDisposed) trayMenu.SaveState();
+        SaveSettings();
+        using (var dialog = new UpdateDialog(new[] { StringTable.CachedString390() }, GetReleaseInfo(), AppState))
+        {
+          dialog.ShowDialog();
+          if (dialog.IsLaunched()) { CloseAll(); return; }
+        }
+      }
+      catch (Exception ex)
+      {
+        Program.LogException(new Exception(StringTable.CachedString391() + ex.GetType().Name));
+        ShowNotice(GetLocalizedText(StringTable.CachedString392(), StringTable.CachedString393()));
+      }
+      finally { isReady = false; }
+    }
+
+    internal string GetUserId()
+    {
+      if (!Program.Preview)
+        return OAuthClient.Instance.GetSession() != null ? OAuthClient.Instance.GetSession().UserId : StringTable.CachedString3();
+      return StringTable.CachedString394();
+    }
+
+    internal bool IsBridgeActive()
+    { return primaryWindow.channelState != null && primaryWindow.channelState.IsSettingsMode(); }
+
+    internal HintMode GetBridgeState()
+    { return primaryWindow.channelState != null ? primaryWindow.channelState.CurrentMode() : HintMode.None; }
+
+    internal bool HasBridgeState()
+    { return GetBridgeState() != HintMode.None; }
+
+    internal void ForwardWheel(Point point, int delta)
+    { if (primaryWindow.channelState != null) primaryWindow.channelState.HandleClick(point, delta); }
+
+    internal void PulseConnection()
+    { if (primaryWindow.trayMenu != null && primaryWindow.trayMenu.IsExpanded()) primaryWindow.trayMenu.SelectPage(1); }
+
+    private void ShowSettingsOrFirstRun()
+    { if (OpenSettingsWindow()) return; RunFirstRunSetup(); }
+
+    private void RunFirstRunSetup()
+    {
+      AppState.FirstRun = false;
+      SaveSettings();
+      if (WindowGeometry.IsNotGuided(AppState, GetUserId()))
+      {
+        if (isBusy) SetStowed(false);
+        channelState = new HintController(this, HintMode.Settings);
+        return;
+      }
+      if (Program.ShowSettings) OpenSettings();
+    }
+
+    public void ShowSettingsPanel()
+    {
+      if (primaryWindow != this) { primaryWindow.ShowSettingsPanel(); return; }
+      if (channelState != null) channelState.Dispose();
+      if (trayMenu != null) trayMenu.Hide();
+      SetStowed(true);
+      Restore();
+      channelState = new HintController(this, HintMode.Settings);
+    }
+
+    public void ShowRestorePanel()
+    {
+      if (primaryWindow != this) { primaryWindow.ShowRestorePanel(); return; }
+      if (channelState != null) channelState.Dispose();
+      if (trayMenu != null) trayMenu.Hide();
+      SetStowed(true);
+      channelState = new HintController(this, HintMode.RestoreEye);
+    }
+
+    internal bool TryToggleBridge()
+    {
+      if (primaryWindow.channelState == null || primaryWindow.channelState.CurrentMode() == HintMode.None) return false;
+      primaryWindow.channelState.Complete();
+      return true;
+    }
+
+    internal void ResetBridge()
+    { if (primaryWindow.channelState != null) primaryWindow.channelState.BeginConnects(); }
+
+    internal void ResumeBridge()
+    { if (primaryWindow.channelState != null) primaryWindow.channelState.FinishConnects(); }
+
+    internal void ReconnectBridge()
+    { if (primaryWindow.channelState != null && primaryWindow.channelState.CurrentMode() == HintMode.Connects) primaryWindow.channelState.Complete(); }
+
+    private void ShowSettingsIfAllowed()
+    { if (!Program.Preview) ShowRestorePanelIfAllowed(); }
+
+    internal void ShowRestorePanelIfAllowed()
+    {
+      if (!WindowGeometry.IsNotEyeHinted(AppState, GetUserId())) return;
+      if (channelState != null) channelState.Dispose();
+      channelState = new HintController(this, HintMode.RestoreEye);
+    }
+
+    internal Rectangle GetPanelBounds(HintMode mode)
+    {
+      if (mode == HintMode.Connects && primaryWindow.trayMenu != null) return primaryWindow.trayMenu.GetScreenBounds();
+      Rectangle screen = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))].Bounds;
+      Rectangle panel = DockLayout.ComputePosition(screen, new Size((int)(520f * dpiScale), (int)(198f * dpiScale)), GetLayout(), false);
+      if (mode == HintMode.RestoreEye)
+        return new Rectangle(clipBounds.Left + clipBounds.Width / 2 - (int)(17f * dpiScale), clipBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
+      return panel;
+    }
+
+    internal Rectangle GetVisiblePanelBounds(HintMode mode)
+    {
+      if (mode == HintMode.Connects)
+      {
+        if (primaryWindow.trayMenu == null || !primaryWindow.trayMenu.IsExpanded()) return Rectangle.Empty;
+        return primaryWindow.trayMenu.RectangleToScreen(Rectangle.Round(primaryWindow.trayMenu.GetPageBounds(1)));
+      }
+      if (!Visible || clipBounds.IsEmpty || (DateTime.UtcNow - lastPingTime).TotalSeconds < 1.5) return Rectangle.Empty;
+      if (mode == HintMode.Settings)
+      {
+        if (isBusy || cardAnimation > 0.01 || bounceLevel < 0.98) return Rectangle.Empty;
+        float width = clipBounds.Width / dpiScale;
+        List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), GetLayout().IsVertical() ? 520f : width, true, layoutScale > 0.02, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
+        RectangleF rect = items.Find(MatchesBadgeKey).Value;
+        if (GetLayout().IsVertical())
+        {
+          List<KeyValuePair<string, RectangleF>> vertical = ActionBarLayout.LayoutVerticalItems(GetLayout(), GetLayout().Edge == StringTable.CachedString232() ? bounceOffset - 42f + 2f : 2f, accentWidth, true, Media.State.Playing, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
+          rect = vertical.Find(MatchesBadgeKeyAlt).Value;
+        }
+        return new Rectangle(clipBounds.Left + (int)(rect.X * dpiScale), clipBounds.Top + (int)(rect.Y * dpiScale), (int)(rect.Width * dpiScale), (int)(rect.Height * dpiScale));
+      }
+      if (mode == HintMode.RestoreEye)
+      {
+        if (cardAnimation < 0.98) return Rectangle.Empty;
+        if (GetLayout().IsVertical()) return clipBounds;
+        return new Rectangle(clipBounds.Left + clipBounds.Width / 2 - (int)(17f * dpiScale), clipBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
+      }
+      return Rectangle.Empty;
+    }
+
+    private void AddClippedBounds(Graphics graphics, RectangleF bounds)
+    {
+      bounds = RectangleF.Intersect(bounds, graphics.ClipBounds);
+      if (bounds.IsEmpty) return;
+      PointF[] corners = { new PointF(bounds.Left, bounds.Top), new PointF(bounds.Right, bounds.Bottom) };
+      using (Matrix transform = graphics.Transform) transform.TransformPoints(corners);
+      blockedRegions.Add(RectangleF.FromLTRB(corners[0].X / dpiScale, corners[0].Y / dpiScale, corners[1].X / dpiScale, corners[1].Y / dpiScale));
+    }
+
+    private bool IsInteractivePoint(PointF point)
+    {
+      if (GetLayout().IsVertical()) return HitTest(point);
+      PointF absolute = point;
+      float width = GetBodyHeight() - 208f * (float)layoutProgress - GetLeftOffset();
+      point.X -= GetLeftOffset();
+      if (point.Y < 35f || point.Y >= 186f || point.X < 0f || point.X >= width) return false;
+      using (GraphicsPath outline = DockLayout.CreateOutline(width, 186f, GetLayout(), 1f))
+      {
+        if (!outline.IsVisible(point)) return false;
+      }
+      blockedRegions.Clear();
+      isHitTesting = true;
+      try { Paint(); }
+      finally { isHitTesting = false; }
+      if (blockedRegions.Exists(region => region.Contains(absolute))) return false;
+      if (new RectangleF(18f, 83f, 22f, 22f).Contains(point) || new RectangleF(width - 40f, 83f, 22f, 22f).Contains(point)) return false;
+      float total = 0f;
+      foreach (double sample in waveformSamples) total += (float)sample + 7f;
+      total -= 7f;
+      float x = width / 2f - total / 2f;
+      foreach (double sample in waveformSamples)
+      {
+        if (new RectangleF(x, 174f, (float)sample, 3.5f).Contains(point)) return false;
+        x += (float)sample + 7f;
+      }
+      return true;
+    }
+
+    private int GetActivePage()
+    { return !isDragging2 ? pageIndex2 : committedPage; }
+
+    private bool IsGestureActive()
+    { return isHidden || isItemSelected || isDragging2; }
+
+    private float GetSwipeLimit()
+    { return !GetLayout().IsVertical() ? GetTotalWidth() - 40 : Math.Max(150f, contentWidth - 16f); }
+
+    private void HandleMouseDown(MouseEventArgs e)
+    {
+      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasBridgeState() || IsActiveOwner() || isBusy || isCardPressed || isScrubbing || isDragging || isDragging2) return;
+      PointF point = new PointF(e.X / dpiScale, e.Y / dpiScale);
+      if (!IsInteractivePoint(point)) return;
+      isHidden = true;
+      listLoadedAt = listRefreshAt = DateTime.UtcNow;
+      dragOrigin = e.Location;
+      dragOffsetX = dragOffsetY = dragVelocity = 0d;
+      dragStartIndex = committedPage = pageIndex2;
+    }
+
+    private bool HandleMouseMove(MouseEventArgs e)
+    {
+      if (!isHidden && !isItemSelected) return false;
+      if ((e.Button & MouseButtons.Left) == 0) { EndDrag(); return true; }
+      double dx = (e.X - dragOrigin.X) / dpiScale;
+      if (isHidden)
+      {
+        if (Math.Abs(dx) < 4d) return false;
+        isHidden = false;
+        isItemSelected = true;
+        Capture = true;
+        isDragActive = true;
+      }
+      double dt = Math.Max(0.001, (DateTime.UtcNow - listRefreshAt).TotalSeconds);
+      double clamped = Math.Max(-GetSwipeLimit() * 0.96, Math.Min(GetSwipeLimit() * 0.96, dx));
+      dragVelocity = dragVelocity * 0.4 + (clamped - dragOffsetY) / dt * 0.6;
+      dragOffsetY = clamped;
+      listRefreshAt = DateTime.UtcNow;
+      committedPage = GetItemAt(dragOffsetX < 0d ? 1 : -1);
+      hotkeyListener.Rate = 120;
+      return true;
+    }
+
+    private void EndDrag()
+    {
+      if (!isItemSelected) { isHidden = false; return; }
+      if ((DateTime.UtcNow - listRefreshAt).TotalMilliseconds > 90d) dragVelocity = 0d;
+      bool commit = SpringMath.IsOutsideDeadZone(dragOffsetX, dragVelocity, (double)GetSwipeLimit());
+      dragDistance = commit ? Math.Sign(dragOffsetX) * GetSwipeLimit() : 0f;
+      if (!commit) committedPage = dragStartIndex;
+      isItemSelected = isHidden = false;
+      isDragging2 = true;
+      Capture = false;
+      isDragActive = true;
+    }
+
+    private void ResetDrag()
+    {
+      isItemSelected = isHidden = isDragging2 = false;
+      dragOffsetX = dragVelocity = 0d;
+      Capture = false;
+    }
+
+    private void SnapToPage(int page)
+    {
+      if (page == pageIndex2) return;
+      dragStartIndex = pageIndex2;
+      committedPage = page;
+      int steps = (Array.IndexOf(modeOrder, page) - Array.IndexOf(modeOrder, pageIndex2) + 5) % 5;
+      dragDistance = steps <= 2 ? -GetSwipeLimit() : GetSwipeLimit();
+      dragOffsetX = dragVelocity = 0d;
+      isDragging2 = true;
+      isItemSelected = isHidden = false;
+      hotkeyListener.Rate = 120;
+    }
+
+    private void StepMotion(double elapsed)
+    {
+      if (isItemSelected && (Control.MouseButtons & MouseButtons.Left) == 0) EndDrag();
+      if (isHidden && (Control.MouseButtons & MouseButtons.Left) == 0) isHidden = false;
+      if (isItemSelected) dragOffsetX = Easing.Damp(dragOffsetX, dragOffsetY, 65d, elapsed);
+      if (isDragging2)
+      {
+        SpringMath.StepSpring(ref dragOffsetX, ref dragVelocity, dragDistance, elapsed);
+        if (dragOffsetX == dragDistance && dragVelocity == 0d)
+        {
+          pageIndex2 = committedPage;
+          isDragging2 = false;
+          dragOffsetX = 0d;
+          contentVisibility = 1d;
+          lastRenderTime = DateTime.UtcNow.AddSeconds(-1d);
+        }
+      }
+      if (isItemSelected || isDragging2) isDragActive = true;
+      hotkeyListener.Rate = IsFrameStable() || IsGestureActive() || (bounceLevel > 0.001 && bounceLevel < 0.999) ? 120 : 60;
+    }
+
+    private void DrawPages(Graphics graphics, float width)
+    {
+      if (!isItemSelected && !isDragging2)
+      {
+        cornerRadius = (float)(rowCount * (1d - contentVisibility) * 14d);
+        GraphicsState state = graphics.Save();
+        graphics.TranslateTransform(cornerRadius, 0f);
+        DrawPage(graphics, width, pageIndex2, true);
+        graphics.Restore(state);
+        cornerRadius = 0f;
+        return;
+      }
+      int next = committedPage == dragStartIndex ? GetItemAt(dragOffsetX < 0d ? 1 : -1) : committedPage;
+      float offset = (float)dragOffsetX;
+      float span = offset < 0f ? GetSwipeLimit() : -GetSwipeLimit();
+      GraphicsState current = graphics.Save();
+      graphics.TranslateTransform(offset, 0f);
+      DrawPage(graphics, width, dragStartIndex, false);
+      graphics.Restore(current);
+      GraphicsState incoming = graphics.Save();
+      graphics.TranslateTransform(offset + span, 0f);
+      DrawPage(graphics, width, next, false);
+      graphics.Restore(incoming);
+      hitButtons.Clear();
+      clickAreas.Clear();
+      cornerRadius = 0f;
+    }
+
+    private void SendDiscordMessage(string message)
+    { if (AppState.DiscordEnabled && Discord.VoiceActive) Discord.SendCommand(message); }
+
+    private void DrawDiscordControls(Graphics graphics, float width)
+    {
+      if (!AppState.DiscordEnabled || !Discord.VoiceActive) return;
+      List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), width, true, layoutScale > 0.02, false, 7, false);
+      float x = items.Count != 0 ? items.Last().Value.Right + 4f : width / 2f;
+      string[] actions = { StringTable.CachedString219(), StringTable.CachedString220(), StringTable.CachedString221() };
+      string[] icons = { Discord.VoiceMuted ? StringTable.CachedString225() : StringTable.CachedString224(), Discord.VoiceDeafened ? StringTable.CachedString223() : StringTable.CachedString222(), StringTable.CachedString221() };
+      string[] tips = { GetLocalizedText(StringTable.CachedString230(), StringTable.CachedString231()), GetLocalizedText(StringTable.CachedString228(), StringTable.CachedString229()), GetLocalizedText(StringTable.CachedString226(), StringTable.CachedString227()) };
+      bool[] visible = { AppState.DiscordShowMute, AppState.DiscordShowDeafen, AppState.DiscordShowLeave };
+      for (int i = 0; i < 3; i++)
+      {
+        var invoker = new ActionInvoker();
+        invoker.Owner = this;
+        if (visible[i])
+        {
+          invoker.action = actions[i];
+          bool active = i == 0 ? Discord.VoiceMuted : i == 1 && Discord.VoiceDeafened;
+          DrawButton(graphics, StringTable.CachedString218() + invoker.action, icons[i], new RectangleF(x, 2f, 26f, 30f), invoker.Invoke, i == 2 || active ? Color.FromArgb(248, 111, 126) : GetColorAt(x + 13f), tips[i]);
+          x += 29f;
+        }
+      }
+    }
+
+    private void StopListening2()
+    { drawerOpen = false; Recognition.Stop(); }
+
+    private void NudgeLeft()
+    { AdjustLyricsOffset(-0.25, false); }
+
+    private void NudgeRight()
+    { AdjustLyricsOffset(0.25, false); }
+
+    private void ResetPosition()
+    { AdjustLyricsOffset(0d, true); }
+
+    private void OpenDataFolderOnClick()
+    { OpenDataFolder(); }
+  }
+}

@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds every project of the solution and runs the tests under Mono inside Xvfb.
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build Solution.sln -c Release -nologo -v q
+runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net452/xunit.console.exe"
+rm -f tests/results.xml
+status=0
+MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Release/net48/Tests.dll -xml tests/results.xml -noappdomain || status=$?
+python3 - <<'PY'
+import xml.etree.ElementTree as ET
+a = ET.parse("tests/results.xml").getroot().find("assembly")
+total, failed = int(a.get("total")), int(a.get("failed")) + int(a.get("errors", "0"))
+print(f"{total - failed - int(a.get('skipped'))} passed, {failed} failed")
+PY
+exit $status

@@ -54,14 +54,14 @@ namespace ActionBar {
             MainForm=login;
             // Only a valid session opens the main window; the new form becomes MainForm before the
             // login closes, so the thread keeps running.
-            login.A(delegate {
+            login.SignedIn+=delegate {
                 if(isExiting||!client.HasValidSession()) return;
                 Form c=Program.ControlMode?(Form)new ActionBar.MainForm():new App.MainForm();
                 MainForm=c;
                 login.Close();
                 c.Show();
                 refreshTimer.Start();
-            });
+            };
             login.Show();
         }
 

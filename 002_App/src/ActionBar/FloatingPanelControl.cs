@@ -9,7 +9,7 @@ using Localization;
 
 namespace ActionBar {
     internal sealed class FloatingPanelControl : Control {
-        readonly MainForm mainForm; readonly Action onChanged; readonly List<KeyValuePair<RectangleF, Action>> hitRegions=new List<KeyValuePair<RectangleF, Action>>();
+        readonly App.MainForm mainForm; readonly Action onChanged; readonly List<KeyValuePair<RectangleF, Action>> hitRegions=new List<KeyValuePair<RectangleF, Action>>();
         readonly Dictionary<string, float> toggleCurrent=new Dictionary<string, float>(), toggleTarget=new Dictionary<string, float>();
         readonly ItemAnimator previewAnimator=new ItemAnimator();
         bool draggingThumb, savePending;
@@ -19,7 +19,7 @@ namespace ActionBar {
         int sliderMin, sliderMax;
         RectangleF scrollTrack, scrollThumb, sliderBounds;
         DateTime saveAt;
-        internal FloatingPanelControl(MainForm owner, Action changed) {
+        internal FloatingPanelControl(App.MainForm owner, Action changed) {
             mainForm = owner;
             onChanged = changed;
             DoubleBuffered = true;
@@ -62,7 +62,7 @@ namespace ActionBar {
             if (savePending && DateTime.UtcNow >= saveAt) CompleteHide();
             // The host keeps calling AnimateFrame while Active is true. Every running animation,
             // drag or pending save must be listed here, or it stalls until the next input.
-            Active = draggingThumb || activeSlider != null || Math.Abs(scrollTarget - scroll) > .04 || Math.Abs(hintTarget - moreHintAlpha) > .5 / 100 || togglesMoving || savePending || previewAnimator.HasChanged();
+            Active = draggingThumb || activeSlider != null || Math.Abs(scrollTarget - scroll) > .04 || Math.Abs(hintTarget - moreHintAlpha) > .5 / 100 || togglesMoving || savePending || previewAnimator.HasChanged;
             Invalidate();
         }
         internal void CompleteHide() {

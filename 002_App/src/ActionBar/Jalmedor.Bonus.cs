@@ -12,11 +12,11 @@ namespace ActionBar
 {
 public sealed class VoiceOverlayForm:Form
 {
-readonly MainForm mainForm;
+readonly App.MainForm mainForm;
 readonly Timer timer=new Timer{Interval=33};
 readonly List<KeyValuePair<RectangleF,Action>> hitTargets=new List<KeyValuePair<RectangleF,Action>>();
 float fade,level;
-public VoiceOverlayForm(MainForm owner)
+public VoiceOverlayForm(App.MainForm owner)
 {
 mainForm=owner;
 Text=StringTable.VoiceWindowTitle();
@@ -107,7 +107,7 @@ if(e.KeyCode==Keys.Escape)Close();
 }
 void StopVoice()
 {
-if(mainForm.Voice.Enabled)mainForm.Voice.StopListening();
+if(mainForm.Voice.Enabled)mainForm.Voice.Stop();
 }
 }
 public sealed class AlertSpeaker:IDisposable

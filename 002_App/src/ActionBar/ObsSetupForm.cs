@@ -8,10 +8,10 @@ using App.Core;
 
 namespace ActionBar {
     sealed class ObsSetupForm : Form {
-        readonly MainForm owner; readonly TextBox passwordBox; readonly NumericUpDown portBox; readonly Button connectButton; readonly Label statusLabel;
+        readonly App.MainForm owner; readonly TextBox passwordBox; readonly NumericUpDown portBox; readonly Button connectButton; readonly Label statusLabel;
         bool busy;
         string Localize(string primary, string alternate) { return owner.GetLocalizedText(primary, alternate); }
-        internal ObsSetupForm(MainForm mainForm) {
+        internal ObsSetupForm(App.MainForm mainForm) {
             owner = mainForm; Text = global::Localization.StringTable.MM(); ClientSize = new Size(550, 436); BackColor = IconPainter.Ink; ForeColor = IconPainter.White; Font = new Font(TextPainter.FontName, 10); FormBorderStyle = FormBorderStyle.None; StartPosition = FormStartPosition.CenterParent; DoubleBuffered = true;
             Controls.Add(new Label { Text = global::Localization.StringTable.gz(), Left = 30, Top = 27, Width = 420, Height = 45, Font = new Font(TextPainter.FontName, 24, FontStyle.Bold) });
             Controls.Add(new Label { Text = Localize(global::Localization.StringTable.Mm(), global::Localization.StringTable.MN()), Left = 31, Top = 82, Width = 486, Height = 25, ForeColor = IconPainter.Gray });

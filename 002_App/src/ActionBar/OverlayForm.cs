@@ -15,7 +15,7 @@ using Localization;
 
 public sealed class OverlayForm: Form
 {
-    private readonly MainForm mainForm;
+    private readonly App.MainForm mainForm;
     private readonly Timer refreshTimer;
     private readonly TextBox searchBox;
     private readonly List<KeyValuePair<RectangleF, Action>> hitTargets = new();
@@ -35,11 +35,11 @@ public sealed class OverlayForm: Form
     /// installed or is already connected.
     /// </summary>
     internal bool ShouldUseVencord() => (forcedVencord ?? (vencordInstalled || mainForm.Discord.VencordConnected));
-    public OverlayForm(MainForm mainForm): this(mainForm, default)
+    public OverlayForm(App.MainForm mainForm): this(mainForm, default)
     {
     }
 
-    internal OverlayForm(MainForm mainForm, bool? forceVencord)
+    internal OverlayForm(App.MainForm mainForm, bool? forceVencord)
     {
         this.mainForm = mainForm;
         forcedVencord = forceVencord;
@@ -106,11 +106,11 @@ public sealed class OverlayForm: Form
             {
                 if (mainForm.AppState.DiscordEnabled)
                 {
-                    mainForm.Discord.B(mainForm.AppState); mainForm.DismissNotifications(StringTable.CachedString77());
+                    mainForm.Discord.Disconnect(mainForm.AppState); mainForm.DismissNotifications(StringTable.CachedString77());
                 }
                 else
                 {
-                    await mainForm.Discord.A(mainForm.AppState, true);
+                    await mainForm.Discord.UpdateStatus(mainForm.AppState, true);
                     if (!mainForm.Discord.VencordConnected)
                     {
                         // If the connect attempt did not leave the add-on connected, the user is

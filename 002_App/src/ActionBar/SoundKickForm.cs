@@ -12,7 +12,7 @@ namespace ActionBar
 {
     public sealed class SoundKickForm : Form
     {
-        private readonly MainForm mainForm;
+        private readonly App.MainForm mainForm;
         private readonly TextBox channelBox;
         private readonly Timer fadeTimer;
         private readonly List<KeyValuePair<RectangleF, Action>> hitTargets = new List<KeyValuePair<RectangleF, Action>>();
@@ -30,7 +30,7 @@ namespace ActionBar
         
         private string Localize(string text, string fallback) => mainForm.GetLocalizedText(text, fallback);
 
-        public SoundKickForm(MainForm e)
+        public SoundKickForm(App.MainForm e)
         {
             mainForm = e;
             KickChannelNotifier.NormalizeSettings(e.AppState);

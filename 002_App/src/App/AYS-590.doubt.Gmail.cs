@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
+using ActionBar;
 using Localization;
 
 namespace App {
@@ -134,9 +135,9 @@ namespace App {
       Invalidate();
       try {
         // Settings are saved only on success. A failure leaves the stored state as it was.
-        await Ctx.Gmail.Link(Ctx.AppState, LinkCts.Token);
+        await Ctx.Gmail.ConnectAsync(Ctx.AppState, LinkCts.Token);
         Ctx.SaveSettings();
-      } catch (ServiceException ex) {
+      } catch (SessionException ex) {
         Notice = T(ex.Reason);
       } catch (OperationCanceledException) {
         Notice = T(StringTable.CachedString501(), StringTable.CachedString502());
@@ -224,7 +225,7 @@ namespace App {
     }
 
     private void Unlink() {
-      Ctx.Gmail.Unlink(Ctx.AppState);
+      Ctx.Gmail.Disconnect(Ctx.AppState);
       Ctx.DismissNotifications(StringTable.CachedString192());
       Ctx.SaveSettings();
     }

@@ -1,3 +1,4 @@
+using ActionBar;
 using Localization;
 using System;
 using System.Collections.Generic;
@@ -43,7 +44,7 @@ namespace App
                             // body is read.
                             if (response.Content.Headers.ContentLength is long len1 && len1 > 2097152)
                             {
-                                throw new ServiceException(StringTable.sx());
+                                throw new SessionException(StringTable.sx());
                             }
 
                             string body;
@@ -59,7 +60,7 @@ namespace App
                                     // 8192-byte chunk would exceed it and throw.
                                     if (contentStream.Length + n > 2097152)
                                     {
-                                        throw new ServiceException(StringTable.sx());
+                                        throw new SessionException(StringTable.sx());
                                     }
                                     contentStream.Write(buffer, 0, n);
                                 }
@@ -99,7 +100,7 @@ namespace App
                                     }
                                 }
                                 catch { }
-                                throw new ServiceException(message);
+                                throw new SessionException(message);
                             }
 
                             // Only a successful status reaches here; the body is parsed as a JSON
@@ -124,7 +125,7 @@ namespace App
             // A missing or unknown kind fails with the same message as a missing field.
             if (!fields.TryGetValue(StringTable.Ee(), out string kind) || (kind != StringTable.EF() && kind != StringTable.Ef()))
             {
-                throw new ServiceException(StringTable.EG());
+                throw new SessionException(StringTable.EG());
             }
 
             var requiredKeys = kind == StringTable.EF()
@@ -136,7 +137,7 @@ namespace App
                 // Empty values count as missing.
                 if (!fields.TryGetValue(key, out var value) || string.IsNullOrEmpty(value))
                 {
-                    throw new ServiceException(StringTable.EG());
+                    throw new SessionException(StringTable.EG());
                 }
                 result[key] = value;
             }
@@ -151,7 +152,7 @@ namespace App
             // value is sent as the bearer token.
             if (credentials == null || !global::ActionBar.OAuthClient.Instance.HasValidSession())
             {
-                throw new ServiceException(StringTable.CachedString181());
+                throw new SessionException(StringTable.CachedString181());
             }
 
             return await TokenRequester.PostFormAsync(StringTable.sZ(), AuthFlow.ValidateFields(fields), credentials.Access, cancel);
@@ -324,7 +325,7 @@ namespace App
                         {
                             if (!string.IsNullOrEmpty(errorText))
                             {
-                                throw new ServiceException(StringTable.CachedString67());
+                                throw new SessionException(StringTable.CachedString67());
                             }
                             return code;
                         }

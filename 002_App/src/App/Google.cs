@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using Localization;
+using ActionBar;
 namespace App
 {
     /// <summary>
@@ -83,11 +84,11 @@ namespace App
             // Any one of these makes the response unusable: an access token outside 10 to 16384
             // characters, a lifetime under 60 seconds or not a number, or a scope list that lacks
             // the requested scope. An empty scope string is accepted.
-            if (access.Length < 10 || access.Length > 16384 || !Int32.TryParse (JsonReader.GetString (response, StringTable.ER ()), out expiresIn) || expiresIn < 60 || scope.Length > 0 && !scope.Split (new char[] { ' ' }).Contains (StringTable.EM ())) { throw new ServiceException (StringTable.EG ()); }
+            if (access.Length < 10 || access.Length > 16384 || !Int32.TryParse (JsonReader.GetString (response, StringTable.ER ()), out expiresIn) || expiresIn < 60 || scope.Length > 0 && !scope.Split (new char[] { ' ' }).Contains (StringTable.EM ())) { throw new SessionException (StringTable.EG ()); }
             // A refresh response may omit the refresh token, so the previous one is kept.
             if (refresh.Length == 0 && previous != null) { refresh = previous.Refresh; }
             // An initial sign-in with no refresh token therefore fails.
-            if (refresh.Length == 0 || refresh.Length > 16384) { throw new ServiceException (StringTable.CachedString181 ()); }
+            if (refresh.Length == 0 || refresh.Length > 16384) { throw new SessionException (StringTable.CachedString181 ()); }
             // The lifetime is capped at one day. For example, expiresIn 3600 means expiry one hour
             // from now.
             return new AuthTokens { Access = access, Refresh = refresh, Expires = DateTime.UtcNow.AddSeconds (Math.Min (expiresIn, 86400.0)), Email = previous == null ? StringTable.CachedString3 () : previous.Email };
@@ -107,7 +108,7 @@ namespace App
         public async Task SignInAsync (CancellationToken cancel)
         {
             ClientCredentials clientConfig = ClientCredentials.Default ();
-            if (clientConfig == null) { throw new ServiceException (StringTable.dz ()); }
+            if (clientConfig == null) { throw new SessionException (StringTable.dz ()); }
             AuthTokens received = await OAuthFlow.AuthorizeAsync (clientConfig, cancel);
             AuthTokens signedIn = received;
             Dictionary<string, object> response = await TokenRequester.PostFormAsync (StringTable.Td (), null, signedIn.Access, cancel);
@@ -115,7 +116,7 @@ namespace App
             // The account email comes from the user-info call, not from the token response.
             // Anything empty or over 254 characters aborts the sign-in before storage.
             signedIn.Email = JsonReader.GetString (userInfo, StringTable.TE ());
-            if (signedIn.Email.Length == 0 || signedIn.Email.Length > 254) { throw new ServiceException (StringTable.EG ()); }
+            if (signedIn.Email.Length == 0 || signedIn.Email.Length > 254) { throw new SessionException (StringTable.EG ()); }
             // Cancellation is checked before anything is stored. A cancelled sign-in leaves both
             // the stored token and the in-memory token unchanged.
             cancel.ThrowIfCancellationRequested ();
@@ -127,14 +128,14 @@ namespace App
         {
             // Requests made before sign-in, or after sign-out, fail here instead of attempting a
             // refresh.
-            if (!this.Linked) { throw new ServiceException (StringTable.CachedString181 ()); }
+            if (!this.Linked) { throw new SessionException (StringTable.CachedString181 ()); }
             DateTime expires = this.token.Expires;
             DateTime now = DateTime.UtcNow;
             // The cached token is reused only with more than a minute left. A token about to lapse
             // is refreshed before a request can fail with it.
             if (expires > now.AddMinutes (1.0) && this.token.Access.Length > 0) { return this.token.Access; }
             ClientCredentials clientConfig = ClientCredentials.Default ();
-            if (clientConfig == null) { throw new ServiceException (StringTable.dz ()); }
+            if (clientConfig == null) { throw new SessionException (StringTable.dz ()); }
             Dictionary<string, object> response = await AuthFlow.RequestTokenAsync (new Dictionary<string, string> { { StringTable.EA (), clientConfig.ClientId }, { StringTable.Ef (), this.token.Refresh }, { StringTable.Ee (), StringTable.Ef () } }, cancel);
             Dictionary<string, object> refreshResponse = response;
             AuthTokens refreshed = OAuthFlow.ToTokenInfo (refreshResponse, this.token);

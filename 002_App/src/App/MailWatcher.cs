@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
+using ActionBar;
 using App.LiveMonitor;
 using static Localization.StringTable;
 
@@ -113,7 +114,7 @@ namespace App {
     }
 
     public async Task ConnectAsync(AppSettings settings, CancellationToken cancel) {
-      if (!settings.GmailBrokerConsent) throw new ServiceException(CachedString482());
+      if (!settings.GmailBrokerConsent) throw new SessionException(CachedString482());
       int started = generation;
       Status = CachedString483();
       try {
@@ -123,7 +124,7 @@ namespace App {
           SetEnabled(settings, true);
           LinkChanged?.Invoke();
         }
-      } catch (ServiceException e) {
+      } catch (SessionException e) {
         Status = e.Reason;
         throw;
       } catch (OperationCanceledException) {
@@ -131,7 +132,7 @@ namespace App {
         throw;
       } catch {
         Status = CachedString1409();
-        throw new ServiceException(CachedString1409());
+        throw new SessionException(CachedString1409());
       }
     }
 
@@ -147,7 +148,7 @@ namespace App {
       string token = await Account.GetAccessTokenAsync(cancel);
       try {
         return await TokenRequester.PostFormAsync(url, null, token, cancel);
-      } catch (ServiceException e) {
+      } catch (SessionException e) {
         // Only this one failure reason gets a single retry with a fresh token. Any other failure,
         // or a failure on the retry, propagates.
         if (e.Reason != CachedString484()) throw;
@@ -253,7 +254,7 @@ namespace App {
           ShowNextNotification(settings);
         }
       } catch (OperationCanceledException) {
-      } catch (ServiceException e) {
+      } catch (SessionException e) {
         if (started == generation) {
           Status = e.Reason;
           failures++;

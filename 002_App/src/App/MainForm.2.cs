@@ -36,7 +36,7 @@ public partial class MainForm : Form {
         }
         if (historyStore.Entries.Count == 0) {
             TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString158(), StringTable.CachedString159()), 51f, 73f, bz - 65f, 37f, 9f, this.GetMutedColor(), false, false, true, false);
-            this.DrawLinkButton(bw, this.GetLocalizedText(StringTable.CachedString160(), StringTable.CachedString161()), new RectangleF(51f, 119f, bz - 68f, 28f), RefreshAsync2, true, by);
+            this.DrawTextButton(bw, this.GetLocalizedText(StringTable.CachedString160(), StringTable.CachedString161()), new RectangleF(51f, 119f, bz - 68f, 28f), RefreshAsync2, true, by);
         } else {
             // History is re-clamped on every draw because entries can be removed between frames.
             historyIndex = Math.Min(historyIndex, Math.Max(0, historyStore.Entries.Count - 3));
@@ -47,20 +47,21 @@ public partial class MainForm : Form {
                 var entry = historyStore.Entries[cd + historyIndex];
                 RectangleF ce = new RectangleF(51f + cd * (cc + 4f), 74f, cc, 51f);
                 TextPainter.FillRoundedRect(bw, ce, this.GetCardColor(), 8f);
-                if (entry.gB != null) {
+                if (entry.Thumbnail != null) {
                     // The clip is reset through Save/Restore so the rounded clip for one thumbnail
                     // cannot leak into the next card or into the right half.
                     GraphicsState cf = bw.Save();
                     using (GraphicsPath cg = TextPainter.CreateRoundedPath(ce, 8f)) {
                         bw.SetClip(cg);
                     }
-                    bw.DrawImage(entry.gB, ce);
+                    bw.DrawImage(entry.Thumbnail, ce);
                     bw.Restore(cf);
                 }
-                // The lambda captures the loop-local entry, so each card replays its own capture.
-                if (by) this.AddHitArea(ce, () => historyStore.A(entry));
+                // Each card gets its own copier holding the loop-local entry, so each card copies
+                // its own capture.
+                if (by) this.AddHitArea(ce, new ImageCopier { entry = entry, owner = this }.CopyToClipboard);
             }
-            this.DrawLinkButton(bw, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(51f, 130f, bz - 68f, 23f), OpenDataFolderOnClick, false, by);
+            this.DrawTextButton(bw, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(51f, 130f, bz - 68f, 23f), OpenDataFolderOnClick, false, by);
         }
         // right: Copies
         if (ca == 0) { TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString164(), StringTable.CachedString165()), bz + 13f, 73f, bz - 65f, 44f, 9f, this.GetMutedColor(), false, false, true, false); return; }
@@ -78,7 +79,7 @@ public partial class MainForm : Form {
             // 83.5.
             float cm = 70f + (float) (cl - panelAnimationLevel) * 27f;
             RectangleF cn = new RectangleF(bz + 13f, cm, bz - 65f, 24f);
-            var co = this.AnimateHover(StringTable.CachedString166() + entry.Key, cn);
+            var co = this.GetHoverLevel(StringTable.CachedString166() + entry.Key, cn);
             TextPainter.FillRoundedRect(bw, cn, BlendColor(this.GetCardColor(), Color.FromArgb(56, 71, 88), (float) (co * 0.65)), 7f);
             if (entry.Thumbnail != null) bw.DrawImage(entry.Thumbnail, new RectangleF(cn.X + 5f, cm + 3f, 18f, 18f));
             else TextPainter.DrawText(bw, entry.Kind == StringTable.CachedString167() ? StringTable.CachedString169() : StringTable.CachedString168(), cn.X + 4f, cm, 24f, 24f, 8f, IconPainter.Mint, true, true, false, false);
@@ -118,7 +119,7 @@ public partial class MainForm : Form {
 
     private void DrawTray(Graphics bw, float bx) {
         RectangleF by = ToolbarLayout.MinusButtonBounds(bx);
-        this.DrawHoverIcon(bw, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), by, new RectangleF(by.X + 3, 9f, 16f, 16f), this.GetIconColorAt(by.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
+        this.DrawHoverIcon(bw, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), by, new RectangleF(by.X + 3, 9f, 16f, 16f), this.GetBarForeColor(by.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
         this.AddHitArea(by, RefreshMuteState);
     }
     private void ResetHover() {
@@ -130,7 +131,7 @@ public partial class MainForm : Form {
     /// In preview a synthetic pressed point stands in for the mouse.
     /// </summary>
     private float AnimateHover(string bw, RectangleF bx, string by) {
-        bool bz = Program.Preview && pressedPoint != null ? bx.Contains(pressedPoint.Value) : this.IsHovered(bx);
+        bool bz = Program.Preview && pressedPoint != null ? bx.Contains(pressedPoint.Value) : this.IsCursorOver(bx);
         double ca;
         serviceLevels.TryGetValue(StringTable.CachedString178() + bw, out ca);
         // Easing.Damp moves toward 1 while hovered and toward 0 otherwise. It uses rate 22 and
@@ -204,7 +205,7 @@ public partial class MainForm : Form {
         pendingSourceText = by; pendingSince = DateTime.UtcNow.AddSeconds(-1); pendingAnimation = 1; serviceLevels[StringTable.CachedString178() + by] = 1;
         // pressedPoint is cleared in finally. If it stayed set, later live hover checks would keep
         // using the fake point.
-        try { this.CaptureToFile(bw, true, 0); } finally { pressedPoint = null; }
+        try { this.RenderSnapshot(bw, true, 0); } finally { pressedPoint = null; }
     }
     public bool TrySetFocusTime(string bw) { int bx; if (!DurationParser.TryParseDuration(bw, out bx)) return false; this.SetFocusSeconds(bx); return true; }
     private void SetFocusSeconds(int bw) {
@@ -275,7 +276,7 @@ public partial class MainForm : Form {
         lastRequestTime = DateTime.UtcNow;
         lastResponseTime = DateTime.UtcNow;
         searchQuery = StringTable.CachedString3();
-        lastQueryText = StringTable.CachedString3();
+        activeQuery = StringTable.CachedString3();
         pendingQuery = StringTable.CachedString3();
         displayQuery = StringTable.CachedString3();
         hitButtons = new List<KeyValuePair<RectangleF, Action>>();
@@ -297,7 +298,7 @@ public partial class MainForm : Form {
         monitorIndex = bx;
         if (bw == null) {
             AppState = AppSettings.Load();
-            Recognition = new VoiceRecorder();
+            Recognition = new VoiceRecorder((token, level) => AudioCapture.RecordAudio(token, level, 4), RecognizeSongAsync, (token, level) => AudioCapture.RecordAudio(token, level, 8));
             Translator = new TranslationSession();
             Copies = new ClipboardMonitor();
             historyStore = new CaptureHistory(null);
@@ -322,7 +323,7 @@ public partial class MainForm : Form {
             Telegram.AddAvatarHandler(new Action(UpdateTelegramLink));
             Twitch = new AlertHub(null);
             Twitch.AddAlertHandler(new Action<Notification>(OnNotificationReceived));
-            YouTube = new ChannelMonitor(null);
+            YouTube = new VideoChannelMonitor(null);
             YouTube.AddChangeHandler(new Action<Notification>(OnNotificationReceived));
             YouTube.AddChangeHandler(new Action(RequestRedraw));
             WhatsApp = new WhatsAppSession();
@@ -331,16 +332,16 @@ public partial class MainForm : Form {
             WhatsApp.AddChatImageUpdated(new Action<string>(RefreshWhatsAppAvatar));
             WhatsApp.AddChatImageUpdated(new Action(UpdateWhatsAppLink));
             Discord = new NotificationWatcher();
-            Discord.AddRefreshRequested(new Action(InvokeSafely));
-            Discord.AddCatalogChanged(new Action(RefreshLayout));
-            Discord.AddCatalogChanged(new Action<Notification>(OnNotificationReceived));
+            Discord.RefreshRequested += new Action(InvokeSafely);
+            Discord.CatalogChanged += new Action(RefreshLayout);
+            Discord.MessageReceived += new Action<Notification>(OnNotificationReceived);
             Kick = new KickChannelNotifier(null);
-            Kick.AddNotified(new Action<Notification>(OnNotificationReceived));
+            Kick.Notified += new Action<Notification>(OnNotificationReceived);
             Voice = new VoiceListener();
             Voice.SetCommands(AppState);
-            Voice.CommandRecognized(new Action<VoiceCommand>(OnVoiceCommandAsync));
-            Voice.CommandRecognized(new Action(HideOverlay));
-            Voice.GoogleRequested(new Action(ShowOverlay));
+            Voice.CommandReceived += new Action<VoiceCommand>(OnVoiceCommandAsync);
+            Voice.CommandRecognized += new Action(HideOverlay);
+            Voice.GoogleRequested += new Action(ShowOverlay);
             Audio = new AudioMeter();
             Focus = new CountdownState(AppState.FocusMinutes) { Left = AppState.TimerSeconds };
         } else {
@@ -375,14 +376,13 @@ public partial class MainForm : Form {
         using (Graphics bz = CreateGraphics()) dpiScale = lastScale = Math.Max(1, bz.DpiX / 96f);
         if (bw == null) {
             ContextMenuStrip cb = new ContextMenuStrip();
-            cb.Items.Add(StringTable.CachedString184(), null, OnTrayMenuOpen);
-            cb.Items.Add(StringTable.CachedString185(), null, (sender, ev) => Program.A());
+            cb.Items.Add(StringTable.CachedString184(), null, OnSettingsMenuClick);
+            cb.Items.Add(StringTable.CachedString185(), null, OnRestoreMenuClick);
             cb.Items.Add(StringTable.CachedString186(), null, (sender, ev) => SetMuted(!AppState.NotificationsMuted));
             cb.Items.Add(new ToolStripSeparator());
             cb.Items.Add(StringTable.CachedString187(), null, (sender, ev) => Environment.Exit(0));
-            // The menu is rebuilt every time it opens so its labels reflect the current state. It
-            // is also built once up front.
-            cb.Opening += (sender, ev) => BuildTrayMenu(cb);
+            // The menu is built once up front. The update item it adds refreshes its label and
+            // visibility every time the menu opens, so they reflect the current state.
             BuildTrayMenu(cb);
             trayIcon = new NotifyIcon { Icon = Icon, Text = StringTable.CachedString182(), ContextMenuStrip = cb, Visible = true };
             trayIcon.DoubleClick += (sender, ev) => SetLocked(false);
@@ -399,21 +399,22 @@ public partial class MainForm : Form {
             refreshTimer.Tick += (sender, ev) => {
                 // Timer ticks are posted through BeginInvoke, and skipped once the window is
                 // disposed.
-                if (!IsDisposed) BeginInvoke(new Action(ResetStatus));
+                if (!IsDisposed) BeginInvoke(new Action(OnTimerTick));
             };
             refreshTimer.Start();
         }
-        MouseDown += OnMouseDown;
+        MouseDown += OnFormMouseDown;
         MouseMove += OnFileMouseDown;
-        MouseUp += OnMouseUp;
-        MouseWheel += OnMouseWheel;
-        MouseClick += OnMouseClick;
-        MouseDoubleClick += OnMouseDoubleClick;
-        DragEnter += OnDragEnter;
-        DragOver += OnDragOver;
-        DragLeave += OnDragLeave;
-        DragDrop += OnDragDrop;
+        MouseUp += OnFormMouseUp;
+        MouseWheel += OnFormMouseWheel;
+        MouseClick += OnFormMouseClick;
+        MouseDoubleClick += OnFormDoubleClick;
+        DragEnter += OnFormDragEnter;
+        DragOver += OnFormDragOver;
+        DragLeave += OnFormDragLeave;
+        DragDrop += OnFormDragDrop;
         Shown += (sender, ev) => ResetHover();
+        Load += new LoadHandler { owner = this, parent = bw }.OnFormLoad;
     }
     public string GetLocalizedText(string bw, string bx) { return IconPainter.ResolveText(AppState, bw, bx); }
     protected override bool ShowWithoutActivation { get { return true; } }
@@ -441,7 +442,7 @@ public partial class MainForm : Form {
     private void HandleClose() { this.SyncWindowState(true);
         // When bridge state exists, the close is handed to channelState and no window is forced
         // topmost.
-        if (HasBridgeState()) { primaryWindow.channelState.D(); return; } foreach (MainForm bw in this.AllWindows()) { NativeMethods.ForceTopmost(bw); if (bw.previewForm != null) NativeMethods.ForceTopmost(bw.previewForm); } if (primaryWindow.channelState != null) primaryWindow.channelState.D(); }
+        if (HasBridgeState()) { primaryWindow.channelState.RefreshOverlays(); return; } foreach (MainForm bw in this.AllWindows()) { NativeMethods.ForceTopmost(bw); if (bw.previewForm != null) NativeMethods.ForceTopmost(bw.previewForm); } if (primaryWindow.channelState != null) primaryWindow.channelState.RefreshOverlays(); }
     public void SaveSettings() {
         try { AppState.Save(); } catch (Exception bw) { Program.LogException(bw); this.ShowNotice(this.GetLocalizedText(StringTable.CachedString188(), StringTable.CachedString189())); }
     }
@@ -476,7 +477,7 @@ public partial class MainForm : Form {
     public void OpenSettings() {
         if (primaryWindow != this) { primaryWindow.OpenSettings(); return; }
         foreach (MainForm bw in this.AllWindows()) { bw.isDragActive = false; bw.animationStart = DateTime.UtcNow.AddMilliseconds(750); }
-        if (trayMenu == null || trayMenu.IsDisposed) trayMenu = new OverlayForm(this);
+        if (trayMenu == null || trayMenu.IsDisposed) trayMenu = new LiveMonitor.OverlayForm(this);
         trayMenu.ShowAtCursor();
         ResetBridge();
         if (Program.OpenConnections) { trayMenu.SelectCategory(1); Program.OpenConnections = false; }
@@ -508,7 +509,7 @@ public partial class MainForm : Form {
         if (bw) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm bx in this.AllWindows()) { bx.drawerOpen = false; bx.showTranslation = false; bx.isPanelOpen = false; } }
         foreach (MainForm by in this.AllWindows()) { by.isBusy = bw; by.isDragActive = false; by.hoverUntil = DateTime.MaxValue; by.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
         // Unstowing always clears ghost mode and saves.
-        if (!bw) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.C(); }
+        if (!bw) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.FinishRestoreEye(); }
     }
     public void Restore() { this.SetStowed(false); if (isLocked) this.ExitGhostMode(); }
     private void SeekAudio(float bw) {

@@ -140,7 +140,7 @@ namespace App
 
 		private int GetItemAt(int offset)
 		{
-			return this.modeOrder[(Array.IndexOf<int>(this.modeOrder, this.pageIndex2) + offset + 5) % 5];
+			return MainForm.modeOrder[(Array.IndexOf<int>(MainForm.modeOrder, this.pageIndex2) + offset + 5) % 5];
 		}
 
 		private void SnapToPageWrapped(int index)
@@ -190,7 +190,7 @@ namespace App
 					bool flag = this.activeDrawerKey == null;
 					if (flag)
 					{
-						bool flag2 = this.GetLayout().A() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().A() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.isAccentLocked ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().A() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
+						bool flag2 = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.isAccentLocked ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
 						bool flag3 = !flag2;
 						if (flag3)
 						{
@@ -200,7 +200,7 @@ namespace App
 						bool flag4 = flag2 && !this.isPlaying;
 						if (flag4)
 						{
-							bool flag5 = this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.A(DateTime.UtcNow);
+							bool flag5 = this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.IsActive(DateTime.UtcNow);
 							if (flag5)
 							{
 								bool flag6 = !this.IsActiveOwner() && !this.HasBridgeState() && !this.Locked && !this.isBusy && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart;
@@ -259,13 +259,13 @@ namespace App
 						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 0.0, 0.18);
 					}
 					this.copiesTarget = MainForm.Approach(this.copiesTarget, (double)this.Voice.Level, 0.3);
-					bool flag14 = this.activeCall != null && this.activeCall.Kind == StringTable.CachedString192() && !this.activeCall.A(DateTime.UtcNow) && this.cardOffset < 0.005;
+					bool flag14 = this.activeCall != null && this.activeCall.Kind == StringTable.CachedString192() && !this.activeCall.IsActive(DateTime.UtcNow) && this.cardOffset < 0.005;
 					if (flag14)
 					{
 						this.activeCall.Dispose();
 						this.activeCall = null;
 					}
-					bool flag15 = this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.A(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isBusy && !this.Voice.State.Visible;
+					bool flag15 = this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isBusy && !this.Voice.State.Visible;
 					if (flag15)
 					{
 						this.cardOffset = MainForm.Approach(this.cardOffset, 1.0, 0.2);
@@ -284,14 +284,14 @@ namespace App
 					this.accentColor2 = ColorExtractor.Blend(this.accentColor2, this.activeColor, 0.1);
 					for (int i = 0; i < 5; i++)
 					{
-						this.waveformSamples[i] = Easing.Damp(this.waveformSamples[i], (double)((this.GetActivePage() == this.modeOrder[i]) ? 19 : 6), 32.0, deltaSeconds);
+						this.waveformSamples[i] = Easing.Damp(this.waveformSamples[i], (double)((this.GetActivePage() == MainForm.modeOrder[i]) ? 19 : 6), 32.0, deltaSeconds);
 					}
 					this.OnRecognitionTick();
 					this.UpdateAnimations();
 					bool flag16 = this.primaryWindow == this;
 					if (flag16)
 					{
-						this.Audio.A(this.Media.State.Playing);
+						this.Audio.Update(this.Media.State.Playing);
 					}
 					for (int j = 4; j > 0; j--)
 					{
@@ -310,9 +310,9 @@ namespace App
 					if (flag17)
 					{
 						this.pendingQuery = this.searchQuery;
-						this.displayQuery = this.searchArtist;
+						this.displayQuery = this.activeQuery;
 						this.searchQuery = this.Media.State.Title;
-						this.searchArtist = this.Media.State.Artist;
+						this.activeQuery = this.Media.State.Artist;
 						this.lastRequestTime = DateTime.UtcNow;
 						this.currentLineIndex = -2;
 						this.fallbackLineIndex = 0;
@@ -382,7 +382,7 @@ namespace App
 						bool flag23 = this.HasBridgeState();
 						if (flag23)
 						{
-							this.primaryWindow.channelState.D();
+							this.primaryWindow.channelState.RefreshOverlays();
 						}
 						else
 						{
@@ -527,7 +527,7 @@ namespace App
 			this.currentArtist = StringTable.CachedString3();
 			for (int i = 0; i < 5; i++)
 			{
-				this.waveformSamples[i] = ((this.modeOrder[i] == page) ? 19 : 6);
+				this.waveformSamples[i] = ((MainForm.modeOrder[i] == page) ? 19 : 6);
 			}
 			this.toastUntilUtc = DateTime.MinValue;
 			this.activeDrawerKey = path;
@@ -537,17 +537,17 @@ namespace App
 
 		private Color GetForeColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().B().GetBrightness() > 0.65f ? Color.FromArgb(25, 31, 42) : IconPainter.White, accentColor, (float)fadeInLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(25, 31, 42) : IconPainter.White, accentColor, (float)fadeInLevel);
 		}
 
 		private Color GetMutedColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().B().GetBrightness() > 0.65f ? Color.FromArgb(77, 87, 103) : IconPainter.Gray, accentColor, (float)fadeInLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(77, 87, 103) : IconPainter.Gray, accentColor, (float)fadeInLevel);
 		}
 
 		private Color GetCardColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().B().GetBrightness() > 0.65f ? Color.FromArgb(215, 223, 235) : IconPainter.Card, Color.FromArgb(210, 237, 240, 242), (float)fadeInLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(215, 223, 235) : IconPainter.Card, Color.FromArgb(210, 237, 240, 242), (float)fadeInLevel);
 		}
 
 		private static Color BlendColor(Color from, Color to, float amount)
@@ -564,7 +564,7 @@ namespace App
 			bool flag = !this.Visible || this.IsDisposed;
 			if (!flag)
 			{
-				bool flag2 = this.GetLayout().A();
+				bool flag2 = this.GetLayout().IsSideEdge();
 				if (flag2)
 				{
 					this.RecalculateLayout();
@@ -886,14 +886,14 @@ namespace App
 			bool flag = key == StringTable.CachedString179();
 			if (flag)
 			{
-				TextPainter.DrawText(g, this.AppState.Now.ToString(StringTable.CachedString198(), CultureInfo.InvariantCulture), bounds.X - (float)(this.GetLayout().A() ? 0 : 6), bounds.Y, bounds.Width + (float)(this.GetLayout().A() ? 0 : 12), bounds.Height, this.GetLayout().A() ? 8f : 10.5f, color, true, true, false, false);
+				TextPainter.DrawText(g, this.AppState.Now.ToString(StringTable.CachedString198(), CultureInfo.InvariantCulture), bounds.X - (float)(this.GetLayout().IsSideEdge() ? 0 : 6), bounds.Y, bounds.Width + (float)(this.GetLayout().IsSideEdge() ? 0 : 12), bounds.Height, this.GetLayout().IsSideEdge() ? 8f : 10.5f, color, true, true, false, false);
 			}
 			else
 			{
 				bool flag2 = key == StringTable.CachedString180();
 				if (flag2)
 				{
-					TextPainter.DrawText(g, this.Weather.Temperature, bounds.X, bounds.Y, bounds.Width, bounds.Height, this.GetLayout().A() ? 8f : 10f, color, true, true, false, false);
+					TextPainter.DrawText(g, this.Weather.Temperature, bounds.X, bounds.Y, bounds.Width, bounds.Height, this.GetLayout().IsSideEdge() ? 8f : 10f, color, true, true, false, false);
 				}
 				else
 				{
@@ -957,7 +957,7 @@ namespace App
 													string command = key.Substring(8);
 													this.DrawButton(g, key, (command == StringTable.CachedString219()) ? (this.Discord.VoiceMuted ? StringTable.CachedString225() : StringTable.CachedString224()) : ((command == StringTable.CachedString220()) ? (this.Discord.VoiceDeafened ? StringTable.CachedString223() : StringTable.CachedString222()) : StringTable.CachedString221()), bounds, delegate()
 													{
-														this.Discord.A(command);
+														this.Discord.IsChatConnected(command);
 													}, (command == StringTable.CachedString221()) ? Color.FromArgb(248, 111, 126) : color, (command == StringTable.CachedString219()) ? this.GetLocalizedText(StringTable.CachedString230(), StringTable.CachedString231()) : ((command == StringTable.CachedString220()) ? this.GetLocalizedText(StringTable.CachedString228(), StringTable.CachedString229()) : this.GetLocalizedText(StringTable.CachedString226(), StringTable.CachedString227())));
 												}
 												else
@@ -996,7 +996,7 @@ namespace App
 			this.DrawIconButton(g, StringTable.CachedString197(), new RectangleF(18f, 83f, 22f, 22f), new Action(this.PreviousTrack));
 			for (int j = 0; j < 5; j++)
 			{
-				int mode = this.modeOrder[j];
+				int mode = MainForm.modeOrder[j];
 				float segmentWidth = (float)this.waveformSamples[j];
 				TextPainter.FillRoundedRect(g, new RectangleF(x, (float)(GetCurrentHeight() - 12), segmentWidth, 3.5f), (this.GetActivePage() == mode) ? this.GetForeColor() : MainForm.BlendColor(this.GetMutedColor(), Color.FromArgb(65, 70, 83), 0.45f), 1.7f);
 				this.AddHitArea(new RectangleF(x - 5f, (float)(GetCurrentHeight() - 22), segmentWidth + 10f, 20f), new Action(delegate()

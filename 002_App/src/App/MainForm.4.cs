@@ -15,7 +15,7 @@ namespace App {
         private static extern bool DestroyIcon(System.IntPtr handle);
 
         private void DrawIconButton(System.Drawing.Graphics graphics, string icon, System.Drawing.RectangleF bounds, System.Action onClick) {
-            var progress = (float)AnimateHover(StringTable.CachedString233() + icon, bounds);
+            var progress = (float)GetHoverLevel(StringTable.CachedString233() + icon, bounds);
             var fill = fadeInLevel > .5 ? Color.FromArgb(28, GetForeColor()) : Color.FromArgb(80 + (int)(progress * 70f), 100, 109, 125);
             TextPainter.FillRoundedRect(graphics, bounds, fill, 11f);
             if (progress > .01 && fadeInLevel < .5) {
@@ -24,7 +24,7 @@ namespace App {
             IconPainter.DrawIcon(graphics, icon,
                 new System.Drawing.RectangleF(bounds.X + 4f,
                     bounds.Y + 4f, 14f, 14f), GetForeColor(), 1.8f);
-            this.RegisterClick(new System.Drawing.RectangleF(bounds.X - 5f, bounds.Y - 7f, 32f, 36f), onClick);
+            this.AddHitArea(new System.Drawing.RectangleF(bounds.X - 5f, bounds.Y - 7f, 32f, 36f), onClick);
         }
 
         private void DrawPage(System.Drawing.Graphics graphics, float width, int page, bool interactive) {
@@ -77,7 +77,7 @@ namespace App {
                 // starts at 51 and tile 4 at 387.
                 var x = 51 + inx * 84;
                 var rect = new System.Drawing.RectangleF(x, 43f, 78f, 96f);
-                var progress = (float)AnimateHover(file, rect);
+                var progress = (float)GetHoverLevel(file, rect);
                 if (progress > .01) TextPainter.FillRoundedRect(graphics, rect, Color.FromArgb((int)(progress * 75f), 104, 151, 214), 11f);
                 TextPainter.ReportOccupied(graphics, rect);
                 var icon = this.LoadFileIcon(file);
@@ -96,7 +96,7 @@ namespace App {
                 IconPainter.DrawIcon(graphics, StringTable.CachedString101(), new System.Drawing.RectangleF(remove.X + 3f, remove.Y + 3f, 11f, 11f), GetMutedColor(), 1.7f);
                 // Each remove button captures its own file in a separate closure object, so every
                 // tile removes the right entry even though the loop variable keeps changing.
-                if (interactive) this.RegisterClick(remove, new FileRemovalClosure { Owner = this, file = file }.Run);
+                if (interactive) this.AddHitArea(remove, new FileRemovalClosure { Owner = this, file = file }.Run);
             }
             if (AppState.Files.Count > 5) {
                 this.DrawTextButton(graphics, StringTable.CachedString247(), new System.Drawing.RectangleF(width - 102f, 143f, 24f, 21f), PageUp, false, interactive);
@@ -154,7 +154,7 @@ namespace App {
             TextPainter.DrawText(graphics, activeCall.Body, iconX + 49f, iconY + 23f, width - 108f, 24f, 9f, GetMutedColor(), false, false, false, false);
             if (activeCall.Activate != null && !AppState.NotificationsMuted && activeCall.IsActive(DateTime.UtcNow)) {
                 var action = new ActivateAction { Owner = this, current = activeCall };
-                RegisterClick(new System.Drawing.RectangleF(20f, 36f, width - 40f, 60f), action.Run);
+                AddHitArea(new System.Drawing.RectangleF(20f, 36f, width - 40f, 60f), action.Run);
             }
             TextPainter.Alpha = opacity;
         }
@@ -233,13 +233,13 @@ namespace App {
             // grab. UpdateScrubPosition reads it.
             this.headerBounds = new System.Drawing.RectangleF(52f, 119f, artWidthReal, 16f);
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, artWidthReal, 2.5f),
-                BlendColors(System.Drawing.Color.FromArgb(49, 54, 65), System.Drawing.Color.FromArgb(100, 20, 24, 30), ((float)this.fadeInLevel)), 1f);
+                BlendColor(System.Drawing.Color.FromArgb(49, 54, 65), System.Drawing.Color.FromArgb(100, 20, 24, 30), ((float)this.fadeInLevel)), 1f);
             if (cachedState.Duration > 0) {
                 // The fill is at least 1 unit wide, so a position of 0 still shows a dot. The
                 // Duration > 0 guard prevents division by zero.
                 var progress = System.Math.Max(1f, artWidthReal * ((float)(p / cachedState.Duration)));
                 TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, progress, 2.5f), accent, 1f);
-                if (this.isScrubbing || this.IsMouseOver(this.headerBounds)) {
+                if (this.isScrubbing || this.IsCursorOver(this.headerBounds)) {
                     using (var knob = new SolidBrush(TextPainter.ApplyAlpha(accent))) graphics.FillEllipse(knob, 49f + progress, 123.5f, 7f, 7f);
                 }
             }
@@ -253,13 +253,13 @@ namespace App {
             this.cardBounds = new System.Drawing.RectangleF(System.Math.Max(97f, center - 141f), 145f, System.Math.Max(22f, center - 78f - System.Math.Max(97f, center - 141f)), 19f);
             IconPainter.DrawIcon(graphics, StringTable.CachedString266(), new System.Drawing.RectangleF(this.cardBounds.X - 17f, 148f, 12f, 12f), this.Audio.VolumeAvailable ? GetForeColor() : GetMutedColor(), 1.7f);
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(this.cardBounds.X, 153f, this.cardBounds.Width, 3f), IconPainter.Line, 1.5f);
-            if (isCardPressed || this.IsMouseOver(cardBounds)) TextPainter.DrawText(graphics, ((int)(Audio.Volume * 100)).ToString() + StringTable.CachedString267(), cardBounds.X, 132f, cardBounds.Width, 13f, 6.5f, GetMutedColor(), false, true, false, false);
+            if (isCardPressed || this.IsCursorOver(cardBounds)) TextPainter.DrawText(graphics, ((int)(Audio.Volume * 100)).ToString() + StringTable.CachedString267(), cardBounds.X, 132f, cardBounds.Width, 13f, 6.5f, GetMutedColor(), false, true, false, false);
             // Volume is treated as a 0..1 fraction. At 0.5 the knob sits at the middle of the
             // slider.
             var knobX = cardBounds.X + Audio.Volume * cardBounds.Width;
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(cardBounds.X, 153f, System.Math.Max(1f, knobX - cardBounds.X), 3f), Audio.VolumeAvailable ? accent : this.GetMutedColor(), 1.5f);
             using (var knob = new System.Drawing.SolidBrush(TextPainter.ApplyAlpha(Audio.VolumeAvailable ? accent : this.GetMutedColor()))) graphics.FillEllipse(knob, knobX - 3f, 151f, 6f, 6f);
-            this.DrawGlyphButton(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.Renderer, this.isAccentLocked ? accent : GetForeColor(), interactive);
+            this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.isAccentLocked ? accent : GetForeColor(), interactive);
             this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);
             this.DrawPulse(graphics, new System.Drawing.RectangleF(center - 18f, 138f, 36f, 28f), accent, interactive);
             this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center + 35f, 139f, 29f, 27f), 1, interactive);
@@ -284,8 +284,8 @@ namespace App {
                 TextPainter.DrawText(graphics, this.GetLocalizedText(StringTable.CachedString283(), StringTable.CachedString284()),
                     bounds.X + 72f, bounds.Y + 79f, bounds.Width - 72f, 25f, 8f, GetForeColor(), true, true, false, false);
                 if (interactive) {
-                    this.RegisterClick(new System.Drawing.RectangleF(bounds.X, bounds.Y + 79f, 65f, 25f), this.StopTranslation);
-                    this.RegisterClick(new System.Drawing.RectangleF(bounds.X + 72f, bounds.Y + 79f, bounds.Width - 72f, 25f), this.OpenLyricsFile);
+                    this.AddHitArea(new System.Drawing.RectangleF(bounds.X, bounds.Y + 79f, 65f, 25f), this.StopTranslation);
+                    this.AddHitArea(new System.Drawing.RectangleF(bounds.X + 72f, bounds.Y + 79f, bounds.Width - 72f, 25f), this.OpenLyricsFile);
                 }
                 return;
             }
@@ -322,7 +322,7 @@ namespace App {
                 var entryRect = new System.Drawing.RectangleF(bounds.X, top, bounds.Width, height);
                 var seekable = interactive && CanHighlightLine(lyricDocument, Media.State, index);
                 TextPainter.Alpha = alpha * (k == 0 ? 1f : .62f);
-                if (seekable && IsMouseOver(entryRect)) TextPainter.FillRoundedRect(graphics, entryRect, Color.FromArgb(40, 78, 111), 8f);
+                if (seekable && IsCursorOver(entryRect)) TextPainter.FillRoundedRect(graphics, entryRect, Color.FromArgb(40, 78, 111), 8f);
                 TextPainter.DrawText(graphics, string.IsNullOrEmpty(entry.Text) ? StringTable.CachedString285() : entry.Text,
                     bounds.X + 3f, top, bounds.Width - 6f, height, k == 0 ? 11.5f : 9.5f, k == 0 ? GetForeColor() : GetMutedColor(), k == 0, true, k == 0, false);
                 if (seekable) {
@@ -384,7 +384,7 @@ namespace App {
                     System.Drawing.Color.FromArgb(124, 218, 255), 1.5f);
             }
 
-            this.DrawGlyphButton(graphics, StringTable.CachedString101(), new System.Drawing.RectangleF(width - 53f, 44f, 27f, 27f), this.ResetVoiceState, this.GetMutedColor(), true);
+            this.DrawIconAction(graphics, StringTable.CachedString101(), new System.Drawing.RectangleF(width - 53f, 44f, 27f, 27f), this.ResetVoiceState, this.GetMutedColor(), true);
             TextPainter.Alpha = opacity;
         }
 
@@ -397,6 +397,63 @@ namespace App {
             // unchanged, and the two arrays must stay the same length and in the same order.
             var index = Array.IndexOf(values, value);
             return index < 0 ? value : translated[index];
+        }
+
+        private sealed class FileRemovalClosure {
+            public MainForm Owner;
+            public string file;
+
+            public void Run() {
+                // DrawFileList pulls the page index back on the next draw.
+                Owner.AppState.Files.Remove(file);
+                Owner.SaveSettings();
+            }
+        }
+
+        private sealed class IncomingNotificationClosure {
+            public Notification incoming;
+            public MainForm Owner;
+
+            public void Run() {
+                // The card shows in every window. A replaced notification is disposed unless it
+                // is the incoming one itself.
+                foreach (var window in Owner.AllWindows()) {
+                    var previous = window.activeCall;
+                    window.activeCall = incoming;
+                    if (previous != null && previous != incoming) previous.Dispose();
+                }
+            }
+        }
+
+        private sealed class ActivateAction {
+            public MainForm Owner;
+            public Notification current;
+
+            public void Run() {
+                // Dismissed first, so the card goes away even when the action opens a dialog.
+                current.Dismissed = true;
+                current.Activate();
+            }
+        }
+
+        private sealed class LineFinder {
+            public double seconds;
+
+            public bool Matches(ClickArea area) {
+                return area.Time == seconds;
+            }
+        }
+
+        private sealed class DelayedRefreshClosure {
+            public bool google;
+            public MainForm Owner;
+
+            public void Execute() {
+                // The browser command is raised apart from CommandReceived, so it is run here like
+                // any other voice command; either way every window is refreshed.
+                if (google) Owner.OnVoiceCommandAsync(Owner.Voice.State.LastCommand);
+                Owner.RefreshAllWindows();
+            }
         }
     }
 }

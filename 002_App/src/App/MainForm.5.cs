@@ -18,11 +18,6 @@ using System.Runtime.InteropServices;
 namespace App;
 
 public partial class MainForm : Form {
-    [DllImport("shell32.dll", CharSet=CharSet.Unicode)]
-    private static extern nint SHGetFileInfo(string pathOrExtension, uint attributes,
-        ref ShellFileInfo info, uint size, uint flags);
-    [DllImport("user32.dll")]
-    private static extern bool DestroyIcon(nint icon);
 
     private void DrawWeatherPanel(Graphics g, float width, bool interactive) {
         double time=Environment.TickCount/1000d;
@@ -60,7 +55,7 @@ public partial class MainForm : Form {
                 ?GetLocalizedText(StringTable.CachedString320(),StringTable.CachedString321())
                 :GetLocalizedText(StringTable.CachedString318(),StringTable.CachedString319()),
                 184f,82f,width-235f,55f,9f,GetMutedColor(),false,true,true,false);
-        DrawActionButton(g, Weather.Busy?StringTable.CachedString324():GetLocalizedText(StringTable.CachedString322(), StringTable.CachedString323()), new RectangleF(51f, 133f, 111f, 29f), StartVoiceRecognition, false, interactive);
+        DrawTextButton(g, Weather.Busy?StringTable.CachedString324():GetLocalizedText(StringTable.CachedString322(), StringTable.CachedString323()), new RectangleF(51f, 133f, 111f, 29f), StartVoiceRecognition, false, interactive);
     }
     private void AddFocusMinutes(int minutes) {
         // Remaining time is rounded up before minutes are added, so 59.2 seconds plus one minute
@@ -70,11 +65,11 @@ public partial class MainForm : Form {
     private void DrawFocusPanel(Graphics g, float width, bool interactive) {
         TextPainter.DrawText(g, GetLocalizedText(StringTable.CachedString325(), StringTable.CachedString326()), 0f, 43f, width, 23f, 9f, GetMutedColor(), false, true, false, false);
         TextPainter.DrawText(g, FormatDuration(Focus.Remaining), 0f, 66f, width, 58f, 36f, GetForeColor(), true, true, false, false);
-        if (interactive) AddClickArea(new RectangleF(width / 2f - 91f, 66f, 182f, 58f), new Action(ShowSettingsDialog));
-        DrawActionButton(g, StringTable.CachedString327(), new RectangleF(width / 2f - 150f, 82f, 46f, 31f), SeekBackward, false, interactive);
-        DrawActionButton(g, StringTable.CachedString328(), new RectangleF(width / 2f + 104f, 82f, 46f, 31f), SeekForward, false, interactive);
-        DrawActionButton(g, Focus.End.HasValue ? GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : Focus.Paused ? GetLocalizedText(StringTable.CachedString331(), StringTable.CachedString332()) : GetLocalizedText(StringTable.CachedString329(), StringTable.CachedString330()), new RectangleF(width / 2f - 95f, 133f, 116f, 30f), ToggleFocusTimer, true, interactive);
-        DrawActionButton(g, GetLocalizedText(StringTable.CachedString335(), StringTable.CachedString336()), new RectangleF(width / 2f + 32f, 133f, 63f, 30f), ResetFocusTimer, false, interactive);
+        if (interactive) AddHitArea(new RectangleF(width / 2f - 91f, 66f, 182f, 58f), new Action(ShowSettingsDialog));
+        DrawTextButton(g, StringTable.CachedString327(), new RectangleF(width / 2f - 150f, 82f, 46f, 31f), SeekBackward, false, interactive);
+        DrawTextButton(g, StringTable.CachedString328(), new RectangleF(width / 2f + 104f, 82f, 46f, 31f), SeekForward, false, interactive);
+        DrawTextButton(g, Focus.End.HasValue ? GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : Focus.Paused ? GetLocalizedText(StringTable.CachedString331(), StringTable.CachedString332()) : GetLocalizedText(StringTable.CachedString329(), StringTable.CachedString330()), new RectangleF(width / 2f - 95f, 133f, 116f, 30f), ToggleFocusTimer, true, interactive);
+        DrawTextButton(g, GetLocalizedText(StringTable.CachedString335(), StringTable.CachedString336()), new RectangleF(width / 2f + 32f, 133f, 63f, 30f), ResetFocusTimer, false, interactive);
     }
     public static string FormatDuration(double seconds) {
         // Negative remaining time shows as zero and fractions are truncated; 125.7 seconds gives 2
@@ -106,11 +101,11 @@ public partial class MainForm : Form {
         return null;
     }
     private string HitTestFile(Point point) {
-        if (GetLayout().IsCompact() && isPanelOpen) return null;
+        if (GetLayout().IsSideEdge() && isPanelOpen) return null;
         // Dragging is refused while the page or content is still animating in (below 0.98), on any
         // page other than the first, or when locked.
         if (pageIndex2 != 0 || bounceLevel < 0.98 || contentVisibility < 0.98 || isAnimating || Locked) return null;
-        if (GetLayout().IsCompact()) return GetFileAt(point);
+        if (GetLayout().IsSideEdge()) return GetFileAt(point);
         float x = point.X/dpiScale-GetLeftOffset();float y = point.Y/dpiScale;
         // Each file slot is 84 units wide starting at x 51, with a 78-unit hit area; for example x
         // 220 gives column (220-51)/84 = 2.
@@ -200,8 +195,20 @@ public partial class MainForm : Form {
         // Buttons accept clicks only while notifications are unmuted and the call is still active
         // at this moment.
         bool active = !AppState.NotificationsMuted && current.IsActive(DateTime.UtcNow);
-        DrawActionButton(g, GetLocalizedText(StringTable.CachedString343(), StringTable.CachedString344()), new RectangleF(25f, top + 46f, buttonWidth, 30f), () => DeclineIfCurrent(current), false, active);
-        DrawActionButton(g, GetLocalizedText(StringTable.CachedString345(), StringTable.CachedString346()), new RectangleF(40f + buttonWidth, top + 46f, buttonWidth, 30f), () => AnswerIfCurrent(current), true, active);
+        DrawTextButton(g, GetLocalizedText(StringTable.CachedString343(), StringTable.CachedString344()), new RectangleF(25f, top + 46f, buttonWidth, 30f), () => DeclineIfCurrent(current), false, active);
+        DrawTextButton(g, GetLocalizedText(StringTable.CachedString345(), StringTable.CachedString346()), new RectangleF(40f + buttonWidth, top + 46f, buttonWidth, 30f), () => AnswerIfCurrent(current), true, active);
+    }
+    // A button acts only while its call is still the one on the card and still active; the card is
+    // dismissed before the call's own action runs.
+    private void DeclineIfCurrent(Notification call) {
+        if (call != activeCall || !call.IsActive(DateTime.UtcNow)) return;
+        call.Dismissed = true;
+        call.Decline?.Invoke();
+    }
+    private void AnswerIfCurrent(Notification call) {
+        if (call != activeCall || !call.IsActive(DateTime.UtcNow)) return;
+        call.Dismissed = true;
+        call.Answer?.Invoke();
     }
     public bool IsServiceEnabled(string kind) =>
         kind==StringTable.CachedString211()?AppState.ObsEnabled
@@ -348,7 +355,7 @@ public partial class MainForm : Form {
                 // The one-time connect request is cleared before connecting so it is honoured only
                 // once.
                 Program.ConnectObs = false;
-                ConnectObsAsync();
+                ConnectObs();
             }else
                 obsClient.RunPeriodicCheck(AppState);
         }
@@ -363,7 +370,7 @@ public partial class MainForm : Form {
         return Math.Max(180f,Math.Min(248f,area.Width/Math.Max(0.8f,dpiScale)-GetTotalWidth()-28f));
     }
     private float GetSlideOffset() => GetPanelWidth()*(float)fadeProgress*(float)Math.Max(0d,Math.Min(1d,bounceLevel));
-    private float GetLeftOffset() => GetLayout().IsCompact()?0f:GetSlideOffset();
+    private float GetLeftOffset() => GetLayout().IsSideEdge()?0f:GetSlideOffset();
     /// <summary>
     /// A redraw is needed while the panel fade or the scroll smoothing has not settled, or a scene
     /// highlight is still animating.
@@ -420,7 +427,7 @@ public partial class MainForm : Form {
         g.Restore(state);cornerRadius=0f;
         state = g.Save();
         g.TranslateTransform(offset, 0f);cardHeight=offset;
-        DrawContentOverlay(g, contentWidth);
+        DrawModeBar(g, contentWidth);
         g.Restore(state);cardHeight=0f;
         DrawRecognitionPanel(g, width);
         state = g.Save();
@@ -449,7 +456,7 @@ public partial class MainForm : Form {
     private void DrawChannelList(Graphics g, RectangleF bounds, bool interactive) {
         IconPainter.DrawIcon(g,StringTable.CachedString211(),new RectangleF(bounds.X+1,bounds.Y+3,17,17),GetForeColor(),1.7f);
         TextPainter.DrawText(g,DateTime.UtcNow<statusExpiry?lastTitle:StringTable.CachedString352()+GetLocalizedText(StringTable.CachedString353(),StringTable.CachedString354()),bounds.X+26,bounds.Y,bounds.Width-58,23,9f,GetForeColor(),true,false,false,false);
-        DrawActionButton(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),ClearPausedFlag,GetMutedColor(),interactive);
+        DrawIconAction(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),ClearPausedFlag,GetMutedColor(),interactive);
         RectangleF list=new RectangleF(bounds.X,bounds.Y+28,bounds.Width,bounds.Height-28);
         statusBounds=RectangleF.Intersect(list,g.ClipBounds);
         // Rows are 28 units apart and the last has no 3-unit gap; 10 scenes in a 200-unit list
@@ -477,7 +484,7 @@ public partial class MainForm : Form {
                 // Click areas are cut to the visible list so a partly hidden row cannot be clicked
                 // outside it.
                 RectangleF hit=RectangleF.Intersect(row,list);
-                if(hit.Width>0&&hit.Height>0)AddClickArea(hit,() => LoadAvatarAsync(name));
+                if(hit.Width>0&&hit.Height>0)AddHitArea(hit,() => obsClient.RequestNameAsync(name));
             }
         }
         g.Restore(clipState);

@@ -14,11 +14,6 @@ namespace App
 {
 	public partial class MainForm : Form
 	{
-		[DllImport("shell32.dll", EntryPoint = "SHGetFileInfo", CharSet = CharSet.Unicode)]
-		private static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref ShellFileInfo psfi, uint cbFileInfo, uint uFlags);
-
-		[DllImport("user32.dll", EntryPoint = "DestroyIcon")]
-		private static extern bool DestroyIcon(IntPtr hIcon);
 
 		private void DrawModeIcon(Graphics g, RectangleF bounds, int step, bool interactive)
 		{
@@ -27,7 +22,7 @@ namespace App
 			runner.step = step;
 			runner.Owner = this;
 			string icon = ((runner.step > 0) ? StringTable.CachedString362() : StringTable.CachedString361());
-			float hover = (float)this.AnimateHover(StringTable.CachedString363() + icon, bounds);
+			float hover = (float)this.GetHoverLevel(StringTable.CachedString363() + icon, bounds);
 			double elapsed = (DateTime.UtcNow - lastRefreshTime).TotalSeconds;
 			// The bump runs only on the icon whose step matches badgeCount, over the first 0.25 s
 			// after lastRefreshTime. Outside that window, or if the clock went backwards, progress
@@ -64,7 +59,7 @@ namespace App
 			{
 				// Each press gets its own StepRunner, so the step captured for this button cannot
 				// change afterwards.
-				this.AddHitButton(bounds, new Action(runner.Run));
+				this.AddHitArea(bounds, new Action(runner.Run));
 			}
 		}
 
@@ -83,7 +78,7 @@ namespace App
 		private void DrawHeaderButton(Graphics g, float width)
 		{
 			RectangleF bounds = new RectangleF(width / 2f - 198f, 2f, 28f, 30f);
-			this.DrawButton(g, StringTable.CachedString214(), StringTable.CachedString214(), bounds, new Action(this.RefreshAsync2), this.GetGradientColor(bounds.X + 14f), this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
+			this.DrawButton(g, StringTable.CachedString214(), StringTable.CachedString214(), bounds, new Action(this.RefreshAsync2), this.GetBarForeColor(bounds.X + 14f), this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
 		}
 
 		internal DockSettings GetLayout()
@@ -293,7 +288,7 @@ namespace App
 				RectangleF tab = new RectangleF(content.Left + (float)i * tabWidth, accentWidth - 43f, tabWidth - 3f, 29f);
 				TextPainter.FillRoundedRect(g, tab, (GetActivePage() == action.index) ? this.GetCardColor() : Color.Transparent, 8f);
 				IconPainter.DrawIcon(g, icons[i], new RectangleF(tab.X + tab.Width / 2f - 7f, tab.Y + 6f, 14f, 14f), (GetActivePage() == action.index) ? this.GetForeColor() : this.GetMutedColor(), 1.7f);
-				this.AddHitButton(tab, new Action(action.Execute));
+				this.AddHitArea(tab, new Action(action.Execute));
 			}
 		}
 
@@ -448,7 +443,7 @@ namespace App
 			{
 				g.FillEllipse(brush, cardBounds.X + cardBounds.Width * Audio.Volume - 3f, y + 9f, 7f, 7f);
 			}
-			this.DrawIconButton(g, StringTable.CachedString268(), new RectangleF(rectangleF.Right - 28f, y - 2f, 28f, 28f), new Action(this.Renderer), isAccentLocked ? color : this.GetForeColor(), true);
+			this.DrawIconAction(g, StringTable.CachedString268(), new RectangleF(rectangleF.Right - 28f, y - 2f, 28f, 28f), new Action(this.ToggleLyrics), isAccentLocked ? color : this.GetForeColor(), true);
 			y += 39f;
 			// Lyrics appear only when locked on and at least 78 units of height remain, and they
 			// never take more than 117.
@@ -483,7 +478,7 @@ namespace App
 					g.DrawIcon(icon, new Rectangle((int)rect.X + 9, (int)rect.Y + 10, 24, 24));
 				}
 				TextPainter.DrawText(g, Path.GetFileName(remover.file.TrimEnd('\\')), rect.X + 41f, rect.Y, rect.Width - 70f, rect.Height, 9f, this.GetForeColor(), false, false, false, true);
-				this.DrawIconButton(g, StringTable.CachedString101(), new RectangleF(rect.Right - 27f, rect.Y + 8f, 25f, 27f), new Action(remover.Remove), this.GetMutedColor(), true);
+				this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(rect.Right - 27f, rect.Y + 8f, 25f, 27f), new Action(remover.Remove), this.GetMutedColor(), true);
 			}
 			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString241(), StringTable.CachedString242()), new RectangleF(rectangleF.X, rectangleF.Bottom - 32f, rectangleF.Width - 62f, 30f), new Action(ShowFilePicker), false, true);
 			this.DrawTextButton(g, StringTable.CachedString247(), new RectangleF(rectangleF.Right - 56f, rectangleF.Bottom - 32f, 25f, 30f), new Action(PageUpAgain), false, true);
@@ -526,15 +521,16 @@ namespace App
 			{
 				ImageCopier copier = new ImageCopier();
 				copier.entry = historyStore.Entries[i];
+				copier.owner = this;
 				// Up to two captures are drawn side by side, with an 8-unit gap between half-width
 				// tiles.
 				RectangleF tile = new RectangleF(rectangleF.X + (float)i * (rectangleF.Width + 8f) / 2f, y, (rectangleF.Width - 8f) / 2f, 69f);
 				TextPainter.FillRoundedRect(g, tile, this.GetCardColor(), 9f);
-				if (copier.entry.Image != null)
+				if (copier.entry.Thumbnail != null)
 				{
-					IconPainter.DrawImageCover(g, copier.entry.Image, tile, 1f, 9f);
+					IconPainter.DrawImageCover(g, copier.entry.Thumbnail, tile, 1f, 9f);
 				}
-				this.AddHitButton(tile, new Action(copier.CopyToClipboard));
+				this.AddHitArea(tile, new Action(copier.CopyToClipboard));
 			}
 			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(rectangleF.X, y + 77f, rectangleF.Width, 29f), new Action(OpenDataFolder), false, true);
 			y += 126f;
@@ -548,10 +544,11 @@ namespace App
 			{
 				EntryOpener opener = new EntryOpener();
 				opener.entry = Copies.Entries[j + copiesIndex];
+				opener.owner = this;
 				RectangleF rect = new RectangleF(rectangleF.X, y + (float)j * 43f, rectangleF.Width - 8f, 36f);
 				TextPainter.FillRoundedRect(g, rect, this.GetCardColor(), 8f);
 				TextPainter.DrawText(g, opener.entry.Label, rect.X + 9f, rect.Y, rect.Width - 18f, 36f, 9f, this.GetForeColor(), false, false, false, true);
-				this.AddHitButton(rect, new Action(opener.Open));
+				this.AddHitArea(rect, new Action(opener.Open));
 			}
 			if (Copies.Entries.Count > visibleRows)
 			{
@@ -587,7 +584,7 @@ namespace App
 			RectangleF rectangleF = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString373(), StringTable.CachedString374()));
 			TextPainter.DrawText(g, FormatDuration(Focus.Remaining), rectangleF.X, rectangleF.Y + 45f, rectangleF.Width, 73f, 32f, this.GetForeColor(), true, true, false, false);
-			this.AddHitButton(new RectangleF(rectangleF.X, rectangleF.Y + 45f, rectangleF.Width, 73f), new Action(ShowSettingsDialog));
+			this.AddHitArea(new RectangleF(rectangleF.X, rectangleF.Y + 45f, rectangleF.Width, 73f), new Action(ShowSettingsDialog));
 			TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString375(), StringTable.CachedString376()), rectangleF.X, rectangleF.Y + 125f, rectangleF.Width, 30f, 10f, this.GetMutedColor(), false, true, false, false);
 			float half = (rectangleF.Width - 12f) / 2f;
 			this.DrawTextButton(g, StringTable.CachedString327(), new RectangleF(rectangleF.X, rectangleF.Y + 180f, half, 38f), new Action(SeekBackwardAgain), false, true);
@@ -600,7 +597,7 @@ namespace App
 		{
 			RectangleF rectangleF = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
-			this.DrawIconButton(g, StringTable.CachedString101(), new RectangleF(rectangleF.Right - 24f, rectangleF.Top - 15f, 25f, 25f), new Action(StopListening), this.GetMutedColor(), true);
+			this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(rectangleF.Right - 24f, rectangleF.Top - 15f, 25f, 25f), new Action(StopListening), this.GetMutedColor(), true);
 			CaptureState state = Recognition.State;
 			if (state.Status == StringTable.CachedString106())
 			{
@@ -623,7 +620,7 @@ namespace App
 		{
 			RectangleF rectangleF = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
-			this.DrawIconButton(g, StringTable.CachedString101(), new RectangleF(rectangleF.Right - 24f, rectangleF.Y - 15f, 25f, 25f), new Action(CloseTranslator), this.GetMutedColor(), true);
+			this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(rectangleF.Right - 24f, rectangleF.Y - 15f, 25f, 25f), new Action(CloseTranslator), this.GetMutedColor(), true);
 			TranslationResult result = Translator.State;
 			if (result.Status != StringTable.CachedString66())
 			{
@@ -677,7 +674,7 @@ namespace App
 			{
 				return true;
 			}
-			if (clockGate.HasChanged())
+			if (clockGate.HasChanged)
 			{
 				return true;
 			}
@@ -690,6 +687,79 @@ namespace App
 				return true;
 			}
 			return false;
+		}
+
+		private sealed class StepRunner
+		{
+			public int step;
+
+			public MainForm Owner;
+
+			public void Run()
+			{
+				Owner.StepMediaAsync(step);
+			}
+		}
+
+		private sealed class IndexAction
+		{
+			public int index;
+
+			public MainForm Owner;
+
+			public void Execute()
+			{
+				Owner.SnapToPage(index);
+			}
+		}
+
+		private sealed class HitTestHelper
+		{
+			public PointF point;
+
+			public bool Contains2(ClickArea area)
+			{
+				return area.Rect.Contains(point);
+			}
+
+			public bool Contains3(RectangleF region)
+			{
+				return region.Contains(point);
+			}
+
+			public bool Contains4(KeyValuePair<RectangleF, Action> button)
+			{
+				return button.Key.Contains(point);
+			}
+		}
+
+		private sealed class PageIndexUpdater
+		{
+			public int count;
+
+			public MainForm Owner;
+
+			public void Apply()
+			{
+				// As PageDown, but with count rows per page: 9 files at 4 rows stop at page 2.
+				Owner.filePageIndex = Math.Min((Owner.AppState.Files.Count - 1) / count, Owner.filePageIndex + 1);
+			}
+		}
+
+		private sealed class FileRemover
+		{
+			public PageIndexUpdater Updater;
+
+			public string file;
+
+			public void Remove()
+			{
+				MainForm owner = Updater.Owner;
+				owner.AppState.Files.Remove(file);
+				// Removing the only file of the last page moves back to the page before it.
+				owner.filePageIndex = Math.Min(owner.filePageIndex, Math.Max(0, (owner.AppState.Files.Count - 1) / Updater.count));
+				owner.SaveSettings();
+			}
 		}
 	}
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Media;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ActionBar;
@@ -23,11 +24,6 @@ namespace App
         /// </summary>
         private static readonly int[] modeOrder = new int[] { 1, 2, 3, 4, 0 };
 
-        [DllImport("shell32.dll", EntryPoint = "SHGetFileInfo", CharSet = CharSet.Unicode)]
-        private static extern IntPtr SHGetFileInfo(string p0, uint p1, ref ShellFileInfo p2, uint p3, uint p4);
-
-        [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
-        private static extern bool DestroyIcon(IntPtr p0);
 
         private void RefreshMuteState()
         {
@@ -134,13 +130,13 @@ namespace App
             }
         }
 
-        private void OnFileMouseDown(object sender, MouseEventArgs e)
+        private void OnFormMouseDown(object sender, MouseEventArgs e)
         {
             if (HasBridgeState() || isBusy || IsActiveOwner() || isHistoryOpen)
             {
                 return;
             }
-            if (GetLayout().A() && isPanelOpen)
+            if (GetLayout().IsSideEdge() && isPanelOpen)
             {
                 headerBounds = cardBounds = RectangleF.Empty;
             }
@@ -293,9 +289,9 @@ namespace App
             }
             if (isBusy)
             {
-                // While busy, a double click restores the bar either in the layout checked by A()
+                // While busy, a double click restores the bar either in the side-docked layout
                 // or when the click falls within 24 unscaled pixels of the horizontal centre.
-                if (GetLayout().A() || Math.Abs(e.X / dpiScale - GetBodyHeight() / 2f) < 24)
+                if (GetLayout().IsSideEdge() || Math.Abs(e.X / dpiScale - GetBodyHeight() / 2f) < 24)
                 {
                     Restore();
                 }
@@ -327,7 +323,7 @@ namespace App
                 // are only stored as references, never copied.
                 e.Effect = (e.AllowedEffect & DragDropEffects.Link) != 0 ? DragDropEffects.Link : DragDropEffects.Copy;
                 isAnimating = true;
-                ShowPage(0);
+                SnapToPage(0);
                 isDragActive = true;
             }
         }
@@ -422,12 +418,12 @@ namespace App
 
         private void PreviousTrack()
         {
-            ShowPage(GetItemAt(-1));
+            SnapToPage(GetItemAt(-1));
         }
 
         private void NextTrack()
         {
-            ShowPage(GetItemAt(1));
+            SnapToPage(GetItemAt(1));
         }
 
         private void PageUp()
@@ -444,37 +440,22 @@ namespace App
 
         private void StartTranslation()
         {
-            ShowDialogStateMachine stateMachine = default(ShowDialogStateMachine);
-            stateMachine.Owner = this;
-            stateMachine.Builder = AsyncVoidMethodBuilder.Create();
-            stateMachine.State = -1;
-            AsyncVoidMethodBuilder builder = stateMachine.Builder;
-            builder.Start(ref stateMachine);
+            ShowDisconnectDialog();
         }
 
         private void StopTranslation()
         {
-            LyricsRefreshStateMachine stateMachine = default(LyricsRefreshStateMachine);
-            stateMachine.Owner = this;
-            stateMachine.Builder = AsyncVoidMethodBuilder.Create();
-            stateMachine.State = -1;
-            AsyncVoidMethodBuilder builder = stateMachine.Builder;
-            builder.Start(ref stateMachine);
+            RefreshLyrics();
         }
 
         private void ResetVoiceState()
         {
-            Voice.State.b();
+            Voice.State.StopSession();
         }
 
         private void StartVoiceRecognition()
         {
-            WeatherRefreshStateMachine stateMachine = default(WeatherRefreshStateMachine);
-            stateMachine.Owner = this;
-            stateMachine.Builder = AsyncVoidMethodBuilder.Create();
-            stateMachine.State = -1;
-            AsyncVoidMethodBuilder builder = stateMachine.Builder;
-            builder.Start(ref stateMachine);
+            RefreshWeather();
         }
 
         private void SeekBackward()
@@ -565,12 +546,7 @@ namespace App
 
         private void StartAutoRefresh()
         {
-            ConfirmStateMachine stateMachine = default(ConfirmStateMachine);
-            stateMachine.Owner = this;
-            stateMachine.Builder = AsyncVoidMethodBuilder.Create();
-            stateMachine.State = -1;
-            AsyncVoidMethodBuilder builder = stateMachine.Builder;
-            builder.Start(ref stateMachine);
+            ShowDisconnectDialog();
         }
 
         private void PageUpAgain()
@@ -634,9 +610,35 @@ namespace App
             return false;
         }
 
-        private void StartListeningLoop()
+        private async void StartListeningLoop()
         {
-            PrepareStateMachine stateMachine = default(PrepareStateMachine);
+            // Command 0 toggles play and pause of the current media session.
+            await Media.SendCommandAsync(0);
+        }
+
+        private void RunStartupAsync()
+        {
+            TranslateStateMachine stateMachine = default(TranslateStateMachine);
+            stateMachine.Owner = this;
+            stateMachine.Builder = AsyncVoidMethodBuilder.Create();
+            stateMachine.State = -1;
+            AsyncVoidMethodBuilder builder = stateMachine.Builder;
+            builder.Start(ref stateMachine);
+        }
+
+        private void RefreshRecognitionAsync()
+        {
+            ToggleListeningStateMachine stateMachine = default(ToggleListeningStateMachine);
+            stateMachine.Owner = this;
+            stateMachine.Builder = AsyncVoidMethodBuilder.Create();
+            stateMachine.State = -1;
+            AsyncVoidMethodBuilder builder = stateMachine.Builder;
+            builder.Start(ref stateMachine);
+        }
+
+        private void PollRecognitionAsync()
+        {
+            StopListeningStateMachine stateMachine = default(StopListeningStateMachine);
             stateMachine.Owner = this;
             stateMachine.Builder = AsyncVoidMethodBuilder.Create();
             stateMachine.State = -1;
@@ -770,7 +772,7 @@ namespace App
                         Owner.isAccentLocked = false;
                         Owner.lyricsScrollOffset = Owner.translatorScrollTarget = 0f;
                         Owner.isDragActive = true;
-                        awaiter = Owner.Translator.A(LanguageCatalog.ResolveLanguage(Owner.AppState)).GetAwaiter();
+                        awaiter = Owner.Translator.Translate(LanguageCatalog.ResolveLanguage(Owner.AppState)).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
                             State = 0;
@@ -1016,13 +1018,13 @@ namespace App
             }
         }
 
-        private sealed class ClipboardImageCopier
+        private sealed class ImageCopier
         {
             public CaptureEntry entry;
 
             public MainForm owner;
 
-            public void Run()
+            public void CopyToClipboard()
             {
                 try
                 {
@@ -1040,13 +1042,13 @@ namespace App
             }
         }
 
-        private sealed class CopyEntryHandler
+        private sealed class EntryOpener
         {
             public ClipboardItem entry;
 
             public MainForm owner;
 
-            public void Run()
+            public void Open()
             {
                 bool ok = ClipboardMonitor.TrySetClipboard(entry);
                 owner.ShowNotice(ok ? owner.GetLocalizedText("🧱 GIF olarak pinlenip panoya kopyalandı.", "🧱 Copied as pinned GIF.") : owner.GetLocalizedText("⚠ GIF oluşturulamadı.", "⚠ GIF could not be created."));
@@ -1095,7 +1097,7 @@ namespace App
                     // app is not in preview.
                     if (AudioSupport.Available && !Program.Preview && owner.AppState.VoiceEnabled)
                     {
-                        owner.ReloadDataAsync();
+                        owner.EnableVoice();
                     }
                 }
             }

@@ -13,7 +13,7 @@ namespace App
 {
 	public partial class MainForm : Form
 	{
-		private async Task SetVoiceEnabledAsync(bool enabled)
+		internal async Task SetVoiceEnabledAsync(bool enabled)
 		{
 			// Voice cannot be enabled without audio support, whatever the caller asked.
 			enabled = enabled && AudioSupport.Available;
@@ -31,14 +31,14 @@ namespace App
 			AppState.VoiceEnabled = enabled;
 			if (!enabled)
 			{
-				Voice.D();
+				Voice.Stop();
 				SaveSettings();
 				return;
 			}
 			// Settings are saved before the await so the requested state persists even if the
 			// window closes during the restart.
 			SaveSettings();
-			bool restarted = await Voice.C();
+			bool restarted = await Voice.TryStartListeningAsync();
 			// A superseded request or a closed window must not overwrite state, so the result is
 			// stored only by the latest live request.
 			if (request != pageIndex || IsDisposed)
@@ -85,7 +85,7 @@ namespace App
 						item.isDragActive = false;
 						item.animationStart = DateTime.UtcNow.AddSeconds(8.0);
 					}
-					await Voice.A(VoiceCommands.ResolveCommandReply(command.Target, AppState.Now));
+					await Voice.HandleTextAsync(VoiceCommands.ResolveCommandReply(command.Target, AppState.Now));
 				}
 				else if (kind == StringTable.CachedString71())
 				{
@@ -120,11 +120,11 @@ namespace App
 					}
 					if (target == StringTable.kp())
 					{
-						await Media.A(1);
+						await Media.SendCommandAsync(1);
 					}
 					else if (target == StringTable.kQ())
 					{
-						await Media.A(-1);
+						await Media.SendCommandAsync(-1);
 					}
 					else if (target == StringTable.kR())
 					{
@@ -132,33 +132,33 @@ namespace App
 						// state differs from the one asked for, making repeats harmless.
 						if (!Media.State.Playing)
 						{
-							await Media.A(0);
+							await Media.SendCommandAsync(0);
 						}
 					}
 					else if (target == StringTable.kq())
 					{
 						if (Media.State.Playing)
 						{
-							await Media.A(0);
+							await Media.SendCommandAsync(0);
 						}
 					}
 					else if (target == StringTable.kr())
 					{
 						// Volume steps by 0.1 and is clamped to the range 0 to 1; from 0.95 a step
 						// up gives 1, not 1.05.
-						Audio.A(Math.Min(1f, Audio.Volume + 0.1f));
+						Audio.SetVolume(Math.Min(1f, Audio.Volume + 0.1f));
 					}
 					else if (target == StringTable.kS())
 					{
-						Audio.A(Math.Max(0f, Audio.Volume - 0.1f));
+						Audio.SetVolume(Math.Max(0f, Audio.Volume - 0.1f));
 					}
 					else if (target == StringTable.ks())
 					{
-						Audio.A(0f);
+						Audio.SetVolume(0f);
 					}
 					else if (target == StringTable.kT())
 					{
-						Audio.A(0.5f);
+						Audio.SetVolume(0.5f);
 					}
 				}
 				else if (kind == StringTable.kX())
@@ -206,17 +206,17 @@ namespace App
 			catch (Exception ex)
 			{
 				Program.LogException(ex);
-				Voice.State.b();
+				Voice.State.StopSession();
 				ShowNotice(ex.Message);
 			}
 		}
 
 		private async void RefreshWeather()
 		{
-			await Weather.A(AppState);
+			await Weather.LoadAsync(AppState);
 		}
 
-		private async Task<bool> ConfirmDisconnectAsync(string name, Form owner)
+		internal async Task<bool> ConfirmDisconnectAsync(string name, Form owner)
 		{
 			try
 			{
@@ -243,7 +243,7 @@ namespace App
 			}
 		}
 
-		private async Task SetMutedAsync(string kind, bool value, Form owner)
+		internal async Task SetMutedAsync(string kind, bool value, Form owner)
 		{
 			if (primaryWindow != this)
 			{
@@ -266,17 +266,17 @@ namespace App
 				AppState.ObsEnabled = value;
 				if (value)
 				{
-					obsClient.A(AppState);
+					obsClient.RunPeriodicCheck(AppState);
 				}
 				else
 				{
-					obsClient.c();
+					obsClient.Reset();
 				}
 			}
 			else if (kind == StringTable.CachedString347())
 			{
 				AppState.SpotifyEnabled = value;
-				Media.A(value);
+				Media.SetEnabled(value);
 				if (!value)
 				{
 					isAccentLocked = false;
@@ -290,19 +290,19 @@ namespace App
 			{
 				if (!value)
 				{
-					Discord.B(AppState);
+					Discord.Disconnect(AppState);
 				}
 				else
 				{
 					AppState.DiscordEnabled = true;
-					await Discord.A(AppState, true);
+					await Discord.UpdateStatus(AppState, true);
 					if (!Discord.VencordInstalled)
 					{
-						using (OverlayForm install = new OverlayForm(this))
+						using (ActionBar.OverlayForm install = new ActionBar.OverlayForm(this))
 						{
 							if (trayMenu != null && !trayMenu.IsDisposed)
 							{
-								trayMenu.a(install);
+								trayMenu.ShowChildDialog(install);
 							}
 							else
 							{
@@ -333,7 +333,7 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString192())
 			{
-				Gmail.A(AppState, value);
+				Gmail.SetEnabled(AppState, value);
 			}
 			else if (kind == StringTable.CachedString78())
 			{
@@ -341,7 +341,7 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString249())
 			{
-				Telegram.A(AppState, value);
+				Telegram.SetEnabled(AppState, value);
 			}
 			else if (kind == StringTable.CachedString348())
 			{
@@ -368,7 +368,7 @@ namespace App
 				}
 				else
 				{
-					string channel2 = ChannelMonitor.NormalizeChannelId(AppState.YouTubeChannel);
+					string channel2 = VideoChannelMonitor.NormalizeChannelId(AppState.YouTubeChannel);
 					if (channel2.Length == 0)
 					{
 						return;
@@ -404,7 +404,7 @@ namespace App
 			}
 			try
 			{
-				await obsClient.A(port, password);
+				await obsClient.ConnectAsync(port, password);
 				// If the window closed during the connection, nothing is saved.
 				if (IsDisposed)
 				{

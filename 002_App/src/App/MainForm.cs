@@ -58,7 +58,7 @@ namespace App
         public LyricsFetcher Lyrics;
         public TelegramNotifier Telegram;
         public AlertHub Twitch;
-        public ChannelMonitor YouTube;
+        public VideoChannelMonitor YouTube;
         private bool telegramNotified;
         public WhatsAppSession WhatsApp;
         private bool isDraggingCopies;
@@ -68,6 +68,7 @@ namespace App
         private double copiesAnimation = 0, copiesTarget = 0;
         private readonly List<ClickArea> clickAreas = new List<ClickArea>();
         private bool isBusy;
+        private bool isLocked;
         private double cardAnimation = 0;
         private bool isCardPressed;
         private RectangleF cardBounds;
@@ -79,7 +80,7 @@ namespace App
         private readonly List<MainForm> openWindows = new List<MainForm>();
         private int monitorIndex = 0;
         private NotifyIcon trayIcon;
-        private OverlayForm trayMenu;
+        private LiveMonitor.OverlayForm trayMenu;
         private Boolean showAll = false;
         private NativeMethods.FrameTimer hotkeyListener;
         private System.Windows.Forms.Timer refreshTimer;
@@ -170,11 +171,6 @@ namespace App
         private int dragStartIndex,committedPage;
         internal KeyboardHook commandBus;
         
-        // Win32 API 宣告
-        [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
-        private static extern IntPtr SHGetFileInfo(String path, uint fileAttributes, ref ShellFileInfo fileInfo, uint infoSize, uint flags);
-        [DllImport("user32.dll")]
-        private static extern bool DestroyIcon(IntPtr handle);
 
         // 基本方法成員
         private void CloseTranslator()
@@ -184,7 +180,7 @@ namespace App
         }
         private void UpdateAnimations()
         {
-            translatorProgress = Lerp(translatorProgress, showTranslation ? 1 : 0, 0.19); // 動畫進出
+            translatorProgress = Approach(translatorProgress, showTranslation ? 1 : 0, 0.19); // 動畫進出
             // Eases the drawn offset a quarter of the way toward the target each tick, so a wheel
             // step glides instead of jumping.
             lyricsScrollOffset += (translatorScrollTarget - lyricsScrollOffset) * 0.25f;
@@ -229,7 +225,7 @@ namespace App
         private void DrawTranslatorToggle(Graphics g, float width)
         {
             RectangleF bounds = ToolbarLayout.ClockIconBounds(width, (float)layoutScale);
-            this.DrawButton(g, StringTable.CachedString98(), StringTable.CachedString98(), bounds, RunStartupAsync, showTranslation ? Color.FromArgb(112, 183, 255) : GetIconColorAt(bounds.X + 14f),
+            this.DrawButton(g, StringTable.CachedString98(), StringTable.CachedString98(), bounds, RunStartupAsync, showTranslation ? Color.FromArgb(112, 183, 255) : GetBarForeColor(bounds.X + 14f),
                    this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
         }
         private void DrawTranslatorPanel(Graphics g, float width)
@@ -253,11 +249,11 @@ namespace App
             IconPainter.DrawIcon(g, StringTable.CachedString98(), new RectangleF(47f, top + 12f, 19f, 19f), Color.FromArgb(112, 183, 255), 1.7f);
             TextPainter.DrawText(g, state.Status == StringTable.CachedString66() ?
                   this.FormatTranslation(state) : this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()), 76f, top + 8f, width - 174f, 27f, 9f, GetMutedColor(), true, false, false, true);
-            this.DrawIconButton(g, StringTable.CachedString101(), new RectangleF(width - 65f, top + 6f, 27f, 28f), CloseTranslator, this.GetMutedColor(), showTranslation);
+            this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(width - 65f, top + 6f, 27f, 28f), CloseTranslator, this.GetMutedColor(), showTranslation);
             if (state.Status == StringTable.CachedString66()) {
                 TextPainter.DrawText(g, DateTime.UtcNow < copiedUntil ? this.GetLocalizedText(StringTable.CachedString104(), StringTable.CachedString105()) : this.GetLocalizedText(StringTable.CachedString102(), StringTable.CachedString103()), width - 134f, top + 10f,
                       66f, 23f, 8f, GetForeColor(), true, true, false, false);
-                if (showTranslation) this.AddHitButton(new RectangleF(width - 140f, top + 6f, 73f, 29f), CopyTranslation);
+                if (showTranslation) this.AddHitArea(new RectangleF(width - 140f, top + 6f, 73f, 29f), CopyTranslation);
                 RectangleF area = new RectangleF(49f, top + 39f, width - 98f, 49f);
                 // The content height is at least the 49 px box, plus 5 px of slack below the
                 // wrapped text. When the text is shorter than the box, lyricsMaxScroll becomes 0
@@ -304,7 +300,7 @@ namespace App
             drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0;
             AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16();
             Translator.State = new TranslationResult { Status = StringTable.CachedString66(), Text = text, Source = source, Target = target };
-            this.ShowOverlay(title, true, 0);
+            this.RenderSnapshot(title, true, 0);
         }
         public static RectangleF GetTranslatorButtonBounds(float width) { return new RectangleF(width / 2 - 162, 2f, 28, 30); }
         private void OnRecognitionTick()
@@ -314,7 +310,7 @@ namespace App
         internal void UpdateRecognition(DateTime now)
         {
             // 平滑物件的振幅、視圖顯示狀態的轉換以及自動隱藏模式的切換等。
-            levelSmoothed = Lerp(levelSmoothed, Recognition.Level, Recognition.Level > levelSmoothed ? 0.65 : 0.17);
+            levelSmoothed = Approach(levelSmoothed, Recognition.Level, Recognition.Level > levelSmoothed ? 0.65 : 0.17);
             if (now >= nextLevelSample) {
                 nextLevelSample = now.AddMilliseconds(25);
                 // Shifts the history one slot toward the end, dropping the oldest sample, so index
@@ -344,7 +340,7 @@ namespace App
             if (drawerOpen && state.Status == StringTable.CachedString106() && now >= autoHideAt) {
                 drawerOpen = false; autoHideAt = DateTime.MaxValue;
             }
-            layoutProgress = Lerp(layoutProgress, drawerOpen ? 1 : 0, 0.18); // 動畫進出
+            layoutProgress = Approach(layoutProgress, drawerOpen ? 1 : 0, 0.18); // 動畫進出
         }
 
         private void CopyRecognitionTitle()
@@ -393,9 +389,9 @@ namespace App
             IconPainter.DrawIcon(g, StringTable.CachedString131(), new RectangleF(x + 2f, 43, 14, 14), accent, 1.7f);
             TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()), x + 22, 39, innerWidth - 39, 22, 8.5f,
                   GetForeColor(), true, false, false, true);
-            this.DrawIconButton(g, StringTable.CachedString101(), new RectangleF(width - 45f, 34, 25, 27), StopListening2, GetMutedColor(), drawerOpen);
+            this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(width - 45f, 34, 25, 27), StopListening2, GetMutedColor(), drawerOpen);
             if (state.Status == StringTable.CachedString106()) {
-                float hover = (float)this.AnimateHover(StringTable.CachedString134(), new RectangleF(x, 68, innerWidth, 54));
+                float hover = (float)this.GetHoverLevel(StringTable.CachedString134(), new RectangleF(x, 68, innerWidth, 54));
                 if (hover > 0.01)
                     TextPainter.FillRoundedRect(g, new RectangleF(x - 2, 68, innerWidth + 4, 54), Color.FromArgb((int)(hover * 40), 67, 156, 255), 8);
                 TextPainter.DrawText(g, state.Title, x, 67, innerWidth, 49, 12f, GetForeColor(), true, true, true, false);
@@ -404,8 +400,8 @@ namespace App
                       this.GetLocalizedText(StringTable.CachedString104(), StringTable.CachedString105()) : this.GetLocalizedText(StringTable.CachedString102(), StringTable.CachedString103()), x, 136, innerWidth, 19, 8f, accent, true, true, false, false);
                 // The copy target spans the title, the artist and the copy label. It is registered
                 // only while the drawer is open, so a panel that is closing cannot take clicks.
-                if (drawerOpen) this.AddHitButton(new RectangleF(x - 3, 66, innerWidth + 6, 88), CopyRecognitionTitle);
-                this.DrawIconButton(g, StringTable.CachedString135(), new RectangleF(width - 45f, 143, 25, 25), PollRecognitionAsync, accent, drawerOpen);
+                if (drawerOpen) this.AddHitArea(new RectangleF(x - 3, 66, innerWidth + 6, 88), CopyRecognitionTitle);
+                this.DrawIconAction(g, StringTable.CachedString135(), new RectangleF(width - 45f, 143, 25, 25), PollRecognitionAsync, accent, drawerOpen);
             } else {
                 this.DrawWaveform(g, new RectangleF(x, 69, innerWidth, 49), accent);
                 TextPainter.DrawText(g, this.LocalizeRecognitionStatus(state.Status), x, 120, innerWidth, 31, 9f, state.Busy ? GetForeColor() : GetMutedColor(), state.Busy, true, true, false);
@@ -414,7 +410,7 @@ namespace App
                           StringTable.CachedString137() : StringTable.CachedString136(), state.Status == StringTable.CachedString107() ? StringTable.CachedString139() : StringTable.CachedString138()), x, 152, innerWidth, 16, 6.5f, GetMutedColor(), false, true, false, false);
                 } else {
                     TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString140(), StringTable.CachedString141()), x, 151, innerWidth, 18, 8f, accent, true, true, false, false);
-                    if (drawerOpen) this.AddHitButton(new RectangleF(x, 146, innerWidth, 24), PollRecognitionAsync);
+                    if (drawerOpen) this.AddHitArea(new RectangleF(x, 146, innerWidth, 24), PollRecognitionAsync);
                 }
             }
             TextPainter.Alpha = previousAlpha; g.Restore(saved);
@@ -462,7 +458,7 @@ namespace App
         private void DrawRecognitionToggle(Graphics g, float width)
         {
             RectangleF bounds = GetTranslatorButtonBounds(width);
-            this.DrawButton(g, StringTable.CachedString142(), StringTable.CachedString131(), bounds, RefreshRecognitionAsync, drawerOpen ? Color.FromArgb(82, 174, 255) : GetIconColorAt(bounds.X + 14f),
+            this.DrawButton(g, StringTable.CachedString142(), StringTable.CachedString131(), bounds, RefreshRecognitionAsync, drawerOpen ? Color.FromArgb(82, 174, 255) : GetBarForeColor(bounds.X + 14f),
                    this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
         }
         internal void ShowRecognition(String title, string status, bool primaryLanguage) {
@@ -473,7 +469,7 @@ namespace App
             // Fills the history with a fixed sine pattern in the range 0.15..0.85, so the waveform
             // has a shape right away instead of starting flat.
             for (int i = 0; i < 29; i++) levelHistory[i] = (float)(0.15 + 0.7 * Math.Abs(Math.Sin(i * 0.37)));
-            this.ShowOverlay(title, true, 0);
+            this.RenderSnapshot(title, true, 0);
         }
 
         internal static DataObject CreateClipboardData(String text)
@@ -537,13 +533,13 @@ namespace App
             // Labels are drawn whether or not the panel is interactive. The hit targets are added
             // only when it is, and clicking the value resets the offset to zero.
             if (!interactive) return;
-            this.AddHitButton(minus, () => AdjustLyricsOffset(-0.1));
-            this.AddHitButton(plus, () => AdjustLyricsOffset(0.1));
-            this.AddHitButton(value, () => AdjustLyricsOffset(0, true));
+            this.AddHitArea(minus, () => AdjustLyricsOffset(-0.1));
+            this.AddHitArea(plus, () => AdjustLyricsOffset(0.1));
+            this.AddHitArea(value, () => AdjustLyricsOffset(0, true));
         }
         private void ScrollCopies(int delta)
         {
-            if (GetLayout().A()) {
+            if (GetLayout().IsSideEdge()) {
                 // Wheel up moves toward index 0. The upper bound keeps the index valid when the
                 // list is empty (0) or has a single entry.
                 copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - 1), copiesIndex + (delta > 0 ? -1 : 1)));

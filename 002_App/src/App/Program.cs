@@ -22,7 +22,7 @@ namespace App
       double heightTarget = Math.Max(0, ActionBarLayout.ComputeBarHeight(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetLayout().SideHeight);
       expectedScrollA = activeDrawerKey != null ? widthTarget : Easing.Damp(expectedScrollA, widthTarget, 20d, elapsed);
       sideHeightOffset = activeDrawerKey != null ? heightTarget : Easing.Damp(sideHeightOffset, heightTarget, 20d, elapsed);
-      if (isMuted != GetLayout().IsVertical()) { clockGate.Reset(); isMuted = GetLayout().IsVertical(); }
+      if (isMuted != GetLayout().IsSideEdge()) { clockGate.Reset(); isMuted = GetLayout().IsSideEdge(); }
       bool playing = IsMediaPlaying();
       if (!isFavorite) { isFavorite = true; isRepeat = playing; glowTarget = playing ? 1 : 0; }
       if (playing != isRepeat) { isRepeat = playing; if ((DateTime.UtcNow - lastSeekTime).TotalSeconds > 0.3) lastSeekTime = DateTime.UtcNow; }
@@ -83,17 +83,17 @@ namespace App
       bool hasDrawer = activeDrawerKey != null;
       if (cardAnimation > 0.001 && !items.Any(MatchesTimeKey))
         items.Add(new KeyValuePair<string, RectangleF>(StringTable.CachedString202(), new RectangleF(anchor.X - 14f, anchor.Y - 14f, 28f, 28f)));
-      foreach (LayoutItem item in clockGate.Arrange(items, anchor, glowLevel, GetOpacityForKey, hasDrawer))
+      foreach (LayoutItem item in clockGate.Advance(items, anchor, glowLevel, GetOpacityForKey, hasDrawer))
       {
         float alpha = TextPainter.Alpha;
         TextPainter.Alpha = alpha * item.Scale * (item.Label == StringTable.CachedString202() ? 1f : 1f - (float)cardAnimation);
         RectangleF bounds = item.Bounds;
         if (item.Label == StringTable.CachedString202())
         {
-          RectangleF target = GetLayout().IsVertical() ? new RectangleF(bounceOffset / 2f - 14f, accentWidth / 2f - 14f, 28f, 28f) : new RectangleF(backBuffer.Width / dpiScale / 2f - 14f, -2f, 28f, 28f);
+          RectangleF target = GetLayout().IsSideEdge() ? new RectangleF(bounceOffset / 2f - 14f, accentWidth / 2f - 14f, 28f, 28f) : new RectangleF(backBuffer.Width / dpiScale / 2f - 14f, -2f, 28f, 28f);
           bounds = LerpRect(bounds, target, (float)cardAnimation);
         }
-        DrawItem(graphics, item.Label, bounds);
+        DrawBarItem(graphics, item.Label, bounds);
         TextPainter.Alpha = alpha;
       }
     }
@@ -128,7 +128,7 @@ namespace App
 
     private void OpenDataFolder()
     {
-      string folder = primaryWindow.historyStore.GetDirectory();
+      string folder = primaryWindow.historyStore.FolderPath();
       Directory.CreateDirectory(folder);
       urlOpener(ResolveProtocolPath(folder));
     }
@@ -146,7 +146,7 @@ namespace App
     }
 
     internal UpdatePackage GetReleaseInfo()
-    { return primaryWindow.sessionStore != null ? primaryWindow.sessionStore.Latest() : null; }
+    { return primaryWindow.sessionStore != null ? primaryWindow.sessionStore.Latest : null; }
 
     private void BuildTrayMenu(ContextMenuStrip strip)
     {
@@ -162,7 +162,7 @@ namespace App
       if (Program.Preview || primaryWindow != this || !UpdateManager.PathsEqual(Application.ExecutablePath, UpdateManager.GetStagingRoot())) return;
       Version version = typeof(Program).Assembly.GetName().Version;
       sessionStore = new UpdateChecker(version, CheckForUpdatesAsync, DateTime.UtcNow, null);
-      sessionStore.Updated(ApplyUpdateInfo);
+      sessionStore.Updated += ApplyUpdateInfo;
     }
 
     internal static bool NoneTrue(bool first, bool second, bool third)
@@ -193,7 +193,7 @@ namespace App
       DismissNotifications(StringTable.CachedString386());
       try
       {
-        if (trayMenu != null && !trayMenu.IsDisposed) trayMenu.SaveState();
+        if (trayMenu != null && !trayMenu.IsDisposed) trayMenu.RefreshVoicePanel();
         SaveSettings();
         using (var dialog = new UpdateDialog(new[] { StringTable.CachedString390() }, GetReleaseInfo(), AppState))
         {
@@ -229,7 +229,7 @@ namespace App
     { if (primaryWindow.channelState != null) primaryWindow.channelState.HandleClick(point, delta); }
 
     internal void PulseConnection()
-    { if (primaryWindow.trayMenu != null && primaryWindow.trayMenu.IsExpanded()) primaryWindow.trayMenu.SelectPage(1); }
+    { if (primaryWindow.trayMenu != null && primaryWindow.trayMenu.Visible) primaryWindow.trayMenu.SelectCategory(1); }
 
     private void ShowSettingsOrFirstRun()
     { if (OpenSettingsWindow()) return; RunFirstRunSetup(); }
@@ -294,7 +294,7 @@ namespace App
 
     internal Rectangle GetPanelBounds(HintMode mode)
     {
-      if (mode == HintMode.Connects && primaryWindow.trayMenu != null) return primaryWindow.trayMenu.GetScreenBounds();
+      if (mode == HintMode.Connects && primaryWindow.trayMenu != null) return primaryWindow.trayMenu.Bounds;
       Rectangle screen = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))].Bounds;
       Rectangle panel = DockLayout.ComputePosition(screen, new Size((int)(520f * dpiScale), (int)(198f * dpiScale)), GetLayout(), false);
       if (mode == HintMode.RestoreEye)
@@ -306,17 +306,17 @@ namespace App
     {
       if (mode == HintMode.Connects)
       {
-        if (primaryWindow.trayMenu == null || !primaryWindow.trayMenu.IsExpanded()) return Rectangle.Empty;
-        return primaryWindow.trayMenu.RectangleToScreen(Rectangle.Round(primaryWindow.trayMenu.GetPageBounds(1)));
+        if (primaryWindow.trayMenu == null || !primaryWindow.trayMenu.Visible) return Rectangle.Empty;
+        return primaryWindow.trayMenu.RectangleToScreen(Rectangle.Round(primaryWindow.trayMenu.GetCategoryRect(1)));
       }
       if (!Visible || clipBounds.IsEmpty || (DateTime.UtcNow - lastPingTime).TotalSeconds < 1.5) return Rectangle.Empty;
       if (mode == HintMode.Settings)
       {
         if (isBusy || cardAnimation > 0.01 || bounceLevel < 0.98) return Rectangle.Empty;
         float width = clipBounds.Width / dpiScale;
-        List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), GetLayout().IsVertical() ? 520f : width, true, layoutScale > 0.02, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
+        List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), GetLayout().IsSideEdge() ? 520f : width, true, layoutScale > 0.02, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
         RectangleF rect = items.Find(MatchesBadgeKey).Value;
-        if (GetLayout().IsVertical())
+        if (GetLayout().IsSideEdge())
         {
           List<KeyValuePair<string, RectangleF>> vertical = ActionBarLayout.LayoutVerticalItems(GetLayout(), GetLayout().Edge == StringTable.CachedString232() ? bounceOffset - 42f + 2f : 2f, accentWidth, true, Media.State.Playing, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
           rect = vertical.Find(MatchesBadgeKeyAlt).Value;
@@ -326,7 +326,7 @@ namespace App
       if (mode == HintMode.RestoreEye)
       {
         if (cardAnimation < 0.98) return Rectangle.Empty;
-        if (GetLayout().IsVertical()) return clipBounds;
+        if (GetLayout().IsSideEdge()) return clipBounds;
         return new Rectangle(clipBounds.Left + clipBounds.Width / 2 - (int)(17f * dpiScale), clipBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
       }
       return Rectangle.Empty;
@@ -343,7 +343,7 @@ namespace App
 
     private bool IsInteractivePoint(PointF point)
     {
-      if (GetLayout().IsVertical()) return HitTest(point);
+      if (GetLayout().IsSideEdge()) return HitTest(point);
       PointF absolute = point;
       float width = GetBodyHeight() - 208f * (float)layoutProgress - GetLeftOffset();
       point.X -= GetLeftOffset();
@@ -377,7 +377,7 @@ namespace App
     { return isHidden || isItemSelected || isDragging2; }
 
     private float GetSwipeLimit()
-    { return !GetLayout().IsVertical() ? GetTotalWidth() - 40 : Math.Max(150f, contentWidth - 16f); }
+    { return !GetLayout().IsSideEdge() ? GetTotalWidth() - 40 : Math.Max(150f, contentWidth - 16f); }
 
     private void HandleMouseDown(MouseEventArgs e)
     {
@@ -497,7 +497,7 @@ namespace App
     }
 
     private void SendDiscordMessage(string message)
-    { if (AppState.DiscordEnabled && Discord.VoiceActive) Discord.SendCommand(message); }
+    { if (AppState.DiscordEnabled && Discord.VoiceActive) Discord.IsChatConnected(message); }
 
     private void DrawDiscordControls(Graphics graphics, float width)
     {
@@ -516,7 +516,7 @@ namespace App
         {
           invoker.action = actions[i];
           bool active = i == 0 ? Discord.VoiceMuted : i == 1 && Discord.VoiceDeafened;
-          DrawButton(graphics, StringTable.CachedString218() + invoker.action, icons[i], new RectangleF(x, 2f, 26f, 30f), invoker.Invoke, i == 2 || active ? Color.FromArgb(248, 111, 126) : GetColorAt(x + 13f), tips[i]);
+          DrawButton(graphics, StringTable.CachedString218() + invoker.action, icons[i], new RectangleF(x, 2f, 26f, 30f), invoker.Invoke, i == 2 || active ? Color.FromArgb(248, 111, 126) : GetBarForeColor(x + 13f), tips[i]);
           x += 29f;
         }
       }
@@ -536,5 +536,44 @@ namespace App
 
     private void OpenDataFolderOnClick()
     { OpenDataFolder(); }
+
+    private sealed class PointHitTester
+    {
+      public PointF point;
+
+      public bool Contains5(ClickArea area)
+      { return area.Rect.Contains(point); }
+
+      public bool Contains6(KeyValuePair<RectangleF, Action> button)
+      { return button.Key.Contains(point); }
+    }
+
+    private sealed class FormClosedHandler
+    {
+      public MainForm Owner;
+
+      public OnboardingForm window;
+
+      /// <summary>
+      /// The notes count as seen once the window closes, so they come back only for a newer
+      /// release.
+      /// </summary>
+      public void OnFormClosed(object sender, FormClosedEventArgs e)
+      {
+        WhatsNewHelper.MarkWhatsNewSeen(Owner.AppState);
+        Owner.SaveSettings();
+        if (Owner.connectionMonitor == window) Owner.connectionMonitor = null;
+      }
+    }
+
+    private sealed class ActionInvoker
+    {
+      public MainForm Owner;
+
+      public string action;
+
+      public void Invoke()
+      { Owner.SendDiscordMessage(action); }
+    }
   }
 }

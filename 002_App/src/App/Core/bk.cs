@@ -15,7 +15,7 @@ namespace App.Core
     /// Seen videos and resolved ids are written back into the shared settings, keyed by normalized
     /// channel link.
     /// </summary>
-    public sealed class ChannelMonitor : IDisposable
+    public sealed class VideoChannelMonitor : IDisposable
     {
         private readonly Func<string, CancellationToken, Task<ChannelInfo>> fetchChannel;
 
@@ -86,7 +86,7 @@ namespace App.Core
 
         public ChannelInfo Current = new ChannelInfo();
 
-        public ChannelMonitor(Func<string, CancellationToken, Task<ChannelInfo>> fetch = null)
+        public VideoChannelMonitor(Func<string, CancellationToken, Task<ChannelInfo>> fetch = null)
         {
             fetchChannel = fetch;
         }

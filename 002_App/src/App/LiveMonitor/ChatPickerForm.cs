@@ -107,7 +107,7 @@ namespace App.LiveMonitor
 			base.FormClosing += delegate(object sender, FormClosingEventArgs _)
 			{
 				// Releases this form as owner of the connection flow when it closes.
-				mainForm.Telegram.DetachOwner((Form)sender);
+				mainForm.Telegram.ReleaseOwner((Form)sender);
 			};
 			base.Disposed += delegate
 			{
@@ -173,7 +173,7 @@ namespace App.LiveMonitor
 			{
 				// Settings are saved only after the connection attempt completes without an
 				// exception.
-				await this.mainForm.Telegram.ConnectAsync(this.mainForm.AppState, this);
+				await this.mainForm.Telegram.EnableAsync(this.mainForm.AppState, this);
 				this.mainForm.SaveSettings();
 			}
 			catch (FileNotFoundException)
@@ -237,7 +237,7 @@ namespace App.LiveMonitor
 				RectangleF rectangleF = new RectangleF(29f, num, 562f, 51f);
 				// The row under the cursor is drawn in a lighter hover colour.
 				TextPainter.FillRoundedRect(graphics, rectangleF, rectangleF.Contains(this.PointToClient(System.Windows.Forms.Cursor.Position)) ? System.Drawing.Color.FromArgb(33, 42, 43) : IconPainter.Card, 12f);
-				using Image image = this.mainForm.Telegram.Photo(item.Id);
+				using Image image = this.mainForm.Telegram.GetAvatar(item.Id);
 				if (image != null)
 				{
 					IconPainter.DrawImageCover(graphics, image, new RectangleF(40f, num + 8, 35f, 35f), 1f, 17.5f);

@@ -166,7 +166,7 @@ namespace App.LiveMonitor
 			FormChrome.ApplyFormChrome(this);
 			// Subscribes to key-capture callbacks. Dispose removes the same handler so the bus
 			// does not keep this form alive.
-			main.commandBus.A(OnKeysCaptured);
+			main.commandBus.KeysChanged += OnKeysCaptured;
 			for (int i = 0; i < serviceToggles.Length; i++)
 			{
 				serviceToggles[i] = (main.IsServiceEnabled(ServiceKinds[i]) ? 1f : 0f);
@@ -427,8 +427,8 @@ namespace App.LiveMonitor
 			}
 			// Any ongoing motion, an active key capture, closing, or the first 0.8 s after showing
 			// keeps the ticker at 120 fps. Otherwise it idles at 30 fps.
-			bool animating = hoverAnimating || Math.Abs(categoryIndicator - Math.Min(CategoryCount - 1, category)) > 0.002 || (floatingPanel.Visible && floatingPanel.Active()) || draggingThumb || Math.Abs(keybindScrollTarget - keybindScroll) > 0.025 || captureId.Length > 0 || closing || Math.Abs(1f - fade) > 0.001 || Math.Abs(scrollTarget - scrollOffset) > 0.01 || Math.Abs(scrollVelocity) > 0.1 || contentAlpha < 0.995 || toggling || (DateTime.UtcNow - shownAt).TotalSeconds < 0.8;
-			ticker.Rate(animating ? 120 : 30);
+			bool animating = hoverAnimating || Math.Abs(categoryIndicator - Math.Min(CategoryCount - 1, category)) > 0.002 || (floatingPanel.Visible && floatingPanel.Active) || draggingThumb || Math.Abs(keybindScrollTarget - keybindScroll) > 0.025 || captureId.Length > 0 || closing || Math.Abs(1f - fade) > 0.001 || Math.Abs(scrollTarget - scrollOffset) > 0.01 || Math.Abs(scrollVelocity) > 0.1 || contentAlpha < 0.995 || toggling || (DateTime.UtcNow - shownAt).TotalSeconds < 0.8;
+			ticker.Rate = animating ? 120 : 30;
 			Invalidate();
 			// Paints synchronously, so each tick renders before the next one runs.
 			Update();
@@ -456,7 +456,7 @@ namespace App.LiveMonitor
 		private void CloseAnimated()
 		{
 			// Cancels any pending key capture on the bus before fading out.
-			main.commandBus.a();
+			main.commandBus.ClearPendingText();
 			captureId = StringTable.CachedString3();
 			closing = true;
 			// Freezes the slide baseline at the current position, so the fade-out drops 20 px from
@@ -599,7 +599,7 @@ namespace App.LiveMonitor
 			// state is Connects.
 			if (main.HasBridgeState())
 			{
-				if (main.GetBridgeState() == bC.Connects && CanInteract && GetCategoryRect(1).Contains(p))
+				if (main.GetBridgeState() == HintMode.Connects && CanInteract && GetCategoryRect(1).Contains(p))
 				{
 					SelectCategory(1);
 				}
@@ -728,7 +728,7 @@ namespace App.LiveMonitor
 		{
 			if (disposing)
 			{
-				main.commandBus.a(OnKeysCaptured);
+				main.commandBus.KeysChanged -= OnKeysCaptured;
 				floatingPanel.CompleteHide();
 				ticker.Dispose();
 			}
@@ -796,7 +796,7 @@ namespace App.LiveMonitor
 			double elapsed = (DateTime.UtcNow - shownAt).TotalSeconds;
 			// Splash overlay lasts 0.7 s: fully opaque for 0.28 s, then a linear fade over 0.42 s.
 			// At 0.49 s it is at 50%.
-			if (elapsed >= 0.0 && elapsed < 0.7 && ticker.IsRunning())
+			if (elapsed >= 0.0 && elapsed < 0.7 && ticker.IsRunning)
 			{
 				float splash = (float)((elapsed < 0.28) ? 1.0 : Math.Max(0.0, (0.7 - elapsed) / 0.42));
 				using (SolidBrush brush = new SolidBrush(Color.FromArgb((int)(245f * splash), IconPainter.Ink)))
@@ -891,7 +891,7 @@ namespace App.LiveMonitor
 							// (9) must be connected, Gmail (7) linked, and Kick, Twitch and
 							// YouTube must be already on or have a channel set. Otherwise the
 							// setup page opens instead.
-							if ((index != 9 || main.IsObsConnected()) && (index != 7 || main.Gmail.Linked) && (index != 2 || main.AppState.KickEnabled || KickChannelNotifier.GetChannels(main.AppState).Count != 0) && (index != 5 || main.AppState.TwitchEnabled || AlertHub.NormalizeChannel(main.AppState.TwitchChannel).Length != 0) && (index != 6 || main.AppState.YouTubeEnabled || ChannelMonitor.NormalizeChannelId(main.AppState.YouTubeChannel).Length != 0))
+							if ((index != 9 || main.IsObsConnected()) && (index != 7 || main.Gmail.Linked) && (index != 2 || main.AppState.KickEnabled || KickChannelNotifier.GetChannels(main.AppState).Count != 0) && (index != 5 || main.AppState.TwitchEnabled || AlertHub.NormalizeChannel(main.AppState.TwitchChannel).Length != 0) && (index != 6 || main.AppState.YouTubeEnabled || VideoChannelMonitor.NormalizeChannelId(main.AppState.YouTubeChannel).Length != 0))
 							{
 								await main.SetMutedAsync(kinds[index], !main.IsServiceEnabled(kinds[index]), this);
 							}
@@ -1179,7 +1179,7 @@ namespace App.LiveMonitor
 				main.AppState.VoiceGroups.Add(key);
 			}
 			main.SaveSettings();
-			await main.Voice.A();
+			await main.Voice.StartAsync();
 			Invalidate();
 		}
 
@@ -1245,7 +1245,7 @@ namespace App.LiveMonitor
 			// bridge consume it, and only after that closes the hub.
 			if (captureId.Length > 0)
 			{
-				main.commandBus.a();
+				main.commandBus.ClearPendingText();
 				captureId = StringTable.CachedString3();
 				ticker.Resume();
 				return;
@@ -1427,7 +1427,7 @@ namespace App.LiveMonitor
 			captureId = id;
 			keybindStatus = StringTable.CachedString3();
 			capturedKeys = new int[0];
-			main.commandBus.a(id);
+			main.commandBus.SetPendingText(id);
 			ticker.Resume();
 		}
 
@@ -1494,7 +1494,7 @@ namespace App.LiveMonitor
 					{
 						// Clearing a binding also cancels any capture in progress and stores an
 						// empty key list rather than removing the entry.
-						main.commandBus.a();
+						main.commandBus.ClearPendingText();
 						captureId = StringTable.CachedString3();
 						main.AppState.Keybinds[id] = new int[0];
 						main.SaveSettings();

@@ -1,0 +1,9 @@
+// Stand-in for System.Speech (speech recogniser) under Mono: a plain device with no recogniser and no audio input.
+namespace System.Speech.Recognition
+{
+    public enum RecognizeMode
+    {
+        Single,
+        Multiple
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for System.Speech (speech recogniser) under Mono: a plain device with no recogniser and no audio input.
+namespace System.Speech.Recognition
+{
+    public class RecognizerUpdateReachedEventArgs : EventArgs
+    {
+        internal RecognizerUpdateReachedEventArgs()
+        {
+        }
+    }
+}

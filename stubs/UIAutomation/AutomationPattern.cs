@@ -1,0 +1,11 @@
+// Stand-in for UI Automation (UIAutomationClient/UIAutomationTypes) under Mono: plain, there is no automation tree, so no element is found.
+namespace System.Windows.Automation
+{
+    /// <summary>Identifies one pattern by reference.</summary>
+    public sealed class AutomationPattern
+    {
+        internal AutomationPattern()
+        {
+        }
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the Windows Runtime async operations (Windows.Foundation) under Mono: each operation runs to its end when it is started.
+namespace Windows.Foundation
+{
+    public delegate void TypedEventHandler<TSender, TResult>(TSender sender, TResult args);
+}

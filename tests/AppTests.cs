@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Web.Script.Serialization;
+using ActionBar;
+using App;
+using App.Core;
+using Localization;
+using Xunit;
+
+public class SettingsAndJsonTests
+{
+    [Fact]
+    public void SettingsSavedAreLoadedBack()
+    {
+        var settings = AppSettings.Load();
+        settings.City = "Testville";
+        settings.ObsPort = 4460;
+        settings.Files.Add("/tmp/pinned.txt");
+        settings.Keybinds["capture"] = new[] { 17, 65 };
+        settings.Save();
+        var loaded = AppSettings.Load();
+        Assert.Equal("Testville", loaded.City);
+        Assert.Equal(4460, loaded.ObsPort);
+        Assert.Contains("/tmp/pinned.txt", loaded.Files);
+        Assert.Equal(new[] { 17, 65 }, loaded.Keybinds["capture"]);
+    }
+
+    [Fact]
+    public void JsonReaderReadsNestedValuesAndToleratesMissingKeys()
+    {
+        var data = JsonReader.ParseDictionary("{\"user\":{\"name\":\"Ada\",\"age\":36},\"items\":[{\"id\":1},2,{\"id\":3}]}");
+        Assert.Equal("Ada", JsonReader.GetString(JsonReader.GetObject(data, "user"), "name"));
+        Assert.Equal("36", JsonReader.GetString(JsonReader.GetObject(data, "user"), "age"));
+        Assert.Equal(new[] { "1", "3" }, JsonReader.GetObjectList(data, "items").Select(item => JsonReader.GetString(item, "id")));
+        Assert.Equal("", JsonReader.GetString(data, "missing"));
+        Assert.Null(JsonReader.GetObject(data, "missing"));
+        Assert.Empty(JsonReader.GetObjectList(data, "user"));
+    }
+
+    [Fact]
+    public void ObsMessagesUseTheProtocolFieldNames()
+    {
+        var json = new JavaScriptSerializer().Serialize(new OperationPair<int, RequestEnvelope<string, string, SceneNameHolder<string>>>(6,
+            new RequestEnvelope<string, string, SceneNameHolder<string>>("SetCurrentProgramScene", "7", new SceneNameHolder<string>("Live"))));
+        Assert.Equal("{\"op\":6,\"d\":{\"requestType\":\"SetCurrentProgramScene\",\"requestId\":\"7\",\"requestData\":{\"sceneName\":\"Live\"}}}", json);
+        Assert.Equal("{}", new JavaScriptSerializer().Serialize(new EmptyMarker()));
+    }
+}
+
+public class UpdateFeedTests
+{
+    [Fact]
+    public void SignedManifestIsRefusedWhenItsSignatureFailsOrItIsTooLarge()
+    {
+        var payload = Encoding.UTF8.GetBytes("{\"version\":\"9.0.0.0\"}");
+        byte[] signature;
+        using (var other = new RSACryptoServiceProvider(3072)) signature = other.SignData(payload, CryptoConfig.MapNameToOID("SHA256"));
+        var envelope = new JavaScriptSerializer().Serialize(new SignedPayload { payload = Convert.ToBase64String(payload), signature = Convert.ToBase64String(signature) });
+        Assert.ThrowsAny<Exception>(() => UpdateManager.ParseSignedManifest(envelope));
+        Assert.Throws<InvalidDataException>(() => UpdateManager.ParseSignedManifest(new string(' ', 40000) + envelope));
+        var shortSignature = new JavaScriptSerializer().Serialize(new SignedPayload { payload = Convert.ToBase64String(payload), signature = Convert.ToBase64String(new byte[16]) });
+        Assert.Throws<InvalidDataException>(() => UpdateManager.ParseSignedManifest(shortSignature));
+    }
+
+    [Fact]
+    public void RelaunchKeepsOnlyAllowedSwitchesOnceEach()
+    {
+        var kept = UpdateManager.FilterArguments(new[] { StringTable.dN(), "--evil", StringTable.rz(), StringTable.dN(), StringTable.Fj() });
+        Assert.Equal(new[] { StringTable.dN(), StringTable.rz(), StringTable.Fj() }, kept);
+        Assert.Empty(UpdateManager.FilterArguments(null));
+    }
+}

@@ -123,7 +123,7 @@ namespace App
         private readonly List<KeyValuePair<RectangleF, Action>> hitButtons = new List<KeyValuePair<RectangleF, Action>>();
         private readonly Dictionary<string, double> serviceLevels = new Dictionary<string, double>();
         private readonly Dictionary<string, Icon> iconCache = new Dictionary<string, Icon>();
-        private string activeDrawerKey = "";
+        private string activeDrawerKey = null;
         // 綁定界面狀態的欄位
         private int pageIndex;
         private bool isPageLoaded;

@@ -67,6 +67,21 @@ public class UpdateFeedTests
     }
 
     [Fact]
+    public void UpdateCheckAnnouncesOnlyANewerReleaseOnce()
+    {
+        var offered = new Queue<UpdatePackage>(new[] { null, new UpdatePackage { version = "1.0.0.0" }, new UpdatePackage { version = "2.1.0.0" }, new UpdatePackage { version = "2.1.0.0" } });
+        var announced = new List<string>();
+        var start = DateTime.UtcNow;
+        var checker = new UpdateChecker(new Version(2, 0), () => System.Threading.Tasks.Task.FromResult(offered.Dequeue()), start, TimeSpan.FromMinutes(1));
+        checker.Updated += release => announced.Add(release.version);
+        checker.CheckAsync(start).Wait();
+        Assert.Equal(4, offered.Count);
+        for (int minute = 1; minute <= 4; minute++) checker.CheckAsync(start.AddMinutes(minute)).Wait();
+        Assert.Equal(new[] { "2.1.0.0" }, announced);
+        Assert.Equal("2.1.0.0", checker.Latest.version);
+    }
+
+    [Fact]
     public void RelaunchKeepsOnlyAllowedSwitchesOnceEach()
     {
         var kept = UpdateManager.FilterArguments(new[] { StringTable.dN(), "--evil", StringTable.rz(), StringTable.dN(), StringTable.Fj() });

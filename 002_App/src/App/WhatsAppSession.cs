@@ -208,23 +208,16 @@ public sealed class WhatsAppSession : IDisposable
             connecting = false;
         }
     }
-    private static string GetString(Dictionary<string, object> values, string key)
-    {
-        object value;
-        if(!values.TryGetValue(key,out value))
-            return StringTable.CachedString3();
-        return Convert.ToString(value,CultureInfo.InvariantCulture)??StringTable.CachedString3();
-    }
     private static double GetNumber(Dictionary<string, object> values, string key)
     {
         double number;
-        if (!double.TryParse(GetString(values, key), NumberStyles.Any, CultureInfo.InvariantCulture, out number))
+        if (!double.TryParse(JsonReader.GetString(values, key), NumberStyles.Any, CultureInfo.InvariantCulture, out number))
             return 0d;
         return number;
     }
     private static bool GetFlag(Dictionary<string, object> values, string key)
     {
-        return GetString(values, key).Equals(StringTable.hA(), StringComparison.OrdinalIgnoreCase);
+        return JsonReader.GetString(values, key).Equals(StringTable.hA(), StringComparison.OrdinalIgnoreCase);
     }
     /// <summary>
     /// The page's messages, as in TelegramNotifier: a status report with the chat list, an avatar
@@ -238,7 +231,7 @@ public sealed class WhatsAppSession : IDisposable
         try
         {
             var message = serializer.Deserialize<Dictionary<string, object>>(json);
-            string type = GetString(message, StringTable.ha());
+            string type = JsonReader.GetString(message, StringTable.ha());
             if (type == StringTable.EK())
             {
                 lastReport = DateTime.UtcNow;
@@ -254,8 +247,8 @@ public sealed class WhatsAppSession : IDisposable
                         {
                             if (item is Dictionary<string, object> entry)
                             {
-                                string chatId = GetString(entry, StringTable.CachedString13());
-                                string chatName = GetString(entry, StringTable.hc());
+                                string chatId = JsonReader.GetString(entry, StringTable.CachedString13());
+                                string chatName = JsonReader.GetString(entry, StringTable.hc());
                                 if (IsValidChatId(chatId) && !string.IsNullOrWhiteSpace(chatName) && chatName.Length <= 120)
                                     Chats.Add(new ChannelInfo2 { Id = chatId, Name = chatName, Time = GetNumber(entry, StringTable.hD()) });
                             }
@@ -267,12 +260,12 @@ public sealed class WhatsAppSession : IDisposable
                 RaiseStateChanged();
                 return;
             }
-            string chat = GetString(message, StringTable.hd());
+            string chat = JsonReader.GetString(message, StringTable.hd());
             if (!IsValidChatId(chat))
                 return;
             if (type == StringTable.hE())
             {
-                string data = GetString(message, StringTable.hE());
+                string data = JsonReader.GetString(message, StringTable.hE());
                 if (data.Length == 0 || data.Length > 32768)
                     return;
                 using (var stream = new MemoryStream(Convert.FromBase64String(data)))
@@ -296,9 +289,9 @@ public sealed class WhatsAppSession : IDisposable
             }
             if (type != StringTable.he())
                 return;
-            string id = GetString(message, StringTable.CachedString13());
-            string sender = GetString(message, StringTable.hc());
-            string text = GetString(message, StringTable.Eu());
+            string id = JsonReader.GetString(message, StringTable.CachedString13());
+            string sender = JsonReader.GetString(message, StringTable.hc());
+            string text = JsonReader.GetString(message, StringTable.Eu());
             DateTime sent;
             try
             {
@@ -319,7 +312,7 @@ public sealed class WhatsAppSession : IDisposable
             }
             if (!IsChatAllowed(settings, chat) || settings.NotificationsMuted)
                 return;
-            if (GetFlag(message, StringTable.hf()) && GetString(message, StringTable.hG()) == chat)
+            if (GetFlag(message, StringTable.hf()) && JsonReader.GetString(message, StringTable.hG()) == chat)
                 return;
             var notification = new Notification
             {

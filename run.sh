@@ -1,15 +1,18 @@
 #!/usr/bin/env bash
-# Starts the main program under Mono with its stand-ins: the account server on 127.0.0.1, the
-# browser stand-in (stubs/bin) first on PATH, and the media-session file. It uses $DISPLAY, or a
-# new Xvfb display when none is set. Arguments are passed on to App.exe.
+# Starts the main program under Mono with its stand-ins: the account server on 127.0.0.1, a sign-in
+# through it stored with the program's own SessionStore (the stand-in for the first sign-in's
+# browser handoff), the browser stand-in (stubs/bin) first on PATH, and the media-session file. It
+# uses $DISPLAY, or a new Xvfb display when none is set. Arguments are passed on to App.exe.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build 002_App/App.csproj -c Release -nologo -v q
+dotnet build stubs/account-server/SignInHandoff.csproj -c Release -nologo -v q
 port=${ACCOUNT_SERVER_PORT:-8765}
 python3 stubs/account-server/server.py "$port" &
 server=$!
 trap 'kill $server' EXIT
 export ACCOUNT_SERVER_URL="http://127.0.0.1:$port" PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all
+for _ in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break; sleep 0.1; done
+mono stubs/account-server/bin/Release/net48/SignInHandoff.exe
 if [ -z "${MEDIA_SESSIONS_FILE:-}" ]; then
   export MEDIA_SESSIONS_FILE="$(mktemp --suffix=.json)"
   cp stubs/media-sessions.json "$MEDIA_SESSIONS_FILE"

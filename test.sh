@@ -6,7 +6,7 @@ dotnet build Solution.sln -c Release -nologo -v q
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net452/xunit.console.exe"
 rm -f tests/results.xml
 status=0
-XDG_DATA_HOME="$(mktemp -d)" MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Release/net48/Tests.dll -xml tests/results.xml -noappdomain || status=$?
+XDG_DATA_HOME="$(mktemp -d)" MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Release/net48/Tests.dll -xml tests/results.xml -noshadow || status=$?
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 a = ET.parse("tests/results.xml").getroot().find("assembly")

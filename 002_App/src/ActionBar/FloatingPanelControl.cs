@@ -82,7 +82,7 @@ namespace ActionBar {
             // Seeds the floating position from the docked one. The two named edges pin FloatX to 0
             // or 100 and the other edges keep Offset. FloatY follows Offset on side edges and is
             // 100 or 0 otherwise.
-            Settings.FloatX = Settings.Edge == StringTable.CachedString41() ? 0 : Settings.Edge == StringTable.CachedString232() ? 100 : Settings.Offset;
+            Settings.FloatX = Settings.Edge == StringTable.CachedString197() ? 0 : Settings.Edge == StringTable.CachedString232() ? 100 : Settings.Offset;
             Settings.FloatY = Settings.IsSideEdge() ? Settings.Offset : Settings.Edge == StringTable.CachedString196() ? 100 : 0;
             Settings.FloatingPlaced = true;
         }
@@ -200,7 +200,7 @@ namespace ActionBar {
             // layout up by scroll.
             cursorY = 164 - scroll;
             DrawHeader(g, Localize(StringTable.mA(), StringTable.ma()));
-            string[] edges = { StringTable.CachedString195(), StringTable.CachedString196(), StringTable.CachedString41(), StringTable.CachedString232() };
+            string[] edges = { StringTable.CachedString195(), StringTable.CachedString196(), StringTable.CachedString197(), StringTable.CachedString232() };
             string[] edgeLabels = { Localize(StringTable.mB(), StringTable.mb()), Localize(StringTable.mC(), StringTable.mc()), Localize(StringTable.mD(), StringTable.md()), Localize(StringTable.mE(), StringTable.me()) };
             float edgeWidth = (Width - 62) / 4;
             for (int k = 0; k < 4; k++) {

@@ -71,9 +71,10 @@ namespace App {
     public static void LogException(Exception ex) { try { Directory.CreateDirectory(DataDir); File.AppendAllText(Path.Combine(DataDir, StringTable.CachedString546()), DateTime.Now + StringTable.CachedString453() + ex + Environment.NewLine); } catch { }
     }
     public static void OpenUrl(string url) {
-      // UseShellExecute makes the default handler open the link. A failure is logged and shown to
-      // the user instead of being thrown.
-      try { Process.Start(new ProcessStartInfo(url){UseShellExecute=true}); }
+      // UseShellExecute makes the default handler open the link. Mono on Linux does not hand a
+      // file, folder or URL to the desktop's opener that way, so there xdg-open is started by name.
+      // A failure is logged and shown to the user instead of being thrown.
+      try { Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + url + "\""){UseShellExecute=false} : new ProcessStartInfo(url){UseShellExecute=true}); }
       catch(Exception ex){ LogException(ex); MessageBox.Show(StringTable.CachedString547(), StringTable.CachedString182()); }
     }
   }

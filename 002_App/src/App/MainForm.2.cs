@@ -74,7 +74,7 @@ public partial class MainForm : Form {
         int ck = (int)Math.Floor(panelAnimationLevel);
         for (int cl = ck; cl < ca && cl < ck + 4; cl++) {
             var entry = Copies.Entries[cl];
-            var cr = new Action(() => Copies.AddEntry(entry));
+            var cr = new Action(new EntryOpener { entry = entry, owner = this }.Open);
             // Each row is 27px high. When the level is 1.5, row 1 sits at 70-13.5 and row 2 at
             // 83.5.
             float cm = 70f + (float) (cl - panelAnimationLevel) * 27f;

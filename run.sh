@@ -13,6 +13,11 @@ trap 'kill $server' EXIT
 export ACCOUNT_SERVER_URL="http://127.0.0.1:$port" PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all
 for _ in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break; sleep 0.1; done
 mono stubs/account-server/bin/Release/net48/SignInHandoff.exe
+# The music player stand-in goes where AppLocator looks first: ApplicationData (under Mono
+# $XDG_CONFIG_HOME, else ~/.config), then the player's folder and file names, hidden strings that
+# read as the tokens s2867 and s2411.
+player="${XDG_CONFIG_HOME:-$HOME/.config}/s2867/s2411"
+mkdir -p "$(dirname "$player")" && cp stubs/music-player/player "$player"
 if [ -z "${MEDIA_SESSIONS_FILE:-}" ]; then
   export MEDIA_SESSIONS_FILE="$(mktemp --suffix=.json)"
   cp stubs/media-sessions.json "$MEDIA_SESSIONS_FILE"

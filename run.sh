@@ -6,6 +6,10 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build stubs/account-server/SignInHandoff.csproj -c Release -nologo -v q
+# Mono activates COM classes through ole32's CoCreateInstance, called from mscorlib, so the audio
+# device stand-in in libwin32stub.so is mapped by a copy of the global Mono config.
+export MONO_CONFIG="$(mktemp --suffix=.config)"
+sed "s|</configuration>|<dllmap dll=\"ole32.dll\" target=\"$PWD/stubs/win32/libwin32stub.so\"/>\n&|" /etc/mono/config > "$MONO_CONFIG"
 port=${ACCOUNT_SERVER_PORT:-8765}
 python3 stubs/account-server/server.py "$port" &
 server=$!

@@ -89,3 +89,19 @@ public class UpdateFeedTests
         Assert.Empty(UpdateManager.FilterArguments(null));
     }
 }
+
+public class FocusTests
+{
+    [Fact]
+    public void CountdownRunsDownToZeroAndItsTimeCanBeShown()
+    {
+        var focus = new App.LiveMonitor.CountdownState(25) { Left = 90 };
+        Assert.Equal(90, focus.Remaining);
+        focus.End = DateTime.UtcNow.AddSeconds(60);
+        Assert.InRange(focus.Remaining, 58, 60);
+        focus.End = DateTime.UtcNow.AddSeconds(-1);
+        Assert.Equal(0, focus.Remaining);
+        // Zero minutes and seconds written in the program's own number format read as that format.
+        Assert.Equal(StringTable.CachedString337() + StringTable.CachedString338() + StringTable.CachedString337(), App.MainForm.FormatDuration(focus.Remaining));
+    }
+}

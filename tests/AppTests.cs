@@ -105,3 +105,22 @@ public class FocusTests
         Assert.Equal(StringTable.CachedString337() + StringTable.CachedString338() + StringTable.CachedString337(), App.MainForm.FormatDuration(focus.Remaining));
     }
 }
+
+public class NowPlayingTests
+{
+    [Fact]
+    public async System.Threading.Tasks.Task MediaLinkReportsThePlayingTrackAndPausesIt()
+    {
+        string sessions = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+        File.WriteAllText(sessions, "[{\"appId\":\"Example." + StringTable.CachedString347() + "\",\"title\":\"Song\",\"artist\":\"Singer\",\"status\":\"Playing\",\"position\":5,\"end\":200}]");
+        Environment.SetEnvironmentVariable("MEDIA_SESSIONS_FILE", sessions);
+        var media = new MediaSessionMonitor();
+        media.SetEnabled(true);
+        await media.RefreshAsync();
+        Assert.Equal("Song", media.State.Title);
+        Assert.Equal("Singer", media.State.Artist);
+        Assert.True(media.State.Playing);
+        await media.SendCommandAsync(0);
+        Assert.Contains("\"status\":\"Paused\"", File.ReadAllText(sessions));
+    }
+}

@@ -393,7 +393,21 @@ W32API BOOL SetWindowPos(HWND hwnd, HWND insert_after, int x, int y, int width, 
             if (sibling && sibling != frame) { changes.sibling = sibling; changes.stack_mode = Below; mask |= CWSibling | CWStackMode; }
         }
     }
+    /* As on Windows, a topmost window does not cover popup menus and tooltips: the mapped
+     * override-redirect windows are raised back above it, in their order. */
+    Window root_window, parent, *children = NULL;
+    unsigned int count = 0, popups = 0;
+    if ((mask & CWStackMode) && (intptr_t)insert_after == -1)
+        XQueryTree(display, root(), &root_window, &parent, &children, &count);
+    for (unsigned int i = 0; i < count; i++) {
+        XWindowAttributes info;
+        if (children[i] != frame && attributes(children[i], &info) && info.override_redirect && info.map_state == IsViewable)
+            children[popups++] = children[i];
+        x_error = 0;
+    }
     if (mask) XConfigureWindow(display, frame, mask, &changes);
+    for (unsigned int i = 0; i < popups; i++) XRaiseWindow(display, children[i]);
+    if (children) XFree(children);
     return x_end();
 }
 

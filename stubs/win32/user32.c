@@ -10,6 +10,7 @@
 
 #include <X11/Xlib.h>
 #include <X11/Xutil.h>
+#include <X11/extensions/XRes.h>
 #include <errno.h>
 #include <stdlib.h>
 #include <string.h>
@@ -459,17 +460,35 @@ W32API HWND GetForegroundWindow(void)
     return x_end() ? (HWND)(uintptr_t)frame : NULL;
 }
 
-/* X11 has no thread ids; the process id comes from _NET_WM_PID where the window has one. */
+/* The process of the client that made the window: X-Resource tells it for a client on this
+ * machine (this program's own windows too), else _NET_WM_PID where the window has one; 0 when
+ * neither does. */
+static unsigned long owner_pid(Window frame)
+{
+    XResClientIdSpec spec = { frame, XRES_CLIENT_ID_PID_MASK };
+    XResClientIdValue *ids = NULL;
+    long count = 0;
+    int event_base, error_base;
+    unsigned long pid = 0;
+    if (XResQueryExtension(display, &event_base, &error_base) && XResQueryClientIds(display, 1, &spec, &count, &ids) == Success)
+        for (long i = 0; i < count && !pid; i++)
+            if (XResGetClientPid(&ids[i]) > 0) pid = (unsigned long)XResGetClientPid(&ids[i]);
+    if (ids) XResClientIdsDestroy(count, ids);
+    return pid ? pid : cardinal_property(frame, "_NET_WM_PID", 0);
+}
+
+/* X11 has no thread ids: a window's thread is told by its process id (the id of a Linux process's
+ * main thread), or by its top-level window where the process is not known. 0 for no window. */
 W32API DWORD GetWindowThreadProcessId(HWND hwnd, DWORD *process_id)
 {
-    unsigned long pid = 0;
+    unsigned long pid = 0, thread = 0;
     if (x_begin()) {
         Window frame = top_level((Window)(uintptr_t)hwnd);
-        if (frame) pid = cardinal_property(frame, "_NET_WM_PID", 0);
-        if (!x_end()) pid = 0;
+        if (frame) { pid = owner_pid(frame); thread = pid ? pid : frame; }
+        if (!x_end()) pid = thread = 0;
     }
     if (process_id) *process_id = (DWORD)pid;
-    return 0;
+    return (DWORD)thread;
 }
 
 W32API int GetClassName(HWND hwnd, char *name, int capacity)

@@ -2,16 +2,23 @@
  * Mono on Linux with X11. Under Mono's WinForms X11 driver a control's handle is its X11 window
  * id, so window queries answer from X11, and UpdateLayeredWindow moves and sizes the top-level
  * window and puts the DIB section's pixels on the handle's window. Window longs, properties and
- * layered attributes are kept in plain per-window tables. Hooks return a handle and never call
- * back; what has no meaning here fails the way Windows reports failure.
+ * layered attributes are kept in plain per-window tables. The low-level keyboard hook and the
+ * clipboard listeners are served by threads with X connections of their own; other hooks return a
+ * handle and never call back. What has no meaning here fails the way Windows reports failure.
  *
  * Lock order: x_lock may be held while taking w32_lock, never the other way round. */
 #include "win32.h"
 
+#include <X11/XF86keysym.h>
+#include <X11/XKBlib.h>
 #include <X11/Xlib.h>
 #include <X11/Xutil.h>
+#include <X11/extensions/XInput2.h>
 #include <X11/extensions/XRes.h>
+#include <X11/extensions/Xfixes.h>
+#include <X11/keysym.h>
 #include <errno.h>
+#include <poll.h>
 #include <stdlib.h>
 #include <string.h>
 
@@ -156,9 +163,10 @@ int x11_read_pixels(unsigned long window, int x, int y, int width, int height, u
     return x_end();
 }
 
-/* ---- per-window tables: window longs, properties, layered attributes ---- */
+/* ---- per-window tables: window longs, properties, layered attributes; also the keyboard hooks
+ * (by hook handle) and the clipboard listeners that the watcher threads serve ---- */
 
-enum { E_LONG = 1, E_PROP, E_LAYERED };
+enum { E_LONG = 1, E_PROP, E_LAYERED, E_KEYBOARD_HOOK, E_CLIPBOARD };
 typedef struct entry {
     unsigned long window;
     int kind, index;
@@ -708,7 +716,182 @@ W32API BOOL GetGUIThreadInfo(DWORD thread_id, void *info)
     return 0;
 }
 
-/* ---- hooks: a handle, never a call back ---- */
+/* ---- hooks and the clipboard listener; watcher threads with X connections of their own ---- */
+
+#define WH_KEYBOARD_LL 13
+#define WM_KEYDOWN 0x100
+#define WM_KEYUP 0x101
+#define WM_SYSKEYDOWN 0x104
+#define WM_SYSKEYUP 0x105
+#define WM_CLIPBOARDUPDATE 0x31Du
+#define LLKHF_ALTDOWN 0x20u
+#define LLKHF_UP 0x80u
+
+typedef struct { DWORD vkCode, scanCode, flags, time; uintptr_t dwExtraInfo; } KBDLLHOOKSTRUCT;
+typedef intptr_t (*keyboard_proc)(int code, intptr_t wparam, KBDLLHOOKSTRUCT *info);
+static int keyboard_watching, clipboard_watching;
+
+/* Mono's WinForms takes a ClientMessage of this type as a message posted to the handle in its first
+ * field (its own PostMessage queues the same event), so the message reaches that window's WndProc. */
+static int post_message(Display *to, Window window, UINT message, intptr_t wparam, intptr_t lparam)
+{
+    XEvent event;
+    memset(&event, 0, sizeof event);
+    event.xclient.type = ClientMessage;
+    event.xclient.window = window;
+    event.xclient.message_type = XInternAtom(to, "_SWF_PostMessageAtom", False);
+    event.xclient.format = 32;
+    event.xclient.data.l[0] = (long)window;
+    event.xclient.data.l[1] = (long)message;
+    event.xclient.data.l[2] = (long)wparam;
+    event.xclient.data.l[3] = (long)lparam;
+    return XSendEvent(to, window, False, NoEventMask, &event) != 0;
+}
+
+/* Adds the entry and starts the watcher thread of its kind unless that runs. */
+static BOOL watch(int kind, HANDLE key, intptr_t value, int *running, void *(*watcher)(void *))
+{
+    pthread_t thread;
+    pthread_mutex_lock(&w32_lock);
+    entry *item = find_entry(key, kind, 0, NULL, 1);
+    if (item) item->values[0] = value;
+    if (item && !*running && pthread_create(&thread, NULL, watcher, NULL) == 0) {
+        *running = 1;
+        pthread_detach(thread);
+    }
+    pthread_mutex_unlock(&w32_lock);
+    return item != NULL;
+}
+
+static BOOL unwatch(int kind, HANDLE key)
+{
+    pthread_mutex_lock(&w32_lock);
+    entry *item = find_entry(key, kind, 0, NULL, 0);
+    if (item) remove_entry(item);
+    pthread_mutex_unlock(&w32_lock);
+    return item != NULL;
+}
+
+/* The values of the kind's entries (at most max); when there are none or the watcher cannot work,
+ * it is marked stopped and 0 is returned, and the watcher ends. */
+static int watched(int kind, intptr_t *values, int max, int *running, int usable)
+{
+    int count = 0;
+    pthread_mutex_lock(&w32_lock);
+    for (entry *item = entries; item && usable && count < max; item = item->next)
+        if (item->kind == kind) values[count++] = item->values[0];
+    if (!count) *running = 0;
+    pthread_mutex_unlock(&w32_lock);
+    return count;
+}
+
+/* The Windows virtual-key code of a keysym; 0 for keys without one here. */
+static DWORD virtual_key(KeySym sym)
+{
+    static const struct { KeySym sym; DWORD key; } keys[] = {
+        { XK_BackSpace, 8 }, { XK_Tab, 9 }, { XK_Return, 13 }, { XK_Pause, 19 }, { XK_Caps_Lock, 20 },
+        { XK_Escape, 27 }, { XK_space, 32 }, { XK_Prior, 33 }, { XK_Next, 34 }, { XK_End, 35 }, { XK_Home, 36 },
+        { XK_Left, 37 }, { XK_Up, 38 }, { XK_Right, 39 }, { XK_Down, 40 }, { XK_Print, 44 }, { XK_Insert, 45 },
+        { XK_Delete, 46 }, { XK_Super_L, 91 }, { XK_Super_R, 92 }, { XK_Menu, 93 }, { XK_KP_Multiply, 106 },
+        { XK_KP_Add, 107 }, { XK_KP_Subtract, 109 }, { XK_KP_Decimal, 110 }, { XK_KP_Divide, 111 },
+        { XK_Num_Lock, 144 }, { XK_Scroll_Lock, 145 }, { XK_Shift_L, 160 }, { XK_Shift_R, 161 },
+        { XK_Control_L, 162 }, { XK_Control_R, 163 }, { XK_Alt_L, 164 }, { XK_Alt_R, 165 },
+        { XK_ISO_Level3_Shift, 165 }, { XF86XK_AudioMute, 173 }, { XF86XK_AudioLowerVolume, 174 },
+        { XF86XK_AudioRaiseVolume, 175 }, { XF86XK_AudioNext, 176 }, { XF86XK_AudioPrev, 177 },
+        { XF86XK_AudioStop, 178 }, { XF86XK_AudioPlay, 179 }, { XK_semicolon, 186 }, { XK_equal, 187 },
+        { XK_comma, 188 }, { XK_minus, 189 }, { XK_period, 190 }, { XK_slash, 191 }, { XK_grave, 192 },
+        { XK_bracketleft, 219 }, { XK_backslash, 220 }, { XK_bracketright, 221 }, { XK_apostrophe, 222 },
+    };
+    if (sym >= XK_a && sym <= XK_z) return 'A' + (DWORD)(sym - XK_a);
+    if (sym >= XK_0 && sym <= XK_9) return '0' + (DWORD)(sym - XK_0);
+    if (sym >= XK_KP_0 && sym <= XK_KP_9) return 96 + (DWORD)(sym - XK_KP_0);
+    if (sym >= XK_F1 && sym <= XK_F24) return 112 + (DWORD)(sym - XK_F1);
+    for (size_t i = 0; i < sizeof keys / sizeof keys[0]; i++)
+        if (keys[i].sym == sym) return keys[i].key;
+    return 0;
+}
+
+static int key_held(Display *own, const char *keymap, KeySym sym)
+{
+    KeyCode code = XKeysymToKeycode(own, sym);
+    return code && (keymap[code >> 3] & (1 << (code & 7)));
+}
+
+/* Hands each key that goes down or up to the low-level keyboard hooks, in order: X queues the raw
+ * key events of the master keyboard (XInput2) for this connection. As on Windows, a key while Alt
+ * is held without Ctrl is a system key. What the hooks answer is not used: X has delivered the key
+ * already. */
+static void *watch_keyboard(void *unused)
+{
+    (void)unused;
+    Display *own = XOpenDisplay(NULL);
+    int opcode = 0, event_base, error_base, major = 2, minor = 0;
+    int usable = own && XQueryExtension(own, "XInputExtension", &opcode, &event_base, &error_base)
+                 && XIQueryVersion(own, &major, &minor) == Success;
+    unsigned char bits[XIMaskLen(XI_LASTEVENT)] = { 0 };
+    XIEventMask mask = { XIAllMasterDevices, sizeof bits, bits };
+    char held[32] = { 0 };
+    intptr_t hooks[8];
+    int count;
+    if (usable) {
+        XISetMask(bits, XI_RawKeyPress);
+        XISetMask(bits, XI_RawKeyRelease);
+        XISelectEvents(own, DefaultRootWindow(own), &mask, 1);
+        XQueryKeymap(own, held);
+    }
+    while ((count = watched(E_KEYBOARD_HOOK, hooks, 8, &keyboard_watching, usable)) > 0) {
+        struct pollfd input = { ConnectionNumber(own), POLLIN, 0 };
+        if (!XPending(own)) poll(&input, 1, 100);
+        while (XPending(own)) {
+            XEvent event;
+            XNextEvent(own, &event);
+            if (event.xcookie.type != GenericEvent || event.xcookie.extension != opcode || !XGetEventData(own, &event.xcookie))
+                continue;
+            XIRawEvent *raw = event.xcookie.data;
+            int code = raw->detail & 0xFF, down = event.xcookie.evtype == XI_RawKeyPress;
+            KBDLLHOOKSTRUCT info = { virtual_key(XkbKeycodeToKeysym(own, (KeyCode)code, 0, 0)), (DWORD)code - 8, 0, (DWORD)raw->time, 0 };
+            XFreeEventData(own, &event.xcookie);
+            if (down) held[code >> 3] |= (char)(1 << (code & 7));
+            else held[code >> 3] &= (char)~(1 << (code & 7));
+            if (!info.vkCode) continue;
+            int alt = info.vkCode == 164 || info.vkCode == 165 || key_held(own, held, XK_Alt_L) || key_held(own, held, XK_Alt_R);
+            int system = alt && !key_held(own, held, XK_Control_L) && !key_held(own, held, XK_Control_R);
+            info.flags = (alt ? LLKHF_ALTDOWN : 0) | (down ? 0 : LLKHF_UP);
+            for (int i = 0; i < count; i++)
+                ((keyboard_proc)hooks[i])(0, down ? (system ? WM_SYSKEYDOWN : WM_KEYDOWN) : (system ? WM_SYSKEYUP : WM_KEYUP), &info);
+        }
+    }
+    if (own) XCloseDisplay(own);
+    return NULL;
+}
+
+/* Posts WM_CLIPBOARDUPDATE to the listening windows each time the CLIPBOARD selection changes
+ * owner (XFixes tells it). */
+static void *watch_clipboard(void *unused)
+{
+    (void)unused;
+    Display *own = XOpenDisplay(NULL);
+    int event_base = 0, error_base, major = 5, minor = 0;
+    int usable = own && XFixesQueryExtension(own, &event_base, &error_base) && XFixesQueryVersion(own, &major, &minor);
+    intptr_t windows[16];
+    int count;
+    if (usable)
+        XFixesSelectSelectionInput(own, DefaultRootWindow(own), XInternAtom(own, "CLIPBOARD", False),
+                                   XFixesSetSelectionOwnerNotifyMask);
+    while ((count = watched(E_CLIPBOARD, windows, 16, &clipboard_watching, usable)) > 0) {
+        struct pollfd input = { ConnectionNumber(own), POLLIN, 0 };
+        if (!XPending(own)) poll(&input, 1, 100);
+        while (XPending(own)) {
+            XEvent event;
+            XNextEvent(own, &event);
+            if (event.type == event_base + XFixesSelectionNotify)
+                for (int i = 0; i < count; i++) post_message(own, (Window)windows[i], WM_CLIPBOARDUPDATE, 0, 0);
+        }
+        XFlush(own);
+    }
+    if (own) XCloseDisplay(own);
+    return NULL;
+}
 
 static HANDLE new_hook(int kind, void *procedure)
 {
@@ -727,6 +910,7 @@ static BOOL remove_hook(int kind, HANDLE handle)
     return procedure != NULL;
 }
 
+/* Never calls back. */
 W32API HANDLE SetWinEventHook(DWORD event_min, DWORD event_max, void *module, void *procedure, DWORD process_id,
                               DWORD thread_id, DWORD flags)
 {
@@ -736,13 +920,20 @@ W32API HANDLE SetWinEventHook(DWORD event_min, DWORD event_max, void *module, vo
 
 W32API BOOL UnhookWinEvent(HANDLE hook) { return remove_hook(H_WINEVENTHOOK, hook); }
 
+/* Only the low-level keyboard hook calls back (see watch_keyboard). */
 W32API HANDLE SetWindowsHookEx(int id, void *procedure, void *module, DWORD thread_id)
 {
-    (void)id; (void)module; (void)thread_id;
-    return new_hook(H_HOOK, procedure);
+    (void)module; (void)thread_id;
+    HANDLE handle = new_hook(H_HOOK, procedure);
+    if (handle && id == WH_KEYBOARD_LL) watch(E_KEYBOARD_HOOK, handle, (intptr_t)procedure, &keyboard_watching, watch_keyboard);
+    return handle;
 }
 
-W32API BOOL UnhookWindowsHookEx(HANDLE hook) { return remove_hook(H_HOOK, hook); }
+W32API BOOL UnhookWindowsHookEx(HANDLE hook)
+{
+    unwatch(E_KEYBOARD_HOOK, hook);
+    return remove_hook(H_HOOK, hook);
+}
 
 W32API intptr_t CallNextHookEx(HANDLE hook, int code, intptr_t wparam, intptr_t lparam)
 {
@@ -750,15 +941,18 @@ W32API intptr_t CallNextHookEx(HANDLE hook, int code, intptr_t wparam, intptr_t 
     return 0;
 }
 
+W32API BOOL AddClipboardFormatListener(HWND hwnd)
+{
+    return hwnd && watch(E_CLIPBOARD, hwnd, (intptr_t)hwnd, &clipboard_watching, watch_clipboard);
+}
+
+W32API BOOL RemoveClipboardFormatListener(HWND hwnd) { return unwatch(E_CLIPBOARD, hwnd); }
+
 /* ---- the rest ---- */
 
 W32API BOOL SetProcessDPIAware(void) { return 1; }
 
 W32API BOOL DestroyIcon(HANDLE icon) { (void)icon; return 1; }
-
-W32API BOOL AddClipboardFormatListener(HWND hwnd) { (void)hwnd; return 1; }
-
-W32API BOOL RemoveClipboardFormatListener(HWND hwnd) { (void)hwnd; return 1; }
 
 /* No display adapter information here. */
 W32API BOOL EnumDisplayDevices(const WCHAR *device, DWORD index, void *info, DWORD flags)
@@ -767,7 +961,7 @@ W32API BOOL EnumDisplayDevices(const WCHAR *device, DWORD index, void *info, DWO
     return 0;
 }
 
-/* Window messages do not reach X11 windows. */
+/* Sent window messages do not reach X11 windows; posted ones do (see post_message). */
 W32API intptr_t SendMessage(HWND hwnd, UINT message, intptr_t wparam, const WCHAR *lparam)
 {
     (void)hwnd; (void)message; (void)wparam; (void)lparam;
@@ -776,8 +970,11 @@ W32API intptr_t SendMessage(HWND hwnd, UINT message, intptr_t wparam, const WCHA
 
 W32API BOOL PostMessage(HWND hwnd, UINT message, intptr_t wparam, intptr_t lparam)
 {
-    (void)hwnd; (void)message; (void)wparam; (void)lparam;
-    return 0;
+    if (!hwnd || !x_begin()) return 0;
+    Window window = (Window)(uintptr_t)hwnd;
+    XWindowAttributes info;
+    int ok = attributes(window, &info) && post_message(display, window, message, wparam, lparam);
+    return x_end() && ok;
 }
 
 W32API intptr_t SendMessageTimeout(HWND hwnd, UINT message, intptr_t wparam, intptr_t lparam, UINT flags,

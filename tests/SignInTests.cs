@@ -70,9 +70,6 @@ public class SignInTests
             using (var main = new App.MainForm())
             using (var panel = new FloatingPanelControl(main, () => { }) { Width = 764, Height = 444 })
             {
-                // Under the placeholder data the eye item's id reads like the OBS item's, and the
-                // panel's preview cannot lay out two items under one id, so the eye is left out.
-                main.GetLayout().Eye = false;
                 panel.DrawToBitmap(new Bitmap(764, 444), new Rectangle(0, 0, 764, 444));
                 // The edge buttons are the first row under the panel's header: top, bottom, left, right.
                 float edgeWidth = (panel.Width - 62) / 4;

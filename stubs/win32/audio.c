@@ -3,10 +3,13 @@
  * There is one output device. What it plays is the WAV file named by AUDIO_DEVICE_WAV (read when
  * the first device enumerator is created, then played on repeat from that moment, at its real
  * pace), or silence when the variable is unset. Its mix format is the file's own format. Loopback
- * capture delivers those samples in 10 ms packets; the one session's meter reports their peak. */
+ * capture delivers those samples in 10 ms packets; the one session's meter reports their peak. The
+ * session belongs to the process whose executable is named by AUDIO_DEVICE_PROCESS while one runs
+ * (the music player's), else to the calling process. */
 #define _GNU_SOURCE
 #include "win32.h"
 
+#include <dirent.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -219,12 +222,26 @@ static int32_t meter_GetPeakValue(object *self, float *peak)
 
 static void *const meter_methods[] = {object_QueryInterface, object_AddRef, object_Release, meter_GetPeakValue};
 
-/* IAudioSessionControl2::GetProcessId: the one session is the calling process's own. */
+/* IAudioSessionControl2::GetProcessId: the one session is that of the first process in /proc whose
+ * executable has the name in AUDIO_DEVICE_PROCESS, or the calling process's own when none runs. */
 static int32_t session_GetProcessId(object *self, DWORD *id)
 {
     (void)self;
     if (!id) return E_POINTER;
     *id = (DWORD)getpid();
+    const char *name = getenv("AUDIO_DEVICE_PROCESS");
+    DIR *processes = name && *name ? opendir("/proc") : NULL;
+    for (struct dirent *entry; processes && (entry = readdir(processes)); ) {
+        char link[300], exe[4096];
+        if (entry->d_name[0] < '1' || entry->d_name[0] > '9') continue;
+        snprintf(link, sizeof link, "/proc/%s/exe", entry->d_name);
+        ssize_t length = readlink(link, exe, sizeof exe - 1);
+        if (length <= 0) continue;
+        exe[length] = 0;
+        const char *base = strrchr(exe, '/');
+        if (strcmp(base ? base + 1 : exe, name) == 0) { *id = (DWORD)atoi(entry->d_name); break; }
+    }
+    if (processes) closedir(processes);
     return S_OK;
 }
 

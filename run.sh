@@ -12,16 +12,20 @@ export MONO_CONFIG="$(mktemp --suffix=.config)"
 sed "s|</configuration>|<dllmap dll=\"ole32.dll\" target=\"$PWD/stubs/win32/libwin32stub.so\"/>\n&|" /etc/mono/config > "$MONO_CONFIG"
 port=${ACCOUNT_SERVER_PORT:-8765}
 python3 stubs/account-server/server.py "$port" &
-server=$!
-trap 'kill $server' EXIT
+stand_ins=$!
+trap 'kill $stand_ins' EXIT
 export ACCOUNT_SERVER_URL="http://127.0.0.1:$port" PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all
 for _ in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break; sleep 0.1; done
 mono stubs/account-server/bin/Release/net48/SignInHandoff.exe
 # The music player stand-in goes where AppLocator looks first: ApplicationData (under Mono
 # $XDG_CONFIG_HOME, else ~/.config), then the player's folder and file names, hidden strings that
-# read as the tokens s2867 and s2411.
+# read as the tokens s2867 and s2411. It is started as a user's player runs while a track plays, as a
+# process named s2867 that the audio device stand-in gives its session to.
 player="${XDG_CONFIG_HOME:-$HOME/.config}/s2867/s2411"
 mkdir -p "$(dirname "$player")" && cp stubs/music-player/player "$player"
+"$player" &
+stand_ins="$stand_ins $!"
+export AUDIO_DEVICE_PROCESS=s2867
 if [ -z "${MEDIA_SESSIONS_FILE:-}" ]; then
   export MEDIA_SESSIONS_FILE="$(mktemp --suffix=.json)"
   cp stubs/media-sessions.json "$MEDIA_SESSIONS_FILE"

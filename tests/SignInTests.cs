@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -83,5 +84,34 @@ public class SignInTests
             }
         }
         finally { StopStandIn(standIn); }
+    }
+}
+
+public class SignInListenerTests
+{
+    [Fact]
+    public async Task AConnectionResetBeforeItsRequestLineDropsOnlyThatConnection()
+    {
+        using (var listener = new LoopbackListener("state"))
+        using (var cancel = new CancellationTokenSource())
+        {
+            int port = int.Parse(new string(listener.RedirectUri.Substring(StringTable.EJ().Length).TakeWhile(char.IsDigit).ToArray()));
+            Task<string> wait = listener.WaitForCallbackAsync(cancel.Token);
+            var reset = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            reset.Connect(IPAddress.Loopback, port);
+            reset.Send(new byte[] { (byte)'G' });
+            reset.LingerState = new LingerOption(true, 0);
+            reset.Close();
+            await Task.Delay(500);
+            Assert.False(wait.IsCompleted);
+            using (var next = new TcpClient())
+            {
+                next.Connect(IPAddress.Loopback, port);
+                next.Client.Send(System.Text.Encoding.ASCII.GetBytes("x y z" + StringTable.sz()));
+                Assert.True(next.GetStream().Read(new byte[64], 0, 64) > 0);
+            }
+            cancel.Cancel();
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => wait);
+        }
     }
 }

@@ -109,9 +109,10 @@ namespace ActionBar {
                 text += Encoding.ASCII.GetString(buf, 0, n);
                 if (text.IndexOf(StringTable.sz(), StringComparison.Ordinal) >= 0) break;
               }
-            } catch (Exception) when (cancels.IsCancellationRequested) {
-              // A timeout on the linked source only drops this connection and keeps accepting;
-              // cancellation of the caller's token rethrows instead of looping.
+            } catch (Exception) {
+              // A timeout on the linked source or a read error, such as a peer that resets, only
+              // drops this connection and keeps accepting; cancellation of the caller's token
+              // rethrows instead of looping.
               cancel.ThrowIfCancellationRequested();
               continue;
             }

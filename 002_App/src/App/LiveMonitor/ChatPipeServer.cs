@@ -286,7 +286,7 @@ namespace App.LiveMonitor
           {
             Name = title,
             Body = Notification.Summarize(preview),
-            FullBody = Notification.Summarize(preview),
+            FullBody = preview,
             ChannelId = channel,
             AvatarUrl = ImageLoader.IsValidUrl(Text(data, StringTable.DiscordKeyAvatar())) ? Text(data, StringTable.DiscordKeyAvatar()) : StringTable.CachedString3(),
             Activate = delegate { Program.OpenUrl(StringTable.IntentPrefix() + channel); }

@@ -277,6 +277,7 @@ namespace App.LiveMonitor {
 			if (activeLink != link) {
 				ResetState ();
 				activeLink = link;
+				Current = new ();
 			}
 
 			// Captured before the await so the catch and finally blocks can tell whether

@@ -124,3 +124,54 @@ public class NowPlayingTests
         Assert.Contains("\"status\":\"Paused\"", File.ReadAllText(sessions));
     }
 }
+
+public class ChatAlertTests
+{
+    [Fact]
+    public void ANotificationKeepsItsWholeTextBesideItsSummary()
+    {
+        string text = string.Join(StringTable.IB(), new[] { "one", "two", "three", "four", "five", "six" });
+        using (var pipe = new App.LiveMonitor.ChatPipeServer(Guid.NewGuid().ToString()))
+        {
+            pipe.HandleMessage(new JavaScriptSerializer().Serialize(new Dictionary<string, object> {
+                [StringTable.DiscordKeyType()] = StringTable.DiscordTypeNotification(),
+                [StringTable.CachedString13()] = StringTable.DiscordPathPattern() + "1",
+                [StringTable.DiscordKeyChannel()] = StringTable.DiscordPathPattern() + "2",
+                [StringTable.DiscordKeyName()] = "Ada",
+                [StringTable.DiscordKeyBody()] = text,
+                [StringTable.DiscordKeyTime()] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }));
+            var notice = pipe.TakeNotification();
+            Assert.Equal(text, notice.FullBody);
+            Assert.NotEqual(text, notice.Body);
+        }
+    }
+
+    [Fact]
+    public void AFullChatListKeepsEveryNewChatOfOneMerge()
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        var settings = new AppSettings { DiscordChats = Enumerable.Range(0, 500).Select(i => new App.LiveMonitor.Chat { Id = StringTable.DiscordPathPattern() + i, Name = "Old", LastActivity = now - 60000 - i }).ToList() };
+        var fresh = new[] { "new1", "new2" }.Select(id => new App.LiveMonitor.Chat { Id = StringTable.DiscordPathPattern() + id, Name = "New", LastActivity = now }).ToList();
+        Assert.True(App.LiveMonitor.ChatStore.MergeChats(settings, fresh));
+        Assert.Equal(500, settings.DiscordChats.Count);
+        Assert.All(fresh, chat => Assert.Contains(settings.DiscordChats, kept => kept.Id == chat.Id));
+    }
+}
+
+public class ChannelAlertTests
+{
+    [Fact]
+    public async System.Threading.Tasks.Task EditingTheChannelLinkForgetsTheChannelResolvedBefore()
+    {
+        var watcher = new App.LiveMonitor.ChannelWatcher((link, cancel) => link.EndsWith("b")
+            ? System.Threading.Tasks.Task.FromException<App.LiveMonitor.ChannelInfo>(new IOException())
+            : System.Threading.Tasks.Task.FromResult(new App.LiveMonitor.ChannelInfo { Id = "first" }));
+        var settings = new AppSettings { YouTubeEnabled = true, YouTubeChannel = StringTable.CachedString854() + "a" };
+        await watcher.PollChannelAsync(settings);
+        Assert.Equal("first", watcher.Current.Id);
+        settings.YouTubeChannel = StringTable.CachedString854() + "b";
+        watcher.NextCheck = DateTime.MinValue;
+        await watcher.PollChannelAsync(settings);
+        Assert.NotEqual("first", watcher.Current.Id);
+    }
+}

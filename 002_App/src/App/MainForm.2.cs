@@ -501,7 +501,7 @@ public partial class MainForm : Form {
         if (bw && !AppState.NotificationsMuted) trayIcon.ShowBalloonTip(3500, StringTable.CachedString182(), this.GetLocalizedText(StringTable.CachedString190(), StringTable.CachedString191()), ToolTipIcon.Info);
     }
     public void ExitGhostMode() { primaryWindow.SetLocked(false); primaryWindow.AppState.Ghost = false; primaryWindow.SaveSettings(); }
-    private void ResumeFromStow() { this.SetStowed(true); }
+    private void ResumeFromStow() { this.SetStowed(false); }
     public bool Stowed { get { return isBusy; } }
     public void SetStowed(bool bw) {
         if (primaryWindow != this) { primaryWindow.SetStowed(bw); return; }

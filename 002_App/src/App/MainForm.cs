@@ -545,8 +545,8 @@ namespace App
                 copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - 1), copiesIndex + (delta > 0 ? -1 : 1)));
             } else if (PointToClient(Cursor.Position).X / dpiScale < GetBodyHeight() / 2f) {
                 // In the split layout the side under the cursor picks the list, and each list
-                // stops three entries before its end. Note that the cursor's x-coordinate is
-                // compared with half the body height.
+                // stops three entries before its end. GetBodyHeight gives the body's width (the
+                // layout uses it as the width), so the cursor's x is compared with half of it.
                 historyIndex = Math.Max(0, Math.Min(Math.Max(0, historyStore.Entries.Count - 3), historyIndex + (delta > 0 ? -1 : 1)));
             } else {
                 copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - 3), copiesIndex + (delta > 0 ? -1 : 1)));

@@ -44,12 +44,12 @@ namespace ActionBar {
         /// connect.
         /// </summary>
         async Task ConnectAsync() {
-            // The password is read before the await so later edits to the box do not change what
-            // gets saved.
-            if (busy) return; busy = true; connectButton.Enabled = false; statusLabel.Text = Localize(global::Localization.StringTable.hQ(), global::Localization.StringTable.hq()); var password = passwordBox.Text;
+            // The password and port are read before the await so later edits to the boxes do not
+            // change what gets saved.
+            if (busy) return; busy = true; connectButton.Enabled = false; statusLabel.Text = Localize(global::Localization.StringTable.hQ(), global::Localization.StringTable.hq()); var password = passwordBox.Text; var port = (int)portBox.Value;
             // The secret, port and enabled flag are stored only after a successful connect. If the
             // form closed during the await, nothing is saved and no controls are touched.
-            try { await owner.obsClient.ConnectAsync((int)portBox.Value, password); if (IsDisposed) return; RelayClient.SaveSecret(password); owner.AppState.ObsPort = (int)portBox.Value; owner.AppState.ObsEnabled = true; owner.SaveSettings(); UpdateStatus(); }
+            try { await owner.obsClient.ConnectAsync(port, password); if (IsDisposed) return; RelayClient.SaveSecret(password); owner.AppState.ObsPort = port; owner.AppState.ObsEnabled = true; owner.SaveSettings(); UpdateStatus(); }
             catch { if (!IsDisposed) statusLabel.Text = Localize(global::Localization.StringTable.ub(), global::Localization.StringTable.uC()); }
             finally { busy = false; if (!IsDisposed) connectButton.Enabled = true; }
         }

@@ -43,7 +43,8 @@ namespace ActionBar
         public SpeechOutput(bool disableOutput = false)
         {
             synthesizer = new SpeechSynthesizer();
-            VoiceName = SelectVoice(synthesizer);
+            try { VoiceName = SelectVoice(synthesizer); }
+            catch { synthesizer.Dispose(); throw; }
             synthesizer.Volume = 85;
             // With output set to null, speech still completes and raises events but makes no
             // sound.

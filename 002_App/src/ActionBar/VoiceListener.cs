@@ -248,6 +248,10 @@ namespace ActionBar
                             created.Dispose();
                             return false;
                         }
+                        // An engine that ended by itself is still held with its timer; both are
+                        // released before the new one takes their place.
+                        if (_timer != null) _timer.Dispose();
+                        if (_engine != null) _engine.Dispose();
                         _engine = created;
                         // Ownership passes to _engine here, so the catch below does not dispose
                         // the running engine through this variable.

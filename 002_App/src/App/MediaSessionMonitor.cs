@@ -113,6 +113,11 @@ namespace App
                 {
                     this.State = result;
                 }
+                // A refresh that ran on past SetEnabled(false) may have subscribed again.
+                else if (!this.Enabled)
+                {
+                    this.Subscribe(null);
+                }
             }
             catch (Exception ex)
             {

@@ -83,9 +83,9 @@ namespace App.Core {
 			if (!list.Contains(text)) {
 				list.Add(text);
 			}
-			// Unlike AddChannel this never fails on a full list; a new channel past 50 is simply
-			// cut off by Take.
-			ChannelList.SetChannels(settings, true, list.Take(50));
+			// Unlike AddChannel this never fails on a full list; the oldest channels past 50 are
+			// dropped so the new one is kept.
+			ChannelList.SetChannels(settings, true, list.Skip(list.Count - 50));
 			this.ActivateSettings(settings);
 		}
 		public void ActivateSettings(AppSettings settings) {

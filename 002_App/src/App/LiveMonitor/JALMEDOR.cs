@@ -92,12 +92,12 @@ status = cities.Count == 0 ? Localize(StringTable.TU(), StringTable.Tu()) : Loca
 } catch (Exception ex) {
 Program.LogException(ex);
     // The form can be disposed while the request is running, so the status is only set while it is
-    // still alive.
-    if (!IsDisposed) status = Localize(StringTable.TV(), StringTable.Tv());
+    // still alive, and only by the latest search.
+    if (!IsDisposed && version == searchVersion) status = Localize(StringTable.TV(), StringTable.Tv());
 } finally {
-   // Runs on success, failure and stale returns alike, so the searching flag is always cleared on
-   // a live form.
-   if (!IsDisposed) { searching = false; Invalidate(); }
+   // Runs on success, failure and stale returns alike; only the latest search clears the searching
+   // flag on a live form.
+   if (!IsDisposed && version == searchVersion) { searching = false; Invalidate(); }
 }
 }
 void SelectCity(City city){

@@ -66,7 +66,7 @@ namespace App.LiveMonitor {
             Opacity = 0;
             fadeTimer.Tick += (sender, args) => { Opacity = Math.Min(1, Opacity + .14); if (Opacity >= 1) fadeTimer.Stop(); };
             Shown += (sender, args) => { fadeTimer.Start(); searchBox.Focus(); };
-            Disposed += (sender, args) => fadeTimer.Dispose();
+            Disposed += (sender, args) => { fadeTimer.Dispose(); searchBox.Font.Dispose(); };
         }
 
         /// <summary>

@@ -49,6 +49,7 @@ namespace App.LiveMonitor
         Description = StringTable.CachedString298();
         Updated = StringTable.CachedString3();
         Hours.Clear();
+        Busy = false;
         return;
       }
 

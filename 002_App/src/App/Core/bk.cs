@@ -170,9 +170,9 @@ namespace App.Core
                 {
                     list.Add(text);
                 }
-                // Unlike TryAddChannel, this always saves. Because the new link is appended last,
-                // Take(50) drops it when the list is already full.
-                ChannelList.SetChannels(settings, false, list.Take(50));
+                // Unlike TryAddChannel, this always saves. The new link is appended last, so the
+                // oldest links past 50 are dropped and the new one is kept.
+                ChannelList.SetChannels(settings, false, list.Skip(list.Count - 50));
                 ApplySettings(settings);
             }
         }

@@ -106,7 +106,7 @@ namespace App.LiveMonitor
             if (channel.Length == 0) return;
             var channels = GetChannels(config);
             if (!channels.Contains(channel, StringComparer.OrdinalIgnoreCase)) channels.Add(channel);
-            SetChannels(config, channels.Take(50));
+            SetChannels(config, channels.Skip(channels.Count - 50));
             ApplySettings(config);
         }
 

@@ -290,7 +290,8 @@ namespace App
             if (isBusy)
             {
                 // While busy, a double click restores the bar either in the side-docked layout
-                // or when the click falls within 24 unscaled pixels of the horizontal centre.
+                // or when the click falls within 24 unscaled pixels of the horizontal centre
+                // (GetBodyHeight gives the body's width).
                 if (GetLayout().IsSideEdge() || Math.Abs(e.X / dpiScale - GetBodyHeight() / 2f) < 24)
                 {
                     Restore();

@@ -379,11 +379,12 @@ namespace App
                             {
                                 // The cover read is capped at 8 MiB (8388608 bytes), so the cast
                                 // to uint cannot overflow and a large thumbnail cannot force an
-                                // unbounded allocation. Larger images are truncated.
+                                // unbounded allocation. Larger images are truncated. Only the bytes
+                                // the stream delivered are read, and the cover is kept once read.
                                 uint length = (uint)Math.Min(stream.Size, 8388608UL);
-                                WaitForResult<uint>(dataReader.LoadAsync(length));
-                                this.coverBytes = new byte[length];
-                                dataReader.ReadBytes(this.coverBytes);
+                                byte[] cover = new byte[WaitForResult<uint>(dataReader.LoadAsync(length))];
+                                dataReader.ReadBytes(cover);
+                                this.coverBytes = cover;
                             }
                         }
                     }

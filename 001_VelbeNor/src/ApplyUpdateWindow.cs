@@ -47,10 +47,10 @@ internal sealed class ApplyUpdateWindow : Form
     {
         var serializer = new JavaScriptSerializer();
         var executable = Assembly.GetExecutingAssembly().Location;
-        var payload = Path.GetDirectoryName(executable);
+        var executableDirectory = Path.GetDirectoryName(executable);
         // The request must sit beside this executable and be at most 32768 bytes, which caps what
         // is read and deserialized.
-        if (!ReleaseProtocol.SamePath(requestPath, Path.Combine(payload, "request.json")) || !File.Exists(requestPath) || new FileInfo(requestPath).Length > 32768) throw new InvalidDataException("Invalid update request.");
+        if (!ReleaseProtocol.SamePath(requestPath, Path.Combine(executableDirectory, "request.json")) || !File.Exists(requestPath) || new FileInfo(requestPath).Length > 32768) throw new InvalidDataException("Invalid update request.");
         var request = serializer.Deserialize<UpdateApplyRequest>(File.ReadAllText(requestPath));
         if (request == null || !ReleaseProtocol.SamePath(request.target, ReleaseProtocol.InstalledPath)) throw new InvalidDataException("Invalid update destination.");
         var release = ReleaseProtocol.Verify(request.envelope);

@@ -288,8 +288,7 @@ namespace VelbeNor
                 // Runs after the file stream is closed so the hash covers the complete written
                 // file.
                 VerifyBinary(file, release);
-                Process currentProcess = Process.GetCurrentProcess();
-                using (currentProcess)
+                using (Process currentProcess = Process.GetCurrentProcess())
                 {
                     var updateRequest = new UpdateApplyRequest
                     {

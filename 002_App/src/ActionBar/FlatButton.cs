@@ -13,9 +13,9 @@ namespace ActionBar
         internal bool IsSelected, IsAccent;
         private bool hovered;
 
-        internal FlatButton(string c)
+        internal FlatButton(string text)
         {
-            Text = c;
+            Text = text;
             Cursor = Cursors.Hand;
             FlatStyle = FlatStyle.Flat;
             FlatAppearance.BorderSize = 0;
@@ -26,9 +26,9 @@ namespace ActionBar
             MouseLeave += delegate { hovered = false; Invalidate(); };
         }
 
-        protected override void OnPaint(PaintEventArgs c)
+        protected override void OnPaint(PaintEventArgs e)
         {
-            Graphics g = c.Graphics;
+            Graphics g = e.Graphics;
             IconPainter.ApplyHighQualityRendering(g);
             g.Clear(BackColor);
             // Selected takes priority over accent, which takes priority over hover; disabled

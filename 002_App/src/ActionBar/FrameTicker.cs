@@ -21,7 +21,7 @@ namespace ActionBar {
             set { if(timer!=null) timer.Rate=value; }
         }
 
-        internal FrameTicker(Form c, Action<double> d) { form=c; onFrame=d; }
+        internal FrameTicker(Form form, Action<double> onFrame) { this.form=form; this.onFrame=onFrame; }
 
         internal void Start() {
             if(form.IsDisposed||!form.Visible) return;
@@ -39,19 +39,19 @@ namespace ActionBar {
 
         private void OnTick() {
             if(form.IsDisposed||!form.Visible) { Stop(); return; }
-            long d=Stopwatch.GetTimestamp();
+            long now=Stopwatch.GetTimestamp();
             // Delta is clamped to 0.0001 to 0.05 seconds; a 200 ms stall is reported as 0.05, and
             // a zero delta as 0.0001.
-            double e=Math.Max(.0001,Math.Min(.05,(d-lastTimestamp)/(double)Stopwatch.Frequency));
-            lastTimestamp=d;
-            onFrame(e);
+            double elapsed=Math.Max(.0001,Math.Min(.05,(now-lastTimestamp)/(double)Stopwatch.Frequency));
+            lastTimestamp=now;
+            onFrame(elapsed);
         }
 
         internal void Stop() {
             // The field is cleared before disposing, so IsRunning is already false while the timer
             // is released.
-            NativeMethods.FrameTimer d=timer; timer=null;
-            if(d!=null) d.Dispose();
+            NativeMethods.FrameTimer stopped=timer; timer=null;
+            if(stopped!=null) stopped.Dispose();
         }
 
         public void Dispose() { Stop(); }

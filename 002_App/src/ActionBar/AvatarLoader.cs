@@ -29,20 +29,20 @@ namespace ActionBar
         /// default port, no user info and no fragment. One host is further limited to two path
         /// prefixes; the others are allowed on any path.
         /// </summary>
-        internal static bool IsAllowedUrl(string c) { Uri d; return !string.IsNullOrEmpty(c) && c.Length <= 2048 && Uri.TryCreate(c, UriKind.Absolute, out d) &&
-            d.Scheme == StringTable.hK() && d.IsDefaultPort && d.UserInfo.Length == 0 && d.Fragment.Length == 0 && (d.Host == StringTable.nV()
-            ? d.AbsolutePath.StartsWith(StringTable.nv(), StringComparison.Ordinal) || d.AbsolutePath.StartsWith(StringTable.nW(), StringComparison.Ordinal)
-            : d.Host == StringTable.nw() || d.Host == StringTable.nX() ||
-            d.Host == StringTable.nx() || d.Host == StringTable.nY()); }
+        internal static bool IsAllowedUrl(string url) { Uri uri; return !string.IsNullOrEmpty(url) && url.Length <= 2048 && Uri.TryCreate(url, UriKind.Absolute, out uri) &&
+            uri.Scheme == StringTable.hK() && uri.IsDefaultPort && uri.UserInfo.Length == 0 && uri.Fragment.Length == 0 && (uri.Host == StringTable.nV()
+            ? uri.AbsolutePath.StartsWith(StringTable.nv(), StringComparison.Ordinal) || uri.AbsolutePath.StartsWith(StringTable.nW(), StringComparison.Ordinal)
+            : uri.Host == StringTable.nw() || uri.Host == StringTable.nX() ||
+            uri.Host == StringTable.nx() || uri.Host == StringTable.nY()); }
 
-        private static string PickImageUrl(Dictionary<string, object> c)
+        private static string PickImageUrl(Dictionary<string, object> data)
         {
-            if (c == null) return StringTable.CachedString3();
+            if (data == null) return StringTable.CachedString3();
             // Keys are tried in order, so the first key's URL wins when both are allowed.
-            foreach (string e in new[] { StringTable.ny(), StringTable.hE() })
+            foreach (string key in new[] { StringTable.ny(), StringTable.hE() })
             {
-                string m = JsonReader.GetString(c, e);
-                if (IsAllowedUrl(m)) return m;
+                string url = JsonReader.GetString(data, key);
+                if (IsAllowedUrl(url)) return url;
             }
             // Returns an empty result rather than null when nothing qualifies, so callers can test
             // Length.
@@ -50,36 +50,36 @@ namespace ActionBar
         }
 
         /// <summary>
-        /// Prefers the picture from the list entry whose id matches d, and falls back to the
+        /// Prefers the picture from the list entry whose id matches provider, and falls back to the
         /// top-level object's picture when no entry matches or the matching entry has no usable
         /// URL.
         /// </summary>
-        internal static string FindImageUrl(Dictionary<string, object> c, string d)
+        internal static string FindImageUrl(Dictionary<string, object> user, string provider)
         {
-            object v;
-            IEnumerable f = c != null && c.TryGetValue(StringTable.nZ(), out v) ? v as IEnumerable : null;
-            if (f != null)
-                foreach (object e in f)
+            object value;
+            IEnumerable entries = user != null && user.TryGetValue(StringTable.nZ(), out value) ? value as IEnumerable : null;
+            if (entries != null)
+                foreach (object item in entries)
                 {
-                    Dictionary<string, object> g = e as Dictionary<string, object>;
-                    if (g != null && JsonReader.GetString(g, StringTable.NQ()) == d)
+                    Dictionary<string, object> entry = item as Dictionary<string, object>;
+                    if (entry != null && JsonReader.GetString(entry, StringTable.NQ()) == provider)
                     {
-                        string u = PickImageUrl(JsonReader.GetObject(g, StringTable.nz()));
-                        if (u.Length > 0) return u;
+                        string url = PickImageUrl(JsonReader.GetObject(entry, StringTable.nz()));
+                        if (url.Length > 0) return url;
                     }
                 }
-            return PickImageUrl(JsonReader.GetObject(c, StringTable.NR()));
+            return PickImageUrl(JsonReader.GetObject(user, StringTable.NR()));
         }
 
-        internal static Image DecodeAvatar(byte[] c)
+        internal static Image DecodeAvatar(byte[] bytes)
         {
             // Rejects empty input and anything over 1 MiB before handing bytes to the image
             // decoder.
-            if (c == null || c.Length == 0 || c.Length > 1048576) return null;
+            if (bytes == null || bytes.Length == 0 || bytes.Length > 1048576) return null;
             try
             {
-                using (MemoryStream s = new MemoryStream(c))
-                using (Image src = Image.FromStream(s, false, true))
+                using (MemoryStream stream = new MemoryStream(bytes))
+                using (Image src = Image.FromStream(stream, false, true))
                 {
                     // Bounds the source to 1..2048 pixels per side so oversized or degenerate
                     // images are never scaled.
@@ -123,7 +123,7 @@ namespace ActionBar
             return DecodeAvatar(bytes);
         }
 
-        private static byte[] Download(string c)
+        private static byte[] Download(string url)
         {
             try
             {
@@ -134,39 +134,39 @@ namespace ActionBar
                 // is re-checked against the allowed list.
                 for (int hop = 0; hop < 3; hop++)
                 {
-                    if (!IsAllowedUrl(c)) return null;
-                    HttpWebRequest r = (HttpWebRequest)WebRequest.Create(c);
-                    r.AllowAutoRedirect = false;
-                    r.Timeout = r.ReadWriteTimeout = 3500;
-                    r.Credentials = null;
-                    using (HttpWebResponse w = (HttpWebResponse)r.GetResponse())
+                    if (!IsAllowedUrl(url)) return null;
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+                    request.AllowAutoRedirect = false;
+                    request.Timeout = request.ReadWriteTimeout = 3500;
+                    request.Credentials = null;
+                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                     {
-                        int status = (int)w.StatusCode;
+                        int status = (int)response.StatusCode;
                         if (status == 301 || status == 302 || status == 303 || status == 307 || status == 308)
                         {
                             Uri next;
                             // Relative Location values are resolved against the current URL; an
                             // unparsable or disallowed target aborts the download.
-                            if (!Uri.TryCreate(new Uri(c), w.Headers[StringTable.OA()], out next) || !IsAllowedUrl(next.AbsoluteUri)) return null;
-                            c = next.AbsoluteUri;
+                            if (!Uri.TryCreate(new Uri(url), response.Headers[StringTable.OA()], out next) || !IsAllowedUrl(next.AbsoluteUri)) return null;
+                            url = next.AbsoluteUri;
                             continue;
                         }
                         // ContentLength is -1 when unknown, so the streamed size check below is
                         // still needed.
-                        if (status != 200 || w.ContentLength > 1048576) return null;
-                        using (Stream s = w.GetResponseStream())
-                        using (MemoryStream m = new MemoryStream())
+                        if (status != 200 || response.ContentLength > 1048576) return null;
+                        using (Stream stream = response.GetResponseStream())
+                        using (MemoryStream body = new MemoryStream())
                         {
                             byte[] buf = new byte[8192];
                             int n;
-                            while ((n = s.Read(buf, 0, buf.Length)) > 0)
+                            while ((n = stream.Read(buf, 0, buf.Length)) > 0)
                             {
                                 // Stops as soon as the body would exceed 1 MiB, even when the
                                 // server declared no length.
-                                if (m.Length + n > 1048576) return null;
-                                m.Write(buf, 0, n);
+                                if (body.Length + n > 1048576) return null;
+                                body.Write(buf, 0, n);
                             }
-                            return m.ToArray();
+                            return body.ToArray();
                         }
                     }
                 }
@@ -176,32 +176,32 @@ namespace ActionBar
         }
 
         /// <summary>
-        /// The image is clipped to the ellipse inscribed in e; a null image draws a silhouette
-        /// scaled to e instead.
+        /// The image is clipped to the ellipse inscribed in bounds; a null image draws a silhouette
+        /// scaled to bounds instead.
         /// </summary>
-        internal static void DrawAvatar(Graphics c, Image d, RectangleF e)
+        internal static void DrawAvatar(Graphics g, Image image, RectangleF bounds)
         {
-            if (d != null)
+            if (image != null)
             {
-                // Saving and restoring the state undoes the clip so later drawing on c is
+                // Saving and restoring the state undoes the clip so later drawing on g is
                 // unaffected.
-                GraphicsState state = c.Save();
+                GraphicsState state = g.Save();
                 using (GraphicsPath path = new GraphicsPath())
                 {
-                    path.AddEllipse(e);
-                    c.SetClip(path, CombineMode.Intersect);
-                    c.DrawImage(d, e);
+                    path.AddEllipse(bounds);
+                    g.SetClip(path, CombineMode.Intersect);
+                    g.DrawImage(image, bounds);
                 }
-                c.Restore(state);
+                g.Restore(state);
             }
             else
             {
-                using (SolidBrush b = new SolidBrush(Color.FromArgb(38, 57, 55))) c.FillEllipse(b, e);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(38, 57, 55))) g.FillEllipse(brush, bounds);
                 // Stroke width scales with size but never drops below one pixel.
-                using (Pen p = new Pen(Color.FromArgb(155, 184, 174), Math.Max(1f, e.Width * 0.055f)))
+                using (Pen pen = new Pen(Color.FromArgb(155, 184, 174), Math.Max(1f, bounds.Width * 0.055f)))
                 {
-                    c.DrawEllipse(p, e.X + e.Width * .35f, e.Y + e.Height * .21f, e.Width * .30f, e.Height * .30f);
-                    c.DrawArc(p, e.X + e.Width * .21f, e.Y + e.Height * .56f, e.Width * .58f, e.Height * .46f, 190f, 160f);
+                    g.DrawEllipse(pen, bounds.X + bounds.Width * .35f, bounds.Y + bounds.Height * .21f, bounds.Width * .30f, bounds.Height * .30f);
+                    g.DrawArc(pen, bounds.X + bounds.Width * .21f, bounds.Y + bounds.Height * .56f, bounds.Width * .58f, bounds.Height * .46f, 190f, 160f);
                 }
             }
         }

@@ -26,14 +26,14 @@ namespace ActionBar
         private readonly RectangleF listArea = new RectangleF(34, 190, 492, 184);
 
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-        private static extern IntPtr SendMessage(IntPtr h, uint m,   IntPtr w, string l);
+        private static extern IntPtr SendMessage(IntPtr hWnd, uint msg,   IntPtr wParam, string lParam);
         
         private string Localize(string text, string fallback) => mainForm.GetLocalizedText(text, fallback);
 
-        public SoundKickForm(App.MainForm e)
+        public SoundKickForm(App.MainForm owner)
         {
-            mainForm = e;
-            KickChannelNotifier.NormalizeSettings(e.AppState);
+            mainForm = owner;
+            KickChannelNotifier.NormalizeSettings(owner.AppState);
             Text = StringTable.CachedString1191();
             ClientSize = new Size(560, 660);
             FormBorderStyle = FormBorderStyle.None;
@@ -45,7 +45,7 @@ namespace ActionBar
             Font = new Font(TextPainter.FontName, 10f);
             // The region clips the window to rounded corners, and the path is only needed while
             // the region is built.
-            using (var path = TextPainter.CreateRoundedPath((RectangleF)ClientRectangle, 22f))
+            using (var path = TextPainter.CreateRoundedPath(ClientRectangle, 22f))
                 Region = new Region(path);
 
             // The form starts fully transparent and the timer started in Shown fades it in.
@@ -59,7 +59,7 @@ namespace ActionBar
             channelBox.HandleCreated += delegate { SendMessage(channelBox.Handle, 0x1501, new IntPtr(1), StringTable.CachedString1220()); };
             channelBox.TextChanged += delegate { errorText = StringTable.CachedString3(); Invalidate(); };
             // Suppressing the key stops the Enter beep and submits the channel instead.
-            channelBox.KeyDown += delegate(object sn, KeyEventArgs ke) { if (ke.KeyCode == Keys.Return) { ke.SuppressKeyPress = true; SubmitChannel(); } };
+            channelBox.KeyDown += delegate(object sender, KeyEventArgs args) { if (args.KeyCode == Keys.Return) { args.SuppressKeyPress = true; SubmitChannel(); } };
 
             fadeTimer = new Timer { Interval = 33 };
             fadeTimer.Tick += delegate

@@ -91,7 +91,7 @@ public sealed class OverlayForm: Form
     /// A null chat list counts as empty; chats are matched by case-insensitive substring of the
     /// trimmed search text, so an empty search matches every valid chat.
     /// </summary>
-    internal List<Chat> GetFilteredChats() => (mainForm.AppState.DiscordChats ?? new()).Where(f => ChatStore.IsValidChat(f) && !(f.Name.IndexOf(searchBox.Text.Trim(), StringComparison.CurrentCultureIgnoreCase) < 0)).OrderByDescending(e => e.LastActivity).ToList();
+    internal List<Chat> GetFilteredChats() => (mainForm.AppState.DiscordChats ?? new()).Where(chat => ChatStore.IsValidChat(chat) && !(chat.Name.IndexOf(searchBox.Text.Trim(), StringComparison.CurrentCultureIgnoreCase) < 0)).OrderByDescending(chat => chat.LastActivity).ToList();
 
     private async void ConnectDiscord()
     {
@@ -135,13 +135,13 @@ public sealed class OverlayForm: Form
         }
     }
 
-    private void DrawButton(Graphics e, string f, RectangleF g, Action h, bool i = false, bool j = true)
+    private void DrawButton(Graphics g, string text, RectangleF bounds, Action action, bool primary = false, bool enabled = true)
     {
-        TextPainter.FillRoundedRect(e, g, i && j ? IconPainter.Mint : IconPainter.Card, 11f);
-        TextPainter.DrawText(e, f, g.X + 8, g.Y, g.Width - 16, g.Height, 10, !j ? IconPainter.Gray : i ? IconPainter.Ink : IconPainter.White, true, true, false, false);
+        TextPainter.FillRoundedRect(g, bounds, primary && enabled ? IconPainter.Mint : IconPainter.Card, 11f);
+        TextPainter.DrawText(g, text, bounds.X + 8, bounds.Y, bounds.Width - 16, bounds.Height, 10, !enabled ? IconPainter.Gray : primary ? IconPainter.Ink : IconPainter.White, true, true, false, false);
         // Disabled buttons, and every button while an operation is busy, are drawn but never
         // registered, so clicks on them fall through.
-        if (j && !busy) hitTargets.Add(new(g, h));
+        if (enabled && !busy) hitTargets.Add(new(bounds, action));
     }
 
     private async void InstallVencord()
@@ -176,10 +176,10 @@ public sealed class OverlayForm: Form
                         });
 
                     // consumimos la salida para no bloquear
-                    var t1 = p.StandardOutput.ReadToEndAsync();
-                    var t2 = p.StandardError.ReadToEndAsync();
+                    var output = p.StandardOutput.ReadToEndAsync();
+                    var errors = p.StandardError.ReadToEndAsync();
                     p.WaitForExit();
-                    Task.WaitAll(t1, t2);
+                    Task.WaitAll(output, errors);
 
                     return p.ExitCode;
                 });
@@ -285,23 +285,23 @@ public sealed class OverlayForm: Form
             graph.DrawPath(pen, path);
     }
 
-    private void DrawVoiceOptions(Graphics e)
+    private void DrawVoiceOptions(Graphics g)
     {
-        TextPainter.FillRoundedRect(e, new(29, 273, 562, 85), IconPainter.Card, 12f);
-        TextPainter.DrawText(e, Localize(StringTable.MC(), StringTable.Mc()), 43, 278, 530, 24, 9, IconPainter.Gray, true, false, false, false);
+        TextPainter.FillRoundedRect(g, new(29, 273, 562, 85), IconPainter.Card, 12f);
+        TextPainter.DrawText(g, Localize(StringTable.MC(), StringTable.Mc()), 43, 278, 530, 24, 9, IconPainter.Gray, true, false, false, false);
         string[] titles = {StringTable.MD(), StringTable.Md(), StringTable.CachedString226()}, subtitles = {StringTable.ME(), StringTable.Me(), StringTable.CachedString227()}, images = {StringTable.CachedString224(), StringTable.CachedString222(), StringTable.CachedString221()};
         bool[] values = {mainForm.AppState.DiscordShowMute, mainForm.AppState.DiscordShowDeafen, mainForm.AppState.DiscordShowLeave};
         for (int i = 0; i < 3; i++)
         {
-            float x = 41 + i * 183; RectangleF b = new(x, 309, 171, 35);
+            float x = 41 + i * 183; RectangleF bounds = new(x, 309, 171, 35);
             // Copies the loop variable so each click handler toggles its own option and not the
             // final value of i.
             int index = i;
-            TextPainter.FillRoundedRect(e, b, values[i] ? Color.FromArgb(39, 65, 58) : Color.FromArgb(32, 37, 47), 9);
-            IconPainter.DrawIcon(e, images[i], new(x + 9, 318, 17, 17), values[i] ? IconPainter.Mint : IconPainter.Gray, 1.7f);
-            TextPainter.DrawText(e, Localize(titles[i], subtitles[i]), x + 33, 309, 104, 35, 9, IconPainter.White, true, false, false, false);
-            IconPainter.DrawIcon(e, values[i] ? StringTable.fG() : StringTable.CachedString101(), new(x + 146, 319, 15, 15), values[i] ? IconPainter.Mint : IconPainter.Gray, 1.7f);
-            hitTargets.Add(new(b, () =>
+            TextPainter.FillRoundedRect(g, bounds, values[i] ? Color.FromArgb(39, 65, 58) : Color.FromArgb(32, 37, 47), 9);
+            IconPainter.DrawIcon(g, images[i], new(x + 9, 318, 17, 17), values[i] ? IconPainter.Mint : IconPainter.Gray, 1.7f);
+            TextPainter.DrawText(g, Localize(titles[i], subtitles[i]), x + 33, 309, 104, 35, 9, IconPainter.White, true, false, false, false);
+            IconPainter.DrawIcon(g, values[i] ? StringTable.fG() : StringTable.CachedString101(), new(x + 146, 319, 15, 15), values[i] ? IconPainter.Mint : IconPainter.Gray, 1.7f);
+            hitTargets.Add(new(bounds, () =>
             {
                 if (index == 0) mainForm.AppState.DiscordShowMute = !mainForm.AppState.DiscordShowMute;
                 else if (index == 1) mainForm.AppState.DiscordShowDeafen = !mainForm.AppState.DiscordShowDeafen;
@@ -312,23 +312,23 @@ public sealed class OverlayForm: Form
         }
     }
 
-    private void HandleSearchTextChanged(object e, EventArgs f)
+    private void HandleSearchTextChanged(object sender, EventArgs e)
     {
         scrollOffset = 0;
         Invalidate();
     }
 
-    private void HandleTimerTick(object e, EventArgs f)
+    private void HandleTimerTick(object sender, EventArgs e)
     {
         var chats = (mainForm.AppState.DiscordChats ?? new()).ToList();
         // DefaultIfEmpty keeps Max from throwing when there are no chats; an empty list yields 0
         // and never resets the offset.
-        long maxA = chats.Select(c => c.LastActivity).DefaultIfEmpty(0L).Max();
+        long latestActivity = chats.Select(chat => chat.LastActivity).DefaultIfEmpty(0L).Max();
         // Any chat with newer activity jumps the view back to the top, since the list is sorted by
         // most recent activity.
-        if (maxA > lastActivity)
+        if (latestActivity > lastActivity)
         {               // chat nuevo/reordenado
-            lastActivity = maxA;
+            lastActivity = latestActivity;
             scrollOffset = 0;
         }
         // At 33 ms per tick and 0.13 per step, the fade-in reaches full opacity after 8 ticks,
@@ -344,32 +344,32 @@ public sealed class OverlayForm: Form
         }
         Invalidate();
     }
-    private void HandleShown(object e, EventArgs f) => refreshTimer.Start();
+    private void HandleShown(object sender, EventArgs e) => refreshTimer.Start();
     /// <summary>
     /// The timer is disposed with the form so its ticks stop touching a closed overlay.
     /// </summary>
-    private void HandleDisposed(object e, EventArgs f) => refreshTimer.Dispose();
+    private void HandleDisposed(object sender, EventArgs e) => refreshTimer.Dispose();
 
-    private void HandleMouseMove(object e, MouseEventArgs f) => Cursor = hitTargets.Any(c => c.Key.Contains(f.Location)) ? Cursors.Hand : Cursors.Default;
+    private void HandleMouseMove(object sender, MouseEventArgs e) => Cursor = hitTargets.Any(target => target.Key.Contains(e.Location)) ? Cursors.Hand : Cursors.Default;
 
-    private void HandleMouseWheel(object e, MouseEventArgs f)
+    private void HandleMouseWheel(object sender, MouseEventArgs e)
     {
         // The wheel moves one row per notch regardless of the size of Delta, clamped between 0 and
         // Count - 4.
-        scrollOffset = Math.Max(0, Math.Min(Math.Max(0, GetFilteredChats().Count - 4), scrollOffset + (f.Delta > 0 ? -1 : 1))); Invalidate();
+        scrollOffset = Math.Max(0, Math.Min(Math.Max(0, GetFilteredChats().Count - 4), scrollOffset + (e.Delta > 0 ? -1 : 1))); Invalidate();
     }
-    private void HandleMouseClick(object e, MouseEventArgs f)
+    private void HandleMouseClick(object sender, MouseEventArgs e)
     {
-        if (f.Button != MouseButtons.Left) return;
+        if (e.Button != MouseButtons.Left) return;
         // The list is copied first because the invoked action can call Invalidate, and a repaint
         // clears and refills hitTargets; only the first target under the cursor runs.
         foreach (var item in hitTargets.ToArray())
-            if (item.Key.Contains(f.Location)) { item.Value.Invoke(); return; }
+            if (item.Key.Contains(e.Location)) { item.Value.Invoke(); return; }
     }
 
-    private void HandleKeyDown(object e, KeyEventArgs f)
+    private void HandleKeyDown(object sender, KeyEventArgs e)
     {
-        if (f.KeyCode == Keys.Escape) Close();
+        if (e.KeyCode == Keys.Escape) Close();
     }
 
     private void CloseOverlay() => Close();

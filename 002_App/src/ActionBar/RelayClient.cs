@@ -102,9 +102,8 @@ namespace ActionBar {
         /// it do not need null checks.
         /// </summary>
         private static Dictionary<string, object> AsDictionary(object value) {
-            var dictionary = value as Dictionary<string, object>;
             Dictionary<string, object> result;
-            if ((result = dictionary) == null) {
+            if ((result = value as Dictionary<string, object>) == null) {
                 result = new Dictionary<string, object>();
             }
 
@@ -136,23 +135,23 @@ namespace ActionBar {
         /// delegate in between.
         /// </summary>
         internal void AddChanged(Action handler) {
-            Action action = changed;
-            Action action2;
+            Action current = changed;
+            Action previous;
             do {
-                action2 = action;
-                Action value2 = (Action)Delegate.Combine(action2, handler);
-                action = Interlocked.CompareExchange(ref changed, value2, action2);
-            } while ((object)action != action2);
+                previous = current;
+                Action combined = (Action)Delegate.Combine(previous, handler);
+                current = Interlocked.CompareExchange(ref changed, combined, previous);
+            } while ((object)current != previous);
         }
 
         internal void RemoveChanged(Action handler) {
-            Action action = changed;
-            Action action2;
+            Action current = changed;
+            Action previous;
             do {
-                action2 = action;
-                Action value2 = (Action)Delegate.Remove(action2, handler);
-                action = Interlocked.CompareExchange(ref changed, value2, action2);
-            } while ((object)action != action2);
+                previous = current;
+                Action remaining = (Action)Delegate.Remove(previous, handler);
+                current = Interlocked.CompareExchange(ref changed, remaining, previous);
+            } while ((object)current != previous);
         }
 
         private static readonly byte[] entropy = Encoding.UTF8.GetBytes(StringTable.CachedString1271());
@@ -192,16 +191,15 @@ namespace ActionBar {
                         // seconds.
                         linkedCts.CancelAfter(6000);
                         await ws.ConnectAsync(new Uri(StringTable.CachedString2109() + port), linkedCts.Token).ConfigureAwait(false);
-                        var dictionary = await ReceiveAsync(ws, linkedCts.Token).ConfigureAwait(false);
-                        var dictionary2 = dictionary;
+                        var hello = await ReceiveAsync(ws, linkedCts.Token).ConfigureAwait(false);
                         // The first frame after connecting must have op 0; anything else aborts
                         // the handshake before any credentials are sent.
-                        if (Convert.ToInt32(dictionary2[StringTable.CachedString2110()]) != 0) {
+                        if (Convert.ToInt32(hello[StringTable.CachedString2110()]) != 0) {
                             throw new InvalidDataException();
                         }
 
-                        var text = AsDictionary(dictionary2[StringTable.CachedString2111()]);
-                        var dictionary3 = new Dictionary<string, object> {
+                        var helloData = AsDictionary(hello[StringTable.CachedString2111()]);
+                        var identify = new Dictionary<string, object> {
                             {
                                 StringTable.CachedString2112(),
                                 1
@@ -212,21 +210,20 @@ namespace ActionBar {
                             }
                         };
 
-                        object obj;
+                        object authBlock;
                         // The auth block appears only when the server asks for a password; without
                         // it the identify message goes out with no hash and an empty password is
                         // never hashed.
-                        if (text.TryGetValue(StringTable.CachedString2114(), out obj)) {
-                            var data = AsDictionary(obj);
-                            dictionary3[StringTable.CachedString2114()] = ComputeHandshakeHash(password, GetString(data, StringTable.CachedString2115()), GetString(data, StringTable.CachedString2116()));
+                        if (helloData.TryGetValue(StringTable.CachedString2114(), out authBlock)) {
+                            var auth = AsDictionary(authBlock);
+                            identify[StringTable.CachedString2114()] = ComputeHandshakeHash(password, GetString(auth, StringTable.CachedString2115()), GetString(auth, StringTable.CachedString2116()));
                         }
 
-                        await SendAsync(ws, new OperationPair<int, Dictionary<string, object>>(1, dictionary3), linkedCts.Token).ConfigureAwait(false);
-                        var dictionary4 = await ReceiveAsync(ws, linkedCts.Token).ConfigureAwait(false);
-                        var dictionary5 = dictionary4;
+                        await SendAsync(ws, new OperationPair<int, Dictionary<string, object>>(1, identify), linkedCts.Token).ConfigureAwait(false);
+                        var identified = await ReceiveAsync(ws, linkedCts.Token).ConfigureAwait(false);
                         // op 2 is the only accepted reply to identify; a rejected password ends up
                         // here as InvalidDataException and is wrapped below.
-                        if (Convert.ToInt32(dictionary5[StringTable.CachedString2110()]) != 2) {
+                        if (Convert.ToInt32(identified[StringTable.CachedString2110()]) != 2) {
                             throw new InvalidDataException();
                         }
                     } finally {
@@ -305,30 +302,29 @@ namespace ActionBar {
         private async Task ListenAsync(ClientWebSocket ws, CancellationToken token) {
             while (!token.IsCancellationRequested) {
                 try {
-                    var dictionary = await ReceiveAsync(ws, token).ConfigureAwait(false);
-                    var dictionary2 = dictionary;
-                    var num = Convert.ToInt32(dictionary2[StringTable.CachedString2110()]);
-                    var dictionary3 = AsDictionary(dictionary2[StringTable.CachedString2111()]);
+                    var message = await ReceiveAsync(ws, token).ConfigureAwait(false);
+                    var op = Convert.ToInt32(message[StringTable.CachedString2110()]);
+                    var data = AsDictionary(message[StringTable.CachedString2111()]);
                     // op 7 is a response; it completes the waiter whose request id matches.
                     // Unknown ids are dropped.
-                    if (num == 7) {
-                        var text = GetString(dictionary3, StringTable.CachedString939());
-                        TaskCompletionSource<Dictionary<string, object>> value;
+                    if (op == 7) {
+                        var requestId = GetString(data, StringTable.CachedString939());
+                        TaskCompletionSource<Dictionary<string, object>> waiter;
                         lock (pendingLock) {
-                            pending.TryGetValue(text, out value);
+                            pending.TryGetValue(requestId, out waiter);
                         }
 
-                        value?.TrySetResult(dictionary3);
-                    } else if (num == 5) {
-                        var text2 = GetString(dictionary3, StringTable.CachedString2118());
-                        if (text2 == StringTable.CachedString2119()) {
-                            var dictionary4 = AsDictionary(dictionary3[StringTable.CachedString2120()]);
+                        waiter?.TrySetResult(data);
+                    } else if (op == 5) {
+                        var eventType = GetString(data, StringTable.CachedString2118());
+                        if (eventType == StringTable.CachedString2119()) {
+                            var eventData = AsDictionary(data[StringTable.CachedString2120()]);
                             state = new Options {
                                 Items = state.Items,
-                                Label = GetString(dictionary4, StringTable.CachedString2121())
+                                Label = GetString(eventData, StringTable.CachedString2121())
                             };
                             OnChanged();
-                        } else if (text2 == StringTable.CachedString2122() || text2 == StringTable.CachedString2123() || text2 == StringTable.CachedString2124() || text2 == StringTable.CachedString2125() || text2 == StringTable.CachedString2126()) {
+                        } else if (eventType == StringTable.CachedString2122() || eventType == StringTable.CachedString2123() || eventType == StringTable.CachedString2124() || eventType == StringTable.CachedString2125() || eventType == StringTable.CachedString2126()) {
                             RefreshInBackground();
                         }
                     }
@@ -353,41 +349,40 @@ namespace ActionBar {
 
             var ws = socket;
             var token = cts.Token;
-            var text = Guid.NewGuid().ToString(StringTable.CachedString975());
+            var requestId = Guid.NewGuid().ToString(StringTable.CachedString975());
             // Continuations run asynchronously so that TrySetResult in the listener does not run
             // the requester's code on the receive loop.
-            var val = new TaskCompletionSource<Dictionary<string, object>>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var waiter = new TaskCompletionSource<Dictionary<string, object>>(TaskCreationOptions.RunContinuationsAsynchronously);
             lock (pendingLock) {
-                pending[text] = val;
+                pending[requestId] = waiter;
             }
 
             try {
                 await SendAsync(ws, new OperationPair<int, RequestEnvelope<string, string, object>>(6,
-                    new RequestEnvelope<string, string, object>(type, text, data ?? new EmptyMarker())), token).ConfigureAwait(false);
+                    new RequestEnvelope<string, string, object>(type, requestId, data ?? new EmptyMarker())), token).ConfigureAwait(false);
                 // 5-second reply timeout. Cancelling the token faults the delay task, so Reset
                 // surfaces here as cancellation rather than a timeout.
-                var val2 = await Task.WhenAny(new Task[] {
-                    val.Task,
+                var finished = await Task.WhenAny(new Task[] {
+                    waiter.Task,
                     Task.Delay(5000, token)
                 }).ConfigureAwait(false);
-                if (val2 != val.Task) {
+                if (finished != waiter.Task) {
                     throw new TimeoutException();
                 }
 
-                var dictionary = await val.Task.ConfigureAwait(false);
-                var dictionary2 = dictionary;
-                var dictionary3 = AsDictionary(dictionary2[StringTable.CachedString2128()]);
+                var response = await waiter.Task.ConfigureAwait(false);
+                var requestStatus = AsDictionary(response[StringTable.CachedString2128()]);
                 // A missing or false result flag in the request status throws, so callers never
                 // see partial data from a failed request.
-                if (!dictionary3.ContainsKey(StringTable.CachedString940()) || !Convert.ToBoolean(dictionary3[StringTable.CachedString940()])) {
+                if (!requestStatus.ContainsKey(StringTable.CachedString940()) || !Convert.ToBoolean(requestStatus[StringTable.CachedString940()])) {
                     throw new InvalidOperationException(StringTable.CachedString2129());
                 }
 
                 object value;
-                return dictionary2.TryGetValue(StringTable.CachedString2130(), out value) ? AsDictionary(value) : new Dictionary<string, object>();
+                return response.TryGetValue(StringTable.CachedString2130(), out value) ? AsDictionary(value) : new Dictionary<string, object>();
             } finally {
                 lock (pendingLock) {
-                    pending.Remove(text);
+                    pending.Remove(requestId);
                 }
             }
         }
@@ -405,22 +400,22 @@ namespace ActionBar {
             }
 
             try {
-                var dictionary = await RequestAsync(StringTable.CachedString2131(), null).ConfigureAwait(false);
-                var source = dictionary.TryGetValue(StringTable.CachedString2132(), out object value) ? (value as IEnumerable) : null;
+                var response = await RequestAsync(StringTable.CachedString2131(), null).ConfigureAwait(false);
+                var source = response.TryGetValue(StringTable.CachedString2132(), out object value) ? (value as IEnumerable) : null;
                 var list = new List<string>();
                 if (source != null) {
-                    foreach (var current in source) {
-                        var text = GetString(AsDictionary(current), StringTable.CachedString2121());
+                    foreach (var scene in source) {
+                        var name = GetString(AsDictionary(scene), StringTable.CachedString2121());
                         // Empty names, names over 1024 characters and duplicates are skipped;
                         // first-seen order is kept.
-                        if (text.Length > 0 && text.Length <= 1024 && !list.Contains(text)) {
-                            list.Add(text);
+                        if (name.Length > 0 && name.Length <= 1024 && !list.Contains(name)) {
+                            list.Add(name);
                         }
                     }
                 }
 
                 state = new Options {
-                    Label = GetString(dictionary, StringTable.CachedString2133()),
+                    Label = GetString(response, StringTable.CachedString2133()),
                     Items = list.ToArray()
                 };
                 OnChanged();

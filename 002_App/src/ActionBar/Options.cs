@@ -8,9 +8,5 @@ namespace ActionBar {
     internal sealed class Options {
         internal string[] Items = new string[0];
         internal string Label = StringTable.CachedString3();
-        /// <summary>
-        /// The same scene list as Items, under the name MainForm.7.cs asks for.
-        /// </summary>
-        internal string[] GN => Items;
     }
 }

@@ -443,7 +443,7 @@ namespace ActionBar {
             }
         }
 
-        internal async Task RequestNameAsync(string name) {
+        internal async Task SwitchSceneAsync(string name) {
             // Only names from the last refreshed list are sent; unknown names are ignored
             // silently.
             if (state.Items.Contains(name)) {

@@ -59,13 +59,13 @@ namespace ActionBar {
             }
             // Saves are debounced. Each change pushes saveAt 350 ms ahead, so a slider drag writes
             // once after it settles rather than on every move.
-            if (savePending && DateTime.UtcNow >= saveAt) CompleteHide();
+            if (savePending && DateTime.UtcNow >= saveAt) FlushSave();
             // The host keeps calling AnimateFrame while Active is true. Every running animation,
             // drag or pending save must be listed here, or it stalls until the next input.
             Active = draggingThumb || activeSlider != null || Math.Abs(scrollTarget - scroll) > .04 || Math.Abs(hintTarget - moreHintAlpha) > .5 / 100 || togglesMoving || savePending || previewAnimator.HasChanged;
             Invalidate();
         }
-        internal void CompleteHide() {
+        internal void FlushSave() {
             // Does nothing without a pending change, so mouse up, hiding and the timer can all
             // call this without saving twice.
             if (!savePending) return;
@@ -76,7 +76,7 @@ namespace ActionBar {
             base.OnVisibleChanged(e);
             // Flushes a pending save when the panel is hidden, so a change made within the last
             // 350 ms is not lost.
-            if (!Visible) CompleteHide();
+            if (!Visible) FlushSave();
         }
         void PlaceFloatingFromEdge() {
             // Seeds the floating position from the docked one. The two named edges pin FloatX to 0
@@ -390,7 +390,7 @@ namespace ActionBar {
             activeSlider = null;
             draggingThumb = false;
             Capture = false;
-            CompleteHide();
+            FlushSave();
         }
         void OnPanelKeyDown(object sender, KeyEventArgs e) {
             if (e.KeyCode == Keys.End) {

@@ -32,7 +32,7 @@ namespace ActionBar
         private readonly ChimePlayer _chime = new ChimePlayer();
         public readonly ActionGate Playback = new ActionGate(null);
 
-        public event Action CommandRecognized;
+        public event Action WakeRecognized;
         public event Action GoogleRequested;
         public event Action<VoiceCommand> CommandReceived;
 
@@ -61,7 +61,7 @@ namespace ActionBar
         {
             RequestListeningUpdate();
             _chime.Play();
-            Action handler = CommandRecognized;
+            Action handler = WakeRecognized;
             if (handler != null)
             {
                 handler();
@@ -88,7 +88,7 @@ namespace ActionBar
         /// Switches only the grammar whose Name matches CachedString656; the other grammar is left
         /// as it is.
         /// </summary>
-        public static void SetWakeGrammarEnabled(SpeechRecognitionEngine engine, bool enabled)
+        public static void SetCommandGrammarEnabled(SpeechRecognitionEngine engine, bool enabled)
         {
             foreach (Grammar grammar in engine.Grammars)
             {
@@ -143,7 +143,7 @@ namespace ActionBar
             engine.BabbleTimeout = TimeSpan.FromSeconds(12d);
             // Leaves the grammar named CachedString656, the command grammar here, switched off
             // until a session opens.
-            SetWakeGrammarEnabled(engine, false);
+            SetCommandGrammarEnabled(engine, false);
             return engine;
         }
 
@@ -626,7 +626,7 @@ namespace ActionBar
             /// </summary>
             public void ApplyListeningState()
             {
-                SetWakeGrammarEnabled(Running, Handlers.Owner.State.Listening && !Handlers.Owner.Playback.Blocked);
+                SetCommandGrammarEnabled(Running, Handlers.Owner.State.Listening && !Handlers.Owner.Playback.Blocked);
             }
         }
     }

@@ -7,6 +7,6 @@ namespace ActionBar {
     /// set, which it never is in this build.
     /// </summary>
     internal sealed class MainForm : Form {
-        internal static IEnumerable<Dictionary<string, object>> A(Dictionary<string, object> data, string key) { return App.JsonReader.GetObjectList(data, key); }
+        internal static IEnumerable<Dictionary<string, object>> GetObjectList(Dictionary<string, object> data, string key) { return App.JsonReader.GetObjectList(data, key); }
     }
 }

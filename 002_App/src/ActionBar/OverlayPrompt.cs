@@ -27,7 +27,7 @@ namespace App.Core {
         internal static List<PageItem> LoadPages(Dictionary<string, object> data, int kind) {
             // kind indexes PageKeys, so it must be 0 to 2.
             if (kind < 0 || kind >= PageKeys.Length) { throw new ArgumentOutOfRangeException(StringTable.Qf()); }
-            var section = JsonReader.GetObject(data, StringTable.Pb()); var pages = global::ActionBar.MainForm.A(section, PageKeys[kind]);
+            var section = JsonReader.GetObject(data, StringTable.Pb()); var pages = global::ActionBar.MainForm.GetObjectList(section, PageKeys[kind]);
             return pages.Select(ParsePage).ToList();
         }
 
@@ -72,7 +72,7 @@ namespace App.Core {
         internal static string GetString(Dictionary<string, object> data, string key) { return data != null ? JsonReader.GetString(data, key) : StringTable.CachedString3(); }
 
         internal static List<Dictionary<string, object>> FilterByHistory(Dictionary<string, object> data, bool history) {
-            return global::ActionBar.MainForm.A(data, StringTable.Qn()).Where(item => history || GetFlag(item, StringTable.oB())).ToList();
+            return global::ActionBar.MainForm.GetObjectList(data, StringTable.Qn()).Where(item => history || GetFlag(item, StringTable.oB())).ToList();
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace ActionBar
     /// </summary>
     static class CommandCaches
     {
-        internal static Dictionary<string, int> Jq;
-        internal static Dictionary<string, int> JR;
+        internal static Dictionary<string, int> LocalizedReasons;
+        internal static Dictionary<string, int> Reasons;
     }
 }

@@ -245,7 +245,7 @@ namespace ActionBar
                 {
                     // The lazy build has no lock; that is fine only while every caller runs on the
                     // UI thread.
-                    if (CommandCaches.Jq == null)
+                    if (CommandCaches.LocalizedReasons == null)
                     {
                         Dictionary<string, int> map = new Dictionary<string, int>(7);
                         map.Add(StringTable.nb(), 0);
@@ -255,10 +255,10 @@ namespace ActionBar
                         map.Add(StringTable.nD(), 4);
                         map.Add(StringTable.NP(), 5);
                         map.Add(StringTable.CachedString79(), 6);
-                        CommandCaches.Jq = map;
+                        CommandCaches.LocalizedReasons = map;
                     }
                     int index;
-                    if (CommandCaches.Jq.TryGetValue(reason, out index))
+                    if (CommandCaches.LocalizedReasons.TryGetValue(reason, out index))
                     {
                         switch (index)
                         {
@@ -283,22 +283,22 @@ namespace ActionBar
             }
             if (reason != null)
             {
-                if (CommandCaches.JR == null)
+                if (CommandCaches.Reasons == null)
                 {
-                    Dictionary<string, int> map2 = new Dictionary<string, int>(7);
-                    map2.Add(StringTable.nb(), 0);
-                    map2.Add(StringTable.nC(), 1);
-                    map2.Add(StringTable.CachedString67(), 2);
-                    map2.Add(StringTable.nc(), 3);
-                    map2.Add(StringTable.nD(), 4);
-                    map2.Add(StringTable.NP(), 5);
-                    map2.Add(StringTable.CachedString79(), 6);
-                    CommandCaches.JR = map2;
+                    Dictionary<string, int> map = new Dictionary<string, int>(7);
+                    map.Add(StringTable.nb(), 0);
+                    map.Add(StringTable.nC(), 1);
+                    map.Add(StringTable.CachedString67(), 2);
+                    map.Add(StringTable.nc(), 3);
+                    map.Add(StringTable.nD(), 4);
+                    map.Add(StringTable.NP(), 5);
+                    map.Add(StringTable.CachedString79(), 6);
+                    CommandCaches.Reasons = map;
                 }
-                int index2;
-                if (CommandCaches.JR.TryGetValue(reason, out index2))
+                int index;
+                if (CommandCaches.Reasons.TryGetValue(reason, out index))
                 {
-                    switch (index2)
+                    switch (index)
                     {
                         case 0:
                             return StringTable.nh();

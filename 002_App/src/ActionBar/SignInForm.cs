@@ -74,7 +74,7 @@ namespace ActionBar
             // The Region clips the borderless window to rounded corners of radius 26. It uses the
             // size set above, so later changes to ClientSize would not reshape it. The path is
             // disposed once Region has its own copy.
-            GraphicsPath graphicsPath = TextPainter.CreateRoundedPath(new RectangleF(0f, 0f, (float)base.Width, (float)base.Height), 26f);
+            GraphicsPath graphicsPath = TextPainter.CreateRoundedPath(new RectangleF(0f, 0f, base.Width, base.Height), 26f);
             try
             {
                 base.Region = new Region(graphicsPath);
@@ -83,7 +83,7 @@ namespace ActionBar
             {
                 if (graphicsPath != null)
                 {
-                    ((IDisposable)graphicsPath).Dispose();
+                    graphicsPath.Dispose();
                 }
             }
             this.statusLabel = new Label
@@ -384,11 +384,11 @@ namespace ActionBar
                         this.retryButton.Visible = (SessionStore.Load() != null);
                     }
                 }
-                catch (Exception ex2)
+                catch (Exception ex)
                 {
                     // Only the exception type name is logged, not its message, so no message text
                     // from the failure ends up in the log.
-                    Program.LogException(new Exception(StringTable.uO() + ex2.GetType().Name));
+                    Program.LogException(new Exception(StringTable.uO() + ex.GetType().Name));
                     if (!this.closed)
                     {
                         this.statusLabel.Text = this.Translate(StringTable.nk(), StringTable.nH());
@@ -439,14 +439,14 @@ namespace ActionBar
             // The intro progress runs from 0 to 1 over the first 0.55 seconds after Shown, then
             // holds at 1. For example, at 0.275 s it is 0.5.
             double totalSeconds = (DateTime.UtcNow - this.shownAt).TotalSeconds;
-            float num = (float)Math.Min(1.0, totalSeconds / 0.55);
+            float progress = (float)Math.Min(1.0, totalSeconds / 0.55);
             Pen pen = new Pen(IconPainter.Line);
             GraphicsPath graphicsPath;
             try
             {
                 // The border is inset half a pixel and shrunk by one so that a one-pixel stroke
                 // lands inside the clipped Region instead of being cut off.
-                graphicsPath = TextPainter.CreateRoundedPath(new RectangleF(0.5f, 0.5f, (float)(base.Width - 1), (float)(base.Height - 1)), 26f);
+                graphicsPath = TextPainter.CreateRoundedPath(new RectangleF(0.5f, 0.5f, base.Width - 1, base.Height - 1), 26f);
                 try
                 {
                     graphics.DrawPath(pen, graphicsPath);
@@ -455,7 +455,7 @@ namespace ActionBar
                 {
                     if (graphicsPath != null)
                     {
-                        ((IDisposable)graphicsPath).Dispose();
+                        graphicsPath.Dispose();
                     }
                 }
             }
@@ -463,7 +463,7 @@ namespace ActionBar
             {
                 if (pen != null)
                 {
-                    ((IDisposable)pen).Dispose();
+                    pen.Dispose();
                 }
             }
             IconPainter.DrawIcon(graphics, StringTable.CachedString101(), new RectangleF(535f, 20f, 23f, 23f), IconPainter.Gray, 1.7f);
@@ -474,22 +474,22 @@ namespace ActionBar
             TextPainter.DrawText(graphics, Program.ControlMode ? StringTable.nP() : this.Translate(StringTable.nO(), StringTable.no()), 36f, 191f, 508f, 30f, 11f, IconPainter.Gray, false, true, false, false);
             // The gauge block starts 10 pixels low and slides up to y 241. At progress 0.5 it sits
             // at y 246.
-            float num2 = 241f + (1f - num) * 10f;
+            float gaugeY = 241f + (1f - progress) * 10f;
             SolidBrush solidBrush = new SolidBrush(Color.FromArgb(12, IconPainter.Mint));
             try
             {
-                graphics.FillEllipse(solidBrush, 209f, num2 - 28f, 162f, 110f);
+                graphics.FillEllipse(solidBrush, 209f, gaugeY - 28f, 162f, 110f);
             }
             finally
             {
                 if (solidBrush != null)
                 {
-                    ((IDisposable)solidBrush).Dispose();
+                    solidBrush.Dispose();
                 }
             }
             // The gauge angle grows without limit at 0.45 per second, so it depends on DrawGauge
             // handling ever-larger values.
-            IconPainter.DrawGauge(graphics, new PointF(290f, num2 + 20f), 34f, totalSeconds * 0.44999998807907104, 1f);
+            IconPainter.DrawGauge(graphics, new PointF(290f, gaugeY + 20f), 34f, totalSeconds * 0.45f, 1f);
             TextPainter.DrawText(graphics, this.Translate(StringTable.np(), StringTable.nQ()), 36f, 309f, 508f, 28f, 11f, IconPainter.White, true, true, false, false);
             TextPainter.DrawText(graphics, this.Translate(StringTable.nq(), StringTable.nR()), 36f, 518f, 508f, 22f, 8f, IconPainter.Gray, false, true, false, false);
         }
@@ -562,7 +562,7 @@ namespace ActionBar
                 // The button clears to the form's background colour first, so the area outside the
                 // rounded fill matches the form.
                 graphics.Clear(IconPainter.Ink);
-                TextPainter.FillRoundedRect(graphics, new RectangleF(0f, 0f, (float)(base.Width - 1), (float)(base.Height - 1)), this.hovered ? Color.FromArgb(42, 47, 60) : IconPainter.Card, 14f);
+                TextPainter.FillRoundedRect(graphics, new RectangleF(0f, 0f, base.Width - 1, base.Height - 1), this.hovered ? Color.FromArgb(42, 47, 60) : IconPainter.Card, 14f);
                 // Choosing the icon compares against the same provider key that the first button
                 // is built with.
                 if (this.provider == StringTable.eu())
@@ -575,19 +575,19 @@ namespace ActionBar
                     {
                         graphics.DrawArc(pen, 0, 0, 19, 19, 214, 88);
                     }
-                    using (Pen pen2 = new Pen(Color.FromArgb(251, 188, 5), 3.7f))
+                    using (Pen pen = new Pen(Color.FromArgb(251, 188, 5), 3.7f))
                     {
-                        graphics.DrawArc(pen2, 0, 0, 19, 19, 131, 83);
+                        graphics.DrawArc(pen, 0, 0, 19, 19, 131, 83);
                     }
-                    using (Pen pen3 = new Pen(Color.FromArgb(52, 168, 83), 3.7f))
+                    using (Pen pen = new Pen(Color.FromArgb(52, 168, 83), 3.7f))
                     {
-                        graphics.DrawArc(pen3, 0, 0, 19, 19, 43, 88);
+                        graphics.DrawArc(pen, 0, 0, 19, 19, 43, 88);
                     }
-                    using (Pen pen4 = new Pen(Color.FromArgb(66, 133, 244), 3.7f))
+                    using (Pen pen = new Pen(Color.FromArgb(66, 133, 244), 3.7f))
                     {
-                        graphics.DrawArc(pen4, 0, 0, 19, 19, 0, 43);
-                        graphics.DrawLine(pen4, 10, 9, 20, 9);
-                        graphics.DrawLine(pen4, 19.5f, 9f, 19.5f, 13f);
+                        graphics.DrawArc(pen, 0, 0, 19, 19, 0, 43);
+                        graphics.DrawLine(pen, 10, 9, 20, 9);
+                        graphics.DrawLine(pen, 19.5f, 9f, 19.5f, 13f);
                     }
                     graphics.Restore(gstate);
                 }
@@ -595,23 +595,23 @@ namespace ActionBar
                 {
                     IconPainter.DrawIcon(graphics, StringTable.CachedString77(), new RectangleF(16f, 14f, 27f, 27f), Color.FromArgb(143, 155, 255), 1.7f);
                 }
-                TextPainter.DrawText(graphics, this.Text, 49f, 0f, (float)(base.Width - 58), (float)base.Height, 10f, this.ForeColor, true, true, false, false);
+                TextPainter.DrawText(graphics, this.Text, 49f, 0f, base.Width - 58, base.Height, 10f, this.ForeColor, true, true, false, false);
                 // The custom paint replaces the default focus cue, so keyboard focus is shown as
                 // this inner rounded outline.
                 if (this.Focused)
                 {
-                    using (Pen pen5 = new Pen(IconPainter.Mint))
+                    using (Pen pen = new Pen(IconPainter.Mint))
                     {
-                        GraphicsPath graphicsPath = TextPainter.CreateRoundedPath(new RectangleF(1f, 1f, (float)(base.Width - 3), (float)(base.Height - 3)), 13f);
+                        GraphicsPath graphicsPath = TextPainter.CreateRoundedPath(new RectangleF(1f, 1f, base.Width - 3, base.Height - 3), 13f);
                         try
                         {
-                            graphics.DrawPath(pen5, graphicsPath);
+                            graphics.DrawPath(pen, graphicsPath);
                         }
                         finally
                         {
                             if (graphicsPath != null)
                             {
-                                ((IDisposable)graphicsPath).Dispose();
+                                graphicsPath.Dispose();
                             }
                         }
                     }

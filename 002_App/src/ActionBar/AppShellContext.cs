@@ -25,9 +25,9 @@ namespace ActionBar {
             ShowSignIn();
         }
 
-        private static void CloseForm(Form c) {
-            App.MainForm d=c as App.MainForm;
-            if(d!=null)d.CloseAll();else if(c!=null) c.Close();
+        private static void CloseForm(Form form) {
+            App.MainForm mainForm=form as App.MainForm;
+            if(mainForm!=null)mainForm.CloseAll();else if(form!=null) form.Close();
         }
 
         /// <summary>

@@ -150,12 +150,12 @@ for(int sample=0;sample<22050;sample++)
 double t=sample/22050.0;
 // At 0.28 s the tone switches from 880 Hz to 1320 Hz and the time origin restarts, so the second
 // tone gets its own attack and decay.
-double u=t<.28?t:t-.28;
+double toneTime=t<.28?t:t-.28;
 double frequency=t<.28?880:1320;
 // About a 12 ms linear attack, then exponential decay, so each tone starts without a click.
-double envelope=Math.Min(1,u/.012)*Math.Exp(-u*9);
+double envelope=Math.Min(1,toneTime/.012)*Math.Exp(-toneTime*9);
 // Peak 11000 at volume 100 stays well under the 16-bit limit of 32767.
-writer.Write((short)(Math.Sin(2*Math.PI*frequency*u)*envelope*11000*volume/100));
+writer.Write((short)(Math.Sin(2*Math.PI*frequency*toneTime)*envelope*11000*volume/100));
 }
 }
 // Rewind so playback starts at the RIFF header and not at the end of the stream.

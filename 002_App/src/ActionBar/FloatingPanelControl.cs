@@ -203,11 +203,11 @@ namespace ActionBar {
             string[] edges = { StringTable.CachedString195(), StringTable.CachedString196(), StringTable.CachedString197(), StringTable.CachedString232() };
             string[] edgeLabels = { Localize(StringTable.mB(), StringTable.mb()), Localize(StringTable.mC(), StringTable.mc()), Localize(StringTable.mD(), StringTable.md()), Localize(StringTable.mE(), StringTable.me()) };
             float edgeWidth = (Width - 62) / 4;
-            for (int k = 0; k < 4; k++) {
-                string edge = edges[k];
+            for (int i = 0; i < 4; i++) {
+                string edge = edges[i];
                 // edge is copied per iteration so each lambda captures its own edge and not the
                 // loop's last value.
-                DrawButton(g, edgeLabels[k], new RectangleF(16 + k * (edgeWidth + 4), cursorY, edgeWidth - 4, 36), () => {
+                DrawButton(g, edgeLabels[i], new RectangleF(16 + i * (edgeWidth + 4), cursorY, edgeWidth - 4, 36), () => {
                     Settings.Edge = edge;
                     PlaceFloatingFromEdge();
                     MarkChanged();
@@ -246,11 +246,11 @@ namespace ActionBar {
             string[] keys = { StringTable.CachedString179(), StringTable.CachedString172(), StringTable.CachedString202(), StringTable.CachedString180(), StringTable.CachedString131(), StringTable.CachedString214(), StringTable.CachedString217(), StringTable.CachedString98(), StringTable.Ju(), StringTable.CachedString211() };
             string[] labels = { Localize(StringTable.mo(), StringTable.mP()), Localize(StringTable.mp(), StringTable.mQ()), Localize(StringTable.mq(), StringTable.mR()), Localize(StringTable.CachedString371(), StringTable.CachedString372()), Localize(StringTable.mr(), StringTable.mS()), Localize(StringTable.ms(), StringTable.CachedString216()), Localize(StringTable.CachedString132(), StringTable.CachedString133()), Localize(StringTable.CachedString99(), StringTable.CachedString100()), Localize(StringTable.mT(), StringTable.mt()), Localize(StringTable.CachedString212(), StringTable.CachedString213()) };
             bool[] values = { Settings.Clock, Settings.Bell, Settings.Eye, Settings.Weather, Settings.Music, Settings.Capture, Settings.Recognize, Settings.Translate, Settings.Voice, Settings.Obs };
-            for (int q = 0; q < keys.Length; q++) {
+            for (int i = 0; i < keys.Length; i++) {
                 // Copied so each setter lambda switches on its own index.
-                int index = q;
+                int index = i;
                 float columnWidth = (Width - 74) / 2;
-                DrawToggle(g, keys[q], labels[q], values[q], value => {
+                DrawToggle(g, keys[i], labels[i], values[i], value => {
                     switch (index) {
                         case 0:
                             Settings.Clock = value;
@@ -283,10 +283,10 @@ namespace ActionBar {
                             Settings.Obs = value;
                             break;
                     }
-                }, 16 + q % 2 * (columnWidth + 12), columnWidth);
+                }, 16 + i % 2 * (columnWidth + 12), columnWidth);
                 // Toggles sit in two columns. The row advances after the right column, or after a
                 // last item left alone in the left column.
-                if (q % 2 == 1 || q == keys.Length - 1) cursorY += 49;
+                if (i % 2 == 1 || i == keys.Length - 1) cursorY += 49;
             }
             cursorY += 14;
             DrawButton(g, Localize(StringTable.mU(), StringTable.mu()), new RectangleF(16, cursorY, Width - 62, 42), ResetSettings, true);
@@ -349,10 +349,10 @@ namespace ActionBar {
                 // Re-centers the laid-out items on the bar's center along its main axis, whatever
                 // the layout's own origin.
                 float shift = settings.IsSideEdge() ? center.Y - ((items.Min(item => item.Value.Top) + items.Max(item => item.Value.Bottom)) / 2) : center.X - ((items.Min(item => item.Value.Left) + items.Max(item => item.Value.Right)) / 2);
-                for (int u = 0; u < items.Count; u++) {
-                    RectangleF rect = items[u].Value;
+                for (int i = 0; i < items.Count; i++) {
+                    RectangleF rect = items[i].Value;
                     rect.Offset(settings.IsSideEdge() ? 0 : shift, settings.IsSideEdge() ? shift : 0);
-                    items[u] = new KeyValuePair<string, RectangleF>(items[u].Key, rect);
+                    items[i] = new KeyValuePair<string, RectangleF>(items[i].Key, rect);
                 }
             }
             foreach (LayoutItem item in previewAnimator.Advance(items, center, frameSeconds, label => 1, false)) {

@@ -90,7 +90,7 @@ namespace App.Core {
             return result < 0 ? StringTable.QP() : (result == 0 ? StringTable.Qo() : StringTable.QO());
         }
 
-        internal static string QuotePath(string value) {
+        internal static string QuoteField(string value) {
             value = value ?? StringTable.CachedString3();
             var trimmed = value.TrimStart();
             // A value whose first non-space character is in the given set, or which starts with
@@ -103,7 +103,7 @@ namespace App.Core {
             return StringTable.FR() + value.Replace(StringTable.FR(), StringTable.Qr()) + StringTable.FR();
         }
 
-        internal static string JoinQuoted(IEnumerable<string> values) { return string.Join(StringTable.QS(), values.Select(QuotePath)); }
+        internal static string JoinQuoted(IEnumerable<string> values) { return string.Join(StringTable.QS(), values.Select(QuoteField)); }
 
         internal static string ModeLabel(Dictionary<string, object> data) { return GetString(data, StringTable.ha()) == StringTable.oA() ? StringTable.nL() : StringTable.bN(); }
 

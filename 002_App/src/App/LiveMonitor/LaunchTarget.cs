@@ -9,7 +9,7 @@ namespace App.LiveMonitor {
         public void Launch() {
             if (AppId.Length > 0) {
                 uint processId;
-                ((IShellActivator)new ShellActivatorClass()).A(AppId, null, 0, out processId);
+                ((IShellActivator)new ShellActivatorClass()).ActivateApplication(AppId, null, 0, out processId);
                 return;
             }
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Executable) { UseShellExecute = true });

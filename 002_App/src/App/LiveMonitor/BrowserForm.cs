@@ -29,7 +29,7 @@ public sealed class BrowserForm : Form
     {
         messageReceived += listener;
     }
-    public void AddMessageListener(Action listener)
+    public void AddClosedListener(Action listener)
     {
         closed += listener;
     }

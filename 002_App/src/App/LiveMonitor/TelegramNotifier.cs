@@ -204,7 +204,7 @@ public sealed class TelegramNotifier : IDisposable
                     if (!disposed && ticket == generation && settings.TelegramEnabled)
                         HandleMessage(json, settings, IsTelegramForeground());
                 });
-                created.AddMessageListener(() =>
+                created.AddClosedListener(() =>
                 {
                     // The closed handler clears browser only if it still points at this instance,
                     // so a newer session is never detached by an old one.

@@ -51,7 +51,7 @@ public sealed class TelegramNotifier : IDisposable
     [DllImport("user32.dll")] private static extern IntPtr GetForegroundWindow();
     [DllImport("user32.dll")] private static extern uint GetWindowThreadProcessId(IntPtr h, out uint pid);
 
-    public void AddAvatarHandler(Action<Notification> handler)
+    public void AddNotificationHandler(Action<Notification> handler)
     {
         // Lock-free add: retries the compare-exchange until no other thread has swapped the
         // delegate between the read and the write.
@@ -61,7 +61,7 @@ public sealed class TelegramNotifier : IDisposable
             current=Interlocked.CompareExchange(ref notificationReceived,combined,previous); if(ReferenceEquals(current,previous)) break;
         }
     }
-    public void RemoveAvatarHandler(Action<Notification> handler)
+    public void RemoveNotificationHandler(Action<Notification> handler)
     {
         for(var current=notificationReceived; ;)
         {
@@ -69,7 +69,7 @@ public sealed class TelegramNotifier : IDisposable
             current=Interlocked.CompareExchange(ref notificationReceived,reduced,previous); if(ReferenceEquals(current,previous)) break;
         }
     }
-    public void AddAvatarHandler(Action handler)
+    public void AddStateChangedHandler(Action handler)
     {
         for(var current=stateChanged; ;)
         {
@@ -77,7 +77,7 @@ public sealed class TelegramNotifier : IDisposable
             current=Interlocked.CompareExchange(ref stateChanged,combined,previous); if(ReferenceEquals(current,previous)) break;
         }
     }
-    public void RemoveAvatarHandler(Action handler)
+    public void RemoveStateChangedHandler(Action handler)
     {
         for(var current=stateChanged; ;)
         {

@@ -15,8 +15,8 @@ namespace App.LiveMonitor {
 	public sealed class ChannelWatcher : IDisposable {
 		public void AddNotificationHandler (Action<Notification> handler) => notificationPosted += handler;
 		public void RemoveNotificationHandler (Action<Notification> handler) => notificationPosted -= handler;
-		public void AddNotificationHandler (Action handler) => feedUpdated += handler;
-		public void RemoveNotificationHandler (Action handler) => feedUpdated -= handler;
+		public void AddFeedUpdatedHandler (Action handler) => feedUpdated += handler;
+		public void RemoveFeedUpdatedHandler (Action handler) => feedUpdated -= handler;
 
 		event Action<Notification> notificationPosted;
 		event Action feedUpdated;

@@ -206,7 +206,7 @@ namespace App.LiveMonitor
         public bool VoiceActive { get { return this.pipeServer != null && this.pipeServer.VoiceActive; } }
         public bool VoiceMuted { get { return this.pipeServer != null && this.pipeServer.VoiceMuted; } }
         public bool VoiceDeafened { get { return this.pipeServer != null && this.pipeServer.VoiceDeafened; } }
-        public bool IsChatConnected(string path) { return this.pipeServer != null && this.pipeServer.TryBeginVoice(path); }
+        public bool TryBeginVoice(string action) { return this.pipeServer != null && this.pipeServer.TryBeginVoice(action); }
 
         private void RaiseRefreshRequested()
         {

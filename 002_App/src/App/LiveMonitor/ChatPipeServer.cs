@@ -255,7 +255,7 @@ namespace App.LiveMonitor
           }
           // Rejects notifications more than 60 s from now in either direction, ids seen before,
           // and oversized or blank text.
-          if (Math.Abs((DateTime.UtcNow - sentAt).TotalSeconds) > 60 || !NotificationWatcher.MatchesPattern(id) || !NotificationWatcher.MatchesPattern(channel) || string.IsNullOrWhiteSpace(title) || title.Length > 100 || string.IsNullOrWhiteSpace(preview) || preview.Length > 1001 || _notificationIds.Contains(id))
+          if (Math.Abs((DateTime.UtcNow - sentAt).TotalSeconds) > 60 || !NotificationWatcher.IsValidId(id) || !NotificationWatcher.IsValidId(channel) || string.IsNullOrWhiteSpace(title) || title.Length > 100 || string.IsNullOrWhiteSpace(preview) || preview.Length > 1001 || _notificationIds.Contains(id))
           {
             return;
           }
@@ -601,7 +601,7 @@ namespace App.LiveMonitor
         _voiceMuted = Text(data, StringTable.DiscordKeyVoiceMuted()) == StringTable.DiscordFlagTrue();
         _voiceDeafened = Text(data, StringTable.DiscordKeyVoiceDeafened()) == StringTable.DiscordFlagTrue();
         string channel = Text(data, StringTable.DiscordKeyChannel());
-        _voiceChannelId = NotificationWatcher.MatchesPattern(channel) ? channel : StringTable.CachedString3();
+        _voiceChannelId = NotificationWatcher.IsValidId(channel) ? channel : StringTable.CachedString3();
         // The pending action is cleared once the extension echoes its id, the call ends, the
         // channel changes, or 3 s pass.
         if (Text(data, StringTable.DiscordKeyVoiceAction()) == _voiceActionId || !VoiceActive || _voiceActionChannelId != _voiceChannelId || (DateTime.UtcNow - _voiceActionTime).TotalSeconds > 3)

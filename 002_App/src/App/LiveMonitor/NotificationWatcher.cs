@@ -51,7 +51,7 @@ namespace App.LiveMonitor
             get { uint length = 0; return GetCurrentPackageFullName(ref length, null) == 122; }
         }
 
-        public static bool MatchesPattern(string path) { return Regex.IsMatch(path ?? StringTable.CachedString3(), StringTable.DiscordPathPattern()); }
+        public static bool IsValidId(string id) { return Regex.IsMatch(id ?? StringTable.CachedString3(), StringTable.DiscordPathPattern()); }
         public static bool IsDiscordSource(string id, string name)
         {
             // A source matches when its id contains the marker text, or else when its display name

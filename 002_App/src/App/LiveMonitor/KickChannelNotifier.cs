@@ -23,8 +23,8 @@ namespace App.LiveMonitor
         {
             // Lock-free add: the combined delegate is swapped in only if no other thread changed
             // the field meanwhile, and the add retries otherwise.
-            add { Action<Notification> action = this.notified; Action<Notification> action2; do { action2 = action; Action<Notification> value2 = (Action<Notification>)Delegate.Combine(action2, value); action = Interlocked.CompareExchange<Action<Notification>>(ref this.notified, value2, action2); } while (action != action2); }
-            remove { Action<Notification> action = this.notified; Action<Notification> action2; do { action2 = action; Action<Notification> value2 = (Action<Notification>)Delegate.Remove(action2, value); action = Interlocked.CompareExchange<Action<Notification>>(ref this.notified, value2, action2); } while (action != action2); }
+            add { Action<Notification> current = this.notified; Action<Notification> previous; do { previous = current; Action<Notification> combined = (Action<Notification>)Delegate.Combine(previous, value); current = Interlocked.CompareExchange<Action<Notification>>(ref this.notified, combined, previous); } while (current != previous); }
+            remove { Action<Notification> current = this.notified; Action<Notification> previous; do { previous = current; Action<Notification> remaining = (Action<Notification>)Delegate.Remove(previous, value); current = Interlocked.CompareExchange<Action<Notification>>(ref this.notified, remaining, previous); } while (current != previous); }
         }
         public bool Checking { get { return checking; } }
         public bool PreviewBusy { get { return previewMonitor.PreviewBusy; } }
@@ -36,8 +36,8 @@ namespace App.LiveMonitor
         }
 
         public static string NormalizeChannel(string channel) { return LiveChannelMonitor.NormalizeChannel(channel); }
-        public static ChatSessionInfo FetchChannel(string text) { return LiveChannelMonitor.ParseStatus(text); }
-        public bool Accept(ChatSessionInfo session) { return previewMonitor.ShouldNotify(session); }
+        public static ChatSessionInfo ParseStatus(string text) { return LiveChannelMonitor.ParseStatus(text); }
+        public bool ShouldNotify(ChatSessionInfo session) { return previewMonitor.ShouldNotify(session); }
 
         public static List<string> GetChannels(AppSettings config)
         {

@@ -20,7 +20,7 @@ namespace App.LiveMonitor {
             System.Action<Notification> previous;
             do {
                 previous = current;
-                System.Action<Notification> combined = (System.Action<Notification>)Delegate.Combine((Delegate)previous, (Delegate)handler);
+                System.Action<Notification> combined = (System.Action<Notification>)Delegate.Combine(previous, handler);
                 current = Interlocked.CompareExchange<System.Action<Notification>>(ref notificationHandlers, combined, previous);
             } while ((object)current != (object)previous);
         }
@@ -30,7 +30,7 @@ namespace App.LiveMonitor {
             System.Action<Notification> previous;
             do {
                 previous = current;
-                System.Action<Notification> remaining = (System.Action<Notification>)Delegate.Remove((Delegate)previous, (Delegate)handler);
+                System.Action<Notification> remaining = (System.Action<Notification>)Delegate.Remove(previous, handler);
                 current = Interlocked.CompareExchange<System.Action<Notification>>(ref notificationHandlers, remaining, previous);
             } while ((object)current != (object)previous);
         }

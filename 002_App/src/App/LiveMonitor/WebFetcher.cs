@@ -38,9 +38,8 @@ namespace App.LiveMonitor
 				throw new ApiStatusException((int)response.StatusCode);
 			}
 			long? contentLength = response.Content.Headers.ContentLength;
-			long num = limit;
 			// A declared Content-Length over the limit is rejected before any body is read.
-			if (contentLength.GetValueOrDefault() > num && contentLength.HasValue)
+			if (contentLength.GetValueOrDefault() > limit && contentLength.HasValue)
 			{
 				throw new InvalidDataException(StringTable.ResponseTooLarge());
 			}
@@ -61,8 +60,7 @@ namespace App.LiveMonitor
 
 		public static async Task<string> ReadTextAsync(string address, int limit, CancellationToken cancel)
 		{
-			Encoding encoding = Encoding.UTF8;
-			return encoding.GetString(await WebFetcher.DownloadAsync(address, limit, cancel));
+			return Encoding.UTF8.GetString(await WebFetcher.DownloadAsync(address, limit, cancel));
 		}
 
 		/// <summary>

@@ -17,17 +17,17 @@ namespace App.LiveMonitor
 	{
 		private readonly MainForm mainForm;
 
-		private readonly Timer Timer;
+		private readonly Timer FadeTimer;
 
-		private readonly TextBox Search;
+		private readonly TextBox SearchBox;
 
 		/// <summary>
 		/// Hit areas registered during OnPaint and searched in order on left click; the first
 		/// rectangle containing the point wins.
 		/// </summary>
-		private readonly List<KeyValuePair<RectangleF, Action>> Regions;
+		private readonly List<KeyValuePair<RectangleF, Action>> HitTargets;
 
-		private int Offset;
+		private int ScrollOffset;
 
 		private bool Busy;
 
@@ -40,7 +40,7 @@ namespace App.LiveMonitor
 
 		public ChatPickerForm(MainForm owner)
 		{
-			this.Regions = new List<KeyValuePair<RectangleF, Action>>();
+			this.HitTargets = new List<KeyValuePair<RectangleF, Action>>();
 			this.Error = StringTable.CachedString3();
 			this.mainForm = owner;
 			this.Text = StringTable.PickerTitle();
@@ -64,13 +64,13 @@ namespace App.LiveMonitor
 			{
 				if (graphicsPath != null)
 				{
-					((IDisposable)graphicsPath).Dispose();
+					graphicsPath.Dispose();
 				}
 			}
 			// Starts invisible; the timer raises opacity by 0.13 every 33 ms, so the fade reaches
 			// 1.0 after eight ticks, about a quarter second.
 			this.Opacity = 0.0;
-			this.Search = new TextBox
+			this.SearchBox = new TextBox
 			{
 				Left = 53,
 				Top = 258,
@@ -80,29 +80,25 @@ namespace App.LiveMonitor
 				ForeColor = IconPainter.White,
 				Font = new Font(TextPainter.FontName, 11f)
 			};
-			base.Controls.Add(this.Search);
-			TextBox search = this.Search;
-			EventHandler value = delegate
+			base.Controls.Add(this.SearchBox);
+			this.SearchBox.TextChanged += delegate
 			{
 				// A new filter changes the list, so paging restarts at the first row.
-				Offset = 0;
+				ScrollOffset = 0;
 				Invalidate();
 			};
-			search.TextChanged += value;
-			this.Timer = new Timer
+			this.FadeTimer = new Timer
 			{
 				Interval = 33
 			};
-			Timer timer = this.Timer;
-			EventHandler value2 = delegate
+			this.FadeTimer.Tick += delegate
 			{
 				Opacity = System.Math.Min(1.0, Opacity + 0.13);
 				Invalidate();
 			};
-			timer.Tick += value2;
 			base.Shown += delegate
 			{
-				Timer.Start();
+				FadeTimer.Start();
 			};
 			base.FormClosing += delegate(object sender, FormClosingEventArgs _)
 			{
@@ -111,13 +107,13 @@ namespace App.LiveMonitor
 			};
 			base.Disposed += delegate
 			{
-				Timer.Dispose();
+				FadeTimer.Dispose();
 			};
 			base.MouseWheel += delegate(object _, MouseEventArgs e)
 			{
 				// One wheel notch moves one row; the offset is clamped to 0..Count-5, so with 12
 				// matches it stays within 0..7 and with five or fewer it stays at 0.
-				Offset = System.Math.Max(0, System.Math.Min(System.Math.Max(0, Chats().Count - 5), Offset + ((e.Delta > 0) ? (-1) : 1)));
+				ScrollOffset = System.Math.Max(0, System.Math.Min(System.Math.Max(0, GetFilteredChats().Count - 5), ScrollOffset + ((e.Delta > 0) ? (-1) : 1)));
 				Invalidate();
 			};
 			base.MouseClick += delegate(object _, MouseEventArgs e)
@@ -127,14 +123,14 @@ namespace App.LiveMonitor
 					return;
 				}
 				// Copied first because an action may close the form or trigger a repaint that
-				// clears Regions.
-				KeyValuePair<RectangleF, Action>[] array = Regions.ToArray();
-				for (int i = 0; i < array.Length; i++)
+				// clears HitTargets.
+				KeyValuePair<RectangleF, Action>[] targets = HitTargets.ToArray();
+				for (int i = 0; i < targets.Length; i++)
 				{
-					KeyValuePair<RectangleF, Action> keyValuePair = array[i];
-					if (keyValuePair.Key.Contains(e.Location))
+					KeyValuePair<RectangleF, Action> target = targets[i];
+					if (target.Key.Contains(e.Location))
 					{
-						keyValuePair.Value();
+						target.Value();
 						break;
 					}
 				}
@@ -152,9 +148,9 @@ namespace App.LiveMonitor
 		/// Case-insensitive substring match on the trimmed search text; an empty search matches
 		/// every chat.
 		/// </summary>
-		private List<RecentItem> Chats()
+		private List<RecentItem> GetFilteredChats()
 		{
-			string value = this.Search.Text.Trim();
+			string value = this.SearchBox.Text.Trim();
 			return this.mainForm.Telegram.Chats.Where((RecentItem c) => c.Name.IndexOf(value, StringComparison.CurrentCultureIgnoreCase) >= 0).ToList();
 		}
 
@@ -203,73 +199,72 @@ namespace App.LiveMonitor
 			base.OnPaint(e);
 			Graphics graphics = e.Graphics;
 			IconPainter.ApplyHighQualityRendering(graphics);
-			// Regions must be cleared here so clicks only match what the current paint drew.
-			this.Regions.Clear();
+			// HitTargets must be cleared here so clicks only match what the current paint drew.
+			this.HitTargets.Clear();
 			IconPainter.DrawIcon(graphics, StringTable.CachedString249(), new RectangleF(28f, 25f, 36f, 36f), ServiceStyle.GetBrandColor(StringTable.CachedString249()), 1.7f);
 			TextPainter.DrawText(graphics, StringTable.ServiceName(), 79f, 19f, 400f, 43f, 23f, IconPainter.White, true, false, false, false);
 			IconPainter.DrawIcon(graphics, StringTable.CachedString101(), new RectangleF(574f, 30f, 18f, 18f), IconPainter.Gray, 1.7f);
-			this.Regions.Add(new KeyValuePair<RectangleF, Action>(new RectangleF(558f, 14f, 47f, 48f), delegate
+			this.HitTargets.Add(new KeyValuePair<RectangleF, Action>(new RectangleF(558f, 14f, 47f, 48f), delegate
 			{
 				Close();
 			}));
 			TextPainter.DrawText(graphics, this.Localize(StringTable.IntroEn(), StringTable.IntroRu()), 29f, 73f, 562f, 27f, 11f, IconPainter.Gray, false, false, false, false);
 			// Hint priority: connected, then awaiting a code (status compared to a fixed string),
 			// then proxy disabled or enabled.
-			string text = this.mainForm.Telegram.Connected ? this.Localize(StringTable.ConnectedHintEn(), StringTable.ConnectedHintRu()) : ((this.mainForm.Telegram.Status == StringTable.CachedString65()) ? this.Localize(StringTable.CodeHintEn(), StringTable.CodeHintRu()) : (!this.mainForm.AppState.TelegramEnabled ? this.Localize(StringTable.ProxyOptionalHintEn(), StringTable.ProxyOptionalHintRu()) : this.Localize(StringTable.ProxyEnabledHintEn(), StringTable.ProxyEnabledHintRu())));
+			string hint = this.mainForm.Telegram.Connected ? this.Localize(StringTable.ConnectedHintEn(), StringTable.ConnectedHintRu()) : ((this.mainForm.Telegram.Status == StringTable.CachedString65()) ? this.Localize(StringTable.CodeHintEn(), StringTable.CodeHintRu()) : (!this.mainForm.AppState.TelegramEnabled ? this.Localize(StringTable.ProxyOptionalHintEn(), StringTable.ProxyOptionalHintRu()) : this.Localize(StringTable.ProxyEnabledHintEn(), StringTable.ProxyEnabledHintRu())));
 			// A non-empty error replaces the hint and is drawn in salmon.
-			TextPainter.DrawText(graphics, (this.Error.Length > 0) ? this.Error : text, 29f, 108f, 562f, 36f, 10f, (this.Error.Length > 0) ? System.Drawing.Color.Salmon : (this.mainForm.Telegram.Connected ? IconPainter.Mint : IconPainter.Gray), false, false, true, false);
+			TextPainter.DrawText(graphics, (this.Error.Length > 0) ? this.Error : hint, 29f, 108f, 562f, 36f, 10f, (this.Error.Length > 0) ? System.Drawing.Color.Salmon : (this.mainForm.Telegram.Connected ? IconPainter.Mint : IconPainter.Gray), false, false, true, false);
 			this.DrawButton(graphics, this.Busy ? this.Localize(StringTable.ConnectingEn(), StringTable.ConnectingRu()) : (this.mainForm.Telegram.Connected ? this.Localize(StringTable.ConnectedEn(), StringTable.ConnectedRu()) : this.Localize(StringTable.ConnectEn(), StringTable.ConnectRu())), new RectangleF(29f, 155f, 272f, 42f), Connect, primary: true);
-			this.DrawButton(graphics, this.Localize(StringTable.UseProxyEn(), StringTable.UseProxyRu()), new RectangleF(314f, 155f, 277f, 42f), UseProxy, primary: false);
+			this.DrawButton(graphics, this.Localize(StringTable.UseProxyEn(), StringTable.UseProxyRu()), new RectangleF(314f, 155f, 277f, 42f), LaunchApp, primary: false);
 			TextPainter.DrawText(graphics, this.Localize(StringTable.PrivacyNoteEn(), StringTable.PrivacyNoteRu()), 30f, 205f, 560f, 30f, 9f, IconPainter.Gray, false, false, true, false);
 			TextPainter.FillRoundedRect(graphics, new RectangleF(29f, 246f, 562f, 44f), IconPainter.Card, 11f);
 			IconPainter.DrawIcon(graphics, StringTable.SearchIcon(), new RectangleF(36f, 258f, 16f, 16f), IconPainter.Gray, 1.7f);
 			TextPainter.DrawText(graphics, this.Localize(StringTable.SearchHintEn(), StringTable.SearchHintRu()), 30f, 300f, 562f, 26f, 9f, IconPainter.Gray, true, false, false, false);
-			List<RecentItem> list = this.Chats();
+			List<RecentItem> chats = this.GetFilteredChats();
 			// Re-clamps the offset since the chat list may shrink between paints, e.g. 12 matches
 			// at offset 7 dropping to 8 gives offset 3.
-			this.Offset = System.Math.Min(this.Offset, System.Math.Max(0, list.Count - 5));
-			int num = 336;
-			foreach (RecentItem item in list.Skip(this.Offset).Take(5))
+			this.ScrollOffset = System.Math.Min(this.ScrollOffset, System.Math.Max(0, chats.Count - 5));
+			int top = 336;
+			foreach (RecentItem item in chats.Skip(this.ScrollOffset).Take(5))
 			{
 				// A chat counts as enabled unless its id is in the blocked list; a null list means
 				// nothing is blocked.
 				bool enabled = !(this.mainForm.AppState.TelegramBlockedChats ?? new List<string>()).Contains(item.Id);
-				RectangleF rectangleF = new RectangleF(29f, num, 562f, 51f);
+				RectangleF row = new RectangleF(29f, top, 562f, 51f);
 				// The row under the cursor is drawn in a lighter hover colour.
-				TextPainter.FillRoundedRect(graphics, rectangleF, rectangleF.Contains(this.PointToClient(System.Windows.Forms.Cursor.Position)) ? System.Drawing.Color.FromArgb(33, 42, 43) : IconPainter.Card, 12f);
+				TextPainter.FillRoundedRect(graphics, row, row.Contains(this.PointToClient(System.Windows.Forms.Cursor.Position)) ? System.Drawing.Color.FromArgb(33, 42, 43) : IconPainter.Card, 12f);
 				using Image image = this.mainForm.Telegram.GetAvatar(item.Id);
 				if (image != null)
 				{
-					IconPainter.DrawImageCover(graphics, image, new RectangleF(40f, num + 8, 35f, 35f), 1f, 17.5f);
+					IconPainter.DrawImageCover(graphics, image, new RectangleF(40f, top + 8, 35f, 35f), 1f, 17.5f);
 				}
 				else
 				{
-					TextPainter.FillRoundedRect(graphics, new RectangleF(40f, num + 8, 35f, 35f), System.Drawing.Color.FromArgb(25, 49, 65), 17.5f);
-					IconPainter.DrawIcon(graphics, StringTable.CachedString249(), new RectangleF(48f, num + 16, 19f, 19f), ServiceStyle.GetBrandColor(StringTable.CachedString249()), 1.7f);
+					TextPainter.FillRoundedRect(graphics, new RectangleF(40f, top + 8, 35f, 35f), System.Drawing.Color.FromArgb(25, 49, 65), 17.5f);
+					IconPainter.DrawIcon(graphics, StringTable.CachedString249(), new RectangleF(48f, top + 16, 19f, 19f), ServiceStyle.GetBrandColor(StringTable.CachedString249()), 1.7f);
 				}
-				TextPainter.DrawText(graphics, item.Name, 87f, num + 2, 439f, 27f, 11f, IconPainter.White, true, false, false, true);
-				TextPainter.DrawText(graphics, item.IsGroup ? this.Localize(StringTable.GroupEn(), StringTable.GroupRu()) : this.Localize(StringTable.PrivateChatEn(), StringTable.PrivateChatRu()), 88f, num + 29, 430f, 18f, 8f, IconPainter.Gray, false, false, false, false);
-				IconPainter.DrawIcon(graphics, enabled ? StringTable.SlashIcon() : StringTable.CachedString101(), new RectangleF(550f, num + 16, 21f, 21f), enabled ? IconPainter.Mint : System.Drawing.Color.Salmon, 1.7f);
-				KeyValuePair<RectangleF, Action> item2 = new KeyValuePair<RectangleF, Action>(rectangleF, delegate
+				TextPainter.DrawText(graphics, item.Name, 87f, top + 2, 439f, 27f, 11f, IconPainter.White, true, false, false, true);
+				TextPainter.DrawText(graphics, item.IsGroup ? this.Localize(StringTable.GroupEn(), StringTable.GroupRu()) : this.Localize(StringTable.PrivateChatEn(), StringTable.PrivateChatRu()), 88f, top + 29, 430f, 18f, 8f, IconPainter.Gray, false, false, false, false);
+				IconPainter.DrawIcon(graphics, enabled ? StringTable.SlashIcon() : StringTable.CachedString101(), new RectangleF(550f, top + 16, 21f, 21f), enabled ? IconPainter.Mint : System.Drawing.Color.Salmon, 1.7f);
+				this.HitTargets.Add(new KeyValuePair<RectangleF, Action>(row, delegate
 				{
 					// The current blocked state is passed as the second argument, read at click
 					// time rather than at paint time.
 					this.mainForm.SetTelegramChatBlocked(item.Id, (mainForm.AppState.TelegramBlockedChats ?? new List<string>()).Contains(item.Id));
-				});
-				this.Regions.Add(item2);
+				}));
 				// Rows are 51 high with a 4 pixel gap; five rows fill from 336 down to 606, above
 				// the footer at 610.
-				num += 55;
+				top += 55;
 			}
-			if (list.Count == 0)
+			if (chats.Count == 0)
 			{
 				TextPainter.DrawText(graphics, this.mainForm.Telegram.Connected ? this.Localize(StringTable.NoMatchesEn(), StringTable.NoMatchesRu()) : this.Localize(StringTable.EmptyListEn(), StringTable.EmptyListRu()), 52f, 368f, 516f, 95f, 12f, IconPainter.Gray, false, true, true, false);
 			}
-			if (list.Count > 5)
+			if (chats.Count > 5)
 			{
 				// Range text such as "6-10 of 12" appears only when there are more than five
 				// matches.
-				TextPainter.DrawText(graphics, $"{Offset + 1}{StringTable.RangeDash()}{System.Math.Min(Offset + 5, list.Count)}{StringTable.RangeOf()}{list.Count}{StringTable.RangeHint()}", 440f, 611f, 150f, 22f, 9f, IconPainter.Gray, false, true, false, false);
+				TextPainter.DrawText(graphics, $"{ScrollOffset + 1}{StringTable.RangeDash()}{System.Math.Min(ScrollOffset + 5, chats.Count)}{StringTable.RangeOf()}{chats.Count}{StringTable.RangeHint()}", 440f, 611f, 150f, 22f, 9f, IconPainter.Gray, false, true, false, false);
 			}
 			TextPainter.DrawText(graphics, this.Localize(StringTable.FooterEn(), StringTable.FooterRu()), 30f, 610f, 400f, 25f, 8f, IconPainter.Gray, false, false, false, false);
 			using (Pen pen = new Pen(IconPainter.Line))
@@ -286,11 +281,11 @@ namespace App.LiveMonitor
 			// No button hit areas are added while busy, so neither button can be clicked then.
 			if (!this.Busy)
 			{
-				this.Regions.Add(new KeyValuePair<RectangleF, Action>(bounds, action));
+				this.HitTargets.Add(new KeyValuePair<RectangleF, Action>(bounds, action));
 			}
 		}
 
-		private async void UseProxy()
+		private async void LaunchApp()
 		{
 			await this.mainForm.ConfirmDisconnectAsync(StringTable.ServiceName(), this);
 		}

@@ -191,7 +191,7 @@ namespace App.LiveMonitor
         }
     }
 
-    public sealed class ChannelInfo2
+    public sealed class WhatsAppChat
     {
         public string Id = StringTable.CachedString3();
         public string Name = StringTable.CachedString3();

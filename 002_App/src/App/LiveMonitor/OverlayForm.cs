@@ -13,7 +13,7 @@ namespace App.LiveMonitor
 {
 	/// <summary>
 	/// Frameless, rounded control hub. Pages are chosen by category: 0 home, 1 services, 2
-	/// keybinds, 3 floating panel, anything else voice, and KeybindPageIndex (99) is the help page,
+	/// keybinds, 3 floating panel, anything else voice, and HelpPageIndex (99) is the help page,
 	/// reached only from the footer link and never from a tab.
 	/// </summary>
 	public sealed class OverlayForm : Form
@@ -28,9 +28,9 @@ namespace App.LiveMonitor
 		/// Sentinel category for the help page. It lies outside 0..CategoryCount-1, so
 		/// SelectCategory can never produce it; only ToggleHelpPage sets it.
 		/// </summary>
-		internal const int KeybindPageIndex = 99;
+		internal const int HelpPageIndex = 99;
 
-		internal const int KeybindVisibleRows = 6;
+		internal const int HelpVisibleRows = 6;
 
 		private readonly MainForm main;
 
@@ -207,9 +207,9 @@ namespace App.LiveMonitor
 				{
 					ScrollKeybinds(e.Delta);
 				}
-				else if (category == KeybindPageIndex)
+				else if (category == HelpPageIndex)
 				{
-					ScrollKeybindList(e.Delta);
+					ScrollHelpList(e.Delta);
 				}
 				else if (category == 3)
 				{
@@ -385,7 +385,7 @@ namespace App.LiveMonitor
 			frameDelta = delta;
 			// The help page sits the tab indicator on tab 0. Other categories are clamped to the
 			// last tab.
-			categoryIndicator = Easing.Damp(categoryIndicator, Math.Min(CategoryCount - 1, (category == KeybindPageIndex) ? 0 : category), 38.0, delta);
+			categoryIndicator = Easing.Damp(categoryIndicator, Math.Min(CategoryCount - 1, (category == HelpPageIndex) ? 0 : category), 38.0, delta);
 			if (floatingPanel.Visible)
 			{
 				floatingPanel.AnimateFrame(delta);
@@ -764,7 +764,7 @@ namespace App.LiveMonitor
 			{
 				DrawServicesPage(g);
 			}
-			else if (category == KeybindPageIndex)
+			else if (category == HelpPageIndex)
 			{
 				DrawHelpPage(g);
 			}
@@ -1294,7 +1294,7 @@ namespace App.LiveMonitor
 			return new RectangleF(28f + index * (width + 10f), 106f, width, 44f);
 		}
 
-		internal void ScrollKeybindList(int delta)
+		internal void ScrollHelpList(int delta)
 		{
 			if (delta == 0)
 			{
@@ -1302,11 +1302,11 @@ namespace App.LiveMonitor
 			}
 			// Moves one row per wheel event regardless of delta size, clamped so the last page of
 			// 6 rows stays full.
-			entryScroll = Math.Max(0, Math.Min(LabelSets.Entries.Length - KeybindVisibleRows, entryScroll + ((delta > 0) ? -1 : 1)));
+			entryScroll = Math.Max(0, Math.Min(LabelSets.Entries.Length - HelpVisibleRows, entryScroll + ((delta > 0) ? -1 : 1)));
 			ticker.Resume();
 		}
 
-		internal void SelectKeybind(int index)
+		internal void SelectHelpEntry(int index)
 		{
 			selectedEntry = Math.Max(0, Math.Min(LabelSets.Entries.Length - 1, index));
 			// Keeps the selected entry inside the visible window of 6 rows.
@@ -1314,9 +1314,9 @@ namespace App.LiveMonitor
 			{
 				entryScroll = selectedEntry;
 			}
-			if (selectedEntry >= entryScroll + KeybindVisibleRows)
+			if (selectedEntry >= entryScroll + HelpVisibleRows)
 			{
-				entryScroll = selectedEntry - KeybindVisibleRows + 1;
+				entryScroll = selectedEntry - HelpVisibleRows + 1;
 			}
 			Invalidate();
 		}
@@ -1325,20 +1325,20 @@ namespace App.LiveMonitor
 		{
 			DrawLabel(g, Localize(StringTable.gF(), StringTable.gf()), 30f, 177f, 730f, 36f, 23f, IconPainter.White, true);
 			DrawLabel(g, Localize(StringTable.gG(), StringTable.gg()), 32f, 211f, 730f, 24f, 9f, IconPainter.Gray, false);
-			for (int i = entryScroll; i < Math.Min(LabelSets.Entries.Length, entryScroll + KeybindVisibleRows); i++)
+			for (int i = entryScroll; i < Math.Min(LabelSets.Entries.Length, entryScroll + HelpVisibleRows); i++)
 			{
 				int chosen = i;
 				LabelPair entry = LabelSets.Entries[i];
 				RectangleF bounds = new RectangleF(28f, 248 + (i - entryScroll) * 52, 238f, 44f);
 				DrawButton(g, entry.GetPrimaryText(main.AppState), bounds, delegate
 				{
-					SelectKeybind(chosen);
+					SelectHelpEntry(chosen);
 				}, selectedEntry == i);
 			}
 			TextPainter.FillRoundedRect(g, new RectangleF(273f, 250f, 3f, 300f), IconPainter.Line, 1.5f);
 			// Thumb length is 300 × 6 / entries. With 12 entries it is 150 px.
 			float thumb = 1800f / LabelSets.Entries.Length;
-			TextPainter.FillRoundedRect(g, new RectangleF(273f, 250f + (300f - thumb) * entryScroll / (LabelSets.Entries.Length - KeybindVisibleRows), 3f, thumb), IconPainter.Mint, 1.5f);
+			TextPainter.FillRoundedRect(g, new RectangleF(273f, 250f + (300f - thumb) * entryScroll / (LabelSets.Entries.Length - HelpVisibleRows), 3f, thumb), IconPainter.Mint, 1.5f);
 			LabelPair current = LabelSets.Entries[selectedEntry];
 			DrawCard(g, new RectangleF(294f, 246f, 498f, 306f));
 			IconPainter.DrawIcon(g, current.Subheading, new RectangleF(313f, 265f, 25f, 25f), (current.Heading == StringTable.CachedString77()) ? Color.FromArgb(143, 155, 255) : IconPainter.Mint, 1.7f);
@@ -1525,7 +1525,7 @@ namespace App.LiveMonitor
 		private void ToggleHelpPage()
 		{
 			// The footer link toggles between the help page and home.
-			category = (category == KeybindPageIndex) ? 0 : KeybindPageIndex;
+			category = (category == HelpPageIndex) ? 0 : HelpPageIndex;
 			contentAlpha = 0.45f;
 			ticker.Resume();
 			Refresh();

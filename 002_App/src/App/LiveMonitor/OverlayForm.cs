@@ -877,7 +877,7 @@ namespace App.LiveMonitor
 						DrawLabel(g, Localize(StringTable.Gi(), StringTable.GJ()), x + 20f, y + 85f, 330f, 23f, 9f, IconPainter.Gray, false);
 						DrawButton(g, Localize(StringTable.Gj(), StringTable.GK()), new RectangleF(x + 18f, y + 119f, 336f, 36f), async delegate
 						{
-							await RefreshCategoryAsync(index);
+							await OpenSetupPageAsync(index);
 						}, true);
 					}
 					else
@@ -897,7 +897,7 @@ namespace App.LiveMonitor
 							}
 							else
 							{
-								await RefreshCategoryAsync(index);
+								await OpenSetupPageAsync(index);
 							}
 						});
 						bool ready;
@@ -961,7 +961,7 @@ namespace App.LiveMonitor
 						DrawLabel(g, hint, x + 20f, y + 85f, 330f, 23f, 9f, IconPainter.Gray, false);
 						DrawButton(g, Localize(StringTable.Gj(), StringTable.GK()), new RectangleF(x + 18f, y + 119f, 336f, 36f), async delegate
 						{
-							await RefreshCategoryAsync(index);
+							await OpenSetupPageAsync(index);
 						}, true);
 					}
 				}
@@ -974,7 +974,7 @@ namespace App.LiveMonitor
 			TextPainter.FillRoundedRect(g, new RectangleF(800f, 233f + 213f * (scrollOffset / MaxScroll), 3f, 151f), IconPainter.Mint, 1.5f);
 		}
 
-		private async Task RefreshCategoryAsync(int index)
+		private async Task OpenSetupPageAsync(int index)
 		{
 			// Only one setup page opens at a time. Clicks that arrive while one is busy are
 			// dropped.
@@ -1604,7 +1604,7 @@ namespace App.LiveMonitor
 
 		private async void ConnectVoice()
 		{
-			await RefreshCategoryAsync(1);
+			await OpenSetupPageAsync(1);
 		}
 
 		private void OpenRestorePanel()

@@ -534,7 +534,7 @@ namespace App.LiveMonitor
 			loadingDisplays = true;
 			try
 			{
-				List<ZoneOption> list = await Task.Run(new Func<List<ZoneOption>>(LoadDisplayList));
+				List<ZoneOption> list = await Task.Run(LoadDisplayList);
 				// An empty result keeps the previous list, which starts as Screen.AllScreens. A
 				// failure is swallowed for the same reason.
 				if (!IsDisposed && list.Count > 0)
@@ -847,9 +847,6 @@ namespace App.LiveMonitor
 		{
 			DrawLabel(g, Localize(StringTable.Gg(), StringTable.GH()), 30f, 177f, 730f, 36f, 23f, IconPainter.White, true);
 			DrawLabel(g, Localize(StringTable.Gh(), StringTable.GI()), 32f, 210f, 730f, 18f, 8f, IconPainter.Gray, false);
-			string[] titles = ServiceTitles;
-			string[] kinds = ServiceKinds;
-			Color[] colors = ServiceColors;
 			GraphicsState state = g.Save();
 			// Services list viewport. AddHitRegion trims to it while it is set, and it is reset to
 			// Empty after the list.
@@ -866,11 +863,11 @@ namespace App.LiveMonitor
 				{
 					DrawCard(g, new RectangleF(x, y, 372f, 173f));
 					TextPainter.FillRoundedRect(g, new RectangleF(x + 18f, y + 18f, 52f, 52f), Color.FromArgb(31, 36, 45), 16f);
-					IconPainter.DrawIcon(g, kinds[i], new RectangleF(x + 29f, y + 29f, 30f, 30f), colors[i], 1.7f);
+					IconPainter.DrawIcon(g, ServiceKinds[i], new RectangleF(x + 29f, y + 29f, 30f, 30f), ServiceColors[i], 1.7f);
 					// Index 8 is the translation card. It has no toggle, counts as always enabled,
 					// and opens its setup page.
-					DrawLabel(g, (i == 8) ? Localize(StringTable.CachedString99(), StringTable.CachedString100()) : titles[i], x + 84f, y + 16f, 194f, 34f, 18f, IconPainter.White, true);
-					bool enabled = i == 8 || main.IsServiceEnabled(kinds[i]);
+					DrawLabel(g, (i == 8) ? Localize(StringTable.CachedString99(), StringTable.CachedString100()) : ServiceTitles[i], x + 84f, y + 16f, 194f, 34f, 18f, IconPainter.White, true);
+					bool enabled = i == 8 || main.IsServiceEnabled(ServiceKinds[i]);
 					if (i == 8)
 					{
 						DrawLabel(g, LanguageCatalog.GetDisplayName(LanguageCatalog.ResolveLanguage(main.AppState), main.AppState.Language), x + 84f, y + 52f, 258f, 24f, 9f, IconPainter.Mint, false);
@@ -883,7 +880,7 @@ namespace App.LiveMonitor
 					else
 					{
 						RectangleF toggle = new RectangleF(x + 294f, y + 23f, 56f, 28f);
-						TextPainter.FillRoundedRect(g, toggle, enabled ? colors[i] : Color.FromArgb(55, 60, 73), 14f);
+						TextPainter.FillRoundedRect(g, toggle, enabled ? ServiceColors[i] : Color.FromArgb(55, 60, 73), 14f);
 						TextPainter.FillRoundedRect(g, new RectangleF(toggle.X + 4f + 28f * serviceToggles[i], toggle.Y + 4f, 20f, 20f), enabled ? IconPainter.Ink : IconPainter.White, 10f);
 						AddHitRegion(new RectangleF(x + 281f, y + 12f, 80f, 50f), async delegate
 						{
@@ -893,7 +890,7 @@ namespace App.LiveMonitor
 							// setup page opens instead.
 							if ((index != 9 || main.IsObsConnected()) && (index != 7 || main.Gmail.Linked) && (index != 2 || main.AppState.KickEnabled || KickChannelNotifier.GetChannels(main.AppState).Count != 0) && (index != 5 || main.AppState.TwitchEnabled || AlertHub.NormalizeChannel(main.AppState.TwitchChannel).Length != 0) && (index != 6 || main.AppState.YouTubeEnabled || VideoChannelMonitor.NormalizeChannelId(main.AppState.YouTubeChannel).Length != 0))
 							{
-								await main.SetMutedAsync(kinds[index], !main.IsServiceEnabled(kinds[index]), this);
+								await main.SetMutedAsync(ServiceKinds[index], !main.IsServiceEnabled(ServiceKinds[index]), this);
 							}
 							else
 							{
@@ -1024,7 +1021,7 @@ namespace App.LiveMonitor
 			{
 				// The launcher lookup runs off the UI thread. If nothing is found, a notice is
 				// shown and no form opens.
-				LaunchTarget launcher = await Task.Run(new Func<LaunchTarget>(FindLauncher));
+				LaunchTarget launcher = await Task.Run(FindLauncher);
 				if (launcher == null)
 				{
 					main.ShowNotice(StringTable.gu(), this);

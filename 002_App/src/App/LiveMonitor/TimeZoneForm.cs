@@ -72,7 +72,7 @@ var lang = mainForm.AppState.Language; var result = await Task.Run(() => {
     // Twelve seconds; a timeout raises an exception that lands in the catch and shows the error
     // status.
     request.Timeout = 12000;
-    using (var response = (WebResponse)request.GetResponse())
+    using (var response = request.GetResponse())
     using (var reader = new StreamReader(response.GetResponseStream()))
         return new JavaScriptSerializer().DeserializeObject(reader.ReadToEnd()) as Dictionary<string, object>;
 });

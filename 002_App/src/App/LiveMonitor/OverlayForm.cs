@@ -13,7 +13,7 @@ namespace App.LiveMonitor
 {
 	/// <summary>
 	/// Frameless, rounded control hub. Pages are chosen by category: 0 home, 1 services, 2
-	/// keybinds, 3 floating panel, anything else voice, and KeybindPageIndex (99) is the help page,
+	/// keybinds, 3 floating panel, anything else voice, and HelpPageIndex (99) is the help page,
 	/// reached only from the footer link and never from a tab.
 	/// </summary>
 	public sealed class OverlayForm : Form
@@ -28,9 +28,9 @@ namespace App.LiveMonitor
 		/// Sentinel category for the help page. It lies outside 0..CategoryCount-1, so
 		/// SelectCategory can never produce it; only ToggleHelpPage sets it.
 		/// </summary>
-		internal const int KeybindPageIndex = 99;
+		internal const int HelpPageIndex = 99;
 
-		internal const int KeybindVisibleRows = 6;
+		internal const int HelpVisibleRows = 6;
 
 		private readonly MainForm main;
 
@@ -207,9 +207,9 @@ namespace App.LiveMonitor
 				{
 					ScrollKeybinds(e.Delta);
 				}
-				else if (category == KeybindPageIndex)
+				else if (category == HelpPageIndex)
 				{
-					ScrollKeybindList(e.Delta);
+					ScrollHelpList(e.Delta);
 				}
 				else if (category == 3)
 				{
@@ -385,7 +385,7 @@ namespace App.LiveMonitor
 			frameDelta = delta;
 			// The help page sits the tab indicator on tab 0. Other categories are clamped to the
 			// last tab.
-			categoryIndicator = Easing.Damp(categoryIndicator, Math.Min(CategoryCount - 1, (category == KeybindPageIndex) ? 0 : category), 38.0, delta);
+			categoryIndicator = Easing.Damp(categoryIndicator, Math.Min(CategoryCount - 1, (category == HelpPageIndex) ? 0 : category), 38.0, delta);
 			if (floatingPanel.Visible)
 			{
 				floatingPanel.AnimateFrame(delta);
@@ -534,7 +534,7 @@ namespace App.LiveMonitor
 			loadingDisplays = true;
 			try
 			{
-				List<ZoneOption> list = await Task.Run(new Func<List<ZoneOption>>(LoadDisplayList));
+				List<ZoneOption> list = await Task.Run(LoadDisplayList);
 				// An empty result keeps the previous list, which starts as Screen.AllScreens. A
 				// failure is swallowed for the same reason.
 				if (!IsDisposed && list.Count > 0)
@@ -764,7 +764,7 @@ namespace App.LiveMonitor
 			{
 				DrawServicesPage(g);
 			}
-			else if (category == KeybindPageIndex)
+			else if (category == HelpPageIndex)
 			{
 				DrawHelpPage(g);
 			}
@@ -847,9 +847,6 @@ namespace App.LiveMonitor
 		{
 			DrawLabel(g, Localize(StringTable.Gg(), StringTable.GH()), 30f, 177f, 730f, 36f, 23f, IconPainter.White, true);
 			DrawLabel(g, Localize(StringTable.Gh(), StringTable.GI()), 32f, 210f, 730f, 18f, 8f, IconPainter.Gray, false);
-			string[] titles = ServiceTitles;
-			string[] kinds = ServiceKinds;
-			Color[] colors = ServiceColors;
 			GraphicsState state = g.Save();
 			// Services list viewport. AddHitRegion trims to it while it is set, and it is reset to
 			// Empty after the list.
@@ -866,24 +863,24 @@ namespace App.LiveMonitor
 				{
 					DrawCard(g, new RectangleF(x, y, 372f, 173f));
 					TextPainter.FillRoundedRect(g, new RectangleF(x + 18f, y + 18f, 52f, 52f), Color.FromArgb(31, 36, 45), 16f);
-					IconPainter.DrawIcon(g, kinds[i], new RectangleF(x + 29f, y + 29f, 30f, 30f), colors[i], 1.7f);
+					IconPainter.DrawIcon(g, ServiceKinds[i], new RectangleF(x + 29f, y + 29f, 30f, 30f), ServiceColors[i], 1.7f);
 					// Index 8 is the translation card. It has no toggle, counts as always enabled,
 					// and opens its setup page.
-					DrawLabel(g, (i == 8) ? Localize(StringTable.CachedString99(), StringTable.CachedString100()) : titles[i], x + 84f, y + 16f, 194f, 34f, 18f, IconPainter.White, true);
-					bool enabled = i == 8 || main.IsServiceEnabled(kinds[i]);
+					DrawLabel(g, (i == 8) ? Localize(StringTable.CachedString99(), StringTable.CachedString100()) : ServiceTitles[i], x + 84f, y + 16f, 194f, 34f, 18f, IconPainter.White, true);
+					bool enabled = i == 8 || main.IsServiceEnabled(ServiceKinds[i]);
 					if (i == 8)
 					{
 						DrawLabel(g, LanguageCatalog.GetDisplayName(LanguageCatalog.ResolveLanguage(main.AppState), main.AppState.Language), x + 84f, y + 52f, 258f, 24f, 9f, IconPainter.Mint, false);
 						DrawLabel(g, Localize(StringTable.Gi(), StringTable.GJ()), x + 20f, y + 85f, 330f, 23f, 9f, IconPainter.Gray, false);
 						DrawButton(g, Localize(StringTable.Gj(), StringTable.GK()), new RectangleF(x + 18f, y + 119f, 336f, 36f), async delegate
 						{
-							await RefreshCategoryAsync(index);
+							await OpenSetupPageAsync(index);
 						}, true);
 					}
 					else
 					{
 						RectangleF toggle = new RectangleF(x + 294f, y + 23f, 56f, 28f);
-						TextPainter.FillRoundedRect(g, toggle, enabled ? colors[i] : Color.FromArgb(55, 60, 73), 14f);
+						TextPainter.FillRoundedRect(g, toggle, enabled ? ServiceColors[i] : Color.FromArgb(55, 60, 73), 14f);
 						TextPainter.FillRoundedRect(g, new RectangleF(toggle.X + 4f + 28f * serviceToggles[i], toggle.Y + 4f, 20f, 20f), enabled ? IconPainter.Ink : IconPainter.White, 10f);
 						AddHitRegion(new RectangleF(x + 281f, y + 12f, 80f, 50f), async delegate
 						{
@@ -893,11 +890,11 @@ namespace App.LiveMonitor
 							// setup page opens instead.
 							if ((index != 9 || main.IsObsConnected()) && (index != 7 || main.Gmail.Linked) && (index != 2 || main.AppState.KickEnabled || KickChannelNotifier.GetChannels(main.AppState).Count != 0) && (index != 5 || main.AppState.TwitchEnabled || AlertHub.NormalizeChannel(main.AppState.TwitchChannel).Length != 0) && (index != 6 || main.AppState.YouTubeEnabled || VideoChannelMonitor.NormalizeChannelId(main.AppState.YouTubeChannel).Length != 0))
 							{
-								await main.SetMutedAsync(kinds[index], !main.IsServiceEnabled(kinds[index]), this);
+								await main.SetMutedAsync(ServiceKinds[index], !main.IsServiceEnabled(ServiceKinds[index]), this);
 							}
 							else
 							{
-								await RefreshCategoryAsync(index);
+								await OpenSetupPageAsync(index);
 							}
 						});
 						bool ready;
@@ -961,7 +958,7 @@ namespace App.LiveMonitor
 						DrawLabel(g, hint, x + 20f, y + 85f, 330f, 23f, 9f, IconPainter.Gray, false);
 						DrawButton(g, Localize(StringTable.Gj(), StringTable.GK()), new RectangleF(x + 18f, y + 119f, 336f, 36f), async delegate
 						{
-							await RefreshCategoryAsync(index);
+							await OpenSetupPageAsync(index);
 						}, true);
 					}
 				}
@@ -974,7 +971,7 @@ namespace App.LiveMonitor
 			TextPainter.FillRoundedRect(g, new RectangleF(800f, 233f + 213f * (scrollOffset / MaxScroll), 3f, 151f), IconPainter.Mint, 1.5f);
 		}
 
-		private async Task RefreshCategoryAsync(int index)
+		private async Task OpenSetupPageAsync(int index)
 		{
 			// Only one setup page opens at a time. Clicks that arrive while one is busy are
 			// dropped.
@@ -1024,7 +1021,7 @@ namespace App.LiveMonitor
 			{
 				// The launcher lookup runs off the UI thread. If nothing is found, a notice is
 				// shown and no form opens.
-				LaunchTarget launcher = await Task.Run(new Func<LaunchTarget>(FindLauncher));
+				LaunchTarget launcher = await Task.Run(FindLauncher);
 				if (launcher == null)
 				{
 					main.ShowNotice(StringTable.gu(), this);
@@ -1294,7 +1291,7 @@ namespace App.LiveMonitor
 			return new RectangleF(28f + index * (width + 10f), 106f, width, 44f);
 		}
 
-		internal void ScrollKeybindList(int delta)
+		internal void ScrollHelpList(int delta)
 		{
 			if (delta == 0)
 			{
@@ -1302,11 +1299,11 @@ namespace App.LiveMonitor
 			}
 			// Moves one row per wheel event regardless of delta size, clamped so the last page of
 			// 6 rows stays full.
-			entryScroll = Math.Max(0, Math.Min(LabelSets.Entries.Length - KeybindVisibleRows, entryScroll + ((delta > 0) ? -1 : 1)));
+			entryScroll = Math.Max(0, Math.Min(LabelSets.Entries.Length - HelpVisibleRows, entryScroll + ((delta > 0) ? -1 : 1)));
 			ticker.Resume();
 		}
 
-		internal void SelectKeybind(int index)
+		internal void SelectHelpEntry(int index)
 		{
 			selectedEntry = Math.Max(0, Math.Min(LabelSets.Entries.Length - 1, index));
 			// Keeps the selected entry inside the visible window of 6 rows.
@@ -1314,9 +1311,9 @@ namespace App.LiveMonitor
 			{
 				entryScroll = selectedEntry;
 			}
-			if (selectedEntry >= entryScroll + KeybindVisibleRows)
+			if (selectedEntry >= entryScroll + HelpVisibleRows)
 			{
-				entryScroll = selectedEntry - KeybindVisibleRows + 1;
+				entryScroll = selectedEntry - HelpVisibleRows + 1;
 			}
 			Invalidate();
 		}
@@ -1325,20 +1322,20 @@ namespace App.LiveMonitor
 		{
 			DrawLabel(g, Localize(StringTable.gF(), StringTable.gf()), 30f, 177f, 730f, 36f, 23f, IconPainter.White, true);
 			DrawLabel(g, Localize(StringTable.gG(), StringTable.gg()), 32f, 211f, 730f, 24f, 9f, IconPainter.Gray, false);
-			for (int i = entryScroll; i < Math.Min(LabelSets.Entries.Length, entryScroll + KeybindVisibleRows); i++)
+			for (int i = entryScroll; i < Math.Min(LabelSets.Entries.Length, entryScroll + HelpVisibleRows); i++)
 			{
 				int chosen = i;
 				LabelPair entry = LabelSets.Entries[i];
 				RectangleF bounds = new RectangleF(28f, 248 + (i - entryScroll) * 52, 238f, 44f);
 				DrawButton(g, entry.GetPrimaryText(main.AppState), bounds, delegate
 				{
-					SelectKeybind(chosen);
+					SelectHelpEntry(chosen);
 				}, selectedEntry == i);
 			}
 			TextPainter.FillRoundedRect(g, new RectangleF(273f, 250f, 3f, 300f), IconPainter.Line, 1.5f);
 			// Thumb length is 300 × 6 / entries. With 12 entries it is 150 px.
 			float thumb = 1800f / LabelSets.Entries.Length;
-			TextPainter.FillRoundedRect(g, new RectangleF(273f, 250f + (300f - thumb) * entryScroll / (LabelSets.Entries.Length - KeybindVisibleRows), 3f, thumb), IconPainter.Mint, 1.5f);
+			TextPainter.FillRoundedRect(g, new RectangleF(273f, 250f + (300f - thumb) * entryScroll / (LabelSets.Entries.Length - HelpVisibleRows), 3f, thumb), IconPainter.Mint, 1.5f);
 			LabelPair current = LabelSets.Entries[selectedEntry];
 			DrawCard(g, new RectangleF(294f, 246f, 498f, 306f));
 			IconPainter.DrawIcon(g, current.Subheading, new RectangleF(313f, 265f, 25f, 25f), (current.Heading == StringTable.CachedString77()) ? Color.FromArgb(143, 155, 255) : IconPainter.Mint, 1.7f);
@@ -1525,7 +1522,7 @@ namespace App.LiveMonitor
 		private void ToggleHelpPage()
 		{
 			// The footer link toggles between the help page and home.
-			category = (category == KeybindPageIndex) ? 0 : KeybindPageIndex;
+			category = (category == HelpPageIndex) ? 0 : HelpPageIndex;
 			contentAlpha = 0.45f;
 			ticker.Resume();
 			Refresh();
@@ -1604,7 +1601,7 @@ namespace App.LiveMonitor
 
 		private async void ConnectVoice()
 		{
-			await RefreshCategoryAsync(1);
+			await OpenSetupPageAsync(1);
 		}
 
 		private void OpenRestorePanel()

@@ -16,88 +16,88 @@ using Localization;
 namespace App {
 public partial class MainForm : Form {
     /// <summary>
-    /// Draws the panel in two halves split at bz. Capture history is on the left, clipboard entries
-    /// are on the right. Hit areas are registered only when by is true, so the same routine can
+    /// Draws the panel in two halves split at the middle. Capture history is on the left, clipboard entries
+    /// are on the right. Hit areas are registered only when interactive is true, so the same routine can
     /// paint without becoming clickable.
     /// </summary>
-    private void DrawPanel(Graphics bw, float bx, bool by) {
-        float bz = bx / 2f;
-        int ca = Copies.Entries.Count;
+    private void DrawPanel(Graphics g, float width, bool interactive) {
+        float half = width / 2f;
+        int count = Copies.Entries.Count;
         // Both copiesIndex and the scroll level are clamped to the last full page of three. With 5
         // entries the largest start is 2, and with fewer than 3 entries the start is 0.
-        copiesIndex = Math.Min(copiesIndex, Math.Max(0, ca - 3));
+        copiesIndex = Math.Min(copiesIndex, Math.Max(0, count - 3));
         // panelAnimationLevel is fractional so scrolling can move smoothly. It stays within
         // 0..max(0, count-3) so the scrollbar ratio further down stays between 0 and 1.
-        panelAnimationLevel = Math.Max(0, Math.Min(Math.Max(0, ca - 3), panelAnimationLevel));
-        TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString154(), StringTable.CachedString155()), 51f, 38f, bz - 56f, 25f, 10f, this.GetForeColor(), true, false, false, false);
-        TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString156(), StringTable.CachedString157()), bz + 13f, 38f, bz - 75f, 25f, 10f, this.GetForeColor(), true, false, false, false);
-        using (Pen cb = new Pen(IconPainter.Line)) {
-            bw.DrawLine(cb, bz, 42f, bz, 151f);
+        panelAnimationLevel = Math.Max(0, Math.Min(Math.Max(0, count - 3), panelAnimationLevel));
+        TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString154(), StringTable.CachedString155()), 51f, 38f, half - 56f, 25f, 10f, this.GetForeColor(), true, false, false, false);
+        TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString156(), StringTable.CachedString157()), half + 13f, 38f, half - 75f, 25f, 10f, this.GetForeColor(), true, false, false, false);
+        using (Pen divider = new Pen(IconPainter.Line)) {
+            g.DrawLine(divider, half, 42f, half, 151f);
         }
         if (historyStore.Entries.Count == 0) {
-            TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString158(), StringTable.CachedString159()), 51f, 73f, bz - 65f, 37f, 9f, this.GetMutedColor(), false, false, true, false);
-            this.DrawTextButton(bw, this.GetLocalizedText(StringTable.CachedString160(), StringTable.CachedString161()), new RectangleF(51f, 119f, bz - 68f, 28f), RefreshAsync2, true, by);
+            TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString158(), StringTable.CachedString159()), 51f, 73f, half - 65f, 37f, 9f, this.GetMutedColor(), false, false, true, false);
+            this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString160(), StringTable.CachedString161()), new RectangleF(51f, 119f, half - 68f, 28f), RefreshAsync2, true, interactive);
         } else {
             // History is re-clamped on every draw because entries can be removed between frames.
             historyIndex = Math.Min(historyIndex, Math.Max(0, historyStore.Entries.Count - 3));
             // Three cards share the left half with 4px gaps. A half-width of 250 gives (250-66)/3
             // ≈ 61.3 per card.
-            float cc = (bz - 66f) / 3f;
-            for (int cd = 0; cd < 3 && cd + historyIndex < historyStore.Entries.Count; cd++) {
-                var entry = historyStore.Entries[cd + historyIndex];
-                RectangleF ce = new RectangleF(51f + cd * (cc + 4f), 74f, cc, 51f);
-                TextPainter.FillRoundedRect(bw, ce, this.GetCardColor(), 8f);
+            float cardWidth = (half - 66f) / 3f;
+            for (int i = 0; i < 3 && i + historyIndex < historyStore.Entries.Count; i++) {
+                var entry = historyStore.Entries[i + historyIndex];
+                RectangleF card = new RectangleF(51f + i * (cardWidth + 4f), 74f, cardWidth, 51f);
+                TextPainter.FillRoundedRect(g, card, this.GetCardColor(), 8f);
                 if (entry.Thumbnail != null) {
                     // The clip is reset through Save/Restore so the rounded clip for one thumbnail
                     // cannot leak into the next card or into the right half.
-                    GraphicsState cf = bw.Save();
-                    using (GraphicsPath cg = TextPainter.CreateRoundedPath(ce, 8f)) {
-                        bw.SetClip(cg);
+                    GraphicsState state = g.Save();
+                    using (GraphicsPath path = TextPainter.CreateRoundedPath(card, 8f)) {
+                        g.SetClip(path);
                     }
-                    bw.DrawImage(entry.Thumbnail, ce);
-                    bw.Restore(cf);
+                    g.DrawImage(entry.Thumbnail, card);
+                    g.Restore(state);
                 }
                 // Each card gets its own copier holding the loop-local entry, so each card copies
                 // its own capture.
-                if (by) this.AddHitArea(ce, new ImageCopier { entry = entry, owner = this }.CopyToClipboard);
+                if (interactive) this.AddHitArea(card, new ImageCopier { entry = entry, owner = this }.CopyToClipboard);
             }
-            this.DrawTextButton(bw, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(51f, 130f, bz - 68f, 23f), OpenDataFolderOnClick, false, by);
+            this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(51f, 130f, half - 68f, 23f), OpenDataFolderOnClick, false, interactive);
         }
         // right: Copies
-        if (ca == 0) { TextPainter.DrawText(bw, this.GetLocalizedText(StringTable.CachedString164(), StringTable.CachedString165()), bz + 13f, 73f, bz - 65f, 44f, 9f, this.GetMutedColor(), false, false, true, false); return; }
-        RectangleF ci = new RectangleF(bz + 13f, 70f, bz - 65f, 81f);
+        if (count == 0) { TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString164(), StringTable.CachedString165()), half + 13f, 73f, half - 65f, 44f, 9f, this.GetMutedColor(), false, false, true, false); return; }
+        RectangleF viewport = new RectangleF(half + 13f, 70f, half - 65f, 81f);
         // The clip confines rows that are partly scrolled out to the 81px viewport.
-        GraphicsState cj = bw.Save();
-        bw.SetClip(ci);
+        GraphicsState saved = g.Save();
+        g.SetClip(viewport);
         // Rows are drawn starting from the floor of the scroll level. Up to 4 are drawn because a
         // fractional offset can leave parts of four rows visible at once.
-        int ck = (int)Math.Floor(panelAnimationLevel);
-        for (int cl = ck; cl < ca && cl < ck + 4; cl++) {
-            var entry = Copies.Entries[cl];
-            var cr = new Action(new EntryOpener { entry = entry, owner = this }.Open);
+        int first = (int)Math.Floor(panelAnimationLevel);
+        for (int i = first; i < count && i < first + 4; i++) {
+            var entry = Copies.Entries[i];
+            var open = new Action(new EntryOpener { entry = entry, owner = this }.Open);
             // Each row is 27px high. When the level is 1.5, row 1 sits at 70-13.5 and row 2 at
             // 83.5.
-            float cm = 70f + (float) (cl - panelAnimationLevel) * 27f;
-            RectangleF cn = new RectangleF(bz + 13f, cm, bz - 65f, 24f);
-            var co = this.GetHoverLevel(StringTable.CachedString166() + entry.Key, cn);
-            TextPainter.FillRoundedRect(bw, cn, BlendColor(this.GetCardColor(), Color.FromArgb(56, 71, 88), (float) (co * 0.65)), 7f);
-            if (entry.Thumbnail != null) bw.DrawImage(entry.Thumbnail, new RectangleF(cn.X + 5f, cm + 3f, 18f, 18f));
-            else TextPainter.DrawText(bw, entry.Kind == StringTable.CachedString167() ? StringTable.CachedString169() : StringTable.CachedString168(), cn.X + 4f, cm, 24f, 24f, 8f, IconPainter.Mint, true, true, false, false);
-            string cp = string.IsNullOrWhiteSpace(entry.Label) ? this.GetLocalizedText(StringTable.CachedString170(), StringTable.CachedString171()) : entry.Label;
-            TextPainter.DrawText(bw, cp, cn.X + 32f, cm, cn.Width - 39f, 24f, 8.5f, this.GetForeColor(), false, false, false, true);
+            float y = 70f + (float) (i - panelAnimationLevel) * 27f;
+            RectangleF row = new RectangleF(half + 13f, y, half - 65f, 24f);
+            var hover = this.GetHoverLevel(StringTable.CachedString166() + entry.Key, row);
+            TextPainter.FillRoundedRect(g, row, BlendColor(this.GetCardColor(), Color.FromArgb(56, 71, 88), (float) (hover * 0.65)), 7f);
+            if (entry.Thumbnail != null) g.DrawImage(entry.Thumbnail, new RectangleF(row.X + 5f, y + 3f, 18f, 18f));
+            else TextPainter.DrawText(g, entry.Kind == StringTable.CachedString167() ? StringTable.CachedString169() : StringTable.CachedString168(), row.X + 4f, y, 24f, 24f, 8f, IconPainter.Mint, true, true, false, false);
+            string label = string.IsNullOrWhiteSpace(entry.Label) ? this.GetLocalizedText(StringTable.CachedString170(), StringTable.CachedString171()) : entry.Label;
+            TextPainter.DrawText(g, label, row.X + 32f, y, row.Width - 39f, 24f, 8.5f, this.GetForeColor(), false, false, false, true);
             // The hit area is cut down to the visible part so a row that is half clipped cannot be
             // clicked outside the viewport.
-            if (by) { var cq = RectangleF.Intersect(cn, ci); this.AddHitArea(cq, cr); }
+            if (interactive) { var visible = RectangleF.Intersect(row, viewport); this.AddHitArea(visible, open); }
         }
-        bw.Restore(cj);
-        if (ca > 3) {
+        g.Restore(saved);
+        if (count > 3) {
             // The thumb shrinks as entries grow, but never below 10px. With 10 entries it is
             // max(10, 23.4) = 23.4.
-            float ct = Math.Max(10f, 234f / ca);
-            TextPainter.FillRoundedRect(bw, new RectangleF(bx - 48f, 72f, 3f, 78f), this.GetCardColor(), 1.5f);
+            float thumb = Math.Max(10f, 234f / count);
+            TextPainter.FillRoundedRect(g, new RectangleF(width - 48f, 72f, 3f, 78f), this.GetCardColor(), 1.5f);
             // The thumb travels (78 - thumb height) × level / (count - 3). It reaches the bottom
             // when the level equals count - 3.
-            TextPainter.FillRoundedRect(bw, new RectangleF(bx - 48f, 72f + (78f - ct) * (float) (panelAnimationLevel / (ca - 3)), 3f, ct), this.GetMutedColor(), 1.5f);
+            TextPainter.FillRoundedRect(g, new RectangleF(width - 48f, 72f + (78f - thumb) * (float) (panelAnimationLevel / (count - 3)), 3f, thumb), this.GetMutedColor(), 1.5f);
         }
     }
 
@@ -105,22 +105,22 @@ public partial class MainForm : Form {
         // Mute and dismiss state lives on the primary window. Calls made on a secondary window are
         // forwarded so all windows act on one state.
         if (primaryWindow != this) { primaryWindow.DismissAllNotifications(); return; }
-        foreach (MainForm bw in this.AllWindows()) { if (bw.activeCall != null) bw.activeCall.Dismissed = true; }
+        foreach (MainForm window in this.AllWindows()) { if (window.activeCall != null) window.activeCall.Dismissed = true; }
     }
 
-    public void SetMuted(bool bx) {
-        if (primaryWindow != this) { primaryWindow.SetMuted(bx); return; }
-        AppState.NotificationsMuted = bx;
+    public void SetMuted(bool muted) {
+        if (primaryWindow != this) { primaryWindow.SetMuted(muted); return; }
+        AppState.NotificationsMuted = muted;
         // Muting stops every sound source and clears toasts on all windows. Toggling the tray
         // icon's visibility hides any balloon that is already showing.
-        if (bx) { this.DismissAllNotifications(); Kick.StopSounds(); Twitch.StopPlayback(); if (alertSound != null) alertSound.Stop(); foreach (MainForm bw in this.AllWindows()) { bw.currentAlbum = StringTable.CachedString3(); bw.toastUntilUtc = DateTime.MinValue; } if (trayIcon != null) { trayIcon.Visible = false; trayIcon.Visible = true; } }
+        if (muted) { this.DismissAllNotifications(); Kick.StopSounds(); Twitch.StopPlayback(); if (alertSound != null) alertSound.Stop(); foreach (MainForm window in this.AllWindows()) { window.currentAlbum = StringTable.CachedString3(); window.toastUntilUtc = DateTime.MinValue; } if (trayIcon != null) { trayIcon.Visible = false; trayIcon.Visible = true; } }
         this.SaveSettings();
     }
 
-    private void DrawTray(Graphics bw, float bx) {
-        RectangleF by = ToolbarLayout.MinusButtonBounds(bx);
-        this.DrawHoverIcon(bw, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), by, new RectangleF(by.X + 3, 9f, 16f, 16f), this.GetBarForeColor(by.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
-        this.AddHitArea(by, RefreshMuteState);
+    private void DrawTray(Graphics g, float width) {
+        RectangleF bounds = ToolbarLayout.MinusButtonBounds(width);
+        this.DrawHoverIcon(g, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), bounds, new RectangleF(bounds.X + 3, 9f, 16f, 16f), this.GetBarForeColor(bounds.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
+        this.AddHitArea(bounds, RefreshMuteState);
     }
     private void ResetHover() {
         pendingTargetText = StringTable.CachedString3();
@@ -130,95 +130,95 @@ public partial class MainForm : Form {
     /// The eased hover level is stored per key in serviceLevels, so each control fades on its own.
     /// In preview a synthetic pressed point stands in for the mouse.
     /// </summary>
-    private float AnimateHover(string bw, RectangleF bx, string by) {
-        bool bz = Program.Preview && pressedPoint != null ? bx.Contains(pressedPoint.Value) : this.IsCursorOver(bx);
-        double ca;
-        serviceLevels.TryGetValue(StringTable.CachedString178() + bw, out ca);
+    private float AnimateHover(string key, RectangleF bounds, string tip) {
+        bool hovered = Program.Preview && pressedPoint != null ? bounds.Contains(pressedPoint.Value) : this.IsCursorOver(bounds);
+        double level;
+        serviceLevels.TryGetValue(StringTable.CachedString178() + key, out level);
         // Easing.Damp moves toward 1 while hovered and toward 0 otherwise. It uses rate 22 and
         // step glowLevel, which the constructor sets to 1/120 to match the 120 Hz frame timer.
-        ca = Easing.Damp(ca, bz ? 1 : 0, 22d, glowLevel);
-        serviceLevels[StringTable.CachedString178() + bw] = ca;
+        level = Easing.Damp(level, hovered ? 1 : 0, 22d, glowLevel);
+        serviceLevels[StringTable.CachedString178() + key] = level;
         // A hovered control becomes the tooltip target only when the bar is not stowed and the
         // card animation has settled.
         if (!isBusy && cardAnimation < 0.01) {
-            if (bz) {
-                pendingTargetText = bw;
-                pendingStatusText = by;
-                pendingBounds = bx;
+            if (hovered) {
+                pendingTargetText = key;
+                pendingStatusText = tip;
+                pendingBounds = bounds;
             }
         }
-        return (float) ca;
+        return (float) level;
     }
 
-    private void DrawHoverIcon(Graphics bw, string bx, string by, RectangleF bz, RectangleF ca, Color cb, string cc) {
-        float cd = this.AnimateHover(bx, bz, cc);
+    private void DrawHoverIcon(Graphics g, string key, string icon, RectangleF bounds, RectangleF iconBounds, Color color, string tip) {
+        float hover = this.AnimateHover(key, bounds, tip);
         // A fully hovered icon grows by up to 16%. The growth is centred by shifting the origin
         // back by half the extra size.
-        float ce = 1f + 0.16f * cd;
-        RectangleF cf = new RectangleF(ca.X + ca.Width * (1f - ce) / 2f, ca.Y + ca.Height * (1f - ce) / 2f, ca.Width * ce, ca.Height * ce);
-        IconPainter.DrawIcon(bw, by, cf, cb, 1.85f);
+        float scale = 1f + 0.16f * hover;
+        RectangleF scaled = new RectangleF(iconBounds.X + iconBounds.Width * (1f - scale) / 2f, iconBounds.Y + iconBounds.Height * (1f - scale) / 2f, iconBounds.Width * scale, iconBounds.Height * scale);
+        IconPainter.DrawIcon(g, icon, scaled, color, 1.85f);
     }
-    internal static RectangleF GetIconBounds(RectangleF bw) {
+    internal static RectangleF GetIconBounds(RectangleF bounds) {
         // The icon side is the smaller bound minus 10, kept between 8 and 18. A 24×30 cell gives a
         // 14px icon, and anything 28 or larger gives 18.
-        float bx = Math.Max(8f, Math.Min(18f, Math.Min(bw.Width, bw.Height) - 10f));
-        return new RectangleF(bw.X + (bw.Width - bx) / 2f, bw.Y + (bw.Height - bx) / 2f, bx, bx);
+        float size = Math.Max(8f, Math.Min(18f, Math.Min(bounds.Width, bounds.Height) - 10f));
+        return new RectangleF(bounds.X + (bounds.Width - size) / 2f, bounds.Y + (bounds.Height - size) / 2f, size, size);
     }
-    private void DrawButton(Graphics bw, string bx, string by, RectangleF bz, Action ca, Color cb, string cc) {
-        this.DrawHoverIcon(bw, bx, by, bz, GetIconBounds(bz), cb, cc);
-        this.AddHitArea(bz, ca);
+    private void DrawButton(Graphics g, string key, string icon, RectangleF bounds, Action action, Color color, string tip) {
+        this.DrawHoverIcon(g, key, icon, bounds, GetIconBounds(bounds), color, tip);
+        this.AddHitArea(bounds, action);
     }
 
-    private void DrawToast(Graphics bw, float bx) {
-        DateTime by = DateTime.UtcNow;
+    private void DrawToast(Graphics g, float width) {
+        DateTime now = DateTime.UtcNow;
         // Changing the target restarts the delay timer and the fade, so the tooltip does not carry
         // over between controls.
-        if (pendingSourceText != pendingTargetText) { pendingSourceText = pendingTargetText; pendingSince = by; pendingAnimation = 0; }
+        if (pendingSourceText != pendingTargetText) { pendingSourceText = pendingTargetText; pendingSince = now; pendingAnimation = 0; }
         // The tooltip appears only after 220 ms on the same target, when the bar is mostly shown
         // and neither stowed nor animating.
-        bool bz = pendingStatusText.Length > 0 && bounceLevel > 0.8 && !isBusy && cardAnimation < 0.01 && (by - pendingSince).TotalMilliseconds >= 220;
-        pendingAnimation = Approach(pendingAnimation, bz ? 1 : 0, 0.24);
-        if (pendingAnimation < 0.01 || !bz) return;
+        bool visible = pendingStatusText.Length > 0 && bounceLevel > 0.8 && !isBusy && cardAnimation < 0.01 && (now - pendingSince).TotalMilliseconds >= 220;
+        pendingAnimation = Approach(pendingAnimation, visible ? 1 : 0, 0.24);
+        if (pendingAnimation < 0.01 || !visible) return;
         // The tooltip width is text width + 22, at least 108 and at most the bar width - 44. It is
         // then centred under the control and kept 22px from both edges.
-        float ca = Math.Min(bx - 44f, Math.Max(108f, TextPainter.MeasureText(bw, pendingStatusText, 8.5f, true).Width + 22f));
-        float cb = Math.Max(22f, Math.Min(bx - ca - 22f, pendingBounds.X + pendingBounds.Width / 2f - ca / 2f));
+        float toastWidth = Math.Min(width - 44f, Math.Max(108f, TextPainter.MeasureText(g, pendingStatusText, 8.5f, true).Width + 22f));
+        float left = Math.Max(22f, Math.Min(width - toastWidth - 22f, pendingBounds.X + pendingBounds.Width / 2f - toastWidth / 2f));
         // The global alpha is scaled for the fade and must be put back afterwards. If it were not
         // restored, every later draw would stay faded.
-        float cc = TextPainter.Alpha; TextPainter.Alpha *= (float) pendingAnimation;
-        RectangleF cd = new RectangleF(cb, 37f + (float) (1d - pendingAnimation) * 3f, ca, 27f);
-        TextPainter.FillRoundedRect(bw, cd, Color.FromArgb(247, 29, 38, 53), 8f);
-        TextPainter.DrawText(bw, pendingStatusText, cd.X + 6f, cd.Y, cd.Width - 12f, cd.Height, 8.5f, IconPainter.White, true, true, false, false);
-        TextPainter.Alpha = cc;
+        float previousAlpha = TextPainter.Alpha; TextPainter.Alpha *= (float) pendingAnimation;
+        RectangleF box = new RectangleF(left, 37f + (float) (1d - pendingAnimation) * 3f, toastWidth, 27f);
+        TextPainter.FillRoundedRect(g, box, Color.FromArgb(247, 29, 38, 53), 8f);
+        TextPainter.DrawText(g, pendingStatusText, box.X + 6f, box.Y, box.Width - 12f, box.Height, 8.5f, IconPainter.White, true, true, false, false);
+        TextPainter.Alpha = previousAlpha;
     }
 
     /// <summary>
     /// Renders a still image of the bar to a file with one hover state forced on. Panels are
     /// closed, mute is cleared and the language is chosen before capture.
     /// </summary>
-    internal void ShowOverlay(string bw, bool bx, string by = "bell") {
-        showTranslation = false; translatorProgress = 0; drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0; AppState.Language = bx ? StringTable.CachedString6() : StringTable.CachedString16(); AppState.NotificationsMuted = false;
-        RectangleF bz = by == StringTable.CachedString179() ? ToolbarLayout.TimeFieldBounds(520) : by == StringTable.CachedString180() ? ToolbarLayout.ProgressBarBounds(520, Media.State.Playing ? 1 : 0) : ToolbarLayout.MinusButtonBounds(520);
-        pressedPoint = new PointF(bz.X + bz.Width / 2f, 17f);
+    internal void ShowOverlay(string path, bool primaryLanguage, string target = "bell") {
+        showTranslation = false; translatorProgress = 0; drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0; AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16(); AppState.NotificationsMuted = false;
+        RectangleF bounds = target == StringTable.CachedString179() ? ToolbarLayout.TimeFieldBounds(520) : target == StringTable.CachedString180() ? ToolbarLayout.ProgressBarBounds(520, Media.State.Playing ? 1 : 0) : ToolbarLayout.MinusButtonBounds(520);
+        pressedPoint = new PointF(bounds.X + bounds.Width / 2f, 17f);
         // Backdating pendingSince by 1 s gets past the 220 ms tooltip delay, so the tooltip shows
         // in the single captured frame.
-        pendingSourceText = by; pendingSince = DateTime.UtcNow.AddSeconds(-1); pendingAnimation = 1; serviceLevels[StringTable.CachedString178() + by] = 1;
+        pendingSourceText = target; pendingSince = DateTime.UtcNow.AddSeconds(-1); pendingAnimation = 1; serviceLevels[StringTable.CachedString178() + target] = 1;
         // pressedPoint is cleared in finally. If it stayed set, later live hover checks would keep
         // using the fake point.
-        try { this.RenderSnapshot(bw, true, 0); } finally { pressedPoint = null; }
+        try { this.RenderSnapshot(path, true, 0); } finally { pressedPoint = null; }
     }
-    public bool TrySetFocusTime(string bw) { int bx; if (!DurationParser.TryParseDuration(bw, out bx)) return false; this.SetFocusSeconds(bx); return true; }
-    private void SetFocusSeconds(int bw) {
+    public bool TrySetFocusTime(string text) { int seconds; if (!DurationParser.TryParseDuration(text, out seconds)) return false; this.SetFocusSeconds(seconds); return true; }
+    private void SetFocusSeconds(int seconds) {
         // Focus length is clamped to 1..10800 seconds, which is 3 hours.
-        bw = Math.Max(1, Math.Min(10800, bw));
+        seconds = Math.Max(1, Math.Min(10800, seconds));
         // A timer that is already running is rescheduled to the new length. A stopped timer only
         // gets its remaining time updated.
-        bool bx = Focus.End != null;
-        AppState.FocusSeconds = bw;
+        bool running = Focus.End != null;
+        AppState.FocusSeconds = seconds;
         // Minutes round up, so 90 s is stored as 2 minutes and 1 s as 1 minute.
-        AppState.FocusMinutes = Math.Max(1, (int) Math.Ceiling(bw / 60d));
-        Focus.Left = bw;
-        if (bx) Focus.End = DateTime.UtcNow.AddSeconds(bw);
+        AppState.FocusMinutes = Math.Max(1, (int) Math.Ceiling(seconds / 60d));
+        Focus.Left = seconds;
+        if (running) Focus.End = DateTime.UtcNow.AddSeconds(seconds);
         this.SaveSettings();
     }
     /// <summary>
@@ -226,16 +226,16 @@ public partial class MainForm : Form {
     /// and clamped to the monitor's working area, and it is owned by the tray menu when that menu
     /// is visible.
     /// </summary>
-    private void ShowSettingsDialog() { isClosing = true; try { using (EntryPromptForm bw = new EntryPromptForm(this)) { Rectangle bx = Screen.FromControl(this).WorkingArea; bw.Location = new Point(Math.Max(bx.Left, Math.Min(bx.Right - bw.Width, Left + (Width - bw.Width) / 2)), Math.Max(bx.Top, Math.Min(bx.Bottom - bw.Height, Top + (int) (186 * dpiScale) + 12))); bw.ShowDialog((primaryWindow.trayMenu == null || !primaryWindow.trayMenu.Visible) ? (IWin32Window) this : primaryWindow.trayMenu); } } finally { isClosing = false; } }
+    private void ShowSettingsDialog() { isClosing = true; try { using (EntryPromptForm dialog = new EntryPromptForm(this)) { Rectangle area = Screen.FromControl(this).WorkingArea; dialog.Location = new Point(Math.Max(area.Left, Math.Min(area.Right - dialog.Width, Left + (Width - dialog.Width) / 2)), Math.Max(area.Top, Math.Min(area.Bottom - dialog.Height, Top + (int) (186 * dpiScale) + 12))); dialog.ShowDialog((primaryWindow.trayMenu == null || !primaryWindow.trayMenu.Visible) ? (IWin32Window) this : primaryWindow.trayMenu); } } finally { isClosing = false; } }
 
     public bool Locked => primaryWindow.isLocked;
     public bool SettingsVisible => primaryWindow.trayMenu != null && primaryWindow.trayMenu.Visible;
     public MainForm() : this(null, 0) { }
     /// <summary>
-    /// A null bw makes this the primary window, which creates every shared service. A non-null bw
-    /// makes a secondary window for monitor bx that reuses the primary's instances.
+    /// A null primary makes this the primary window, which creates every shared service. A non-null
+    /// primary makes a secondary window for the screen at index monitor that reuses the primary's instances.
     /// </summary>
-    private MainForm(MainForm bw, int bx) {
+    private MainForm(MainForm primary, int monitor) {
         this.AutoScaleMode = AutoScaleMode.None;
         levelHistory = new float[29];
         nextLevelSample = DateTime.MinValue;
@@ -293,10 +293,10 @@ public partial class MainForm : Form {
         blockedRegions = new List<RectangleF>();
         // Only a primary window outside preview needs a valid session. Secondary windows trust the
         // primary that already passed this check.
-        if (bw == null && !Program.Preview && !OAuthClient.Instance.HasValidSession()) throw new SessionException(StringTable.CachedString181());
-        primaryWindow = bw == null ? this : bw;
-        monitorIndex = bx;
-        if (bw == null) {
+        if (primary == null && !Program.Preview && !OAuthClient.Instance.HasValidSession()) throw new SessionException(StringTable.CachedString181());
+        primaryWindow = primary == null ? this : primary;
+        monitorIndex = monitor;
+        if (primary == null) {
             AppState = AppSettings.Load();
             Recognition = new VoiceRecorder((token, level) => AudioCapture.RecordAudio(token, level, 4), RecognizeSongAsync, (token, level) => AudioCapture.RecordAudio(token, level, 8));
             Translator = new TranslationSession();
@@ -373,28 +373,28 @@ public partial class MainForm : Form {
         Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StringTable.CachedString183()));
         AllowDrop = true;
         // The DPI scale is never below 1, so low-DPI screens do not shrink the layout.
-        using (Graphics bz = CreateGraphics()) dpiScale = lastScale = Math.Max(1, bz.DpiX / 96f);
-        if (bw == null) {
-            ContextMenuStrip cb = new ContextMenuStrip();
-            cb.Items.Add(StringTable.CachedString184(), null, OnSettingsMenuClick);
-            cb.Items.Add(StringTable.CachedString185(), null, OnRestoreMenuClick);
-            cb.Items.Add(StringTable.CachedString186(), null, (sender, ev) => SetMuted(!AppState.NotificationsMuted));
-            cb.Items.Add(new ToolStripSeparator());
-            cb.Items.Add(StringTable.CachedString187(), null, (sender, ev) => Environment.Exit(0));
+        using (Graphics graphics = CreateGraphics()) dpiScale = lastScale = Math.Max(1, graphics.DpiX / 96f);
+        if (primary == null) {
+            ContextMenuStrip menu = new ContextMenuStrip();
+            menu.Items.Add(StringTable.CachedString184(), null, OnSettingsMenuClick);
+            menu.Items.Add(StringTable.CachedString185(), null, OnRestoreMenuClick);
+            menu.Items.Add(StringTable.CachedString186(), null, (sender, ev) => SetMuted(!AppState.NotificationsMuted));
+            menu.Items.Add(new ToolStripSeparator());
+            menu.Items.Add(StringTable.CachedString187(), null, (sender, ev) => Environment.Exit(0));
             // The menu is built once up front. The update item it adds refreshes its label and
             // visibility every time the menu opens, so they reflect the current state.
-            BuildTrayMenu(cb);
-            trayIcon = new NotifyIcon { Icon = Icon, Text = StringTable.CachedString182(), ContextMenuStrip = cb, Visible = true };
+            BuildTrayMenu(menu);
+            trayIcon = new NotifyIcon { Icon = Icon, Text = StringTable.CachedString182(), ContextMenuStrip = menu, Visible = true };
             trayIcon.DoubleClick += (sender, ev) => SetLocked(false);
-            ContextMenuStrip = cb;
+            ContextMenuStrip = menu;
             SystemEvents.DisplaySettingsChanged += OnDisplaySettingsChanged;
             pendingResource = NativeMethods.SubscribeWinEvent(new Action(BeginRefresh));
         }
-        if (bw == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
+        if (primary == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
         // Each window has its own 120 Hz frame timer driving UpdateFrame.
         hotkeyListener = new NativeMethods.FrameTimer(this, UpdateFrame) { Rate = 120 };
-        commandBus = bw == null ? new KeyboardHook(this, AppState, RunIdentityUpdateAsync, !Program.Preview) : primaryWindow.commandBus;
-        if (bw == null) {
+        commandBus = primary == null ? new KeyboardHook(this, AppState, RunIdentityUpdateAsync, !Program.Preview) : primaryWindow.commandBus;
+        if (primary == null) {
             refreshTimer = new Timer { Interval = 500 };
             refreshTimer.Tick += (sender, ev) => {
                 // Timer ticks are posted through BeginInvoke, and skipped once the window is
@@ -414,69 +414,69 @@ public partial class MainForm : Form {
         DragLeave += OnFormDragLeave;
         DragDrop += OnFormDragDrop;
         Shown += (sender, ev) => ResetHover();
-        Load += new LoadHandler { owner = this, parent = bw }.OnFormLoad;
+        Load += new LoadHandler { owner = this, parent = primary }.OnFormLoad;
     }
-    public string GetLocalizedText(string bw, string bx) { return IconPainter.ResolveText(AppState, bw, bx); }
+    public string GetLocalizedText(string text, string localText) { return IconPainter.ResolveText(AppState, text, localText); }
     protected override bool ShowWithoutActivation { get { return true; } }
     protected override CreateParams CreateParams { get {
-        CreateParams bw = base.CreateParams;
+        CreateParams cp = base.CreateParams;
         // This style bit is always added. The two below are added only outside preview.
-        bw.ExStyle |= 524288;
-        if (!Program.Preview) bw.ExStyle |= 134217728 | 128;
-        return bw;
+        cp.ExStyle |= 524288;
+        if (!Program.Preview) cp.ExStyle |= 134217728 | 128;
+        return cp;
     } }
-    protected override void WndProc(ref Message bw) {
+    protected override void WndProc(ref Message m) {
         // Every window re-syncs its state on this message before anything else. While
         // IsActiveOwner holds, it answers -1 and skips the base handler.
-        if (bw.Msg == 132) { this.SyncWindowState(false); if (this.IsActiveOwner()) { bw.Result = (IntPtr) (-1); return; } }
+        if (m.Msg == 132) { this.SyncWindowState(false); if (this.IsActiveOwner()) { m.Result = (IntPtr) (-1); return; } }
         // This message is always answered with 3 and never reaches the base handler, whatever the
         // window's state.
-        if (bw.Msg == 33) { bw.Result = (IntPtr) 3; return; }
+        if (m.Msg == 33) { m.Result = (IntPtr) 3; return; }
         // Only the primary window reacts to this message, and only once Copies exists. Secondary
         // windows share the same ClipboardMonitor, so letting each of them start polling would
         // repeat the work.
-        if (bw.Msg == 797 && primaryWindow == this && Copies != null) { Copies.StartPolling(); return; }
-        base.WndProc(ref bw);
+        if (m.Msg == 797 && primaryWindow == this && Copies != null) { Copies.StartPolling(); return; }
+        base.WndProc(ref m);
     }
-    private void OnDisplaySettingsChanged(object bw, EventArgs bx) { if (!IsDisposed) BeginInvoke(new Action(ResetStatus)); }
+    private void OnDisplaySettingsChanged(object sender, EventArgs e) { if (!IsDisposed) BeginInvoke(new Action(ResetStatus)); }
     private void HandleClose() { this.SyncWindowState(true);
         // When bridge state exists, the close is handed to channelState and no window is forced
         // topmost.
-        if (HasBridgeState()) { primaryWindow.channelState.RefreshOverlays(); return; } foreach (MainForm bw in this.AllWindows()) { NativeMethods.ForceTopmost(bw); if (bw.previewForm != null) NativeMethods.ForceTopmost(bw.previewForm); } if (primaryWindow.channelState != null) primaryWindow.channelState.RefreshOverlays(); }
+        if (HasBridgeState()) { primaryWindow.channelState.RefreshOverlays(); return; } foreach (MainForm window in this.AllWindows()) { NativeMethods.ForceTopmost(window); if (window.previewForm != null) NativeMethods.ForceTopmost(window.previewForm); } if (primaryWindow.channelState != null) primaryWindow.channelState.RefreshOverlays(); }
     public void SaveSettings() {
-        try { AppState.Save(); } catch (Exception bw) { Program.LogException(bw); this.ShowNotice(this.GetLocalizedText(StringTable.CachedString188(), StringTable.CachedString189())); }
+        try { AppState.Save(); } catch (Exception ex) { Program.LogException(ex); this.ShowNotice(this.GetLocalizedText(StringTable.CachedString188(), StringTable.CachedString189())); }
     }
     public void RefreshScreens() {
         if (primaryWindow != this) { primaryWindow.RefreshScreens(); return; }
         this.SaveSettings();
-        try { AppState.ResetAutostart(); } catch (Exception bw) { Program.LogException(bw); }
+        try { AppState.ResetAutostart(); } catch (Exception ex) { Program.LogException(ex); }
         lastClickTime = DateTime.MinValue;
         // The saved device name takes priority over the saved index, because indices can shift
         // when screens are added or removed.
         if (AppState.Monitor >= 0 && !string.IsNullOrEmpty(AppState.MonitorDevice)) {
-            int bx = Array.FindIndex(Screen.AllScreens, bz => string.Equals(bz.DeviceName, AppState.MonitorDevice, StringComparison.OrdinalIgnoreCase));
-            if (bx >= 0) AppState.Monitor = bx;
+            int index = Array.FindIndex(Screen.AllScreens, screen => string.Equals(screen.DeviceName, AppState.MonitorDevice, StringComparison.OrdinalIgnoreCase));
+            if (index >= 0) AppState.Monitor = index;
         }
         // A negative Monitor means every screen: the primary takes screen 0 and one secondary
         // window is created for each other screen.
         monitorIndex = AppState.Monitor < 0 ? 0 : Math.Max(0, Math.Min(AppState.Monitor, Screen.AllScreens.Length - 1));
         // Old secondaries are marked as resizing before they close, so their close runs as part of
         // a rebuild. A copy of the list is iterated because closing can change it.
-        foreach (MainForm by in openWindows.ToArray()) { by.isResizing = true; by.Close(); }
+        foreach (MainForm window in openWindows.ToArray()) { window.isResizing = true; window.Close(); }
         openWindows.Clear();
         if (AppState.Monitor < 0) {
-            for (int bz = 1; bz < Screen.AllScreens.Length; bz++) {
-                MainForm ca = new MainForm(this, bz);
-                openWindows.Add(ca);
-                ca.Show();
-                NativeMethods.SetClickThrough(ca, Locked);
+            for (int monitor = 1; monitor < Screen.AllScreens.Length; monitor++) {
+                MainForm window = new MainForm(this, monitor);
+                openWindows.Add(window);
+                window.Show();
+                NativeMethods.SetClickThrough(window, Locked);
             }
         }
         if (trayMenu != null) trayMenu.Invalidate();
     }
     public void OpenSettings() {
         if (primaryWindow != this) { primaryWindow.OpenSettings(); return; }
-        foreach (MainForm bw in this.AllWindows()) { bw.isDragActive = false; bw.animationStart = DateTime.UtcNow.AddMilliseconds(750); }
+        foreach (MainForm window in this.AllWindows()) { window.isDragActive = false; window.animationStart = DateTime.UtcNow.AddMilliseconds(750); }
         if (trayMenu == null || trayMenu.IsDisposed) trayMenu = new LiveMonitor.OverlayForm(this);
         trayMenu.ShowAtCursor();
         ResetBridge();
@@ -488,34 +488,34 @@ public partial class MainForm : Form {
     /// </summary>
     private IEnumerable<MainForm> AllWindows() {
         yield return primaryWindow;
-        foreach (MainForm bw in primaryWindow.openWindows.ToArray()) yield return bw;
+        foreach (MainForm window in primaryWindow.openWindows.ToArray()) yield return window;
     }
-    public void SetLocked(bool bw) {
-        if (primaryWindow != this) { primaryWindow.SetLocked(bw); return; }
-        isLocked = bw;
+    public void SetLocked(bool locked) {
+        if (primaryWindow != this) { primaryWindow.SetLocked(locked); return; }
+        isLocked = locked;
         // Locking turns on ghost mode. Unlocking does not turn it off; ExitGhostMode does that.
-        if (bw) AppState.Ghost = true;
+        if (locked) AppState.Ghost = true;
         // Unlocking disposes any preview form, which is left in place while locked.
-        foreach (MainForm bx in this.AllWindows()) { bx.isDragActive = false; bx.hoverUntil = DateTime.MaxValue; NativeMethods.SetClickThrough(bx, bw); if (!bw && bx.previewForm != null) { bx.previewForm.Dispose(); bx.previewForm = null; } }
+        foreach (MainForm window in this.AllWindows()) { window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; NativeMethods.SetClickThrough(window, locked); if (!locked && window.previewForm != null) { window.previewForm.Dispose(); window.previewForm = null; } }
         this.SaveSettings();
-        if (bw && !AppState.NotificationsMuted) trayIcon.ShowBalloonTip(3500, StringTable.CachedString182(), this.GetLocalizedText(StringTable.CachedString190(), StringTable.CachedString191()), ToolTipIcon.Info);
+        if (locked && !AppState.NotificationsMuted) trayIcon.ShowBalloonTip(3500, StringTable.CachedString182(), this.GetLocalizedText(StringTable.CachedString190(), StringTable.CachedString191()), ToolTipIcon.Info);
     }
     public void ExitGhostMode() { primaryWindow.SetLocked(false); primaryWindow.AppState.Ghost = false; primaryWindow.SaveSettings(); }
     private void ResumeFromStow() { this.SetStowed(false); }
     public bool Stowed { get { return isBusy; } }
-    public void SetStowed(bool bw) {
-        if (primaryWindow != this) { primaryWindow.SetStowed(bw); return; }
+    public void SetStowed(bool stowed) {
+        if (primaryWindow != this) { primaryWindow.SetStowed(stowed); return; }
         // Stowing stops recognition and translation first and closes all panels.
-        if (bw) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm bx in this.AllWindows()) { bx.drawerOpen = false; bx.showTranslation = false; bx.isPanelOpen = false; } }
-        foreach (MainForm by in this.AllWindows()) { by.isBusy = bw; by.isDragActive = false; by.hoverUntil = DateTime.MaxValue; by.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
+        if (stowed) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm window in this.AllWindows()) { window.drawerOpen = false; window.showTranslation = false; window.isPanelOpen = false; } }
+        foreach (MainForm window in this.AllWindows()) { window.isBusy = stowed; window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; window.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
         // Unstowing always clears ghost mode and saves.
-        if (!bw) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.FinishRestoreEye(); }
+        if (!stowed) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.FinishRestoreEye(); }
     }
     public void Restore() { this.SetStowed(false); if (isLocked) this.ExitGhostMode(); }
-    private void SeekAudio(float bw) {
+    private void SeekAudio(float x) {
         // Maps the cursor x to a volume from 0 to 1 across the card, after removing DPI scaling
         // and the left offset. A card with zero width is skipped so there is no division by zero.
-        if (cardBounds.Width > 0f) Audio.SetVolume((float) Math.Max(0, Math.Min(1, (bw / dpiScale - this.GetLeftOffset() - cardBounds.X) / cardBounds.Width)));
+        if (cardBounds.Width > 0f) Audio.SetVolume((float) Math.Max(0, Math.Min(1, (x / dpiScale - this.GetLeftOffset() - cardBounds.X) / cardBounds.Width)));
     }
     public void CloseAll() {
         if (primaryWindow != this) { primaryWindow.CloseAll(); return; }
@@ -524,7 +524,7 @@ public partial class MainForm : Form {
         if (connectionMonitor != null) connectionMonitor.Close();
         if (channelState != null) channelState.Dispose();
         if (trayMenu != null) trayMenu.Dispose();
-        foreach (MainForm bw in openWindows.ToArray()) { bw.isResizing = true; bw.Close(); }
+        foreach (MainForm window in openWindows.ToArray()) { window.isResizing = true; window.Close(); }
         openWindows.Clear();
         Close();
     }

@@ -27,7 +27,7 @@ namespace App
 			// Each enable request takes a fresh number; if another request starts while the
 			// restart below is awaited, the older request sees a different number and leaves the
 			// newer outcome alone.
-			int request = ++pageIndex;
+			int request = ++voiceRequest;
 			AppState.VoiceEnabled = enabled;
 			if (!enabled)
 			{
@@ -41,7 +41,7 @@ namespace App
 			bool restarted = await Voice.TryStartListeningAsync();
 			// A superseded request or a closed window must not overwrite state, so the result is
 			// stored only by the latest live request.
-			if (request != pageIndex || IsDisposed)
+			if (request != voiceRequest || IsDisposed)
 			{
 				return;
 			}

@@ -17,16 +17,16 @@ namespace App
   {
     private void AdvanceAnimation(double elapsed)
     {
-      glowLevel = elapsed;
+      frameStep = elapsed;
       double widthTarget = Math.Max(0, ActionBarLayout.ComputeBarWidth(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetCurrentWidth());
       double heightTarget = Math.Max(0, ActionBarLayout.ComputeBarHeight(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetLayout().SideHeight);
       expectedScrollA = activeDrawerKey != null ? widthTarget : Easing.Damp(expectedScrollA, widthTarget, 20d, elapsed);
       sideHeightOffset = activeDrawerKey != null ? heightTarget : Easing.Damp(sideHeightOffset, heightTarget, 20d, elapsed);
       if (isMuted != GetLayout().IsSideEdge()) { clockGate.Reset(); isMuted = GetLayout().IsSideEdge(); }
       bool playing = IsMediaPlaying();
-      if (!isFavorite) { isFavorite = true; isRepeat = playing; glowTarget = playing ? 1 : 0; }
+      if (!isFavorite) { isFavorite = true; isRepeat = playing; playingLevel = playing ? 1 : 0; }
       if (playing != isRepeat) { isRepeat = playing; if ((DateTime.UtcNow - lastSeekTime).TotalSeconds > 0.3) lastSeekTime = DateTime.UtcNow; }
-      glowTarget = Easing.Damp(glowTarget, playing ? 1 : 0, 24d, elapsed);
+      playingLevel = Easing.Damp(playingLevel, playing ? 1 : 0, 24d, elapsed);
     }
 
     private bool IsPointInAnchor(Point point)
@@ -34,13 +34,13 @@ namespace App
 
     internal bool HasBlockingWindow()
     {
-      if (!isHistoryOpen && !isClosing && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasBridgeState())
+      if (!isCapturing && !isClosing && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasBridgeState())
         return AllWindows().Any(ShouldCaptureMouse);
       return false;
     }
 
     internal void ResetNotifications()
-    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.isAccentLocked = false; others.isPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.hotkeyListener.Rate = 120; others.hotkeyListener.Wake(); } }
+    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.isAccentLocked = false; others.isPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
 
     private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)
     {
@@ -52,11 +52,11 @@ namespace App
       float size = 18f * pop * (1f + 0.1f * hover);
       GraphicsState state = graphics.Save();
       graphics.TranslateTransform(bounds.X + bounds.Width / 2f, bounds.Y + bounds.Height / 2f);
-      graphics.RotateTransform((float)(Math.Sin(glowTarget * Math.PI) * -12d));
+      graphics.RotateTransform((float)(Math.Sin(playingLevel * Math.PI) * -12d));
       var icon = new RectangleF(-size / 2f, -size / 2f, size, size);
-      TextPainter.Alpha = alpha * (float)(1d - glowTarget);
+      TextPainter.Alpha = alpha * (float)(1d - playingLevel);
       IconPainter.DrawIcon(graphics, StringTable.CachedString380(), icon, GetForeColor(), 1.7f);
-      TextPainter.Alpha = alpha * (float)glowTarget;
+      TextPainter.Alpha = alpha * (float)playingLevel;
       IconPainter.DrawIcon(graphics, StringTable.CachedString381(), icon, GetForeColor(), 1.7f);
       TextPainter.Alpha = alpha;
       graphics.Restore(state);
@@ -83,7 +83,7 @@ namespace App
       bool hasDrawer = activeDrawerKey != null;
       if (cardAnimation > 0.001 && !items.Any(MatchesTimeKey))
         items.Add(new KeyValuePair<string, RectangleF>(StringTable.CachedString202(), new RectangleF(anchor.X - 14f, anchor.Y - 14f, 28f, 28f)));
-      foreach (LayoutItem item in clockGate.Advance(items, anchor, glowLevel, GetOpacityForKey, hasDrawer))
+      foreach (LayoutItem item in clockGate.Advance(items, anchor, frameStep, GetOpacityForKey, hasDrawer))
       {
         float alpha = TextPainter.Alpha;
         TextPainter.Alpha = alpha * item.Scale * (item.Label == StringTable.CachedString202() ? 1f : 1f - (float)cardAnimation);
@@ -102,12 +102,12 @@ namespace App
     {
       var tester = new PointHitTester();
       tester.point = point;
-      return isBusy || hitButtons.Any(tester.Contains6) || clickAreas.Any(tester.Contains5) || pageIndex2 == 1 && bounceLevel > 0.98 && (headerBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)) || cardBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)));
+      return isStowed || hitButtons.Any(tester.Contains6) || clickAreas.Any(tester.Contains5) || currentPage == 1 && bounceLevel > 0.98 && (headerBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)) || cardBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)));
     }
 
     private void UpdateCursor()
     {
-      if (isDragging || IsActiveOwner() || isHistoryOpen) return;
+      if (isDragging || IsActiveOwner() || isCapturing) return;
       Point client = PointToClient(Cursor.Position);
       Cursor cursor = IsGestureActive() ? Cursors.SizeWE : IsHitInteractive(new PointF(client.X / dpiScale, client.Y / dpiScale)) ? Cursors.Hand : Cursors.Default;
       if (Cursor != cursor) Cursor = cursor;
@@ -173,7 +173,7 @@ namespace App
       if (!isConnected || GetReleaseInfo() == null || isReady) return;
       if (AppState.NotificationsMuted) { isConnected = false; return; }
       bool anyIdle = AllWindows().Any(IsRecognitionIdle);
-      bool blocked = isHistoryOpen || isClosing || HasBridgeState() || IsActiveOwner() || (connectionMonitor != null && !connectionMonitor.IsDisposed) || Screen.AllScreens.Any(IsScreenSupported);
+      bool blocked = isCapturing || isClosing || HasBridgeState() || IsActiveOwner() || (connectionMonitor != null && !connectionMonitor.IsDisposed) || Screen.AllScreens.Any(IsScreenSupported);
       if (!NoneTrue(AppState.NotificationsMuted, anyIdle, blocked)) return;
       isConnected = false;
       OnNotificationReceived(new Notification
@@ -240,7 +240,7 @@ namespace App
       SaveSettings();
       if (WindowGeometry.IsNotGuided(AppState, GetUserId()))
       {
-        if (isBusy) SetStowed(false);
+        if (isStowed) SetStowed(false);
         channelState = new HintController(this, HintMode.Settings);
         return;
       }
@@ -312,7 +312,7 @@ namespace App
       if (!Visible || clipBounds.IsEmpty || (DateTime.UtcNow - lastPingTime).TotalSeconds < 1.5) return Rectangle.Empty;
       if (mode == HintMode.Settings)
       {
-        if (isBusy || cardAnimation > 0.01 || bounceLevel < 0.98) return Rectangle.Empty;
+        if (isStowed || cardAnimation > 0.01 || bounceLevel < 0.98) return Rectangle.Empty;
         float width = clipBounds.Width / dpiScale;
         List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), GetLayout().IsSideEdge() ? 520f : width, true, layoutScale > 0.02, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
         RectangleF rect = items.Find(MatchesBadgeKey).Value;
@@ -371,111 +371,111 @@ namespace App
     }
 
     private int GetActivePage()
-    { return !isDragging2 ? pageIndex2 : committedPage; }
+    { return !isSnapping ? currentPage : committedPage; }
 
     private bool IsGestureActive()
-    { return isHidden || isItemSelected || isDragging2; }
+    { return isSwipePending || isSwiping || isSnapping; }
 
     private float GetSwipeLimit()
     { return !GetLayout().IsSideEdge() ? GetTotalWidth() - 40 : Math.Max(150f, contentWidth - 16f); }
 
     private void HandleMouseDown(MouseEventArgs e)
     {
-      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasBridgeState() || IsActiveOwner() || isBusy || isCardPressed || isScrubbing || isDragging || isDragging2) return;
+      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasBridgeState() || IsActiveOwner() || isStowed || isCardPressed || isScrubbing || isDragging || isSnapping) return;
       PointF point = new PointF(e.X / dpiScale, e.Y / dpiScale);
       if (!IsInteractivePoint(point)) return;
-      isHidden = true;
+      isSwipePending = true;
       listLoadedAt = listRefreshAt = DateTime.UtcNow;
       dragOrigin = e.Location;
-      dragOffsetX = dragOffsetY = dragVelocity = 0d;
-      dragStartIndex = committedPage = pageIndex2;
+      dragOffsetX = swipeTarget = dragVelocity = 0d;
+      dragStartIndex = committedPage = currentPage;
     }
 
     private bool HandleMouseMove(MouseEventArgs e)
     {
-      if (!isHidden && !isItemSelected) return false;
+      if (!isSwipePending && !isSwiping) return false;
       if ((e.Button & MouseButtons.Left) == 0) { EndDrag(); return true; }
       double dx = (e.X - dragOrigin.X) / dpiScale;
-      if (isHidden)
+      if (isSwipePending)
       {
         if (Math.Abs(dx) < 4d) return false;
-        isHidden = false;
-        isItemSelected = true;
+        isSwipePending = false;
+        isSwiping = true;
         Capture = true;
         isDragActive = true;
       }
       double dt = Math.Max(0.001, (DateTime.UtcNow - listRefreshAt).TotalSeconds);
       double clamped = Math.Max(-GetSwipeLimit() * 0.96, Math.Min(GetSwipeLimit() * 0.96, dx));
-      dragVelocity = dragVelocity * 0.4 + (clamped - dragOffsetY) / dt * 0.6;
-      dragOffsetY = clamped;
+      dragVelocity = dragVelocity * 0.4 + (clamped - swipeTarget) / dt * 0.6;
+      swipeTarget = clamped;
       listRefreshAt = DateTime.UtcNow;
       committedPage = GetItemAt(dragOffsetX < 0d ? 1 : -1);
-      hotkeyListener.Rate = 120;
+      frameTimer.Rate = 120;
       return true;
     }
 
     private void EndDrag()
     {
-      if (!isItemSelected) { isHidden = false; return; }
+      if (!isSwiping) { isSwipePending = false; return; }
       if ((DateTime.UtcNow - listRefreshAt).TotalMilliseconds > 90d) dragVelocity = 0d;
       bool commit = SpringMath.IsOutsideDeadZone(dragOffsetX, dragVelocity, (double)GetSwipeLimit());
       dragDistance = commit ? Math.Sign(dragOffsetX) * GetSwipeLimit() : 0f;
       if (!commit) committedPage = dragStartIndex;
-      isItemSelected = isHidden = false;
-      isDragging2 = true;
+      isSwiping = isSwipePending = false;
+      isSnapping = true;
       Capture = false;
       isDragActive = true;
     }
 
     private void ResetDrag()
     {
-      isItemSelected = isHidden = isDragging2 = false;
+      isSwiping = isSwipePending = isSnapping = false;
       dragOffsetX = dragVelocity = 0d;
       Capture = false;
     }
 
     private void SnapToPage(int page)
     {
-      if (page == pageIndex2) return;
-      dragStartIndex = pageIndex2;
+      if (page == currentPage) return;
+      dragStartIndex = currentPage;
       committedPage = page;
-      int steps = (Array.IndexOf(modeOrder, page) - Array.IndexOf(modeOrder, pageIndex2) + 5) % 5;
+      int steps = (Array.IndexOf(modeOrder, page) - Array.IndexOf(modeOrder, currentPage) + 5) % 5;
       dragDistance = steps <= 2 ? -GetSwipeLimit() : GetSwipeLimit();
       dragOffsetX = dragVelocity = 0d;
-      isDragging2 = true;
-      isItemSelected = isHidden = false;
-      hotkeyListener.Rate = 120;
+      isSnapping = true;
+      isSwiping = isSwipePending = false;
+      frameTimer.Rate = 120;
     }
 
     private void StepMotion(double elapsed)
     {
-      if (isItemSelected && (Control.MouseButtons & MouseButtons.Left) == 0) EndDrag();
-      if (isHidden && (Control.MouseButtons & MouseButtons.Left) == 0) isHidden = false;
-      if (isItemSelected) dragOffsetX = Easing.Damp(dragOffsetX, dragOffsetY, 65d, elapsed);
-      if (isDragging2)
+      if (isSwiping && (Control.MouseButtons & MouseButtons.Left) == 0) EndDrag();
+      if (isSwipePending && (Control.MouseButtons & MouseButtons.Left) == 0) isSwipePending = false;
+      if (isSwiping) dragOffsetX = Easing.Damp(dragOffsetX, swipeTarget, 65d, elapsed);
+      if (isSnapping)
       {
         SpringMath.StepSpring(ref dragOffsetX, ref dragVelocity, dragDistance, elapsed);
         if (dragOffsetX == dragDistance && dragVelocity == 0d)
         {
-          pageIndex2 = committedPage;
-          isDragging2 = false;
+          currentPage = committedPage;
+          isSnapping = false;
           dragOffsetX = 0d;
           contentVisibility = 1d;
           lastRenderTime = DateTime.UtcNow.AddSeconds(-1d);
         }
       }
-      if (isItemSelected || isDragging2) isDragActive = true;
-      hotkeyListener.Rate = IsFrameStable() || IsGestureActive() || (bounceLevel > 0.001 && bounceLevel < 0.999) ? 120 : 60;
+      if (isSwiping || isSnapping) isDragActive = true;
+      frameTimer.Rate = IsFrameStable() || IsGestureActive() || (bounceLevel > 0.001 && bounceLevel < 0.999) ? 120 : 60;
     }
 
     private void DrawPages(Graphics graphics, float width)
     {
-      if (!isItemSelected && !isDragging2)
+      if (!isSwiping && !isSnapping)
       {
         cornerRadius = (float)(rowCount * (1d - contentVisibility) * 14d);
         GraphicsState state = graphics.Save();
         graphics.TranslateTransform(cornerRadius, 0f);
-        DrawPage(graphics, width, pageIndex2, true);
+        DrawPage(graphics, width, currentPage, true);
         graphics.Restore(state);
         cornerRadius = 0f;
         return;

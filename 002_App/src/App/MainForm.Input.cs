@@ -55,9 +55,9 @@ namespace App
 
         private void UpdateWhatsAppLink()
         {
-            if (AppState.WhatsAppLinked && !isDraggingCopies)
+            if (AppState.WhatsAppLinked && !whatsAppNotified)
             {
-                isDraggingCopies = true;
+                whatsAppNotified = true;
                 SaveSettings();
             }
             if (trayMenu != null && !trayMenu.IsDisposed)
@@ -132,7 +132,7 @@ namespace App
 
         private void OnFormMouseDown(object sender, MouseEventArgs e)
         {
-            if (HasBridgeState() || isBusy || IsActiveOwner() || isHistoryOpen)
+            if (HasBridgeState() || isStowed || IsActiveOwner() || isCapturing)
             {
                 return;
             }
@@ -143,13 +143,13 @@ namespace App
             // A rectangle left over from an earlier frame must not stay clickable after the media
             // page is hidden, or when there is no duration to seek in or no title to show. These
             // two lines zero the rectangles in those cases.
-            headerBounds = pageIndex2 == 1 && Media.State.Duration > 0 ? headerBounds : RectangleF.Empty;
-            cardBounds = pageIndex2 == 1 && Media.State.Title.Length > 0 ? cardBounds : RectangleF.Empty;
+            headerBounds = currentPage == 1 && Media.State.Duration > 0 ? headerBounds : RectangleF.Empty;
+            cardBounds = currentPage == 1 && Media.State.Title.Length > 0 ? cardBounds : RectangleF.Empty;
             // Both hit rectangles are stored in unscaled coordinates measured from the content's
             // left edge, so the mouse X is divided by dpiScale and then GetLeftOffset() is
             // subtracted before testing. Y is only divided by dpiScale. For example, at dpiScale
             // 1.5 with a left offset of 40, a click at X=150 tests at 150/1.5-40 = 60.
-            if (e.Button == MouseButtons.Left && pageIndex2 == 1 && bounceLevel > 0.98 && cardBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)))
+            if (e.Button == MouseButtons.Left && currentPage == 1 && bounceLevel > 0.98 && cardBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)))
             {
                 isCardPressed = true;
                 Capture = true;
@@ -160,7 +160,7 @@ namespace App
             currentTitle = HitTestFile(e.Location);
             // Scrubbing starts only once the bounce animation has nearly finished (above 0.98), so
             // a press during the animation cannot hit a bar that is still moving.
-            if (e.Button == MouseButtons.Left && pageIndex2 == 1 && bounceLevel > 0.98 && headerBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)) && Media.State.Duration > 0)
+            if (e.Button == MouseButtons.Left && currentPage == 1 && bounceLevel > 0.98 && headerBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)) && Media.State.Duration > 0)
             {
                 isScrubbing = true;
                 Capture = true;
@@ -214,12 +214,12 @@ namespace App
             {
                 return;
             }
-            if (pageIndex2 == 2)
+            if (currentPage == 2)
             {
                 ScrollCopies(e.Delta);
                 return;
             }
-            if (pageIndex2 == 1 && isAccentLocked && !Lyrics.Document.Timed)
+            if (currentPage == 1 && isAccentLocked && !Lyrics.Document.Timed)
             {
                 // Wheel up (positive Delta) moves one line back and wheel down moves one line
                 // forward. The result is clamped to 0..Lines.Count-1, so with no lines it stays at
@@ -232,7 +232,7 @@ namespace App
         {
             // While an item is selected or a drag is in progress, only clicks in the top 35
             // unscaled pixels are handled.
-            if (isItemSelected || isDragging2)
+            if (isSwiping || isSnapping)
             {
                 if (e.Y / dpiScale >= 35)
                 {
@@ -245,7 +245,7 @@ namespace App
             }
             // A left click is ignored while the card animation is above 0.01, so a click can never
             // land on a half-animated card.
-            if (e.Button != MouseButtons.Left || isDragging || Locked || isBusy || cardAnimation > 0.01)
+            if (e.Button != MouseButtons.Left || isDragging || Locked || isStowed || cardAnimation > 0.01)
             {
                 return;
             }
@@ -287,7 +287,7 @@ namespace App
             {
                 return;
             }
-            if (isBusy)
+            if (isStowed)
             {
                 // While busy, a double click restores the bar either in the side-docked layout
                 // or when the click falls within 24 unscaled pixels of the horizontal centre
@@ -318,7 +318,7 @@ namespace App
 
         private void OnFormDragEnter(object sender, DragEventArgs e)
         {
-            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isBusy && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 // Link is used when the drag source allows it, and Copy otherwise. Dropped paths
                 // are only stored as references, never copied.
@@ -331,7 +331,7 @@ namespace App
 
         private void OnFormDragOver(object sender, DragEventArgs e)
         {
-            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isBusy && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 e.Effect = (e.AllowedEffect & DragDropEffects.Link) != 0 ? DragDropEffects.Link : DragDropEffects.Copy;
                 // The time of the last drag activity is recorded on every DragOver, on DragLeave
@@ -519,10 +519,10 @@ namespace App
                 {
                     window.isPanelOpen = false;
                 }
-                // Every window's hotkey listener is set to rate 120 and woken. The panel flag
+                // Every window's frame timer is set to rate 120 and woken. The panel flag
                 // stays set only on windows where IsObsConnected() returns true.
-                window.hotkeyListener.Rate = 120;
-                window.hotkeyListener.Wake();
+                window.frameTimer.Rate = 120;
+                window.frameTimer.Wake();
             }
             if (trayMenu != null && !trayMenu.IsDisposed)
             {
@@ -601,7 +601,7 @@ namespace App
         /// </summary>
         private static bool ShouldCaptureMouse(MainForm window)
         {
-            if (!window.isBusy)
+            if (!window.isStowed)
             {
                 if (window.isDragActive || window.bounceLevel > 0.1 || window.cardOffset > 0.1)
                 {
@@ -706,14 +706,14 @@ namespace App
 
         /// <summary>
         /// The bar counts as busy, and recognition as not idle, while a call is active at the
-        /// current time, a drag is active, or isBusy is set. Otherwise the result is the Locked
+        /// current time, a drag is active, or isStowed is set. Otherwise the result is the Locked
         /// flag.
         /// </summary>
         private static bool IsRecognitionIdle(MainForm window)
         {
             if (window.activeCall == null || !window.activeCall.IsActive(DateTime.UtcNow))
             {
-                if (!window.isDragActive && !window.isBusy)
+                if (!window.isDragActive && !window.isStowed)
                 {
                     return window.Locked;
                 }

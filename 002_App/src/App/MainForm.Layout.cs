@@ -334,10 +334,10 @@ namespace App
 				// told apart from content.
 				TextPainter.Occupied = AddClippedBounds;
 			}
-			int savedPage = pageIndex2;
+			int savedPage = currentPage;
 			try
 			{
-				if (!isItemSelected && !isDragging2)
+				if (!isSwiping && !isSnapping)
 				{
 					DrawCurrentMode(g);
 				}
@@ -352,12 +352,12 @@ namespace App
 					float shift = ((offset < 0f) ? GetSwipeLimit() : (-GetSwipeLimit()));
 					GraphicsState gState = g.Save();
 					g.TranslateTransform(offset, 0f);
-					pageIndex2 = dragStartIndex;
+					currentPage = dragStartIndex;
 					DrawCurrentMode(g);
 					g.Restore(gState);
 					GraphicsState gState2 = g.Save();
 					g.TranslateTransform(offset + shift, 0f);
-					pageIndex2 = neighbourPage;
+					currentPage = neighbourPage;
 					DrawCurrentMode(g);
 					g.Restore(gState2);
 					// Pages that are still moving must not accept clicks, so their hit targets are
@@ -368,16 +368,16 @@ namespace App
 			}
 			finally
 			{
-				// pageIndex2 is reassigned temporarily for each drawn page and must always be
+				// currentPage is reassigned temporarily for each drawn page and must always be
 				// restored, even if drawing throws.
-				pageIndex2 = savedPage;
+				currentPage = savedPage;
 				TextPainter.Occupied = occupied;
 			}
 		}
 
 		private void DrawCurrentMode(Graphics g)
 		{
-			switch (pageIndex2)
+			switch (currentPage)
 			{
 			case 0:
 				DrawFilesPage(g);
@@ -682,7 +682,7 @@ namespace App
 			{
 				return true;
 			}
-			if (Math.Abs(glowTarget - (double)(Media.State.Playing ? 1 : 0)) > 0.005)
+			if (Math.Abs(playingLevel - (double)(Media.State.Playing ? 1 : 0)) > 0.005)
 			{
 				return true;
 			}

@@ -104,7 +104,7 @@ public partial class MainForm : Form {
         if (GetLayout().IsSideEdge() && isPanelOpen) return null;
         // Dragging is refused while the page or content is still animating in (below 0.98), on any
         // page other than the first, or when locked.
-        if (pageIndex2 != 0 || bounceLevel < 0.98 || contentVisibility < 0.98 || isAnimating || Locked) return null;
+        if (currentPage != 0 || bounceLevel < 0.98 || contentVisibility < 0.98 || isAnimating || Locked) return null;
         if (GetLayout().IsSideEdge()) return GetFileAt(point);
         float x = point.X/dpiScale-GetLeftOffset();float y = point.Y/dpiScale;
         // Each file slot is 84 units wide starting at x 51, with a 78-unit hit area; for example x
@@ -382,7 +382,7 @@ public partial class MainForm : Form {
         // Opening the list closes the other drawers and resets the scroll to the top.
         if(isPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;lastTitle=StringTable.CachedString3();previousSeekPosition=scrollPosition=0d;ResetDrag();}
             // The listener rate is raised and woken so the open or close animation runs smoothly.
-            hotkeyListener.Rate = 120;hotkeyListener.Wake();
+            frameTimer.Rate = 120;frameTimer.Wake();
     }
     /// <summary>
     /// Until lastCheckAt passes, a locally set playing state overrides the one reported by the
@@ -505,7 +505,7 @@ public partial class MainForm : Form {
         float maxScroll=Math.Max(0,obsClient.state.Items.Length*28-3-statusBounds.Height);
         // One wheel notch (120) scrolls 56 units, two rows.
         scrollPosition=Math.Max(0,Math.Min(maxScroll,scrollPosition-e.Delta/120d*56d));
-        hotkeyListener.Rate = 120;hotkeyListener.Wake();
+        frameTimer.Rate = 120;frameTimer.Wake();
         return true;
     }
     private void DrawAlbumArt(Graphics g, RectangleF bounds, float radius) {

@@ -24,8 +24,8 @@ namespace App
 			}
 			else
 			{
-				this.hotkeyListener.Stop();
-				this.hotkeyListener.Dispose();
+				this.frameTimer.Stop();
+				this.frameTimer.Dispose();
 				bool flag2 = this.previewForm != null;
 				if (flag2)
 				{
@@ -140,7 +140,7 @@ namespace App
 
 		private int GetItemAt(int offset)
 		{
-			return MainForm.modeOrder[(Array.IndexOf<int>(MainForm.modeOrder, this.pageIndex2) + offset + 5) % 5];
+			return MainForm.modeOrder[(Array.IndexOf<int>(MainForm.modeOrder, this.currentPage) + offset + 5) % 5];
 		}
 
 		private void SnapToPageWrapped(int index)
@@ -172,8 +172,8 @@ namespace App
 
 		private void UpdateFrame()
 		{
-			bool historyOpen = this.primaryWindow.isHistoryOpen;
-			if (!historyOpen)
+			bool capturing = this.primaryWindow.isCapturing;
+			if (!capturing)
 			{
 				try
 				{
@@ -203,7 +203,7 @@ namespace App
 							bool flag5 = this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.IsActive(DateTime.UtcNow);
 							if (flag5)
 							{
-								bool flag6 = !this.IsActiveOwner() && !this.HasBridgeState() && !this.Locked && !this.isBusy && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart;
+								bool flag6 = !this.IsActiveOwner() && !this.HasBridgeState() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart;
 								if (flag6)
 								{
 									bool flag7 = this.hoverUntil == DateTime.MaxValue;
@@ -231,7 +231,7 @@ namespace App
 								this.isDragActive = false;
 							}
 						}
-						bool flag10 = this.IsActiveOwner() || this.isBusy || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating);
+						bool flag10 = this.IsActiveOwner() || this.isStowed || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating);
 						if (flag10)
 						{
 							this.isDragActive = false;
@@ -248,8 +248,8 @@ namespace App
 						}
 						this.bounceLevel = MainForm.Spring(this.bounceLevel, this.isDragActive ? 1.0 : 0.0, ref this.hoverLevel, this.isDragActive ? 0.115 : 0.065, deltaSeconds);
 					}
-					this.cardAnimation = Easing.Damp(this.cardAnimation, this.isBusy ? 1.0 : 0.0, 16.0, deltaSeconds);
-					bool flag13 = this.Voice.State.Visible && !this.isBusy;
+					this.cardAnimation = Easing.Damp(this.cardAnimation, this.isStowed ? 1.0 : 0.0, 16.0, deltaSeconds);
+					bool flag13 = this.Voice.State.Visible && !this.isStowed;
 					if (flag13)
 					{
 						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 1.0, 0.18);
@@ -265,7 +265,7 @@ namespace App
 						this.activeCall.Dispose();
 						this.activeCall = null;
 					}
-					bool flag15 = this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isBusy && !this.Voice.State.Visible;
+					bool flag15 = this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isStowed && !this.Voice.State.Visible;
 					if (flag15)
 					{
 						this.cardOffset = MainForm.Approach(this.cardOffset, 1.0, 0.2);
@@ -374,7 +374,7 @@ namespace App
 					}
 					this.Paint();
 					this.UpdateCursor();
-					this.hotkeyListener.Rate = ((this.isDragActive || (this.bounceLevel > 0.001 && this.bounceLevel < 0.999) || this.IsFrameStable() || this.avatarFade < 0.999 || (this.cardOffset > 0.001 && this.cardOffset < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
+					this.frameTimer.Rate = ((this.isDragActive || (this.bounceLevel > 0.001 && this.bounceLevel < 0.999) || this.IsFrameStable() || this.avatarFade < 0.999 || (this.cardOffset > 0.001 && this.cardOffset < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
 					bool flag22 = DateTime.UtcNow >= this.lastFrameTime;
 					if (flag22)
 					{
@@ -399,7 +399,7 @@ namespace App
 				{
 					TextPainter.Alpha = 1f;
 					TextPainter.Outline = 0f;
-					this.hotkeyListener.Stop();
+					this.frameTimer.Stop();
 					Program.LogException(ex);
 					bool flag25 = primaryWindow == this && !this.AppState.NotificationsMuted;
 					if (flag25)
@@ -518,7 +518,7 @@ namespace App
 			this.ResetDrag();
 			this.bounceLevel = (expanded ? 1.0 : 0.0);
 			this.isDragActive = expanded;
-			this.pageIndex2 = page;
+			this.currentPage = page;
 			this.contentVisibility = 1.0;
 			this.avatarFade = 1.0;
 			this.fadeInLevel = (this.AppState.Ghost ? 1.0 : 0.0);
@@ -912,7 +912,7 @@ namespace App
 						bool flag4 = key == StringTable.CachedString202();
 						if (flag4)
 						{
-							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StartFocusSession), MainForm.BlendColor(color, Color.White, (float)cardAnimation), this.isBusy ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
+							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StartFocusSession), MainForm.BlendColor(color, Color.White, (float)cardAnimation), this.isStowed ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
 						}
 						else
 						{

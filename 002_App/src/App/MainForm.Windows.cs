@@ -135,12 +135,12 @@ public partial class MainForm : Form {
         double level;
         serviceLevels.TryGetValue(StringTable.CachedString178() + key, out level);
         // Easing.Damp moves toward 1 while hovered and toward 0 otherwise. It uses rate 22 and
-        // step glowLevel, which the constructor sets to 1/120 to match the 120 Hz frame timer.
-        level = Easing.Damp(level, hovered ? 1 : 0, 22d, glowLevel);
+        // step frameStep, which the constructor sets to 1/120 to match the 120 Hz frame timer.
+        level = Easing.Damp(level, hovered ? 1 : 0, 22d, frameStep);
         serviceLevels[StringTable.CachedString178() + key] = level;
         // A hovered control becomes the tooltip target only when the bar is not stowed and the
         // card animation has settled.
-        if (!isBusy && cardAnimation < 0.01) {
+        if (!isStowed && cardAnimation < 0.01) {
             if (hovered) {
                 pendingTargetText = key;
                 pendingStatusText = tip;
@@ -176,7 +176,7 @@ public partial class MainForm : Form {
         if (pendingSourceText != pendingTargetText) { pendingSourceText = pendingTargetText; pendingSince = now; pendingAnimation = 0; }
         // The tooltip appears only after 220 ms on the same target, when the bar is mostly shown
         // and neither stowed nor animating.
-        bool visible = pendingStatusText.Length > 0 && bounceLevel > 0.8 && !isBusy && cardAnimation < 0.01 && (now - pendingSince).TotalMilliseconds >= 220;
+        bool visible = pendingStatusText.Length > 0 && bounceLevel > 0.8 && !isStowed && cardAnimation < 0.01 && (now - pendingSince).TotalMilliseconds >= 220;
         pendingAnimation = Approach(pendingAnimation, visible ? 1 : 0, 0.24);
         if (pendingAnimation < 0.01 || !visible) return;
         // The tooltip width is text width + 22, at least 108 and at most the bar width - 44. It is
@@ -249,11 +249,11 @@ public partial class MainForm : Form {
         lastPingTime = DateTime.UtcNow;
         hoverUntil = DateTime.MaxValue;
         lastDragEnd = DateTime.UtcNow;
-        lastClickTime = DateTime.MinValue;
-        hideAfterTime = DateTime.MinValue;
+        nextWeatherLoad = DateTime.MinValue;
+        nextServicePoll = DateTime.MinValue;
         contentVisibility = 1d;
         avatarFade = 1d;
-        pageIndex2 = 1;
+        currentPage = 1;
         rowCount = 1;
         dpiScale = 1f;
         lastScale = 1f;
@@ -287,7 +287,7 @@ public partial class MainForm : Form {
         layoutEngine = new SmoothingFilter();
         lastRefreshTime = DateTime.MinValue;
         clockGate = new ItemAnimator();
-        glowLevel = 1d / 120d;
+        frameStep = 1d / 120d;
         lastSeekTime = DateTime.MinValue;
         urlOpener = new Action<string>(Program.OpenUrl);
         blockedRegions = new List<RectangleF>();
@@ -327,7 +327,7 @@ public partial class MainForm : Form {
             YouTube.AddChangeHandler(new Action<Notification>(OnNotificationReceived));
             YouTube.AddChangeHandler(new Action(RequestRedraw));
             WhatsApp = new WhatsAppSession();
-            isDraggingCopies = AppState.WhatsAppLinked;
+            whatsAppNotified = AppState.WhatsAppLinked;
             WhatsApp.AddChatImageUpdated(new Action<Notification>(OnNotificationReceived));
             WhatsApp.AddChatImageUpdated(new Action<string>(RefreshWhatsAppAvatar));
             WhatsApp.AddChatImageUpdated(new Action(UpdateWhatsAppLink));
@@ -361,7 +361,7 @@ public partial class MainForm : Form {
             Discord = primaryWindow.Discord;
             Kick = primaryWindow.Kick;
             Voice = primaryWindow.Voice;
-            isBusy = primaryWindow.isBusy;
+            isStowed = primaryWindow.isStowed;
             Audio = primaryWindow.Audio;
             Focus = primaryWindow.Focus;
         }
@@ -392,7 +392,7 @@ public partial class MainForm : Form {
         }
         if (primary == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
         // Each window has its own 120 Hz frame timer driving UpdateFrame.
-        hotkeyListener = new NativeMethods.FrameTimer(this, UpdateFrame) { Rate = 120 };
+        frameTimer = new NativeMethods.FrameTimer(this, UpdateFrame) { Rate = 120 };
         commandBus = primary == null ? new KeyboardHook(this, AppState, RunIdentityUpdateAsync, !Program.Preview) : primaryWindow.commandBus;
         if (primary == null) {
             refreshTimer = new Timer { Interval = 500 };
@@ -450,7 +450,7 @@ public partial class MainForm : Form {
         if (primaryWindow != this) { primaryWindow.RefreshScreens(); return; }
         this.SaveSettings();
         try { AppState.ResetAutostart(); } catch (Exception ex) { Program.LogException(ex); }
-        lastClickTime = DateTime.MinValue;
+        nextWeatherLoad = DateTime.MinValue;
         // The saved device name takes priority over the saved index, because indices can shift
         // when screens are added or removed.
         if (AppState.Monitor >= 0 && !string.IsNullOrEmpty(AppState.MonitorDevice)) {
@@ -502,12 +502,12 @@ public partial class MainForm : Form {
     }
     public void ExitGhostMode() { primaryWindow.SetLocked(false); primaryWindow.AppState.Ghost = false; primaryWindow.SaveSettings(); }
     private void ResumeFromStow() { this.SetStowed(false); }
-    public bool Stowed { get { return isBusy; } }
+    public bool Stowed { get { return isStowed; } }
     public void SetStowed(bool stowed) {
         if (primaryWindow != this) { primaryWindow.SetStowed(stowed); return; }
         // Stowing stops recognition and translation first and closes all panels.
         if (stowed) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm window in this.AllWindows()) { window.drawerOpen = false; window.showTranslation = false; window.isPanelOpen = false; } }
-        foreach (MainForm window in this.AllWindows()) { window.isBusy = stowed; window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; window.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
+        foreach (MainForm window in this.AllWindows()) { window.isStowed = stowed; window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; window.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
         // Unstowing always clears ghost mode and saves.
         if (!stowed) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.FinishRestoreEye(); }
     }

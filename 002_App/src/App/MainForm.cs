@@ -61,13 +61,13 @@ namespace App
         public VideoChannelMonitor YouTube;
         private bool telegramNotified;
         public WhatsAppSession WhatsApp;
-        private bool isDraggingCopies;
+        private bool whatsAppNotified;
         public NotificationWatcher Discord;
         public KickChannelNotifier Kick;
         public VoiceListener Voice;
         private double copiesAnimation = 0, copiesTarget = 0;
         private readonly List<ClickArea> clickAreas = new List<ClickArea>();
-        private bool isBusy;
+        private bool isStowed;
         private bool isLocked;
         private double cardAnimation = 0;
         private bool isCardPressed;
@@ -82,12 +82,12 @@ namespace App
         private NotifyIcon trayIcon;
         private LiveMonitor.OverlayForm trayMenu;
         private Boolean showAll = false;
-        private NativeMethods.FrameTimer hotkeyListener;
+        private NativeMethods.FrameTimer frameTimer;
         private System.Windows.Forms.Timer refreshTimer;
-        private DateTime lastPingTime, hoverUntil, lastDragEnd, lastClickTime, hideAfterTime;
+        private DateTime lastPingTime, hoverUntil, lastDragEnd, nextWeatherLoad, nextServicePoll;
         private bool isDragActive, isAnimating, isDragging, isResizing, isClosing;
         private double bounceLevel, layoutScale, fadeInLevel, contentVisibility, avatarFade;
-        private int pageIndex2, rowCount, filePageIndex;
+        private int currentPage, rowCount, filePageIndex;
         private float dpiScale, lastScale;
         private Point lastMouseLocation;
         private string currentTitle, currentArtist, currentAlbum;
@@ -125,7 +125,7 @@ namespace App
         private readonly Dictionary<string, Icon> iconCache = new Dictionary<string, Icon>();
         private string activeDrawerKey = null;
         // 綁定界面狀態的欄位
-        private int pageIndex;
+        private int voiceRequest;
         private bool isPageLoaded;
         private bool isPageScrolling;
         private DateTime nextSyncTime;
@@ -145,12 +145,12 @@ namespace App
         private bool isMediaPending;
         private int badgeCount;
         internal CaptureHistory historyStore;
-        private bool isHistoryOpen;
+        private bool isCapturing;
         private float bounceOffset;
         private float accentWidth,contentWidth;
         private float sidebarInset;
         private readonly ItemAnimator clockGate;
-        private double glowLevel, glowTarget;
+        private double frameStep, playingLevel;
         private double expectedScrollA,sideHeightOffset;
         private bool isFavorite,isRepeat;
         private bool isMuted,isPlaying;
@@ -163,11 +163,11 @@ namespace App
         private ToolStripSeparator trayDivider;
         private HintController channelState;
         private readonly List<RectangleF> blockedRegions = new List<RectangleF>();
-        private bool isHitTesting,isHidden;
-        private bool isItemSelected,isDragging2;
+        private bool isHitTesting,isSwipePending;
+        private bool isSwiping,isSnapping;
         private DateTime listLoadedAt,listRefreshAt;
         private Point dragOrigin;
-        private double dragOffsetX,dragOffsetY,dragVelocity,dragDistance;
+        private double dragOffsetX,swipeTarget,dragVelocity,dragDistance;
         private int dragStartIndex,committedPage;
         internal KeyboardHook commandBus;
         

@@ -40,7 +40,7 @@ namespace App
     }
 
     internal void ResetNotifications()
-    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.isAccentLocked = false; others.isPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
+    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.isAccentLocked = false; others.isObsPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
 
     private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)
     {
@@ -60,7 +60,7 @@ namespace App
       IconPainter.DrawIcon(graphics, StringTable.CachedString381(), icon, GetForeColor(), 1.7f);
       TextPainter.Alpha = alpha;
       graphics.Restore(state);
-      if (interactive) AddHitArea(bounds, StartListeningLoop);
+      if (interactive) AddHitArea(bounds, TogglePlayback);
     }
 
     private PointF CalculateAnchorPoint(bool side)
@@ -102,7 +102,7 @@ namespace App
     {
       var tester = new PointHitTester();
       tester.point = point;
-      return isStowed || hitButtons.Any(tester.Contains6) || clickAreas.Any(tester.Contains5) || currentPage == 1 && bounceLevel > 0.98 && (headerBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)) || cardBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)));
+      return isStowed || hitButtons.Any(tester.ContainsButton) || clickAreas.Any(tester.ContainsArea) || currentPage == 1 && bounceLevel > 0.98 && (headerBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)) || cardBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)));
     }
 
     private void UpdateCursor()
@@ -152,9 +152,9 @@ namespace App
     {
       trayDivider = new ToolStripSeparator { Visible = false };
       strip.Items.Add(trayDivider);
-      trayItem = strip.Items.Add(GetLocalizedText(StringTable.CachedString384(), StringTable.CachedString385()), null, OnResizeRequested);
+      trayItem = strip.Items.Add(GetLocalizedText(StringTable.CachedString384(), StringTable.CachedString385()), null, OnUpdateItemClick);
       trayItem.Visible = false;
-      strip.Opening += UpdateMenuVisibility;
+      strip.Opening += OnTrayMenuOpening;
     }
 
     private void CheckForUpdates()
@@ -172,9 +172,9 @@ namespace App
     {
       if (!isConnected || GetReleaseInfo() == null || isReady) return;
       if (AppState.NotificationsMuted) { isConnected = false; return; }
-      bool anyIdle = AllWindows().Any(IsRecognitionIdle);
-      bool blocked = isCapturing || isClosing || HasBridgeState() || IsActiveOwner() || (connectionMonitor != null && !connectionMonitor.IsDisposed) || Screen.AllScreens.Any(IsScreenSupported);
-      if (!NoneTrue(AppState.NotificationsMuted, anyIdle, blocked)) return;
+      bool anyBusy = AllWindows().Any(IsBarBusy);
+      bool blocked = isCapturing || isClosing || HasBridgeState() || IsActiveOwner() || (connectionMonitor != null && !connectionMonitor.IsDisposed) || Screen.AllScreens.Any(ShouldHideOnScreen);
+      if (!NoneTrue(AppState.NotificationsMuted, anyBusy, blocked)) return;
       isConnected = false;
       OnNotificationReceived(new Notification
       {
@@ -282,7 +282,7 @@ namespace App
     internal void ReconnectBridge()
     { if (primaryWindow.channelState != null && primaryWindow.channelState.CurrentMode() == HintMode.Connects) primaryWindow.channelState.Complete(); }
 
-    private void ShowSettingsIfAllowed()
+    private void ShowRestorePanelUnlessPreview()
     { if (!Program.Preview) ShowRestorePanelIfAllowed(); }
 
     internal void ShowRestorePanelIfAllowed()
@@ -345,7 +345,7 @@ namespace App
     {
       if (GetLayout().IsSideEdge()) return HitTest(point);
       PointF absolute = point;
-      float width = GetBodyHeight() - 208f * (float)layoutProgress - GetLeftOffset();
+      float width = GetBodyWidth() - 208f * (float)layoutProgress - GetLeftOffset();
       point.X -= GetLeftOffset();
       if (point.Y < 35f || point.Y >= 186f || point.X < 0f || point.X >= width) return false;
       using (GraphicsPath outline = DockLayout.CreateOutline(width, 186f, GetLayout(), 1f))
@@ -522,7 +522,7 @@ namespace App
       }
     }
 
-    private void StopListening2()
+    private void CloseRecognitionDrawer()
     { drawerOpen = false; Recognition.Stop(); }
 
     private void NudgeLeft()
@@ -541,10 +541,10 @@ namespace App
     {
       public PointF point;
 
-      public bool Contains5(ClickArea area)
+      public bool ContainsArea(ClickArea area)
       { return area.Rect.Contains(point); }
 
-      public bool Contains6(KeyValuePair<RectangleF, Action> button)
+      public bool ContainsButton(KeyValuePair<RectangleF, Action> button)
       { return button.Key.Contains(point); }
     }
 

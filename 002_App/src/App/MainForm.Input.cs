@@ -25,12 +25,12 @@ namespace App
         private static readonly int[] modeOrder = new int[] { 1, 2, 3, 4, 0 };
 
 
-        private void RefreshMuteState()
+        private void ToggleMute()
         {
             SetMuted(!AppState.NotificationsMuted);
         }
 
-        private void RefreshView()
+        private void SaveOnGmailCode()
         {
             SaveSettings();
         }
@@ -48,7 +48,7 @@ namespace App
             }
         }
 
-        private void RequestRedraw()
+        private void SaveOnYouTubeChange()
         {
             SaveSettings();
         }
@@ -66,7 +66,7 @@ namespace App
             }
         }
 
-        private void InvokeSafely()
+        private void QueueDiscordCatalogRefresh()
         {
             // BeginInvoke needs a window handle. The check skips the call before the handle exists
             // or after disposal, and the catch covers the handle being destroyed between the check
@@ -77,22 +77,22 @@ namespace App
             }
             try
             {
-                BeginInvoke(new Action(SyncDiscordPresence));
+                BeginInvoke(new Action(RefreshDiscordCatalog));
             }
             catch (InvalidOperationException) { }
         }
 
-        private void RefreshLayout()
+        private void SaveOnDiscordCatalogChange()
         {
             SaveSettings();
         }
 
-        private void HideOverlay()
+        private void OnVoiceCommandRecognized()
         {
             OnGoogleStateChanged(false);
         }
 
-        private void ShowOverlay()
+        private void OnGoogleRequested()
         {
             OnGoogleStateChanged(true);
         }
@@ -136,7 +136,7 @@ namespace App
             {
                 return;
             }
-            if (GetLayout().IsSideEdge() && isPanelOpen)
+            if (GetLayout().IsSideEdge() && isObsPanelOpen)
             {
                 headerBounds = cardBounds = RectangleF.Empty;
             }
@@ -153,7 +153,7 @@ namespace App
             {
                 isCardPressed = true;
                 Capture = true;
-                SeekAudio(e.X);
+                SetVolumeAt(e.X);
                 return;
             }
             lastMouseLocation = e.Location;
@@ -177,7 +177,7 @@ namespace App
             // the one taken at the press.
             if (isCardPressed)
             {
-                SeekAudio(e.X);
+                SetVolumeAt(e.X);
                 isCardPressed = false;
                 Capture = false;
             }
@@ -290,9 +290,8 @@ namespace App
             if (isStowed)
             {
                 // While busy, a double click restores the bar either in the side-docked layout
-                // or when the click falls within 24 unscaled pixels of the horizontal centre
-                // (GetBodyHeight gives the body's width).
-                if (GetLayout().IsSideEdge() || Math.Abs(e.X / dpiScale - GetBodyHeight() / 2f) < 24)
+                // or when the click falls within 24 unscaled pixels of the horizontal centre.
+                if (GetLayout().IsSideEdge() || Math.Abs(e.X / dpiScale - GetBodyWidth() / 2f) < 24)
                 {
                     Restore();
                 }
@@ -383,7 +382,7 @@ namespace App
             lastDragEnd = DateTime.UtcNow;
         }
 
-        private void SyncDiscordPresence()
+        private void RefreshDiscordCatalog()
         {
             if (!IsDisposed)
             {
@@ -406,10 +405,10 @@ namespace App
             return screen.DeviceName == AppState.MonitorDevice;
         }
 
-        private void StartFocusSession()
+        private void StowWithHint()
         {
             SetStowed(true);
-            primaryWindow.ShowSettingsIfAllowed();
+            primaryWindow.ShowRestorePanelUnlessPreview();
         }
 
         private void ToggleNotifications()
@@ -417,12 +416,12 @@ namespace App
             SetMuted(!AppState.NotificationsMuted);
         }
 
-        private void PreviousTrack()
+        private void PreviousPage()
         {
             SnapToPage(GetItemAt(-1));
         }
 
-        private void NextTrack()
+        private void NextPage()
         {
             SnapToPage(GetItemAt(1));
         }
@@ -439,32 +438,32 @@ namespace App
             filePageIndex = Math.Min((AppState.Files.Count - 1) / 5, filePageIndex + 1);
         }
 
-        private void StartTranslation()
+        private void OpenMediaApp()
         {
-            ShowDisconnectDialog();
+            LaunchMediaApp();
         }
 
-        private void StopTranslation()
+        private void ReloadLyrics()
         {
             RefreshLyrics();
         }
 
-        private void ResetVoiceState()
+        private void StopVoiceSession()
         {
             Voice.State.StopSession();
         }
 
-        private void StartVoiceRecognition()
+        private void ReloadWeather()
         {
             RefreshWeather();
         }
 
-        private void SeekBackward()
+        private void SubtractFocusMinute()
         {
             AddFocusMinutes(-1);
         }
 
-        private void SeekForward()
+        private void AddFocusMinute()
         {
             AddFocusMinutes(1);
         }
@@ -505,19 +504,19 @@ namespace App
                 {
                     // The catch also covers disposal that happens between the IsDisposed check and
                     // BeginInvoke.
-                    BeginInvoke(new Action(RefreshAllWindows));
+                    BeginInvoke(new Action(ApplyObsChange));
                 }
             }
             catch { }
         }
 
-        private void RefreshAllWindows()
+        private void ApplyObsChange()
         {
             foreach (MainForm window in AllWindows())
             {
                 if (!window.IsObsConnected())
                 {
-                    window.isPanelOpen = false;
+                    window.isObsPanelOpen = false;
                 }
                 // Every window's frame timer is set to rate 120 and woken. The panel flag
                 // stays set only on windows where IsObsConnected() returns true.
@@ -535,9 +534,9 @@ namespace App
             return !obsClient.state.GN.Contains(id);
         }
 
-        private void ClearPausedFlag()
+        private void CloseObsPanel()
         {
-            isPanelOpen = false;
+            isObsPanelOpen = false;
         }
 
         private static bool IsVisibleWindow(MainForm window)
@@ -545,9 +544,9 @@ namespace App
             return window.Visible;
         }
 
-        private void StartAutoRefresh()
+        private void OpenMediaAppAgain()
         {
-            ShowDisconnectDialog();
+            LaunchMediaApp();
         }
 
         private void PageUpAgain()
@@ -555,12 +554,12 @@ namespace App
             filePageIndex = Math.Max(0, filePageIndex - 1);
         }
 
-        private void SeekBackwardAgain()
+        private void SubtractFocusMinuteAgain()
         {
             AddFocusMinutes(-1);
         }
 
-        private void SeekForwardAgain()
+        private void AddFocusMinuteAgain()
         {
             AddFocusMinutes(1);
         }
@@ -611,13 +610,13 @@ namespace App
             return false;
         }
 
-        private async void StartListeningLoop()
+        private async void TogglePlayback()
         {
             // Command 0 toggles play and pause of the current media session.
             await Media.SendCommandAsync(0);
         }
 
-        private void RunStartupAsync()
+        private void StartTranslation()
         {
             TranslateStateMachine stateMachine = default(TranslateStateMachine);
             stateMachine.Owner = this;
@@ -627,7 +626,7 @@ namespace App
             builder.Start(ref stateMachine);
         }
 
-        private void RefreshRecognitionAsync()
+        private void ToggleListening()
         {
             ToggleListeningStateMachine stateMachine = default(ToggleListeningStateMachine);
             stateMachine.Owner = this;
@@ -637,9 +636,9 @@ namespace App
             builder.Start(ref stateMachine);
         }
 
-        private void PollRecognitionAsync()
+        private void RestartListening()
         {
-            StopListeningStateMachine stateMachine = default(StopListeningStateMachine);
+            RestartListeningStateMachine stateMachine = default(RestartListeningStateMachine);
             stateMachine.Owner = this;
             stateMachine.Builder = AsyncVoidMethodBuilder.Create();
             stateMachine.State = -1;
@@ -663,12 +662,12 @@ namespace App
             return (float)Math.Max(0d, Math.Min(1d, bounceLevel));
         }
 
-        private void OnResizeRequested(object sender, EventArgs e)
+        private void OnUpdateItemClick(object sender, EventArgs e)
         {
             ShowLicenseDialog();
         }
 
-        private void UpdateMenuVisibility(object sender, CancelEventArgs e)
+        private void OnTrayMenuOpening(object sender, CancelEventArgs e)
         {
             // GetReleaseInfo is evaluated again when the label is built. The version is shown with
             // three parts, for example 2.4.1.
@@ -709,7 +708,7 @@ namespace App
         /// current time, a drag is active, or isStowed is set. Otherwise the result is the Locked
         /// flag.
         /// </summary>
-        private static bool IsRecognitionIdle(MainForm window)
+        private static bool IsBarBusy(MainForm window)
         {
             if (window.activeCall == null || !window.activeCall.IsActive(DateTime.UtcNow))
             {
@@ -721,7 +720,7 @@ namespace App
             return true;
         }
 
-        private static bool IsScreenSupported(Screen screen)
+        private static bool ShouldHideOnScreen(Screen screen)
         {
             return NativeMethods.ShouldHideOnMonitor(screen.Bounds);
         }
@@ -766,7 +765,7 @@ namespace App
                         // The voice drawer and recording are shut before the translator opens, so
                         // the two never run at once. Scroll offsets are reset to 0 so the new text
                         // starts at the top.
-                        Owner.isPanelOpen = false;
+                        Owner.isObsPanelOpen = false;
                         Owner.showTranslation = true;
                         Owner.drawerOpen = false;
                         Owner.Recognition.Stop();
@@ -826,7 +825,7 @@ namespace App
                     bool awaited = false;
                     if (State != 0)
                     {
-                        Owner.isPanelOpen = false;
+                        Owner.isObsPanelOpen = false;
                         // Toggling off stops recording. Toggling on closes the translator first
                         // and starts a recording only when none is in progress, so a second
                         // recording never starts.
@@ -890,7 +889,7 @@ namespace App
         }
 
         [StructLayout(LayoutKind.Auto)]
-        private struct StopListeningStateMachine : IAsyncStateMachine
+        private struct RestartListeningStateMachine : IAsyncStateMachine
         {
             public int State;
 

@@ -78,7 +78,7 @@ namespace App
 		private void DrawHeaderButton(Graphics g, float width)
 		{
 			RectangleF bounds = new RectangleF(width / 2f - 198f, 2f, 28f, 30f);
-			this.DrawButton(g, StringTable.CachedString214(), StringTable.CachedString214(), bounds, new Action(this.RefreshAsync2), this.GetBarForeColor(bounds.X + 14f), this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
+			this.DrawButton(g, StringTable.CachedString214(), StringTable.CachedString214(), bounds, new Action(this.CaptureScreen), this.GetBarForeColor(bounds.X + 14f), this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
 		}
 
 		internal DockSettings GetLayout()
@@ -214,7 +214,7 @@ namespace App
 				{
 					// With the panel open, the click targets of the page underneath are dropped,
 					// so only the panel's own buttons receive clicks.
-					if (isPanelOpen)
+					if (isObsPanelOpen)
 					{
 						hitButtons.Clear();
 						clickAreas.Clear();
@@ -306,7 +306,7 @@ namespace App
 		{
 			HitTestHelper helper = new HitTestHelper();
 			helper.point = point;
-			if (!GetContentBounds().Contains(helper.point) || drawerOpen || showTranslation || isPanelOpen)
+			if (!GetContentBounds().Contains(helper.point) || drawerOpen || showTranslation || isObsPanelOpen)
 			{
 				return false;
 			}
@@ -322,7 +322,7 @@ namespace App
 			{
 				isHitTesting = false;
 			}
-			return !blockedRegions.Any(helper.Contains3) && !hitButtons.Any(helper.Contains4) && !clickAreas.Any(helper.Contains2);
+			return !blockedRegions.Any(helper.ContainsRegion) && !hitButtons.Any(helper.ContainsButton) && !clickAreas.Any(helper.ContainsArea);
 		}
 
 		private void DrawWithSwipe(Graphics g)
@@ -414,7 +414,7 @@ namespace App
 			y += 82f;
 			if (state.Title.Length == 0)
 			{
-				this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new RectangleF(rectangleF.X, y, rectangleF.Width, 34f), new Action(StartAutoRefresh), false, true);
+				this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new RectangleF(rectangleF.X, y, rectangleF.Width, 34f), new Action(OpenMediaAppAgain), false, true);
 				// With no track, the seek and volume areas are emptied, so drags there hit
 				// nothing.
 				headerBounds = (cardBounds = RectangleF.Empty);
@@ -587,8 +587,8 @@ namespace App
 			this.AddHitArea(new RectangleF(rectangleF.X, rectangleF.Y + 45f, rectangleF.Width, 73f), new Action(ShowSettingsDialog));
 			TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString375(), StringTable.CachedString376()), rectangleF.X, rectangleF.Y + 125f, rectangleF.Width, 30f, 10f, this.GetMutedColor(), false, true, false, false);
 			float half = (rectangleF.Width - 12f) / 2f;
-			this.DrawTextButton(g, StringTable.CachedString327(), new RectangleF(rectangleF.X, rectangleF.Y + 180f, half, 38f), new Action(SeekBackwardAgain), false, true);
-			this.DrawTextButton(g, StringTable.CachedString328(), new RectangleF(rectangleF.X + half + 12f, rectangleF.Y + 180f, half, 38f), new Action(SeekForwardAgain), false, true);
+			this.DrawTextButton(g, StringTable.CachedString327(), new RectangleF(rectangleF.X, rectangleF.Y + 180f, half, 38f), new Action(SubtractFocusMinuteAgain), false, true);
+			this.DrawTextButton(g, StringTable.CachedString328(), new RectangleF(rectangleF.X + half + 12f, rectangleF.Y + 180f, half, 38f), new Action(AddFocusMinuteAgain), false, true);
 			this.DrawTextButton(g, Focus.End.HasValue ? this.GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : this.GetLocalizedText(StringTable.CachedString377(), StringTable.CachedString378()), new RectangleF(rectangleF.X, rectangleF.Y + 230f, rectangleF.Width, 43f), new Action(ToggleFocusTimerAgain), true, true);
 			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString335(), StringTable.CachedString336()), new RectangleF(rectangleF.X, rectangleF.Y + 286f, rectangleF.Width, 35f), new Action(ResetFocusTimerAgain), false, true);
 		}
@@ -611,7 +611,7 @@ namespace App
 				TextPainter.DrawText(g, LocalizeRecognitionStatus(state.Status), rectangleF.X, rectangleF.Y + 215f, rectangleF.Width, 70f, 13f, this.GetForeColor(), true, true, true, true);
 				if (!state.Busy)
 				{
-					this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString140(), StringTable.CachedString141()), new RectangleF(rectangleF.X, rectangleF.Y + 304f, rectangleF.Width, 36f), new Action(PollRecognitionAsync), false, true);
+					this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString140(), StringTable.CachedString141()), new RectangleF(rectangleF.X, rectangleF.Y + 304f, rectangleF.Width, 36f), new Action(RestartListening), false, true);
 				}
 			}
 		}
@@ -717,17 +717,17 @@ namespace App
 		{
 			public PointF point;
 
-			public bool Contains2(ClickArea area)
+			public bool ContainsArea(ClickArea area)
 			{
 				return area.Rect.Contains(point);
 			}
 
-			public bool Contains3(RectangleF region)
+			public bool ContainsRegion(RectangleF region)
 			{
 				return region.Contains(point);
 			}
 
-			public bool Contains4(KeyValuePair<RectangleF, Action> button)
+			public bool ContainsButton(KeyValuePair<RectangleF, Action> button)
 			{
 				return button.Key.Contains(point);
 			}

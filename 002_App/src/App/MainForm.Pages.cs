@@ -224,7 +224,7 @@ namespace App {
             // With no title, only the button is drawn. headerBounds and cardBounds then keep their
             // earlier values.
             if (cachedState.Title.Length == 0) {
-                this.DrawTextButton(graphics, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new System.Drawing.RectangleF(134f, 111f, 118f, 29f), StartTranslation, false, interactive);
+                this.DrawTextButton(graphics, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new System.Drawing.RectangleF(134f, 111f, 118f, 29f), OpenMediaApp, false, interactive);
                 return;
             }
 
@@ -284,7 +284,7 @@ namespace App {
                 TextPainter.DrawText(graphics, this.GetLocalizedText(StringTable.CachedString283(), StringTable.CachedString284()),
                     bounds.X + 72f, bounds.Y + 79f, bounds.Width - 72f, 25f, 8f, GetForeColor(), true, true, false, false);
                 if (interactive) {
-                    this.AddHitArea(new System.Drawing.RectangleF(bounds.X, bounds.Y + 79f, 65f, 25f), this.StopTranslation);
+                    this.AddHitArea(new System.Drawing.RectangleF(bounds.X, bounds.Y + 79f, 65f, 25f), this.ReloadLyrics);
                     this.AddHitArea(new System.Drawing.RectangleF(bounds.X + 72f, bounds.Y + 79f, bounds.Width - 72f, 25f), this.OpenLyricsFile);
                 }
                 return;
@@ -384,7 +384,7 @@ namespace App {
                     System.Drawing.Color.FromArgb(124, 218, 255), 1.5f);
             }
 
-            this.DrawIconAction(graphics, StringTable.CachedString101(), new System.Drawing.RectangleF(width - 53f, 44f, 27f, 27f), this.ResetVoiceState, this.GetMutedColor(), true);
+            this.DrawIconAction(graphics, StringTable.CachedString101(), new System.Drawing.RectangleF(width - 53f, 44f, 27f, 27f), this.StopVoiceSession, this.GetMutedColor(), true);
             TextPainter.Alpha = opacity;
         }
 
@@ -452,7 +452,7 @@ namespace App {
                 // The browser command is raised apart from CommandReceived, so it is run here like
                 // any other voice command; either way every window is refreshed.
                 if (google) Owner.OnVoiceCommandAsync(Owner.Voice.State.LastCommand);
-                Owner.RefreshAllWindows();
+                Owner.ApplyObsChange();
             }
         }
     }

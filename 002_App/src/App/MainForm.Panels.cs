@@ -55,7 +55,7 @@ public partial class MainForm : Form {
                 ?GetLocalizedText(StringTable.CachedString320(),StringTable.CachedString321())
                 :GetLocalizedText(StringTable.CachedString318(),StringTable.CachedString319()),
                 184f,82f,width-235f,55f,9f,GetMutedColor(),false,true,true,false);
-        DrawTextButton(g, Weather.Busy?StringTable.CachedString324():GetLocalizedText(StringTable.CachedString322(), StringTable.CachedString323()), new RectangleF(51f, 133f, 111f, 29f), StartVoiceRecognition, false, interactive);
+        DrawTextButton(g, Weather.Busy?StringTable.CachedString324():GetLocalizedText(StringTable.CachedString322(), StringTable.CachedString323()), new RectangleF(51f, 133f, 111f, 29f), ReloadWeather, false, interactive);
     }
     private void AddFocusMinutes(int minutes) {
         // Remaining time is rounded up before minutes are added, so 59.2 seconds plus one minute
@@ -66,8 +66,8 @@ public partial class MainForm : Form {
         TextPainter.DrawText(g, GetLocalizedText(StringTable.CachedString325(), StringTable.CachedString326()), 0f, 43f, width, 23f, 9f, GetMutedColor(), false, true, false, false);
         TextPainter.DrawText(g, FormatDuration(Focus.Remaining), 0f, 66f, width, 58f, 36f, GetForeColor(), true, true, false, false);
         if (interactive) AddHitArea(new RectangleF(width / 2f - 91f, 66f, 182f, 58f), new Action(ShowSettingsDialog));
-        DrawTextButton(g, StringTable.CachedString327(), new RectangleF(width / 2f - 150f, 82f, 46f, 31f), SeekBackward, false, interactive);
-        DrawTextButton(g, StringTable.CachedString328(), new RectangleF(width / 2f + 104f, 82f, 46f, 31f), SeekForward, false, interactive);
+        DrawTextButton(g, StringTable.CachedString327(), new RectangleF(width / 2f - 150f, 82f, 46f, 31f), SubtractFocusMinute, false, interactive);
+        DrawTextButton(g, StringTable.CachedString328(), new RectangleF(width / 2f + 104f, 82f, 46f, 31f), AddFocusMinute, false, interactive);
         DrawTextButton(g, Focus.End.HasValue ? GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : Focus.Paused ? GetLocalizedText(StringTable.CachedString331(), StringTable.CachedString332()) : GetLocalizedText(StringTable.CachedString329(), StringTable.CachedString330()), new RectangleF(width / 2f - 95f, 133f, 116f, 30f), ToggleFocusTimer, true, interactive);
         DrawTextButton(g, GetLocalizedText(StringTable.CachedString335(), StringTable.CachedString336()), new RectangleF(width / 2f + 32f, 133f, 63f, 30f), ResetFocusTimer, false, interactive);
     }
@@ -101,7 +101,7 @@ public partial class MainForm : Form {
         return null;
     }
     private string HitTestFile(Point point) {
-        if (GetLayout().IsSideEdge() && isPanelOpen) return null;
+        if (GetLayout().IsSideEdge() && isObsPanelOpen) return null;
         // Dragging is refused while the page or content is still animating in (below 0.98), on any
         // page other than the first, or when locked.
         if (currentPage != 0 || bounceLevel < 0.98 || contentVisibility < 0.98 || isAnimating || Locked) return null;
@@ -119,9 +119,9 @@ public partial class MainForm : Form {
         if (index >= AppState.Files.Count) return null;
         return AppState.Files[index];
     }
-    private void OnFileMouseDown(object sender, MouseEventArgs e) {
+    private void OnFormMouseMove(object sender, MouseEventArgs e) {
         if (isCardPressed) {
-            SeekAudio(e.X);
+            SetVolumeAt(e.X);
             return;
         }
         if (isScrubbing) {
@@ -375,13 +375,13 @@ public partial class MainForm : Form {
     /// A redraw is needed while the panel fade or the scroll smoothing has not settled, or a scene
     /// highlight is still animating.
     /// </summary>
-    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isPanelOpen?1:0))>0.001||Math.Abs(previousSeekPosition-scrollPosition)>0.05||hasChannelAnimation||isGesturing;
-    private void ToggleDrawer() {
+    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isObsPanelOpen?1:0))>0.001||Math.Abs(previousSeekPosition-scrollPosition)>0.05||hasChannelAnimation||isGesturing;
+    private void ToggleObsPanel() {
         if(!IsObsConnected()) return;
-        isPanelOpen = !isPanelOpen;
+        isObsPanelOpen = !isObsPanelOpen;
         // Opening the list closes the other drawers and resets the scroll to the top.
-        if(isPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;lastTitle=StringTable.CachedString3();previousSeekPosition=scrollPosition=0d;ResetDrag();}
-            // The listener rate is raised and woken so the open or close animation runs smoothly.
+        if(isObsPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;lastTitle=StringTable.CachedString3();previousSeekPosition=scrollPosition=0d;ResetDrag();}
+            // The frame timer rate is raised and the timer woken so the open or close animation runs smoothly.
             frameTimer.Rate = 120;frameTimer.Wake();
     }
     /// <summary>
@@ -398,9 +398,9 @@ public partial class MainForm : Form {
     }
     private double GetScrollPosition() => layoutEngine.Smoothed;
     private void UpdateAnimations(double elapsed) {
-        if(!IsObsConnected()) isPanelOpen=false;
+        if(!IsObsConnected()) isObsPanelOpen=false;
         // While a drawer is active the fade snaps to its target instead of easing.
-        fadeProgress = activeDrawerKey != null ? (isPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isPanelOpen?1:0),21d,elapsed);
+        fadeProgress = activeDrawerKey != null ? (isObsPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isObsPanelOpen?1:0),21d,elapsed);
         previousSeekPosition = Easing.Damp(previousSeekPosition,scrollPosition,27d,elapsed);hasChannelAnimation=false;
         foreach(string name in obsClient.state.Items) {
             channelFade.TryGetValue(name,out double current);
@@ -414,7 +414,7 @@ public partial class MainForm : Form {
             channelFade.Remove(stale);
         // The list hit area is cleared once fully closed, so wheel events no longer scroll a
         // hidden list.
-        if(!isPanelOpen&&fadeProgress<0.001)statusBounds=RectangleF.Empty;
+        if(!isObsPanelOpen&&fadeProgress<0.001)statusBounds=RectangleF.Empty;
     }
     private void DrawContentLayers(Graphics g, float width) {
         float offset = GetSlideOffset();float contentWidth = width - 208f * (float)layoutProgress - offset;
@@ -440,7 +440,7 @@ public partial class MainForm : Form {
             state=g.Save();g.SetClip(new RectangleF(16f,36f,Math.Max(1f,offset-21f),GetCurrentHeight()-44),CombineMode.Intersect);
             // The global alpha is scaled for the list and restored afterwards, so later drawing is
             // not faded.
-            float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;DrawChannelList(g,new RectangleF(offset-GetPanelWidth()+20f,38f,GetPanelWidth()-33f,GetCurrentHeight()-48),isPanelOpen);
+            float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;DrawChannelList(g,new RectangleF(offset-GetPanelWidth()+20f,38f,GetPanelWidth()-33f,GetCurrentHeight()-48),isObsPanelOpen);
             TextPainter.Alpha=alpha;g.Restore(state);
             using(Pen pen=new Pen(TextPainter.ApplyAlpha(Color.FromArgb((int)(fadeProgress*100d),IconPainter.Mint)),1f))
                 g.DrawLine(pen,offset-3,45,offset-3,GetCurrentHeight()-19);
@@ -450,13 +450,13 @@ public partial class MainForm : Form {
     private void DrawMediaPanel(Graphics g) {
         RectangleF bounds = GetContentBounds();
         float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;
-        DrawChannelList(g,new RectangleF(bounds.X,bounds.Y-12f,bounds.Width,bounds.Height+35f),isPanelOpen);
+        DrawChannelList(g,new RectangleF(bounds.X,bounds.Y-12f,bounds.Width,bounds.Height+35f),isObsPanelOpen);
         TextPainter.Alpha=alpha;
     }
     private void DrawChannelList(Graphics g, RectangleF bounds, bool interactive) {
         IconPainter.DrawIcon(g,StringTable.CachedString211(),new RectangleF(bounds.X+1,bounds.Y+3,17,17),GetForeColor(),1.7f);
         TextPainter.DrawText(g,DateTime.UtcNow<statusExpiry?lastTitle:StringTable.CachedString352()+GetLocalizedText(StringTable.CachedString353(),StringTable.CachedString354()),bounds.X+26,bounds.Y,bounds.Width-58,23,9f,GetForeColor(),true,false,false,false);
-        DrawIconAction(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),ClearPausedFlag,GetMutedColor(),interactive);
+        DrawIconAction(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),CloseObsPanel,GetMutedColor(),interactive);
         RectangleF list=new RectangleF(bounds.X,bounds.Y+28,bounds.Width,bounds.Height-28);
         statusBounds=RectangleF.Intersect(list,g.ClipBounds);
         // Rows are 28 units apart and the last has no 3-unit gap; 10 scenes in a 200-unit list
@@ -501,7 +501,7 @@ public partial class MainForm : Form {
     private bool HandleListScroll(MouseEventArgs e) {
         // Wheel input is taken only when the list is open, at least half faded in, and the pointer
         // is over it in unscaled units.
-        if(!isPanelOpen||fadeProgress<0.5||!statusBounds.Contains(new PointF(e.X/dpiScale,e.Y/dpiScale))) return false;
+        if(!isObsPanelOpen||fadeProgress<0.5||!statusBounds.Contains(new PointF(e.X/dpiScale,e.Y/dpiScale))) return false;
         float maxScroll=Math.Max(0,obsClient.state.Items.Length*28-3-statusBounds.Height);
         // One wheel notch (120) scrolls 56 units, two rows.
         scrollPosition=Math.Max(0,Math.Min(maxScroll,scrollPosition-e.Delta/120d*56d));

@@ -508,7 +508,7 @@ namespace App
 			return result;
 		}
 
-		private float GetBodyHeight()
+		private float GetBodyWidth()
 		{
 			return (238f + (float)Math.Max(cardOffset, copiesAnimation) * 180f + (float)bounceLevel * ((float)GetTotalWidth() + 120f * (float)lyricsPanelProgress + 208f * (float)layoutProgress + GetPanelWidth() * (float)this.fadeProgress - 238f)) * (1f - (float)cardAnimation) + 119f * (float)cardAnimation;
 		}
@@ -571,7 +571,7 @@ namespace App
 				}
 				else
 				{
-					float width = this.GetBodyHeight();
+					float width = this.GetBodyWidth();
 					float height = (bounceLevel < 0.0) ? (34f + (float)bounceLevel * 70f) : (34f + (float)Math.Pow(Math.Max(0.0, bounceLevel), 1.12) * (float)(GetCurrentHeight() - 34));
 					height += (float)Math.Max(cardOffset, copiesAnimation) * (float)((this.activeCall != null && !string.IsNullOrEmpty(this.activeCall.CallId)) ? 96 : 64) + (float)Math.Max(0.0, bounceLevel) * 108f * (float)translatorProgress;
 					height = height * (1f - (float)cardAnimation) + 24f * (float)cardAnimation;
@@ -912,7 +912,7 @@ namespace App
 						bool flag4 = key == StringTable.CachedString202();
 						if (flag4)
 						{
-							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StartFocusSession), MainForm.BlendColor(color, Color.White, (float)cardAnimation), this.isStowed ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
+							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StowWithHint), MainForm.BlendColor(color, Color.White, (float)cardAnimation), this.isStowed ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
 						}
 						else
 						{
@@ -933,21 +933,21 @@ namespace App
 									bool flag7 = key == StringTable.CachedString211();
 									if (flag7)
 									{
-										this.DrawButton(g, key, StringTable.CachedString211(), bounds, new Action(this.ToggleDrawer), this.isPanelOpen ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString212(), StringTable.CachedString213()));
+										this.DrawButton(g, key, StringTable.CachedString211(), bounds, new Action(this.ToggleObsPanel), this.isObsPanelOpen ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString212(), StringTable.CachedString213()));
 									}
 									else
 									{
 										bool flag8 = key == StringTable.CachedString214();
 										if (flag8)
 										{
-											this.DrawButton(g, key, StringTable.CachedString214(), bounds, new Action(this.RefreshAsync2), color, this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
+											this.DrawButton(g, key, StringTable.CachedString214(), bounds, new Action(this.CaptureScreen), color, this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
 										}
 										else
 										{
 											bool flag9 = key == StringTable.CachedString217();
 											if (flag9)
 											{
-												this.DrawButton(g, key, StringTable.CachedString131(), bounds, new Action(this.RefreshRecognitionAsync), this.drawerOpen ? this.accentColor2 : color, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
+												this.DrawButton(g, key, StringTable.CachedString131(), bounds, new Action(this.ToggleListening), this.drawerOpen ? this.accentColor2 : color, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
 											}
 											else
 											{
@@ -965,7 +965,7 @@ namespace App
 													bool flag11 = key == StringTable.CachedString98();
 													if (flag11)
 													{
-														this.DrawButton(g, key, StringTable.CachedString98(), bounds, new Action(this.RunStartupAsync), this.showTranslation ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
+														this.DrawButton(g, key, StringTable.CachedString98(), bounds, new Action(this.StartTranslation), this.showTranslation ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
 													}
 												}
 											}
@@ -993,7 +993,7 @@ namespace App
 			}
 			totalWidth -= 7f;
 			float x = width / 2f - totalWidth / 2f;
-			this.DrawIconButton(g, StringTable.CachedString197(), new RectangleF(18f, 83f, 22f, 22f), new Action(this.PreviousTrack));
+			this.DrawIconButton(g, StringTable.CachedString197(), new RectangleF(18f, 83f, 22f, 22f), new Action(this.PreviousPage));
 			for (int j = 0; j < 5; j++)
 			{
 				int mode = MainForm.modeOrder[j];
@@ -1005,7 +1005,7 @@ namespace App
 				}));
 				x += segmentWidth + 7f;
 			}
-			this.DrawIconButton(g, StringTable.CachedString232(), new RectangleF(width - 40f, 83f, 22f, 22f), new Action(this.NextTrack));
+			this.DrawIconButton(g, StringTable.CachedString232(), new RectangleF(width - 40f, 83f, 22f, 22f), new Action(this.NextPage));
 		}
 	}
 }

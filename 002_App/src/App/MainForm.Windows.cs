@@ -36,7 +36,7 @@ public partial class MainForm : Form {
         }
         if (historyStore.Entries.Count == 0) {
             TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString158(), StringTable.CachedString159()), 51f, 73f, half - 65f, 37f, 9f, this.GetMutedColor(), false, false, true, false);
-            this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString160(), StringTable.CachedString161()), new RectangleF(51f, 119f, half - 68f, 28f), RefreshAsync2, true, interactive);
+            this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString160(), StringTable.CachedString161()), new RectangleF(51f, 119f, half - 68f, 28f), CaptureScreen, true, interactive);
         } else {
             // History is re-clamped on every draw because entries can be removed between frames.
             historyIndex = Math.Min(historyIndex, Math.Max(0, historyStore.Entries.Count - 3));
@@ -120,7 +120,7 @@ public partial class MainForm : Form {
     private void DrawTray(Graphics g, float width) {
         RectangleF bounds = ToolbarLayout.MinusButtonBounds(width);
         this.DrawHoverIcon(g, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), bounds, new RectangleF(bounds.X + 3, 9f, 16f, 16f), this.GetBarForeColor(bounds.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
-        this.AddHitArea(bounds, RefreshMuteState);
+        this.AddHitArea(bounds, ToggleMute);
     }
     private void ResetHover() {
         pendingTargetText = StringTable.CachedString3();
@@ -196,7 +196,7 @@ public partial class MainForm : Form {
     /// Renders a still image of the bar to a file with one hover state forced on. Panels are
     /// closed, mute is cleared and the language is chosen before capture.
     /// </summary>
-    internal void ShowOverlay(string path, bool primaryLanguage, string target = "bell") {
+    internal void RenderHoverSnapshot(string path, bool primaryLanguage, string target = "bell") {
         showTranslation = false; translatorProgress = 0; drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0; AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16(); AppState.NotificationsMuted = false;
         RectangleF bounds = target == StringTable.CachedString179() ? ToolbarLayout.TimeFieldBounds(520) : target == StringTable.CachedString180() ? ToolbarLayout.ProgressBarBounds(520, Media.State.Playing ? 1 : 0) : ToolbarLayout.MinusButtonBounds(520);
         pressedPoint = new PointF(bounds.X + bounds.Width / 2f, 17f);
@@ -315,7 +315,7 @@ public partial class MainForm : Form {
             if (Program.ResumeGmail && Gmail.Linked) { Gmail.SetEnabled(AppState, true); AppState.Save(); Program.ResumeGmail = false; }
             Gmail.AddCodeReceived(new Action<Notification>(OnNotificationReceived));
             Gmail.AddCodeReceived(new Action<string>(CopyWithRetry));
-            Gmail.AddCodeReceived(new Action(RefreshView));
+            Gmail.AddCodeReceived(new Action(SaveOnGmailCode));
             Telegram = new TelegramNotifier();
             telegramNotified = AppState.TelegramLinked;
             Telegram.AddAvatarHandler(new Action<Notification>(OnNotificationReceived));
@@ -325,23 +325,23 @@ public partial class MainForm : Form {
             Twitch.AddAlertHandler(new Action<Notification>(OnNotificationReceived));
             YouTube = new VideoChannelMonitor(null);
             YouTube.AddChangeHandler(new Action<Notification>(OnNotificationReceived));
-            YouTube.AddChangeHandler(new Action(RequestRedraw));
+            YouTube.AddChangeHandler(new Action(SaveOnYouTubeChange));
             WhatsApp = new WhatsAppSession();
             whatsAppNotified = AppState.WhatsAppLinked;
             WhatsApp.AddChatImageUpdated(new Action<Notification>(OnNotificationReceived));
             WhatsApp.AddChatImageUpdated(new Action<string>(RefreshWhatsAppAvatar));
             WhatsApp.AddChatImageUpdated(new Action(UpdateWhatsAppLink));
             Discord = new NotificationWatcher();
-            Discord.RefreshRequested += new Action(InvokeSafely);
-            Discord.CatalogChanged += new Action(RefreshLayout);
+            Discord.RefreshRequested += new Action(QueueDiscordCatalogRefresh);
+            Discord.CatalogChanged += new Action(SaveOnDiscordCatalogChange);
             Discord.MessageReceived += new Action<Notification>(OnNotificationReceived);
             Kick = new KickChannelNotifier(null);
             Kick.Notified += new Action<Notification>(OnNotificationReceived);
             Voice = new VoiceListener();
             Voice.SetCommands(AppState);
             Voice.CommandReceived += new Action<VoiceCommand>(OnVoiceCommandAsync);
-            Voice.CommandRecognized += new Action(HideOverlay);
-            Voice.GoogleRequested += new Action(ShowOverlay);
+            Voice.CommandRecognized += new Action(OnVoiceCommandRecognized);
+            Voice.GoogleRequested += new Action(OnGoogleRequested);
             Audio = new AudioMeter();
             Focus = new CountdownState(AppState.FocusMinutes) { Left = AppState.TimerSeconds };
         } else {
@@ -393,7 +393,7 @@ public partial class MainForm : Form {
         if (primary == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
         // Each window has its own 120 Hz frame timer driving UpdateFrame.
         frameTimer = new NativeMethods.FrameTimer(this, UpdateFrame) { Rate = 120 };
-        commandBus = primary == null ? new KeyboardHook(this, AppState, RunIdentityUpdateAsync, !Program.Preview) : primaryWindow.commandBus;
+        commandBus = primary == null ? new KeyboardHook(this, AppState, OnKeybindAsync, !Program.Preview) : primaryWindow.commandBus;
         if (primary == null) {
             refreshTimer = new Timer { Interval = 500 };
             refreshTimer.Tick += (sender, ev) => {
@@ -404,7 +404,7 @@ public partial class MainForm : Form {
             refreshTimer.Start();
         }
         MouseDown += OnFormMouseDown;
-        MouseMove += OnFileMouseDown;
+        MouseMove += OnFormMouseMove;
         MouseUp += OnFormMouseUp;
         MouseWheel += OnFormMouseWheel;
         MouseClick += OnFormMouseClick;
@@ -506,13 +506,13 @@ public partial class MainForm : Form {
     public void SetStowed(bool stowed) {
         if (primaryWindow != this) { primaryWindow.SetStowed(stowed); return; }
         // Stowing stops recognition and translation first and closes all panels.
-        if (stowed) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm window in this.AllWindows()) { window.drawerOpen = false; window.showTranslation = false; window.isPanelOpen = false; } }
+        if (stowed) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm window in this.AllWindows()) { window.drawerOpen = false; window.showTranslation = false; window.isObsPanelOpen = false; } }
         foreach (MainForm window in this.AllWindows()) { window.isStowed = stowed; window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; window.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
         // Unstowing always clears ghost mode and saves.
         if (!stowed) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.FinishRestoreEye(); }
     }
     public void Restore() { this.SetStowed(false); if (isLocked) this.ExitGhostMode(); }
-    private void SeekAudio(float x) {
+    private void SetVolumeAt(float x) {
         // Maps the cursor x to a volume from 0 to 1 across the card, after removing DPI scaling
         // and the left offset. A card with zero width is skipped so there is no division by zero.
         if (cardBounds.Width > 0f) Audio.SetVolume((float) Math.Max(0, Math.Min(1, (x / dpiScale - this.GetLeftOffset() - cardBounds.X) / cardBounds.Width)));

@@ -130,7 +130,7 @@ namespace App
         private bool isPageScrolling;
         private DateTime nextSyncTime;
         internal RelayClient obsClient;
-        private bool isPanelOpen;
+        private bool isObsPanelOpen;
         private bool isGesturing;
         private double fadeProgress,previousSeekPosition,scrollPosition;
         private string lastTitle = "";
@@ -225,7 +225,7 @@ namespace App
         private void DrawTranslatorToggle(Graphics g, float width)
         {
             RectangleF bounds = ToolbarLayout.ClockIconBounds(width, (float)layoutScale);
-            this.DrawButton(g, StringTable.CachedString98(), StringTable.CachedString98(), bounds, RunStartupAsync, showTranslation ? Color.FromArgb(112, 183, 255) : GetBarForeColor(bounds.X + 14f),
+            this.DrawButton(g, StringTable.CachedString98(), StringTable.CachedString98(), bounds, StartTranslation, showTranslation ? Color.FromArgb(112, 183, 255) : GetBarForeColor(bounds.X + 14f),
                    this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
         }
         private void DrawTranslatorPanel(Graphics g, float width)
@@ -389,7 +389,7 @@ namespace App
             IconPainter.DrawIcon(g, StringTable.CachedString131(), new RectangleF(x + 2f, 43, 14, 14), accent, 1.7f);
             TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()), x + 22, 39, innerWidth - 39, 22, 8.5f,
                   GetForeColor(), true, false, false, true);
-            this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(width - 45f, 34, 25, 27), StopListening2, GetMutedColor(), drawerOpen);
+            this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(width - 45f, 34, 25, 27), CloseRecognitionDrawer, GetMutedColor(), drawerOpen);
             if (state.Status == StringTable.CachedString106()) {
                 float hover = (float)this.GetHoverLevel(StringTable.CachedString134(), new RectangleF(x, 68, innerWidth, 54));
                 if (hover > 0.01)
@@ -401,7 +401,7 @@ namespace App
                 // The copy target spans the title, the artist and the copy label. It is registered
                 // only while the drawer is open, so a panel that is closing cannot take clicks.
                 if (drawerOpen) this.AddHitArea(new RectangleF(x - 3, 66, innerWidth + 6, 88), CopyRecognitionTitle);
-                this.DrawIconAction(g, StringTable.CachedString135(), new RectangleF(width - 45f, 143, 25, 25), PollRecognitionAsync, accent, drawerOpen);
+                this.DrawIconAction(g, StringTable.CachedString135(), new RectangleF(width - 45f, 143, 25, 25), RestartListening, accent, drawerOpen);
             } else {
                 this.DrawWaveform(g, new RectangleF(x, 69, innerWidth, 49), accent);
                 TextPainter.DrawText(g, this.LocalizeRecognitionStatus(state.Status), x, 120, innerWidth, 31, 9f, state.Busy ? GetForeColor() : GetMutedColor(), state.Busy, true, true, false);
@@ -410,7 +410,7 @@ namespace App
                           StringTable.CachedString137() : StringTable.CachedString136(), state.Status == StringTable.CachedString107() ? StringTable.CachedString139() : StringTable.CachedString138()), x, 152, innerWidth, 16, 6.5f, GetMutedColor(), false, true, false, false);
                 } else {
                     TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString140(), StringTable.CachedString141()), x, 151, innerWidth, 18, 8f, accent, true, true, false, false);
-                    if (drawerOpen) this.AddHitArea(new RectangleF(x, 146, innerWidth, 24), PollRecognitionAsync);
+                    if (drawerOpen) this.AddHitArea(new RectangleF(x, 146, innerWidth, 24), RestartListening);
                 }
             }
             TextPainter.Alpha = previousAlpha; g.Restore(saved);
@@ -458,7 +458,7 @@ namespace App
         private void DrawRecognitionToggle(Graphics g, float width)
         {
             RectangleF bounds = GetTranslatorButtonBounds(width);
-            this.DrawButton(g, StringTable.CachedString142(), StringTable.CachedString131(), bounds, RefreshRecognitionAsync, drawerOpen ? Color.FromArgb(82, 174, 255) : GetBarForeColor(bounds.X + 14f),
+            this.DrawButton(g, StringTable.CachedString142(), StringTable.CachedString131(), bounds, ToggleListening, drawerOpen ? Color.FromArgb(82, 174, 255) : GetBarForeColor(bounds.X + 14f),
                    this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
         }
         internal void ShowRecognition(String title, string status, bool primaryLanguage) {
@@ -543,10 +543,10 @@ namespace App
                 // Wheel up moves toward index 0. The upper bound keeps the index valid when the
                 // list is empty (0) or has a single entry.
                 copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - 1), copiesIndex + (delta > 0 ? -1 : 1)));
-            } else if (PointToClient(Cursor.Position).X / dpiScale < GetBodyHeight() / 2f) {
+            } else if (PointToClient(Cursor.Position).X / dpiScale < GetBodyWidth() / 2f) {
                 // In the split layout the side under the cursor picks the list, and each list
-                // stops three entries before its end. GetBodyHeight gives the body's width (the
-                // layout uses it as the width), so the cursor's x is compared with half of it.
+                // stops three entries before its end. The cursor's x is compared with half of
+                // GetBodyWidth.
                 historyIndex = Math.Max(0, Math.Min(Math.Max(0, historyStore.Entries.Count - 3), historyIndex + (delta > 0 ? -1 : 1)));
             } else {
                 copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - 3), copiesIndex + (delta > 0 ? -1 : 1)));

@@ -381,7 +381,7 @@ public partial class MainForm : Form {
         isObsPanelOpen = !isObsPanelOpen;
         // Opening the list closes the other drawers and resets the scroll to the top.
         if(isObsPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;lastTitle=StringTable.CachedString3();previousSeekPosition=scrollPosition=0d;ResetDrag();}
-            // The frame timer rate is raised and the timer woken so the open or close animation runs smoothly.
+            // The timer rate is raised and woken so the open or close animation runs smoothly.
             frameTimer.Rate = 120;frameTimer.Wake();
     }
     /// <summary>

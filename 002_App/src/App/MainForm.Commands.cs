@@ -216,7 +216,7 @@ namespace App
 			await Weather.LoadAsync(AppState);
 		}
 
-		internal async Task<bool> ConfirmDisconnectAsync(string name, Form owner)
+		internal async Task<bool> LaunchAppAsync(string name, Form owner)
 		{
 			try
 			{

@@ -34,7 +34,7 @@ namespace App
 
     internal bool HasBlockingWindow()
     {
-      if (!isCapturing && !isClosing && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasBridgeState())
+      if (!isCapturing && !isClosing && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasHint())
         return AllWindows().Any(ShouldCaptureMouse);
       return false;
     }
@@ -133,27 +133,27 @@ namespace App
       urlOpener(ResolveProtocolPath(folder));
     }
 
-    private bool OpenSettingsWindow()
+    private bool ShowWhatsNew()
     {
       var handler = new FormClosedHandler();
       handler.Owner = this;
       if (Program.Preview || !WhatsNewHelper.ShouldShowWhatsNew(AppState)) return false;
-      if (connectionMonitor != null && !connectionMonitor.IsDisposed) return true;
-      handler.window = connectionMonitor = new OnboardingForm(AppState);
+      if (whatsNewWindow != null && !whatsNewWindow.IsDisposed) return true;
+      handler.window = whatsNewWindow = new OnboardingForm(AppState);
       handler.window.FormClosed += handler.OnFormClosed;
       handler.window.Show();
       return true;
     }
 
     internal UpdatePackage GetReleaseInfo()
-    { return primaryWindow.sessionStore != null ? primaryWindow.sessionStore.Latest : null; }
+    { return primaryWindow.updateChecker != null ? primaryWindow.updateChecker.Latest : null; }
 
     private void BuildTrayMenu(ContextMenuStrip strip)
     {
-      trayDivider = new ToolStripSeparator { Visible = false };
-      strip.Items.Add(trayDivider);
-      trayItem = strip.Items.Add(GetLocalizedText(StringTable.CachedString384(), StringTable.CachedString385()), null, OnUpdateItemClick);
-      trayItem.Visible = false;
+      updateMenuSeparator = new ToolStripSeparator { Visible = false };
+      strip.Items.Add(updateMenuSeparator);
+      updateMenuItem = strip.Items.Add(GetLocalizedText(StringTable.CachedString384(), StringTable.CachedString385()), null, OnUpdateItemClick);
+      updateMenuItem.Visible = false;
       strip.Opening += OnTrayMenuOpening;
     }
 
@@ -161,8 +161,8 @@ namespace App
     {
       if (Program.Preview || primaryWindow != this || !UpdateManager.PathsEqual(Application.ExecutablePath, UpdateManager.GetStagingRoot())) return;
       Version version = typeof(Program).Assembly.GetName().Version;
-      sessionStore = new UpdateChecker(version, CheckForUpdatesAsync, DateTime.UtcNow, null);
-      sessionStore.Updated += ApplyUpdateInfo;
+      updateChecker = new UpdateChecker(version, CheckForUpdatesAsync, DateTime.UtcNow, null);
+      updateChecker.Updated += ApplyUpdateInfo;
     }
 
     internal static bool NoneTrue(bool first, bool second, bool third)
@@ -170,26 +170,26 @@ namespace App
 
     private void NotifyIfPending()
     {
-      if (!isConnected || GetReleaseInfo() == null || isReady) return;
-      if (AppState.NotificationsMuted) { isConnected = false; return; }
+      if (!updatePending || GetReleaseInfo() == null || isUpdateDialogOpen) return;
+      if (AppState.NotificationsMuted) { updatePending = false; return; }
       bool anyBusy = AllWindows().Any(IsBarBusy);
-      bool blocked = isCapturing || isClosing || HasBridgeState() || IsActiveOwner() || (connectionMonitor != null && !connectionMonitor.IsDisposed) || Screen.AllScreens.Any(ShouldHideOnScreen);
+      bool blocked = isCapturing || isClosing || HasHint() || IsActiveOwner() || (whatsNewWindow != null && !whatsNewWindow.IsDisposed) || Screen.AllScreens.Any(ShouldHideOnScreen);
       if (!NoneTrue(AppState.NotificationsMuted, anyBusy, blocked)) return;
-      isConnected = false;
+      updatePending = false;
       OnNotificationReceived(new Notification
       {
         Kind = StringTable.CachedString386(),
         Name = GetLocalizedText(StringTable.CachedString387(), StringTable.CachedString388()),
         Body = GetLocalizedText(StringTable.CachedString384(), StringTable.CachedString385()) + StringTable.CachedString389() + new Version(GetReleaseInfo().version).ToString(3),
-        Activate = ShowLicenseDialog
+        Activate = ShowUpdateDialog
       });
     }
 
-    internal void ShowLicenseDialog()
+    internal void ShowUpdateDialog()
     {
-      if (primaryWindow != this) { primaryWindow.ShowLicenseDialog(); return; }
-      if (isReady || GetReleaseInfo() == null || isResizing) return;
-      isReady = true;
+      if (primaryWindow != this) { primaryWindow.ShowUpdateDialog(); return; }
+      if (isUpdateDialogOpen || GetReleaseInfo() == null || isResizing) return;
+      isUpdateDialogOpen = true;
       DismissNotifications(StringTable.CachedString386());
       try
       {
@@ -206,7 +206,7 @@ namespace App
         Program.LogException(new Exception(StringTable.CachedString391() + ex.GetType().Name));
         ShowNotice(GetLocalizedText(StringTable.CachedString392(), StringTable.CachedString393()));
       }
-      finally { isReady = false; }
+      finally { isUpdateDialogOpen = false; }
     }
 
     internal string GetUserId()
@@ -216,23 +216,23 @@ namespace App
       return StringTable.CachedString394();
     }
 
-    internal bool IsBridgeActive()
-    { return primaryWindow.channelState != null && primaryWindow.channelState.IsSettingsMode(); }
+    internal bool IsSettingsHintActive()
+    { return primaryWindow.hintController != null && primaryWindow.hintController.IsSettingsMode(); }
 
-    internal HintMode GetBridgeState()
-    { return primaryWindow.channelState != null ? primaryWindow.channelState.CurrentMode() : HintMode.None; }
+    internal HintMode GetHintMode()
+    { return primaryWindow.hintController != null ? primaryWindow.hintController.CurrentMode() : HintMode.None; }
 
-    internal bool HasBridgeState()
-    { return GetBridgeState() != HintMode.None; }
+    internal bool HasHint()
+    { return GetHintMode() != HintMode.None; }
 
-    internal void ForwardWheel(Point point, int delta)
-    { if (primaryWindow.channelState != null) primaryWindow.channelState.HandleClick(point, delta); }
+    internal void ForwardHintClick(Point point, int clicks)
+    { if (primaryWindow.hintController != null) primaryWindow.hintController.HandleClick(point, clicks); }
 
-    internal void PulseConnection()
+    internal void SelectConnectionsCategory()
     { if (primaryWindow.trayMenu != null && primaryWindow.trayMenu.Visible) primaryWindow.trayMenu.SelectCategory(1); }
 
-    private void ShowSettingsOrFirstRun()
-    { if (OpenSettingsWindow()) return; RunFirstRunSetup(); }
+    private void ShowWhatsNewOrFirstRun()
+    { if (ShowWhatsNew()) return; RunFirstRunSetup(); }
 
     private void RunFirstRunSetup()
     {
@@ -241,7 +241,7 @@ namespace App
       if (WindowGeometry.IsNotGuided(AppState, GetUserId()))
       {
         if (isStowed) SetStowed(false);
-        channelState = new HintController(this, HintMode.Settings);
+        hintController = new HintController(this, HintMode.Settings);
         return;
       }
       if (Program.ShowSettings) OpenSettings();
@@ -250,37 +250,37 @@ namespace App
     public void ShowSettingsPanel()
     {
       if (primaryWindow != this) { primaryWindow.ShowSettingsPanel(); return; }
-      if (channelState != null) channelState.Dispose();
+      if (hintController != null) hintController.Dispose();
       if (trayMenu != null) trayMenu.Hide();
       SetStowed(true);
       Restore();
-      channelState = new HintController(this, HintMode.Settings);
+      hintController = new HintController(this, HintMode.Settings);
     }
 
     public void ShowRestorePanel()
     {
       if (primaryWindow != this) { primaryWindow.ShowRestorePanel(); return; }
-      if (channelState != null) channelState.Dispose();
+      if (hintController != null) hintController.Dispose();
       if (trayMenu != null) trayMenu.Hide();
       SetStowed(true);
-      channelState = new HintController(this, HintMode.RestoreEye);
+      hintController = new HintController(this, HintMode.RestoreEye);
     }
 
-    internal bool TryToggleBridge()
+    internal bool TryCompleteHint()
     {
-      if (primaryWindow.channelState == null || primaryWindow.channelState.CurrentMode() == HintMode.None) return false;
-      primaryWindow.channelState.Complete();
+      if (primaryWindow.hintController == null || primaryWindow.hintController.CurrentMode() == HintMode.None) return false;
+      primaryWindow.hintController.Complete();
       return true;
     }
 
-    internal void ResetBridge()
-    { if (primaryWindow.channelState != null) primaryWindow.channelState.BeginConnects(); }
+    internal void BeginConnectsHint()
+    { if (primaryWindow.hintController != null) primaryWindow.hintController.BeginConnects(); }
 
-    internal void ResumeBridge()
-    { if (primaryWindow.channelState != null) primaryWindow.channelState.FinishConnects(); }
+    internal void FinishConnectsHint()
+    { if (primaryWindow.hintController != null) primaryWindow.hintController.FinishConnects(); }
 
-    internal void ReconnectBridge()
-    { if (primaryWindow.channelState != null && primaryWindow.channelState.CurrentMode() == HintMode.Connects) primaryWindow.channelState.Complete(); }
+    internal void CompleteConnectsHint()
+    { if (primaryWindow.hintController != null && primaryWindow.hintController.CurrentMode() == HintMode.Connects) primaryWindow.hintController.Complete(); }
 
     private void ShowRestorePanelUnlessPreview()
     { if (!Program.Preview) ShowRestorePanelIfAllowed(); }
@@ -288,8 +288,8 @@ namespace App
     internal void ShowRestorePanelIfAllowed()
     {
       if (!WindowGeometry.IsNotEyeHinted(AppState, GetUserId())) return;
-      if (channelState != null) channelState.Dispose();
-      channelState = new HintController(this, HintMode.RestoreEye);
+      if (hintController != null) hintController.Dispose();
+      hintController = new HintController(this, HintMode.RestoreEye);
     }
 
     internal Rectangle GetPanelBounds(HintMode mode)
@@ -381,7 +381,7 @@ namespace App
 
     private void HandleMouseDown(MouseEventArgs e)
     {
-      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasBridgeState() || IsActiveOwner() || isStowed || isCardPressed || isScrubbing || isDragging || isSnapping) return;
+      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasHint() || IsActiveOwner() || isStowed || isCardPressed || isScrubbing || isDragging || isSnapping) return;
       PointF point = new PointF(e.X / dpiScale, e.Y / dpiScale);
       if (!IsInteractivePoint(point)) return;
       isSwipePending = true;
@@ -562,7 +562,7 @@ namespace App
       {
         WhatsNewHelper.MarkWhatsNewSeen(Owner.AppState);
         Owner.SaveSettings();
-        if (Owner.connectionMonitor == window) Owner.connectionMonitor = null;
+        if (Owner.whatsNewWindow == window) Owner.whatsNewWindow = null;
       }
     }
 

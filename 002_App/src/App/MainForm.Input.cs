@@ -132,7 +132,7 @@ namespace App
 
         private void OnFormMouseDown(object sender, MouseEventArgs e)
         {
-            if (HasBridgeState() || isStowed || IsActiveOwner() || isCapturing)
+            if (HasHint() || isStowed || IsActiveOwner() || isCapturing)
             {
                 return;
             }
@@ -199,7 +199,7 @@ namespace App
 
         private void OnFormMouseWheel(object sender, MouseEventArgs e)
         {
-            if (HasBridgeState() || IsActiveOwner())
+            if (HasHint() || IsActiveOwner())
             {
                 return;
             }
@@ -239,7 +239,7 @@ namespace App
                     return;
                 }
             }
-            if (HasBridgeState() || IsActiveOwner())
+            if (HasHint() || IsActiveOwner())
             {
                 return;
             }
@@ -279,7 +279,7 @@ namespace App
 
         private void OnFormDoubleClick(object sender, MouseEventArgs e)
         {
-            if (HasBridgeState() || IsActiveOwner())
+            if (HasHint() || IsActiveOwner())
             {
                 return;
             }
@@ -317,7 +317,7 @@ namespace App
 
         private void OnFormDragEnter(object sender, DragEventArgs e)
         {
-            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasHint() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 // Link is used when the drag source allows it, and Copy otherwise. Dropped paths
                 // are only stored as references, never copied.
@@ -330,7 +330,7 @@ namespace App
 
         private void OnFormDragOver(object sender, DragEventArgs e)
         {
-            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasHint() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 e.Effect = (e.AllowedEffect & DragDropEffects.Link) != 0 ? DragDropEffects.Link : DragDropEffects.Copy;
                 // The time of the last drag activity is recorded on every DragOver, on DragLeave
@@ -350,7 +350,7 @@ namespace App
             // The animation flag is cleared before the guards, so a rejected drop still ends the
             // drag visuals.
             isAnimating = false;
-            if (HasBridgeState() || Locked)
+            if (HasHint() || Locked)
             {
                 return;
             }
@@ -664,7 +664,7 @@ namespace App
 
         private void OnUpdateItemClick(object sender, EventArgs e)
         {
-            ShowLicenseDialog();
+            ShowUpdateDialog();
         }
 
         private void OnTrayMenuOpening(object sender, CancelEventArgs e)
@@ -672,11 +672,11 @@ namespace App
             // GetReleaseInfo is evaluated again when the label is built. The version is shown with
             // three parts, for example 2.4.1.
             bool available = GetReleaseInfo() != null;
-            trayItem.Visible = trayDivider.Visible = available;
+            updateMenuItem.Visible = updateMenuSeparator.Visible = available;
             if (available)
             {
                 // A version string that Version cannot parse makes the constructor throw here.
-                trayItem.Text = GetLocalizedText("🛠 Bileşenler ve GitHub sürüm kontrolü", "🛠 Components and GitHub version check") + " | " + new Version(GetReleaseInfo().version).ToString(3);
+                updateMenuItem.Text = GetLocalizedText("🛠 Bileşenler ve GitHub sürüm kontrolü", "🛠 Components and GitHub version check") + " | " + new Version(GetReleaseInfo().version).ToString(3);
             }
         }
 
@@ -692,10 +692,10 @@ namespace App
             {
                 return;
             }
-            isConnected = !AppState.NotificationsMuted;
-            if (trayItem != null)
+            updatePending = !AppState.NotificationsMuted;
+            if (updateMenuItem != null)
             {
-                trayItem.Visible = trayDivider.Visible = true;
+                updateMenuItem.Visible = updateMenuSeparator.Visible = true;
             }
             if (trayMenu != null && !trayMenu.IsDisposed)
             {
@@ -1082,7 +1082,7 @@ namespace App
                     owner.RefreshScreens();
                     if (!Program.Preview)
                     {
-                        owner.ShowSettingsOrFirstRun();
+                        owner.ShowWhatsNewOrFirstRun();
                     }
                     else if (Program.ShowSettings)
                     {
@@ -1111,8 +1111,8 @@ namespace App
 
             public void OnOpening(object sender, CancelEventArgs e)
             {
-                // The menu is not shown at all while the bridge state is active.
-                if (load.owner.HasBridgeState())
+                // The menu is not shown at all while a hint is active.
+                if (load.owner.HasHint())
                 {
                     e.Cancel = true;
                     return;

@@ -50,15 +50,15 @@ namespace App
 				if (flag6)
 				{
 					this.obsClient.Dispose();
-					bool flag7 = this.sessionStore != null;
+					bool flag7 = this.updateChecker != null;
 					if (flag7)
 					{
-						this.sessionStore.Dispose();
+						this.updateChecker.Dispose();
 					}
-					bool flag8 = this.channelState != null;
+					bool flag8 = this.hintController != null;
 					if (flag8)
 					{
-						this.channelState.Dispose();
+						this.hintController.Dispose();
 					}
 					bool flag9 = this.refreshTimer != null;
 					if (flag9)
@@ -203,7 +203,7 @@ namespace App
 							bool flag5 = this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.IsActive(DateTime.UtcNow);
 							if (flag5)
 							{
-								bool flag6 = !this.IsActiveOwner() && !this.HasBridgeState() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart;
+								bool flag6 = !this.IsActiveOwner() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart;
 								if (flag6)
 								{
 									bool flag7 = this.hoverUntil == DateTime.MaxValue;
@@ -241,7 +241,7 @@ namespace App
 						{
 							this.hoverEnd = DateTime.UtcNow;
 						}
-						bool flag12 = !this.IsActiveOwner() && this.IsBridgeActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35;
+						bool flag12 = !this.IsActiveOwner() && this.IsSettingsHintActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35;
 						if (flag12)
 						{
 							this.isDragActive = true;
@@ -379,10 +379,10 @@ namespace App
 					if (flag22)
 					{
 						this.lastFrameTime = DateTime.UtcNow.AddMilliseconds(200.0);
-						bool flag23 = this.HasBridgeState();
+						bool flag23 = this.HasHint();
 						if (flag23)
 						{
-							this.primaryWindow.channelState.RefreshOverlays();
+							this.primaryWindow.hintController.RefreshOverlays();
 						}
 						else
 						{

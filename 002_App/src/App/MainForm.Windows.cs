@@ -440,9 +440,9 @@ public partial class MainForm : Form {
     }
     private void OnDisplaySettingsChanged(object sender, EventArgs e) { if (!IsDisposed) BeginInvoke(new Action(ResetStatus)); }
     private void HandleClose() { this.SyncWindowState(true);
-        // When bridge state exists, the close is handed to channelState and no window is forced
+        // When a hint exists, the close is handed to hintController and no window is forced
         // topmost.
-        if (HasBridgeState()) { primaryWindow.channelState.RefreshOverlays(); return; } foreach (MainForm window in this.AllWindows()) { NativeMethods.ForceTopmost(window); if (window.previewForm != null) NativeMethods.ForceTopmost(window.previewForm); } if (primaryWindow.channelState != null) primaryWindow.channelState.RefreshOverlays(); }
+        if (HasHint()) { primaryWindow.hintController.RefreshOverlays(); return; } foreach (MainForm window in this.AllWindows()) { NativeMethods.ForceTopmost(window); if (window.previewForm != null) NativeMethods.ForceTopmost(window.previewForm); } if (primaryWindow.hintController != null) primaryWindow.hintController.RefreshOverlays(); }
     public void SaveSettings() {
         try { AppState.Save(); } catch (Exception ex) { Program.LogException(ex); this.ShowNotice(this.GetLocalizedText(StringTable.CachedString188(), StringTable.CachedString189())); }
     }
@@ -479,7 +479,7 @@ public partial class MainForm : Form {
         foreach (MainForm window in this.AllWindows()) { window.isDragActive = false; window.animationStart = DateTime.UtcNow.AddMilliseconds(750); }
         if (trayMenu == null || trayMenu.IsDisposed) trayMenu = new LiveMonitor.OverlayForm(this);
         trayMenu.ShowAtCursor();
-        ResetBridge();
+        BeginConnectsHint();
         if (Program.OpenConnections) { trayMenu.SelectCategory(1); Program.OpenConnections = false; }
     }
     /// <summary>
@@ -509,7 +509,7 @@ public partial class MainForm : Form {
         if (stowed) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm window in this.AllWindows()) { window.drawerOpen = false; window.showTranslation = false; window.isObsPanelOpen = false; } }
         foreach (MainForm window in this.AllWindows()) { window.isStowed = stowed; window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; window.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
         // Unstowing always clears ghost mode and saves.
-        if (!stowed) { AppState.Ghost = false; this.SaveSettings(); if (channelState != null) channelState.FinishRestoreEye(); }
+        if (!stowed) { AppState.Ghost = false; this.SaveSettings(); if (hintController != null) hintController.FinishRestoreEye(); }
     }
     public void Restore() { this.SetStowed(false); if (isLocked) this.ExitGhostMode(); }
     private void SetVolumeAt(float x) {
@@ -521,8 +521,8 @@ public partial class MainForm : Form {
         if (primaryWindow != this) { primaryWindow.CloseAll(); return; }
         // The primary is marked as resizing before the secondaries close, then closes last.
         isResizing = true;
-        if (connectionMonitor != null) connectionMonitor.Close();
-        if (channelState != null) channelState.Dispose();
+        if (whatsNewWindow != null) whatsNewWindow.Close();
+        if (hintController != null) hintController.Dispose();
         if (trayMenu != null) trayMenu.Dispose();
         foreach (MainForm window in openWindows.ToArray()) { window.isResizing = true; window.Close(); }
         openWindows.Clear();

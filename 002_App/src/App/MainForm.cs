@@ -156,12 +156,12 @@ namespace App
         private bool isMuted,isPlaying;
         private DateTime lastSeekTime;
         internal Action<String> urlOpener;
-        private OnboardingForm connectionMonitor;
-        private UpdateChecker sessionStore;
-        private bool isConnected,isReady;
-        private ToolStripItem trayItem;
-        private ToolStripSeparator trayDivider;
-        private HintController channelState;
+        private OnboardingForm whatsNewWindow;
+        private UpdateChecker updateChecker;
+        private bool updatePending,isUpdateDialogOpen;
+        private ToolStripItem updateMenuItem;
+        private ToolStripSeparator updateMenuSeparator;
+        private HintController hintController;
         private readonly List<RectangleF> blockedRegions = new List<RectangleF>();
         private bool isHitTesting,isSwipePending;
         private bool isSwiping,isSnapping;

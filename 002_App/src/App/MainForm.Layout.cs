@@ -268,9 +268,9 @@ namespace App
 			if (!(width < 70f))
 			{
 				float y = Math.Max(8f, Math.Min(accentWidth - 38f, pendingBounds.Y));
-				RectangleF rectangleF = new RectangleF(sidebarInset + 6f, y, width, 27f);
-				TextPainter.FillRoundedRect(g, rectangleF, Color.FromArgb(247, 29, 38, 53), 8f);
-				TextPainter.DrawText(g, pendingStatusText, rectangleF.X + 4f, rectangleF.Y, rectangleF.Width - 8f, rectangleF.Height, 8.5f, IconPainter.White, true, true, false, false);
+				RectangleF box = new RectangleF(sidebarInset + 6f, y, width, 27f);
+				TextPainter.FillRoundedRect(g, box, Color.FromArgb(247, 29, 38, 53), 8f);
+				TextPainter.DrawText(g, pendingStatusText, box.X + 4f, box.Y, box.Width - 8f, box.Height, 8.5f, IconPainter.White, true, true, false, false);
 			}
 		}
 
@@ -294,8 +294,8 @@ namespace App
 
 		private void DrawHeader(Graphics g, string title)
 		{
-			RectangleF rectangleF = GetContentBounds();
-			TextPainter.DrawText(g, title, rectangleF.X, rectangleF.Y - 14f, rectangleF.Width, 29f, 13f, this.GetForeColor(), true, false, false, true);
+			RectangleF content = GetContentBounds();
+			TextPainter.DrawText(g, title, content.X, content.Y - 14f, content.Width, 29f, 13f, this.GetForeColor(), true, false, false, true);
 		}
 
 		/// <summary>
@@ -399,22 +399,22 @@ namespace App
 
 		private void DrawNowPlayingPage(Graphics g)
 		{
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			MediaTrack state = Media.State;
 			// Album art is 62% of the width, limited by the height left after about 294 units of
 			// controls below it, and clamped to 50..140.
-			float artSize = Math.Max(50f, Math.Min(140f, Math.Min(rectangleF.Width * 0.62f, rectangleF.Height - 294f)));
-			float top = rectangleF.Top + 6f;
-			RectangleF rect = new RectangleF(rectangleF.X + (rectangleF.Width - artSize) / 2f, top, artSize, artSize);
+			float artSize = Math.Max(50f, Math.Min(140f, Math.Min(content.Width * 0.62f, content.Height - 294f)));
+			float top = content.Top + 6f;
+			RectangleF rect = new RectangleF(content.X + (content.Width - artSize) / 2f, top, artSize, artSize);
 			TextPainter.FillRoundedRect(g, rect, this.GetCardColor(), 16f);
 			this.DrawAlbumArt(g, rect, 16f);
 			float y = rect.Bottom + 13f;
-			TextPainter.DrawText(g, (state.Title.Length == 0) ? this.GetLocalizedText(StringTable.CachedString258(), StringTable.CachedString259()) : state.Title, rectangleF.X, y, rectangleF.Width, 43f, 15f, this.GetForeColor(), true, true, true, true);
-			TextPainter.DrawText(g, state.Artist, rectangleF.X, y + 44f, rectangleF.Width, 27f, 10f, this.GetMutedColor(), false, true, false, false);
+			TextPainter.DrawText(g, (state.Title.Length == 0) ? this.GetLocalizedText(StringTable.CachedString258(), StringTable.CachedString259()) : state.Title, content.X, y, content.Width, 43f, 15f, this.GetForeColor(), true, true, true, true);
+			TextPainter.DrawText(g, state.Artist, content.X, y + 44f, content.Width, 27f, 10f, this.GetMutedColor(), false, true, false, false);
 			y += 82f;
 			if (state.Title.Length == 0)
 			{
-				this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new RectangleF(rectangleF.X, y, rectangleF.Width, 34f), new Action(OpenMediaAppAgain), false, true);
+				this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new RectangleF(content.X, y, content.Width, 34f), new Action(OpenMediaAppAgain), false, true);
 				// With no track, the seek and volume areas are emptied, so drags there hit
 				// nothing.
 				headerBounds = (cardBounds = RectangleF.Empty);
@@ -422,34 +422,34 @@ namespace App
 			}
 			Color color = ColorExtractor.Lighten(accentColor2);
 			double position = GetScrollPosition();
-			headerBounds = new RectangleF(rectangleF.X, y, rectangleF.Width, 17f);
-			TextPainter.FillRoundedRect(g, new RectangleF(rectangleF.X, y + 7f, rectangleF.Width, 3f), IconPainter.Line, 1.5f);
+			headerBounds = new RectangleF(content.X, y, content.Width, 17f);
+			TextPainter.FillRoundedRect(g, new RectangleF(content.X, y + 7f, content.Width, 3f), IconPainter.Line, 1.5f);
 			// Progress is clamped to 0..1, and a zero or unknown duration shows an empty bar
 			// instead of dividing by zero.
 			float fraction = (float)Math.Max(0.0, Math.Min(1.0, (state.Duration > 0.0) ? (position / state.Duration) : 0.0));
-			TextPainter.FillRoundedRect(g, new RectangleF(rectangleF.X, y + 7f, Math.Max(1f, rectangleF.Width * fraction), 3f), color, 1.5f);
-			TextPainter.DrawText(g, FormatDuration(position), rectangleF.X, y + 14f, 60f, 22f, 7.5f, this.GetMutedColor(), false, false, false, false);
-			TextPainter.DrawText(g, (state.Duration > 0.0) ? (StringTable.CachedString150() + FormatDuration(state.Duration - position)) : StringTable.CachedString3(), rectangleF.Right - 60f, y + 14f, 60f, 22f, 7.5f, this.GetMutedColor(), false, true, false, false);
+			TextPainter.FillRoundedRect(g, new RectangleF(content.X, y + 7f, Math.Max(1f, content.Width * fraction), 3f), color, 1.5f);
+			TextPainter.DrawText(g, FormatDuration(position), content.X, y + 14f, 60f, 22f, 7.5f, this.GetMutedColor(), false, false, false, false);
+			TextPainter.DrawText(g, (state.Duration > 0.0) ? (StringTable.CachedString150() + FormatDuration(state.Duration - position)) : StringTable.CachedString3(), content.Right - 60f, y + 14f, 60f, 22f, 7.5f, this.GetMutedColor(), false, true, false, false);
 			y += 43f;
-			this.DrawModeIcon(g, new RectangleF(rectangleF.X + rectangleF.Width / 2f - 61f, y, 28f, 34f), -1, true);
-			this.DrawPulse(g, new RectangleF(rectangleF.X + rectangleF.Width / 2f - 21f, y, 42f, 34f), color, true);
-			this.DrawModeIcon(g, new RectangleF(rectangleF.X + rectangleF.Width / 2f + 33f, y, 28f, 34f), 1, true);
+			this.DrawModeIcon(g, new RectangleF(content.X + content.Width / 2f - 61f, y, 28f, 34f), -1, true);
+			this.DrawPulse(g, new RectangleF(content.X + content.Width / 2f - 21f, y, 42f, 34f), color, true);
+			this.DrawModeIcon(g, new RectangleF(content.X + content.Width / 2f + 33f, y, 28f, 34f), 1, true);
 			y += 48f;
-			IconPainter.DrawIcon(g, StringTable.CachedString266(), new RectangleF(rectangleF.X, y + 4f, 15f, 15f), this.GetForeColor(), 1.7f);
-			cardBounds = new RectangleF(rectangleF.X + 26f, y, rectangleF.Width - 62f, 23f);
+			IconPainter.DrawIcon(g, StringTable.CachedString266(), new RectangleF(content.X, y + 4f, 15f, 15f), this.GetForeColor(), 1.7f);
+			cardBounds = new RectangleF(content.X + 26f, y, content.Width - 62f, 23f);
 			TextPainter.FillRoundedRect(g, new RectangleF(cardBounds.X, y + 11f, cardBounds.Width, 3f), IconPainter.Line, 1.5f);
 			TextPainter.FillRoundedRect(g, new RectangleF(cardBounds.X, y + 11f, Math.Max(1f, cardBounds.Width * Audio.Volume), 3f), color, 1.5f);
 			using (SolidBrush brush = new SolidBrush(color))
 			{
 				g.FillEllipse(brush, cardBounds.X + cardBounds.Width * Audio.Volume - 3f, y + 9f, 7f, 7f);
 			}
-			this.DrawIconAction(g, StringTable.CachedString268(), new RectangleF(rectangleF.Right - 28f, y - 2f, 28f, 28f), new Action(this.ToggleLyrics), isAccentLocked ? color : this.GetForeColor(), true);
+			this.DrawIconAction(g, StringTable.CachedString268(), new RectangleF(content.Right - 28f, y - 2f, 28f, 28f), new Action(this.ToggleLyrics), isAccentLocked ? color : this.GetForeColor(), true);
 			y += 39f;
 			// Lyrics appear only when locked on and at least 78 units of height remain, and they
 			// never take more than 117.
-			if (isAccentLocked && rectangleF.Bottom - y >= 78f)
+			if (isAccentLocked && content.Bottom - y >= 78f)
 			{
-				this.DrawLyrics(g, new RectangleF(rectangleF.X, y, rectangleF.Width, Math.Min(117f, rectangleF.Bottom - y)), true);
+				this.DrawLyrics(g, new RectangleF(content.X, y, content.Width, Math.Min(117f, content.Bottom - y)), true);
 			}
 		}
 
@@ -457,11 +457,11 @@ namespace App
 		{
 			PageIndexUpdater updater = new PageIndexUpdater();
 			updater.Owner = this;
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString367(), StringTable.CachedString368()));
 			// Rows per page are each 52 units after about 80 units of header and buttons, with at
 			// least one row. For example, a height of 300 gives 4 rows.
-			updater.count = Math.Max(1, (int)((rectangleF.Height - 80f) / 52f));
+			updater.count = Math.Max(1, (int)((content.Height - 80f) / 52f));
 			// The page index is pulled back when files are removed. For example, 9 files at 4 rows
 			// allows pages 0..2, and an empty list gives page 0.
 			filePageIndex = Math.Min(filePageIndex, Math.Max(0, (AppState.Files.Count - 1) / updater.count));
@@ -470,7 +470,7 @@ namespace App
 				FileRemover remover = new FileRemover();
 				remover.Updater = updater;
 				remover.file = AppState.Files[filePageIndex * updater.count + i];
-				RectangleF rect = new RectangleF(rectangleF.X, rectangleF.Y + 25f + (float)i * 52f, rectangleF.Width, 44f);
+				RectangleF rect = new RectangleF(content.X, content.Y + 25f + (float)i * 52f, content.Width, 44f);
 				TextPainter.FillRoundedRect(g, rect, this.GetCardColor(), 9f);
 				Icon icon = this.LoadFileIcon(remover.file);
 				if (icon != null)
@@ -480,26 +480,26 @@ namespace App
 				TextPainter.DrawText(g, Path.GetFileName(remover.file.TrimEnd('\\')), rect.X + 41f, rect.Y, rect.Width - 70f, rect.Height, 9f, this.GetForeColor(), false, false, false, true);
 				this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(rect.Right - 27f, rect.Y + 8f, 25f, 27f), new Action(remover.Remove), this.GetMutedColor(), true);
 			}
-			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString241(), StringTable.CachedString242()), new RectangleF(rectangleF.X, rectangleF.Bottom - 32f, rectangleF.Width - 62f, 30f), new Action(ShowFilePicker), false, true);
-			this.DrawTextButton(g, StringTable.CachedString247(), new RectangleF(rectangleF.Right - 56f, rectangleF.Bottom - 32f, 25f, 30f), new Action(PageUpAgain), false, true);
-			this.DrawTextButton(g, StringTable.CachedString248(), new RectangleF(rectangleF.Right - 27f, rectangleF.Bottom - 32f, 25f, 30f), new Action(updater.Apply), false, true);
+			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString241(), StringTable.CachedString242()), new RectangleF(content.X, content.Bottom - 32f, content.Width - 62f, 30f), new Action(ShowFilePicker), false, true);
+			this.DrawTextButton(g, StringTable.CachedString247(), new RectangleF(content.Right - 56f, content.Bottom - 32f, 25f, 30f), new Action(PageUpAgain), false, true);
+			this.DrawTextButton(g, StringTable.CachedString248(), new RectangleF(content.Right - 27f, content.Bottom - 32f, 25f, 30f), new Action(updater.Apply), false, true);
 			if (AppState.Files.Count == 0)
 			{
-				TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString369(), StringTable.CachedString370()), rectangleF.X, rectangleF.Y + 40f, rectangleF.Width, 65f, 12f, this.GetMutedColor(), false, true, true, true);
+				TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString369(), StringTable.CachedString370()), content.X, content.Y + 40f, content.Width, 65f, 12f, this.GetMutedColor(), false, true, true, true);
 			}
 		}
 
 		private string GetFileAt(Point point)
 		{
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			float x = (float)point.X / dpiScale;
 			float y = (float)point.Y / dpiScale;
-			int rows = Math.Max(1, (int)((rectangleF.Height - 80f) / 52f));
-			int row = (int)((y - rectangleF.Y - 25f) / 52f);
+			int rows = Math.Max(1, (int)((content.Height - 80f) / 52f));
+			int row = (int)((y - content.Y - 25f) / 52f);
 			// This mirrors the row layout in DrawFilesPage. A row is 44 high, starting 25 below
 			// the top, and the 27 units on the right, holding the remove button, never count as
 			// the file.
-			if (row < 0 || row >= rows || !(x >= rectangleF.X) || !(x < rectangleF.Right - 27f) || !(y >= rectangleF.Y + 25f + (float)row * 52f) || !(y <= rectangleF.Y + 69f + (float)row * 52f))
+			if (row < 0 || row >= rows || !(x >= content.X) || !(x < content.Right - 27f) || !(y >= content.Y + 25f + (float)row * 52f) || !(y <= content.Y + 69f + (float)row * 52f))
 			{
 				return null;
 			}
@@ -514,9 +514,9 @@ namespace App
 
 		private void DrawRecentPage(Graphics g)
 		{
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString154(), StringTable.CachedString155()));
-			float y = rectangleF.Y + 27f;
+			float y = content.Y + 27f;
 			for (int i = 0; i < 2 && i < historyStore.Entries.Count; i++)
 			{
 				ImageCopier copier = new ImageCopier();
@@ -524,7 +524,7 @@ namespace App
 				copier.owner = this;
 				// Up to two captures are drawn side by side, with an 8-unit gap between half-width
 				// tiles.
-				RectangleF tile = new RectangleF(rectangleF.X + (float)i * (rectangleF.Width + 8f) / 2f, y, (rectangleF.Width - 8f) / 2f, 69f);
+				RectangleF tile = new RectangleF(content.X + (float)i * (content.Width + 8f) / 2f, y, (content.Width - 8f) / 2f, 69f);
 				TextPainter.FillRoundedRect(g, tile, this.GetCardColor(), 9f);
 				if (copier.entry.Thumbnail != null)
 				{
@@ -532,11 +532,11 @@ namespace App
 				}
 				this.AddHitArea(tile, new Action(copier.CopyToClipboard));
 			}
-			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(rectangleF.X, y + 77f, rectangleF.Width, 29f), new Action(OpenDataFolder), false, true);
+			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString162(), StringTable.CachedString163()), new RectangleF(content.X, y + 77f, content.Width, 29f), new Action(OpenDataFolder), false, true);
 			y += 126f;
-			TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString156(), StringTable.CachedString157()), rectangleF.X, y, rectangleF.Width, 25f, 11f, this.GetForeColor(), true, false, false, false);
+			TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString156(), StringTable.CachedString157()), content.X, y, content.Width, 25f, 11f, this.GetForeColor(), true, false, false, false);
 			y += 32f;
-			int visibleRows = Math.Max(1, (int)((rectangleF.Bottom - y) / 43f));
+			int visibleRows = Math.Max(1, (int)((content.Bottom - y) / 43f));
 			// The scroll index is clamped so the last page stays full. When every entry fits, it
 			// is 0.
 			copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - visibleRows), copiesIndex));
@@ -545,7 +545,7 @@ namespace App
 				EntryOpener opener = new EntryOpener();
 				opener.entry = Copies.Entries[j + copiesIndex];
 				opener.owner = this;
-				RectangleF rect = new RectangleF(rectangleF.X, y + (float)j * 43f, rectangleF.Width - 8f, 36f);
+				RectangleF rect = new RectangleF(content.X, y + (float)j * 43f, content.Width - 8f, 36f);
 				TextPainter.FillRoundedRect(g, rect, this.GetCardColor(), 8f);
 				TextPainter.DrawText(g, opener.entry.Label, rect.X + 9f, rect.Y, rect.Width - 18f, 36f, 9f, this.GetForeColor(), false, false, false, true);
 				this.AddHitArea(rect, new Action(opener.Open));
@@ -554,91 +554,91 @@ namespace App
 			{
 				// The thumb height is proportional to the visible share of entries, with a minimum
 				// of 17. Its position maps copiesIndex onto the free track length.
-				float height = Math.Max(17f, (rectangleF.Bottom - y) * (float)visibleRows / (float)Copies.Entries.Count);
-				TextPainter.FillRoundedRect(g, new RectangleF(rectangleF.Right - 3f, y, 3f, rectangleF.Bottom - y), IconPainter.Line, 1.5f);
-				TextPainter.FillRoundedRect(g, new RectangleF(rectangleF.Right - 3f, y + (rectangleF.Bottom - y - height) * (float)copiesIndex / (float)Math.Max(1, Copies.Entries.Count - visibleRows), 3f, height), this.GetMutedColor(), 1.5f);
+				float height = Math.Max(17f, (content.Bottom - y) * (float)visibleRows / (float)Copies.Entries.Count);
+				TextPainter.FillRoundedRect(g, new RectangleF(content.Right - 3f, y, 3f, content.Bottom - y), IconPainter.Line, 1.5f);
+				TextPainter.FillRoundedRect(g, new RectangleF(content.Right - 3f, y + (content.Bottom - y - height) * (float)copiesIndex / (float)Math.Max(1, Copies.Entries.Count - visibleRows), 3f, height), this.GetMutedColor(), 1.5f);
 			}
 		}
 
 		private void DrawWeatherPage(Graphics g)
 		{
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString371(), StringTable.CachedString372()));
-			WeatherIconRenderer.DrawWeatherIcon(g, new RectangleF(rectangleF.X + rectangleF.Width / 2f - 30f, rectangleF.Y + 24f, 60f, 60f), Weather.Code, Weather.Day, Environment.TickCount / 1000.0);
-			TextPainter.DrawText(g, Weather.Temperature, rectangleF.X, rectangleF.Y + 87f, rectangleF.Width, 60f, 30f, this.GetForeColor(), true, true, false, false);
-			TextPainter.DrawText(g, Weather.Description, rectangleF.X, rectangleF.Y + 148f, rectangleF.Width, 44f, 11f, this.GetMutedColor(), false, true, true, true);
-			float y = rectangleF.Y + 207f;
+			WeatherIconRenderer.DrawWeatherIcon(g, new RectangleF(content.X + content.Width / 2f - 30f, content.Y + 24f, 60f, 60f), Weather.Code, Weather.Day, Environment.TickCount / 1000.0);
+			TextPainter.DrawText(g, Weather.Temperature, content.X, content.Y + 87f, content.Width, 60f, 30f, this.GetForeColor(), true, true, false, false);
+			TextPainter.DrawText(g, Weather.Description, content.X, content.Y + 148f, content.Width, 44f, 11f, this.GetMutedColor(), false, true, true, true);
+			float y = content.Y + 207f;
 			// Only as many hours as fit in 49-unit rows are listed, and at least one is always
 			// listed.
-			foreach (HourForecast item in Weather.Hours.Take(Math.Max(1, (int)((rectangleF.Bottom - y) / 49f))))
+			foreach (HourForecast item in Weather.Hours.Take(Math.Max(1, (int)((content.Bottom - y) / 49f))))
 			{
-				WeatherIconRenderer.DrawWeatherIcon(g, new RectangleF(rectangleF.X + 6f, y + 5f, 28f, 28f), item.Code, item.Day, Environment.TickCount / 1000.0);
-				TextPainter.DrawText(g, item.Time.ToString(StringTable.CachedString198()), rectangleF.X + 40f, y, rectangleF.Width - 84f, 39f, 10f, this.GetMutedColor(), false, false, false, false);
-				TextPainter.DrawText(g, Math.Round(item.Temperature) + StringTable.CachedString317(), rectangleF.Right - 42f, y, 42f, 39f, 13f, this.GetForeColor(), true, true, false, false);
+				WeatherIconRenderer.DrawWeatherIcon(g, new RectangleF(content.X + 6f, y + 5f, 28f, 28f), item.Code, item.Day, Environment.TickCount / 1000.0);
+				TextPainter.DrawText(g, item.Time.ToString(StringTable.CachedString198()), content.X + 40f, y, content.Width - 84f, 39f, 10f, this.GetMutedColor(), false, false, false, false);
+				TextPainter.DrawText(g, Math.Round(item.Temperature) + StringTable.CachedString317(), content.Right - 42f, y, 42f, 39f, 13f, this.GetForeColor(), true, true, false, false);
 				y += 49f;
 			}
 		}
 
 		private void DrawFocusPage(Graphics g)
 		{
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString373(), StringTable.CachedString374()));
-			TextPainter.DrawText(g, FormatDuration(Focus.Remaining), rectangleF.X, rectangleF.Y + 45f, rectangleF.Width, 73f, 32f, this.GetForeColor(), true, true, false, false);
-			this.AddHitArea(new RectangleF(rectangleF.X, rectangleF.Y + 45f, rectangleF.Width, 73f), new Action(ShowSettingsDialog));
-			TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString375(), StringTable.CachedString376()), rectangleF.X, rectangleF.Y + 125f, rectangleF.Width, 30f, 10f, this.GetMutedColor(), false, true, false, false);
-			float half = (rectangleF.Width - 12f) / 2f;
-			this.DrawTextButton(g, StringTable.CachedString327(), new RectangleF(rectangleF.X, rectangleF.Y + 180f, half, 38f), new Action(SubtractFocusMinuteAgain), false, true);
-			this.DrawTextButton(g, StringTable.CachedString328(), new RectangleF(rectangleF.X + half + 12f, rectangleF.Y + 180f, half, 38f), new Action(AddFocusMinuteAgain), false, true);
-			this.DrawTextButton(g, Focus.End.HasValue ? this.GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : this.GetLocalizedText(StringTable.CachedString377(), StringTable.CachedString378()), new RectangleF(rectangleF.X, rectangleF.Y + 230f, rectangleF.Width, 43f), new Action(ToggleFocusTimerAgain), true, true);
-			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString335(), StringTable.CachedString336()), new RectangleF(rectangleF.X, rectangleF.Y + 286f, rectangleF.Width, 35f), new Action(ResetFocusTimerAgain), false, true);
+			TextPainter.DrawText(g, FormatDuration(Focus.Remaining), content.X, content.Y + 45f, content.Width, 73f, 32f, this.GetForeColor(), true, true, false, false);
+			this.AddHitArea(new RectangleF(content.X, content.Y + 45f, content.Width, 73f), new Action(ShowSettingsDialog));
+			TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString375(), StringTable.CachedString376()), content.X, content.Y + 125f, content.Width, 30f, 10f, this.GetMutedColor(), false, true, false, false);
+			float half = (content.Width - 12f) / 2f;
+			this.DrawTextButton(g, StringTable.CachedString327(), new RectangleF(content.X, content.Y + 180f, half, 38f), new Action(SubtractFocusMinuteAgain), false, true);
+			this.DrawTextButton(g, StringTable.CachedString328(), new RectangleF(content.X + half + 12f, content.Y + 180f, half, 38f), new Action(AddFocusMinuteAgain), false, true);
+			this.DrawTextButton(g, Focus.End.HasValue ? this.GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : this.GetLocalizedText(StringTable.CachedString377(), StringTable.CachedString378()), new RectangleF(content.X, content.Y + 230f, content.Width, 43f), new Action(ToggleFocusTimerAgain), true, true);
+			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString335(), StringTable.CachedString336()), new RectangleF(content.X, content.Y + 286f, content.Width, 35f), new Action(ResetFocusTimerAgain), false, true);
 		}
 
 		private void DrawRecognitionPage(Graphics g)
 		{
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
-			this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(rectangleF.Right - 24f, rectangleF.Top - 15f, 25f, 25f), new Action(StopListening), this.GetMutedColor(), true);
+			this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(content.Right - 24f, content.Top - 15f, 25f, 25f), new Action(StopListening), this.GetMutedColor(), true);
 			CaptureState state = Recognition.State;
 			if (state.Status == StringTable.CachedString106())
 			{
-				TextPainter.DrawText(g, state.Title, rectangleF.X, rectangleF.Y + 80f, rectangleF.Width, 100f, 21f, this.GetForeColor(), true, true, true, true);
-				TextPainter.DrawText(g, state.Artist, rectangleF.X, rectangleF.Y + 182f, rectangleF.Width, 38f, 12f, this.GetMutedColor(), false, true, false, false);
-				this.DrawTextButton(g, (DateTime.UtcNow < recognitionDeadline) ? this.GetLocalizedText(StringTable.CachedString104(), StringTable.CachedString105()) : this.GetLocalizedText(StringTable.CachedString102(), StringTable.CachedString103()), new RectangleF(rectangleF.X, rectangleF.Y + 244f, rectangleF.Width, 38f), new Action(CopyRecognitionTitle), true, true);
+				TextPainter.DrawText(g, state.Title, content.X, content.Y + 80f, content.Width, 100f, 21f, this.GetForeColor(), true, true, true, true);
+				TextPainter.DrawText(g, state.Artist, content.X, content.Y + 182f, content.Width, 38f, 12f, this.GetMutedColor(), false, true, false, false);
+				this.DrawTextButton(g, (DateTime.UtcNow < recognitionDeadline) ? this.GetLocalizedText(StringTable.CachedString104(), StringTable.CachedString105()) : this.GetLocalizedText(StringTable.CachedString102(), StringTable.CachedString103()), new RectangleF(content.X, content.Y + 244f, content.Width, 38f), new Action(CopyRecognitionTitle), true, true);
 			}
 			else
 			{
-				this.DrawWaveform(g, new RectangleF(rectangleF.X, rectangleF.Y + 100f, rectangleF.Width, 70f), Color.FromArgb(82, 174, 255));
-				TextPainter.DrawText(g, LocalizeRecognitionStatus(state.Status), rectangleF.X, rectangleF.Y + 215f, rectangleF.Width, 70f, 13f, this.GetForeColor(), true, true, true, true);
+				this.DrawWaveform(g, new RectangleF(content.X, content.Y + 100f, content.Width, 70f), Color.FromArgb(82, 174, 255));
+				TextPainter.DrawText(g, LocalizeRecognitionStatus(state.Status), content.X, content.Y + 215f, content.Width, 70f, 13f, this.GetForeColor(), true, true, true, true);
 				if (!state.Busy)
 				{
-					this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString140(), StringTable.CachedString141()), new RectangleF(rectangleF.X, rectangleF.Y + 304f, rectangleF.Width, 36f), new Action(RestartListening), false, true);
+					this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString140(), StringTable.CachedString141()), new RectangleF(content.X, content.Y + 304f, content.Width, 36f), new Action(RestartListening), false, true);
 				}
 			}
 		}
 
 		private void DrawTranslationPage(Graphics g)
 		{
-			RectangleF rectangleF = GetContentBounds();
+			RectangleF content = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
-			this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(rectangleF.Right - 24f, rectangleF.Y - 15f, 25f, 25f), new Action(CloseTranslator), this.GetMutedColor(), true);
+			this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(content.Right - 24f, content.Y - 15f, 25f, 25f), new Action(CloseTranslator), this.GetMutedColor(), true);
 			TranslationResult result = Translator.State;
 			if (result.Status != StringTable.CachedString66())
 			{
-				TextPainter.DrawText(g, this.LocalizeLanguage(result.Status), rectangleF.X, rectangleF.Y + 65f, rectangleF.Width, 150f, 13f, this.GetForeColor(), true, true, true, true);
+				TextPainter.DrawText(g, this.LocalizeLanguage(result.Status), content.X, content.Y + 65f, content.Width, 150f, 13f, this.GetForeColor(), true, true, true, true);
 				return;
 			}
-			TextPainter.DrawText(g, this.FormatTranslation(result), rectangleF.X, rectangleF.Y + 34f, rectangleF.Width, 40f, 10f, this.GetMutedColor(), true, false, true, true);
-			lyricsViewport = new RectangleF(rectangleF.X, rectangleF.Y + 91f, rectangleF.Width, rectangleF.Height - 157f);
+			TextPainter.DrawText(g, this.FormatTranslation(result), content.X, content.Y + 34f, content.Width, 40f, 10f, this.GetMutedColor(), true, false, true, true);
+			lyricsViewport = new RectangleF(content.X, content.Y + 91f, content.Width, content.Height - 157f);
 			// The text height is never below the viewport, so the maximum scroll is 0 when the
 			// translation fits.
-			float textHeight = Math.Max(lyricsViewport.Height, TextPainter.MeasureTextWrapped(g, result.Text, 13f, true, rectangleF.Width).Height + 5f);
+			float textHeight = Math.Max(lyricsViewport.Height, TextPainter.MeasureTextWrapped(g, result.Text, 13f, true, content.Width).Height + 5f);
 			lyricsMaxScroll = Math.Max(0f, textHeight - lyricsViewport.Height);
 			GraphicsState gState = g.Save();
 			g.SetClip(lyricsViewport, CombineMode.Intersect);
 			// The text is shifted up by the scroll offset and clipped to the viewport.
-			TextPainter.DrawText(g, result.Text, rectangleF.X, lyricsViewport.Y - lyricsScrollOffset, rectangleF.Width, textHeight, 13f, this.GetForeColor(), true, false, true, true);
+			TextPainter.DrawText(g, result.Text, content.X, lyricsViewport.Y - lyricsScrollOffset, content.Width, textHeight, 13f, this.GetForeColor(), true, false, true, true);
 			g.Restore(gState);
-			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString102(), StringTable.CachedString103()), new RectangleF(rectangleF.X, rectangleF.Bottom - 40f, rectangleF.Width, 35f), new Action(CopyTranslation), false, true);
+			this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString102(), StringTable.CachedString103()), new RectangleF(content.X, content.Bottom - 40f, content.Width, 35f), new Action(CopyTranslation), false, true);
 		}
 
 		/// <summary>

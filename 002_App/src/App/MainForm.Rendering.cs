@@ -16,8 +16,7 @@ namespace App
 	{
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
-			bool flag = !isResizing && e.CloseReason == CloseReason.UserClosing;
-			if (flag)
+			if (!isResizing && e.CloseReason == CloseReason.UserClosing)
 			{
 				e.Cancel = true;
 				this.isDragActive = false;
@@ -26,54 +25,44 @@ namespace App
 			{
 				this.frameTimer.Stop();
 				this.frameTimer.Dispose();
-				bool flag2 = this.previewForm != null;
-				if (flag2)
+				if (this.previewForm != null)
 				{
 					this.previewForm.Dispose();
 				}
-				bool flag3 = this.backBuffer != null;
-				if (flag3)
+				if (this.backBuffer != null)
 				{
 					this.backBuffer.Dispose();
 				}
-				bool flag4 = this.rightSlide != null;
-				if (flag4)
+				if (this.rightSlide != null)
 				{
 					this.rightSlide.Dispose();
 				}
-				bool flag5 = this.pendingResource != null;
-				if (flag5)
+				if (this.pendingResource != null)
 				{
 					this.pendingResource.Dispose();
 				}
-				bool flag6 = primaryWindow == this;
-				if (flag6)
+				if (primaryWindow == this)
 				{
 					this.obsClient.Dispose();
-					bool flag7 = this.updateChecker != null;
-					if (flag7)
+					if (this.updateChecker != null)
 					{
 						this.updateChecker.Dispose();
 					}
-					bool flag8 = this.hintController != null;
-					if (flag8)
+					if (this.hintController != null)
 					{
 						this.hintController.Dispose();
 					}
-					bool flag9 = this.refreshTimer != null;
-					if (flag9)
+					if (this.refreshTimer != null)
 					{
 						this.refreshTimer.Stop();
 						this.refreshTimer.Dispose();
 					}
-					bool flag10 = commandBus != null;
-					if (flag10)
+					if (commandBus != null)
 					{
 						commandBus.Dispose();
 					}
 					Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(this.OnDisplaySettingsChanged);
-					bool flag11 = trayIcon != null;
-					if (flag11)
+					if (trayIcon != null)
 					{
 						trayIcon.Visible = false;
 						trayIcon.Dispose();
@@ -81,8 +70,7 @@ namespace App
 					this.Media.Dispose();
 					this.Translator.Dispose();
 					this.Recognition.Dispose();
-					bool flag12 = this.notifier != null;
-					if (flag12)
+					if (this.notifier != null)
 					{
 						this.notifier.Dispose();
 					}
@@ -97,8 +85,7 @@ namespace App
 					this.Kick.Dispose();
 					this.Voice.Dispose();
 					this.Audio.Dispose();
-					bool flag13 = this.alertSound != null;
-					if (flag13)
+					if (this.alertSound != null)
 					{
 						this.alertSound.Dispose();
 					}
@@ -107,18 +94,15 @@ namespace App
 				{
 					icon.Dispose();
 				}
-				bool flag14 = this.albumArt != null;
-				if (flag14)
+				if (this.albumArt != null)
 				{
 					this.albumArt.Dispose();
 				}
-				bool flag15 = this.placeholderArt != null;
-				if (flag15)
+				if (this.placeholderArt != null)
 				{
 					this.placeholderArt.Dispose();
 				}
-				bool flag16 = activeCall != null;
-				if (flag16)
+				if (activeCall != null)
 				{
 					activeCall.Dispose();
 				}
@@ -157,9 +141,8 @@ namespace App
 
 		private static double Approach(double current, double target, double factor)
 		{
-			bool flag = Math.Abs(target - current) >= 0.001;
 			double result;
-			if (flag)
+			if (Math.Abs(target - current) >= 0.001)
 			{
 				result = current + (target - current) * factor;
 			}
@@ -187,34 +170,27 @@ namespace App
 					this.AdvanceAnimation(deltaSeconds);
 					this.UpdateMediaProgress(deltaSeconds);
 					this.StepMotion(deltaSeconds);
-					bool flag = this.activeDrawerKey == null;
-					if (flag)
+					if (this.activeDrawerKey == null)
 					{
-						bool flag2 = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.isAccentLocked ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
-						bool flag3 = !flag2;
-						if (flag3)
+						bool cursorInside = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.isAccentLocked ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
+						if (!cursorInside)
 						{
 							this.isPlaying = false;
 						}
 						bool hoverHandled = false;
-						bool flag4 = flag2 && !this.isPlaying;
-						if (flag4)
+						if (cursorInside && !this.isPlaying)
 						{
-							bool flag5 = this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.IsActive(DateTime.UtcNow);
-							if (flag5)
+							if (this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.IsActive(DateTime.UtcNow))
 							{
-								bool flag6 = !this.IsActiveOwner() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart;
-								if (flag6)
+								if (!this.IsActiveOwner() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart)
 								{
-									bool flag7 = this.hoverUntil == DateTime.MaxValue;
-									if (flag7)
+									if (this.hoverUntil == DateTime.MaxValue)
 									{
 										this.hoverUntil = DateTime.UtcNow;
 									}
 									this.lastDragEnd = DateTime.UtcNow;
 									TimeSpan t = DateTime.UtcNow - this.hoverUntil;
-									bool flag8 = t.TotalMilliseconds > (double)this.GetLayout().HoverDelay && this.cardOffset < 0.05;
-									if (flag8)
+									if (t.TotalMilliseconds > (double)this.GetLayout().HoverDelay && this.cardOffset < 0.05)
 									{
 										this.isDragActive = true;
 									}
@@ -225,32 +201,27 @@ namespace App
 						if (!hoverHandled)
 						{
 							this.hoverUntil = DateTime.MaxValue;
-							bool flag9 = !this.IsGestureActive() && !this.isAnimating && !this.isDragging && !this.isClosing && Control.MouseButtons == MouseButtons.None;
-							if (flag9)
+							if (!this.IsGestureActive() && !this.isAnimating && !this.isDragging && !this.isClosing && Control.MouseButtons == MouseButtons.None)
 							{
 								this.isDragActive = false;
 							}
 						}
-						bool flag10 = this.IsActiveOwner() || this.isStowed || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating);
-						if (flag10)
+						if (this.IsActiveOwner() || this.isStowed || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating))
 						{
 							this.isDragActive = false;
 						}
-						bool flag11 = this.isDragActive && this.bounceLevel < 0.015;
-						if (flag11)
+						if (this.isDragActive && this.bounceLevel < 0.015)
 						{
 							this.hoverEnd = DateTime.UtcNow;
 						}
-						bool flag12 = !this.IsActiveOwner() && this.IsSettingsHintActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35;
-						if (flag12)
+						if (!this.IsActiveOwner() && this.IsSettingsHintActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35)
 						{
 							this.isDragActive = true;
 						}
 						this.bounceLevel = MainForm.Spring(this.bounceLevel, this.isDragActive ? 1.0 : 0.0, ref this.hoverLevel, this.isDragActive ? 0.115 : 0.065, deltaSeconds);
 					}
 					this.cardAnimation = Easing.Damp(this.cardAnimation, this.isStowed ? 1.0 : 0.0, 16.0, deltaSeconds);
-					bool flag13 = this.Voice.State.Visible && !this.isStowed;
-					if (flag13)
+					if (this.Voice.State.Visible && !this.isStowed)
 					{
 						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 1.0, 0.18);
 					}
@@ -259,14 +230,12 @@ namespace App
 						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 0.0, 0.18);
 					}
 					this.copiesTarget = MainForm.Approach(this.copiesTarget, (double)this.Voice.Level, 0.3);
-					bool flag14 = this.activeCall != null && this.activeCall.Kind == StringTable.CachedString192() && !this.activeCall.IsActive(DateTime.UtcNow) && this.cardOffset < 0.005;
-					if (flag14)
+					if (this.activeCall != null && this.activeCall.Kind == StringTable.CachedString192() && !this.activeCall.IsActive(DateTime.UtcNow) && this.cardOffset < 0.005)
 					{
 						this.activeCall.Dispose();
 						this.activeCall = null;
 					}
-					bool flag15 = this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isStowed && !this.Voice.State.Visible;
-					if (flag15)
+					if (this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isStowed && !this.Voice.State.Visible)
 					{
 						this.cardOffset = MainForm.Approach(this.cardOffset, 1.0, 0.2);
 					}
@@ -288,8 +257,7 @@ namespace App
 					}
 					this.OnRecognitionTick();
 					this.UpdateAnimations();
-					bool flag16 = this.primaryWindow == this;
-					if (flag16)
+					if (this.primaryWindow == this)
 					{
 						this.Audio.Update(this.Media.State.Playing);
 					}
@@ -306,8 +274,7 @@ namespace App
 						StringTable.CachedString193(),
 						this.Media.State.Album
 					});
-					bool flag17 = text != this.currentArtist;
-					if (flag17)
+					if (text != this.currentArtist)
 					{
 						this.pendingQuery = this.searchQuery;
 						this.displayQuery = this.activeQuery;
@@ -317,15 +284,13 @@ namespace App
 						this.currentLineIndex = -2;
 						this.fallbackLineIndex = 0;
 						this.currentArtist = text;
-						bool flag18 = this.placeholderArt != null;
-						if (flag18)
+						if (this.placeholderArt != null)
 						{
 							this.placeholderArt.Dispose();
 						}
 						this.placeholderArt = this.albumArt;
 						this.albumArt = null;
-						bool flag19 = this.Media.State.Cover != null;
-						if (flag19)
+						if (this.Media.State.Cover != null)
 						{
 							try
 							{
@@ -346,8 +311,7 @@ namespace App
 					}
 					else
 					{
-						bool flag20 = this.albumArt == null && this.Media.State.Cover != null;
-						if (flag20)
+						if (this.albumArt == null && this.Media.State.Cover != null)
 						{
 							try
 							{
@@ -365,8 +329,7 @@ namespace App
 							}
 						}
 					}
-					bool flag21 = this.activeDrawerKey != null;
-					if (flag21)
+					if (this.activeDrawerKey != null)
 					{
 						this.avatarFade = 1.0;
 						this.accentColor2 = this.activeColor;
@@ -375,20 +338,17 @@ namespace App
 					this.Paint();
 					this.UpdateCursor();
 					this.frameTimer.Rate = ((this.isDragActive || (this.bounceLevel > 0.001 && this.bounceLevel < 0.999) || this.IsFrameStable() || this.avatarFade < 0.999 || (this.cardOffset > 0.001 && this.cardOffset < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
-					bool flag22 = DateTime.UtcNow >= this.lastFrameTime;
-					if (flag22)
+					if (DateTime.UtcNow >= this.lastFrameTime)
 					{
 						this.lastFrameTime = DateTime.UtcNow.AddMilliseconds(200.0);
-						bool flag23 = this.HasHint();
-						if (flag23)
+						if (this.HasHint())
 						{
 							this.primaryWindow.hintController.RefreshOverlays();
 						}
 						else
 						{
 							NativeMethods.ForceTopmost(this);
-							bool flag24 = this.previewForm != null;
-							if (flag24)
+							if (this.previewForm != null)
 							{
 								NativeMethods.ForceTopmost(this.previewForm);
 							}
@@ -401,8 +361,7 @@ namespace App
 					TextPainter.Outline = 0f;
 					this.frameTimer.Stop();
 					Program.LogException(ex);
-					bool flag25 = primaryWindow == this && !this.AppState.NotificationsMuted;
-					if (flag25)
+					if (primaryWindow == this && !this.AppState.NotificationsMuted)
 					{
 						this.trayIcon.ShowBalloonTip(4000, StringTable.CachedString182(), StringTable.CachedString194(), ToolTipIcon.Error);
 					}
@@ -412,17 +371,15 @@ namespace App
 
 		public static bool ContainsExpanded(Rectangle bounds, Point point, bool expanded, float scale, int width = 520, int height = 186)
 		{
-			bool flag = bounds.Width == 0;
 			bool result;
-			if (flag)
+			if (bounds.Width == 0)
 			{
 				result = false;
 			}
 			else
 			{
 				Rectangle rectangle = bounds;
-				bool flag2 = expanded;
-				if (flag2)
+				if (expanded)
 				{
 					int scaledWidth = (int)(width * scale);
 					int scaledHeight = (int)(height * scale);
@@ -444,9 +401,8 @@ namespace App
 			double cos = Math.Cos(dampedOmega * deltaSeconds);
 			double next = target + decay * (offset * cos + (velocity + damping * omega * offset) / dampedOmega * sin);
 			velocity = decay * (velocity * cos - (damping * omega * velocity + omega * omega * offset) / dampedOmega * sin);
-			bool flag = Math.Abs(next - target) < 0.0006 && Math.Abs(velocity) < 0.025;
 			double result;
-			if (flag)
+			if (Math.Abs(next - target) < 0.0006 && Math.Abs(velocity) < 0.025)
 			{
 				velocity = 0.0;
 				result = target;
@@ -561,11 +517,9 @@ namespace App
 
 		private void Paint()
 		{
-			bool flag = !this.Visible || this.IsDisposed;
-			if (!flag)
+			if (!(!this.Visible || this.IsDisposed))
 			{
-				bool flag2 = this.GetLayout().IsSideEdge();
-				if (flag2)
+				if (this.GetLayout().IsSideEdge())
 				{
 					this.RecalculateLayout();
 				}
@@ -585,26 +539,22 @@ namespace App
 					Rectangle rc = DockLayout.ComputePosition(screen.WorkingArea, new Size(pixelWidth, pixelHeight), this.GetLayout(), false);
 					int left = rc.X;
 					int top = rc.Y;
-					bool flag3 = !this.GetLayout().Floating;
-					if (flag3)
+					if (!this.GetLayout().Floating)
 					{
 						int inset = (int)(6f * this.dpiScale * cardAnimation);
-						bool flag4 = this.GetLayout().Edge == StringTable.CachedString195();
-						if (flag4)
+						if (this.GetLayout().Edge == StringTable.CachedString195())
 						{
 							top -= inset;
 						}
 						else
 						{
-							bool flag5 = this.GetLayout().Edge == StringTable.CachedString196();
-							if (flag5)
+							if (this.GetLayout().Edge == StringTable.CachedString196())
 							{
 								top += inset;
 							}
 							else
 							{
-								bool flag6 = this.GetLayout().Edge == StringTable.CachedString197();
-								if (flag6)
+								if (this.GetLayout().Edge == StringTable.CachedString197())
 								{
 									left -= inset;
 								}
@@ -615,32 +565,26 @@ namespace App
 							}
 						}
 					}
-					bool flag7 = this.activeCall != null && ServiceStyle.IsLiveKind(this.activeCall.Kind) && this.cardOffset > 0.01;
-					if (flag7)
+					if (this.activeCall != null && ServiceStyle.IsLiveKind(this.activeCall.Kind) && this.cardOffset > 0.01)
 					{
 						double totalSeconds = (DateTime.UtcNow - this.activeCall.Created).TotalSeconds;
-						bool flag8 = totalSeconds < 0.9;
-						if (flag8)
+						if (totalSeconds < 0.9)
 						{
 							top -= (int)(Math.Abs(Math.Sin(totalSeconds * 3.141592653589793 / 0.45)) * 8.0 * (double)this.dpiScale);
 						}
 					}
-					bool flag9 = this.GetLayout().Edge == StringTable.CachedString195() || this.GetLayout().Edge == StringTable.CachedString196();
-					if (flag9)
+					if (this.GetLayout().Edge == StringTable.CachedString195() || this.GetLayout().Edge == StringTable.CachedString196())
 					{
 						Rectangle workingArea = screen.WorkingArea;
 						left = Math.Max(workingArea.Left, Math.Min(screen.WorkingArea.Right - pixelWidth, left + (int)((208.0 * this.layoutProgress * Math.Max(0.0, bounceLevel) - (double)GetSlideOffset()) * (double)this.dpiScale / 2.0)));
 					}
 					this.clipBounds = new Rectangle(left, top, pixelWidth, pixelHeight);
-					bool flag10 = fadeInLevel > 0.5 && DateTime.UtcNow >= this.lastInputTime;
-					if (flag10)
+					if (fadeInLevel > 0.5 && DateTime.UtcNow >= this.lastInputTime)
 					{
 						this.lastInputTime = DateTime.UtcNow.AddMilliseconds(100.0);
-						bool flag11 = this.rightSlide == null || this.rightSlide.Width != pixelWidth;
-						if (flag11)
+						if (this.rightSlide == null || this.rightSlide.Width != pixelWidth)
 						{
-							bool flag12 = this.rightSlide != null;
-							if (flag12)
+							if (this.rightSlide != null)
 							{
 								this.rightSlide.Dispose();
 							}
@@ -649,11 +593,9 @@ namespace App
 						this.rightSlide.BlitLine(left, top + (int)(32f * this.dpiScale));
 						this.accentColor = NativeMethods.GetContrastingTextColor(this.rightSlide.GetPixelColor(pixelWidth / 2));
 					}
-					bool flag13 = this.backBuffer == null || this.backBuffer.Width != pixelWidth || this.backBuffer.Height != pixelHeight;
-					if (flag13)
+					if (this.backBuffer == null || this.backBuffer.Width != pixelWidth || this.backBuffer.Height != pixelHeight)
 					{
-						bool flag14 = this.backBuffer != null;
-						if (flag14)
+						if (this.backBuffer != null)
 						{
 							this.backBuffer.Dispose();
 						}
@@ -677,8 +619,7 @@ namespace App
 						}
 						finally
 						{
-							bool flag15 = brush != null;
-							if (flag15)
+							if (brush != null)
 							{
 								((IDisposable)brush).Dispose();
 							}
@@ -686,8 +627,7 @@ namespace App
 					}
 					finally
 					{
-						bool flag16 = graphicsPath != null;
-						if (flag16)
+						if (graphicsPath != null)
 						{
 							((IDisposable)graphicsPath).Dispose();
 						}
@@ -699,8 +639,7 @@ namespace App
 					}
 					finally
 					{
-						bool flag17 = graphicsPath2 != null;
-						if (flag17)
+						if (graphicsPath2 != null)
 						{
 							((IDisposable)graphicsPath2).Dispose();
 						}
@@ -712,8 +651,7 @@ namespace App
 					graphics.ScaleTransform(zoom, zoom);
 					this.hitScale = zoom;
 					this.LastPageDrawCount = 0;
-					bool flag18 = bounceLevel > 0.65;
-					if (flag18)
+					if (bounceLevel > 0.65)
 					{
 						TextPainter.Outline = (float)fadeInLevel;
 						TextPainter.Alpha = (float)Math.Max(0.0, Math.Min(1.0, (bounceLevel - 0.65) / 0.35));
@@ -729,8 +667,7 @@ namespace App
 					}
 					finally
 					{
-						bool flag19 = graphicsPath3 != null;
-						if (flag19)
+						if (graphicsPath3 != null)
 						{
 							((IDisposable)graphicsPath3).Dispose();
 						}
@@ -739,22 +676,19 @@ namespace App
 					TextPainter.Alpha = 1f;
 					TextPainter.Outline = (float)fadeInLevel;
 					this.DrawCollapsedBar(graphics, (width - 208f * (float)layoutProgress * (float)Math.Max(0.0, bounceLevel)) * zoom);
-					bool flag20 = copiesAnimation > 0.02;
-					if (flag20)
+					if (copiesAnimation > 0.02)
 					{
 						this.DrawVoicePanel(graphics, width * zoom);
 					}
 					else
 					{
-						bool flag21 = cardOffset > 0.02 && this.activeCall != null;
-						if (flag21)
+						if (cardOffset > 0.02 && this.activeCall != null)
 						{
 							this.DrawNotification(graphics, width * zoom);
 						}
 					}
 					graphics.Flush(FlushIntention.Sync);
-					bool flag22 = this.activeDrawerKey != null;
-					if (flag22)
+					if (this.activeDrawerKey != null)
 					{
 						bitmap.Save(this.activeDrawerKey);
 					}
@@ -763,8 +697,7 @@ namespace App
 					bool locked = this.Locked;
 					if (locked)
 					{
-						bool flag23 = this.previewForm == null || this.previewForm.IsDisposed;
-						if (flag23)
+						if (this.previewForm == null || this.previewForm.IsDisposed)
 						{
 							this.previewForm = new TrayIconForm(this);
 						}
@@ -782,9 +715,8 @@ namespace App
 
 		private bool IsCursorOver(RectangleF bounds)
 		{
-			bool flag = this.IsActiveOwner();
 			bool result;
-			if (flag)
+			if (this.IsActiveOwner())
 			{
 				result = false;
 			}
@@ -811,8 +743,7 @@ namespace App
 			float num2 = Math.Max(8f, Math.Min(bounds.Width, bounds.Height) - 14f) + num * 2f;
 			RectangleF rectangleF = new RectangleF(bounds.X + (bounds.Width - num2) / 2f, bounds.Y + (bounds.Height - num2) / 2f, num2, num2);
 			IconPainter.DrawIcon(g, icon, rectangleF, color, 1.7f);
-			bool flag = clickable;
-			if (flag)
+			if (clickable)
 			{
 				this.AddHitArea(bounds, action);
 			}
@@ -823,8 +754,7 @@ namespace App
 			float num = (float)this.GetHoverLevel(text + bounds.X, bounds);
 			TextPainter.FillRoundedRect(g, bounds, primary ? MainForm.BlendColor(IconPainter.Mint, Color.White, num * 0.15f) : MainForm.BlendColor(this.GetCardColor(), Color.FromArgb(65, 69, 81), num * 0.4f), 12f);
 			TextPainter.DrawText(g, text, bounds.X, bounds.Y, bounds.Width, bounds.Height, 10f, primary ? IconPainter.Ink : this.GetForeColor(), true, true, false, false);
-			bool flag = clickable;
-			if (flag)
+			if (clickable)
 			{
 				this.AddHitArea(bounds, action);
 			}
@@ -832,9 +762,8 @@ namespace App
 
 		private Color GetBarForeColor(float x)
 		{
-			bool flag = fadeInLevel <= 0.5;
 			Color result;
-			if (flag)
+			if (fadeInLevel <= 0.5)
 			{
 				result = this.GetForeColor();
 			}
@@ -850,12 +779,10 @@ namespace App
 			this.ResetHover();
 			double totalSeconds = (DateTime.UtcNow - this.lastPingTime).TotalSeconds;
 			float num = (float)Math.Max(0.0, Math.Min(1.0, (totalSeconds - 1.02) / 0.33));
-			bool flag = num < 1f;
-			if (flag)
+			if (num < 1f)
 			{
 				this.DrawStartupGauge(g, width, totalSeconds, 1f - num);
-				bool flag2 = num <= 0f;
-				if (flag2)
+				if (num <= 0f)
 				{
 					return;
 				}
@@ -871,8 +798,7 @@ namespace App
 				list[i] = new KeyValuePair<string, RectangleF>(list[i].Key, value);
 			}
 			this.DrawItems(g, list, pointF);
-			bool flag3 = list.Count == 0;
-			if (flag3)
+			if (list.Count == 0)
 			{
 				TextPainter.DrawText(g, StringTable.CachedString182(), 0f, 2f, width, 30f, 10f, IconPainter.White, true, true, false, false);
 			}
@@ -883,22 +809,19 @@ namespace App
 		private void DrawBarItem(Graphics g, string key, RectangleF bounds)
 		{
 			Color color = this.GetBarForeColor(bounds.X + bounds.Width / 2f);
-			bool flag = key == StringTable.CachedString179();
-			if (flag)
+			if (key == StringTable.CachedString179())
 			{
 				TextPainter.DrawText(g, this.AppState.Now.ToString(StringTable.CachedString198(), CultureInfo.InvariantCulture), bounds.X - (float)(this.GetLayout().IsSideEdge() ? 0 : 6), bounds.Y, bounds.Width + (float)(this.GetLayout().IsSideEdge() ? 0 : 12), bounds.Height, this.GetLayout().IsSideEdge() ? 8f : 10.5f, color, true, true, false, false);
 			}
 			else
 			{
-				bool flag2 = key == StringTable.CachedString180();
-				if (flag2)
+				if (key == StringTable.CachedString180())
 				{
 					TextPainter.DrawText(g, this.Weather.Temperature, bounds.X, bounds.Y, bounds.Width, bounds.Height, this.GetLayout().IsSideEdge() ? 8f : 10f, color, true, true, false, false);
 				}
 				else
 				{
-					bool flag3 = key == StringTable.CachedString131();
-					if (flag3)
+					if (key == StringTable.CachedString131())
 					{
 						float num = this.AnimateHover(StringTable.CachedString199(), bounds, this.GetLocalizedText(StringTable.CachedString200(), StringTable.CachedString201()));
 						for (int i = 0; i < 5; i++)
@@ -909,50 +832,43 @@ namespace App
 					}
 					else
 					{
-						bool flag4 = key == StringTable.CachedString202();
-						if (flag4)
+						if (key == StringTable.CachedString202())
 						{
 							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StowWithHint), MainForm.BlendColor(color, Color.White, (float)cardAnimation), this.isStowed ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
 						}
 						else
 						{
-							bool flag5 = key == StringTable.CachedString172();
-							if (flag5)
+							if (key == StringTable.CachedString172())
 							{
 								this.DrawButton(g, key, this.AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), bounds, new Action(this.ToggleNotifications), color, this.AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
 							}
 							else
 							{
-								bool flag6 = key == StringTable.CachedString207();
-								if (flag6)
+								if (key == StringTable.CachedString207())
 								{
 									this.DrawButton(g, key, StringTable.CachedString208(), bounds, new Action(this.OpenSettings), color, this.GetLocalizedText(StringTable.CachedString209(), StringTable.CachedString210()));
 								}
 								else
 								{
-									bool flag7 = key == StringTable.CachedString211();
-									if (flag7)
+									if (key == StringTable.CachedString211())
 									{
 										this.DrawButton(g, key, StringTable.CachedString211(), bounds, new Action(this.ToggleObsPanel), this.isObsPanelOpen ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString212(), StringTable.CachedString213()));
 									}
 									else
 									{
-										bool flag8 = key == StringTable.CachedString214();
-										if (flag8)
+										if (key == StringTable.CachedString214())
 										{
 											this.DrawButton(g, key, StringTable.CachedString214(), bounds, new Action(this.CaptureScreen), color, this.GetLocalizedText(StringTable.CachedString215(), StringTable.CachedString216()));
 										}
 										else
 										{
-											bool flag9 = key == StringTable.CachedString217();
-											if (flag9)
+											if (key == StringTable.CachedString217())
 											{
 												this.DrawButton(g, key, StringTable.CachedString131(), bounds, new Action(this.ToggleListening), this.drawerOpen ? this.accentColor2 : color, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
 											}
 											else
 											{
-												bool flag10 = key.StartsWith(StringTable.CachedString218());
-												if (flag10)
+												if (key.StartsWith(StringTable.CachedString218()))
 												{
 													string command = key.Substring(8);
 													this.DrawButton(g, key, (command == StringTable.CachedString219()) ? (this.Discord.VoiceMuted ? StringTable.CachedString225() : StringTable.CachedString224()) : ((command == StringTable.CachedString220()) ? (this.Discord.VoiceDeafened ? StringTable.CachedString223() : StringTable.CachedString222()) : StringTable.CachedString221()), bounds, delegate()
@@ -962,8 +878,7 @@ namespace App
 												}
 												else
 												{
-													bool flag11 = key == StringTable.CachedString98();
-													if (flag11)
+													if (key == StringTable.CachedString98())
 													{
 														this.DrawButton(g, key, StringTable.CachedString98(), bounds, new Action(this.StartTranslation), this.showTranslation ? IconPainter.Mint : color, this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
 													}

@@ -243,16 +243,16 @@ namespace App
 			}
 		}
 
-		internal async Task SetMutedAsync(string kind, bool value, Form owner)
+		internal async Task SetServiceEnabledAsync(string kind, bool enabled, Form owner)
 		{
 			if (primaryWindow != this)
 			{
-				await primaryWindow.SetMutedAsync(kind, value, owner);
+				await primaryWindow.SetServiceEnabledAsync(kind, enabled, owner);
 				return;
 			}
 			// Before enabling either of these two links, the companion app must be found; if it is
 			// missing the user is told and nothing changes.
-			if (value && (kind == StringTable.CachedString347() || kind == StringTable.CachedString77()))
+			if (enabled && (kind == StringTable.CachedString347() || kind == StringTable.CachedString77()))
 			{
 				LaunchTarget target = await Task.Run(() => AppLocator.Find((kind == StringTable.CachedString347()) ? StringTable.fC() : StringTable.gu()));
 				if (target == null)
@@ -263,8 +263,8 @@ namespace App
 			}
 			if (kind == StringTable.CachedString211())
 			{
-				AppState.ObsEnabled = value;
-				if (value)
+				AppState.ObsEnabled = enabled;
+				if (enabled)
 				{
 					obsClient.RunPeriodicCheck(AppState);
 				}
@@ -275,9 +275,9 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString347())
 			{
-				AppState.SpotifyEnabled = value;
-				Media.SetEnabled(value);
-				if (!value)
+				AppState.SpotifyEnabled = enabled;
+				Media.SetEnabled(enabled);
+				if (!enabled)
 				{
 					isAccentLocked = false;
 					isCardPressed = false;
@@ -288,7 +288,7 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString77())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					Discord.Disconnect(AppState);
 				}
@@ -300,9 +300,9 @@ namespace App
 					{
 						using (ActionBar.OverlayForm install = new ActionBar.OverlayForm(this))
 						{
-							if (trayMenu != null && !trayMenu.IsDisposed)
+							if (settingsForm != null && !settingsForm.IsDisposed)
 							{
-								trayMenu.ShowChildDialog(install);
+								settingsForm.ShowChildDialog(install);
 							}
 							else
 							{
@@ -314,7 +314,7 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString252())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					Kick.DisableNotifications(AppState);
 					Kick.StopSounds();
@@ -333,19 +333,19 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString192())
 			{
-				Gmail.SetEnabled(AppState, value);
+				Gmail.SetEnabled(AppState, enabled);
 			}
 			else if (kind == StringTable.CachedString78())
 			{
-				WhatsApp.A(AppState, value);
+				WhatsApp.A(AppState, enabled);
 			}
 			else if (kind == StringTable.CachedString249())
 			{
-				Telegram.SetEnabled(AppState, value);
+				Telegram.SetEnabled(AppState, enabled);
 			}
 			else if (kind == StringTable.CachedString348())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					Twitch.DeactivateSettings(AppState);
 				}
@@ -362,7 +362,7 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString349())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					YouTube.DisableChannels(AppState);
 				}
@@ -377,7 +377,7 @@ namespace App
 				}
 			}
 			// Turning a link off also dismisses any call card of that kind in every window.
-			if (!value)
+			if (!enabled)
 			{
 				foreach (MainForm current in AllWindows())
 				{
@@ -388,9 +388,9 @@ namespace App
 				}
 			}
 			SaveSettings();
-			if (trayMenu != null && !trayMenu.IsDisposed)
+			if (settingsForm != null && !settingsForm.IsDisposed)
 			{
-				trayMenu.Invalidate();
+				settingsForm.Invalidate();
 			}
 		}
 

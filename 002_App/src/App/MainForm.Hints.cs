@@ -20,12 +20,12 @@ namespace App
       frameStep = elapsed;
       double widthTarget = Math.Max(0, ActionBarLayout.ComputeBarWidth(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetCurrentWidth());
       double heightTarget = Math.Max(0, ActionBarLayout.ComputeBarHeight(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetLayout().SideHeight);
-      expectedScrollA = activeDrawerKey != null ? widthTarget : Easing.Damp(expectedScrollA, widthTarget, 20d, elapsed);
+      extraWidth = activeDrawerKey != null ? widthTarget : Easing.Damp(extraWidth, widthTarget, 20d, elapsed);
       sideHeightOffset = activeDrawerKey != null ? heightTarget : Easing.Damp(sideHeightOffset, heightTarget, 20d, elapsed);
-      if (isMuted != GetLayout().IsSideEdge()) { clockGate.Reset(); isMuted = GetLayout().IsSideEdge(); }
+      if (wasSideEdge != GetLayout().IsSideEdge()) { itemAnimator.Reset(); wasSideEdge = GetLayout().IsSideEdge(); }
       bool playing = IsMediaPlaying();
-      if (!isFavorite) { isFavorite = true; isRepeat = playing; playingLevel = playing ? 1 : 0; }
-      if (playing != isRepeat) { isRepeat = playing; if ((DateTime.UtcNow - lastSeekTime).TotalSeconds > 0.3) lastSeekTime = DateTime.UtcNow; }
+      if (!playStateKnown) { playStateKnown = true; lastPlaying = playing; playingLevel = playing ? 1 : 0; }
+      if (playing != lastPlaying) { lastPlaying = playing; if ((DateTime.UtcNow - playToggledAt).TotalSeconds > 0.3) playToggledAt = DateTime.UtcNow; }
       playingLevel = Easing.Damp(playingLevel, playing ? 1 : 0, 24d, elapsed);
     }
 
@@ -44,8 +44,8 @@ namespace App
 
     private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)
     {
-      double sinceSeek = (DateTime.UtcNow - lastSeekTime).TotalSeconds;
-      float pop = sinceSeek >= 0d && sinceSeek < 0.24 ? 1f + 0.12f * (float)Math.Sin(Math.PI * sinceSeek / 0.24) : 1f;
+      double sinceToggle = (DateTime.UtcNow - playToggledAt).TotalSeconds;
+      float pop = sinceToggle >= 0d && sinceToggle < 0.24 ? 1f + 0.12f * (float)Math.Sin(Math.PI * sinceToggle / 0.24) : 1f;
       float hover = (float)GetHoverLevel(StringTable.CachedString379(), bounds);
       if (hover > 0.01) TextPainter.FillRoundedRect(graphics, bounds, Color.FromArgb((int)(hover * 38f), GetForeColor()), 8f);
       float alpha = TextPainter.Alpha;
@@ -83,7 +83,7 @@ namespace App
       bool hasDrawer = activeDrawerKey != null;
       if (cardAnimation > 0.001 && !items.Any(MatchesTimeKey))
         items.Add(new KeyValuePair<string, RectangleF>(StringTable.CachedString202(), new RectangleF(anchor.X - 14f, anchor.Y - 14f, 28f, 28f)));
-      foreach (LayoutItem item in clockGate.Advance(items, anchor, frameStep, GetOpacityForKey, hasDrawer))
+      foreach (LayoutItem item in itemAnimator.Advance(items, anchor, frameStep, GetOpacityForKey, hasDrawer))
       {
         float alpha = TextPainter.Alpha;
         TextPainter.Alpha = alpha * item.Scale * (item.Label == StringTable.CachedString202() ? 1f : 1f - (float)cardAnimation);
@@ -193,7 +193,7 @@ namespace App
       DismissNotifications(StringTable.CachedString386());
       try
       {
-        if (trayMenu != null && !trayMenu.IsDisposed) trayMenu.RefreshVoicePanel();
+        if (settingsForm != null && !settingsForm.IsDisposed) settingsForm.RefreshVoicePanel();
         SaveSettings();
         using (var dialog = new UpdateDialog(new[] { StringTable.CachedString390() }, GetReleaseInfo(), AppState))
         {
@@ -229,7 +229,7 @@ namespace App
     { if (primaryWindow.hintController != null) primaryWindow.hintController.HandleClick(point, clicks); }
 
     internal void SelectConnectionsCategory()
-    { if (primaryWindow.trayMenu != null && primaryWindow.trayMenu.Visible) primaryWindow.trayMenu.SelectCategory(1); }
+    { if (primaryWindow.settingsForm != null && primaryWindow.settingsForm.Visible) primaryWindow.settingsForm.SelectCategory(1); }
 
     private void ShowWhatsNewOrFirstRun()
     { if (ShowWhatsNew()) return; RunFirstRunSetup(); }
@@ -251,7 +251,7 @@ namespace App
     {
       if (primaryWindow != this) { primaryWindow.ShowSettingsPanel(); return; }
       if (hintController != null) hintController.Dispose();
-      if (trayMenu != null) trayMenu.Hide();
+      if (settingsForm != null) settingsForm.Hide();
       SetStowed(true);
       Restore();
       hintController = new HintController(this, HintMode.Settings);
@@ -261,7 +261,7 @@ namespace App
     {
       if (primaryWindow != this) { primaryWindow.ShowRestorePanel(); return; }
       if (hintController != null) hintController.Dispose();
-      if (trayMenu != null) trayMenu.Hide();
+      if (settingsForm != null) settingsForm.Hide();
       SetStowed(true);
       hintController = new HintController(this, HintMode.RestoreEye);
     }
@@ -294,7 +294,7 @@ namespace App
 
     internal Rectangle GetPanelBounds(HintMode mode)
     {
-      if (mode == HintMode.Connects && primaryWindow.trayMenu != null) return primaryWindow.trayMenu.Bounds;
+      if (mode == HintMode.Connects && primaryWindow.settingsForm != null) return primaryWindow.settingsForm.Bounds;
       Rectangle screen = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))].Bounds;
       Rectangle panel = DockLayout.ComputePosition(screen, new Size((int)(520f * dpiScale), (int)(198f * dpiScale)), GetLayout(), false);
       if (mode == HintMode.RestoreEye)
@@ -306,8 +306,8 @@ namespace App
     {
       if (mode == HintMode.Connects)
       {
-        if (primaryWindow.trayMenu == null || !primaryWindow.trayMenu.Visible) return Rectangle.Empty;
-        return primaryWindow.trayMenu.RectangleToScreen(Rectangle.Round(primaryWindow.trayMenu.GetCategoryRect(1)));
+        if (primaryWindow.settingsForm == null || !primaryWindow.settingsForm.Visible) return Rectangle.Empty;
+        return primaryWindow.settingsForm.RectangleToScreen(Rectangle.Round(primaryWindow.settingsForm.GetCategoryRect(1)));
       }
       if (!Visible || clipBounds.IsEmpty || (DateTime.UtcNow - lastPingTime).TotalSeconds < 1.5) return Rectangle.Empty;
       if (mode == HintMode.Settings)

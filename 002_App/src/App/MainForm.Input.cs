@@ -42,9 +42,9 @@ namespace App
                 telegramNotified = true;
                 SaveSettings();
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 
@@ -60,9 +60,9 @@ namespace App
                 whatsAppNotified = true;
                 SaveSettings();
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 
@@ -157,7 +157,7 @@ namespace App
                 return;
             }
             lastMouseLocation = e.Location;
-            currentTitle = HitTestFile(e.Location);
+            pressedFile = HitTestFile(e.Location);
             // Scrubbing starts only once the bounce animation has nearly finished (above 0.98), so
             // a press during the animation cannot hit a bar that is still moving.
             if (e.Button == MouseButtons.Left && currentPage == 1 && bounceLevel > 0.98 && headerBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)) && Media.State.Duration > 0)
@@ -184,7 +184,7 @@ namespace App
             // The drag is ended and the hovered file cleared before the scrub check, because that
             // check can return early.
             EndDrag();
-            currentTitle = null;
+            pressedFile = null;
             if (!isScrubbing)
             {
                 return;
@@ -194,7 +194,7 @@ namespace App
             UpdateScrubPosition(e.X);
             isScrubbing = false;
             Capture = false;
-            await WaitSecondsAsync(pendingSeek);
+            await SeekToAsync(pendingSeek);
         }
 
         private void OnFormMouseWheel(object sender, MouseEventArgs e)
@@ -523,9 +523,9 @@ namespace App
                 window.frameTimer.Rate = 120;
                 window.frameTimer.Wake();
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 
@@ -697,9 +697,9 @@ namespace App
             {
                 updateMenuItem.Visible = updateMenuSeparator.Visible = true;
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 

@@ -658,7 +658,7 @@ namespace App
 			}
 			// The bar width and side height targets are recomputed from the current media, voice
 			// and OBS state. A difference above 0.01 means the animation has not settled.
-			if (Math.Abs(expectedScrollA - (double)Math.Max(0, ActionBarLayout.ComputeBarWidth(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetCurrentWidth())) > 0.01)
+			if (Math.Abs(extraWidth - (double)Math.Max(0, ActionBarLayout.ComputeBarWidth(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetCurrentWidth())) > 0.01)
 			{
 				return true;
 			}
@@ -674,11 +674,11 @@ namespace App
 			{
 				return true;
 			}
-			if (clockGate.HasChanged)
+			if (itemAnimator.HasChanged)
 			{
 				return true;
 			}
-			if ((DateTime.UtcNow - lastSeekTime).TotalSeconds < 0.24)
+			if ((DateTime.UtcNow - playToggledAt).TotalSeconds < 0.24)
 			{
 				return true;
 			}

@@ -102,7 +102,7 @@ namespace App {
                 this.DrawTextButton(graphics, StringTable.CachedString247(), new System.Drawing.RectangleF(width - 102f, 143f, 24f, 21f), PageUp, false, interactive);
                 this.DrawTextButton(graphics, StringTable.CachedString248(), new System.Drawing.RectangleF(width - 73f, 143f, 24f, 21f), PageDown, false, interactive);
             }
-            if (System.DateTime.UtcNow < toastUntilUtc) TextPainter.DrawText(graphics, currentAlbum, 51f, 144f, width - 102f, 18f, 7.5f, GetMutedColor(), false, true, false, false);
+            if (System.DateTime.UtcNow < toastUntilUtc) TextPainter.DrawText(graphics, noticeText, 51f, 144f, width - 102f, 18f, 7.5f, GetMutedColor(), false, true, false, false);
         }
 
         private void OnNotificationReceived(Notification notification) {
@@ -126,7 +126,7 @@ namespace App {
             }
         }
 
-        public void Logger() {
+        public void ShowSampleNotification() {
             this.OnNotificationReceived(new Notification {
                 Name = StringTable.CachedString250(),
                 Body = Notification.Summarize(StringTable.CachedString251()),
@@ -210,10 +210,10 @@ namespace App {
             var alpha = TextPainter.Alpha;
             // While avatarFade rises, the previous title fades out as the current one fades in.
             // Both are drawn against the same saved base alpha.
-            if (avatarFade < 1.0 && !string.IsNullOrEmpty(pendingQuery)) {
+            if (avatarFade < 1.0 && !string.IsNullOrEmpty(previousTitle)) {
                 TextPainter.Alpha = alpha * (float)(1.0 - avatarFade);
-                TextPainter.DrawText(graphics, pendingQuery, 134f - (float)(flipDirection * avatarFade * 14.0), 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
-                TextPainter.DrawText(graphics, displayQuery, 135f - (float)(flipDirection * avatarFade * 14.0), 78f, Math.Max(60f, textWidth - 136f), 23f, 9f, GetMutedColor(), false, false, false, false);
+                TextPainter.DrawText(graphics, previousTitle, 134f - (float)(flipDirection * avatarFade * 14.0), 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
+                TextPainter.DrawText(graphics, previousArtist, 135f - (float)(flipDirection * avatarFade * 14.0), 78f, Math.Max(60f, textWidth - 136f), 23f, 9f, GetMutedColor(), false, false, false, false);
             }
 
             TextPainter.Alpha = alpha * (float)avatarFade;

@@ -130,15 +130,15 @@ public partial class MainForm : Form {
         }
         if (HandleMouseMove(e))
             return;
-        if (e.Button != MouseButtons.Left || currentTitle == null || isDragging)
+        if (e.Button != MouseButtons.Left || pressedFile == null || isDragging)
             return;
         // The drag starts only after the pointer moves at least half the system drag size from the
         // press point, so a plain click does not begin a drag.
         if (Math.Abs(e.X - lastMouseLocation.X) < SystemInformation.DragSize.Width / 2 && Math.Abs(e.Y - lastMouseLocation.Y) < SystemInformation.DragSize.Height / 2)
             return;
-        string path = currentTitle;
+        string path = pressedFile;
         // The pending path is cleared before the drag so one press can start at most one drag.
-        currentTitle = null;
+        pressedFile = null;
         // A pinned file that was deleted or moved since pinning gets a notice instead of an empty
         // drag.
         if (!File.Exists(path) && !Directory.Exists(path)) {

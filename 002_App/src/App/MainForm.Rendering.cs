@@ -57,9 +57,9 @@ namespace App
 						this.refreshTimer.Stop();
 						this.refreshTimer.Dispose();
 					}
-					if (commandBus != null)
+					if (keyboardHook != null)
 					{
-						commandBus.Dispose();
+						keyboardHook.Dispose();
 					}
 					Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(this.OnDisplaySettingsChanged);
 					if (trayIcon != null)
@@ -70,9 +70,9 @@ namespace App
 					this.Media.Dispose();
 					this.Translator.Dispose();
 					this.Recognition.Dispose();
-					if (this.notifier != null)
+					if (this.chime != null)
 					{
-						this.notifier.Dispose();
+						this.chime.Dispose();
 					}
 					this.historyStore.Dispose();
 					this.Copies.Dispose();
@@ -117,7 +117,7 @@ namespace App
 			if (!notificationsMuted)
 			{
 				this.hoverEnd = DateTime.UtcNow;
-				this.currentAlbum = text;
+				this.noticeText = text;
 				this.toastUntilUtc = DateTime.UtcNow.AddSeconds(4.0);
 			}
 		}
@@ -274,16 +274,16 @@ namespace App
 						StringTable.CachedString193(),
 						this.Media.State.Album
 					});
-					if (text != this.currentArtist)
+					if (text != this.currentTrackKey)
 					{
-						this.pendingQuery = this.searchQuery;
-						this.displayQuery = this.activeQuery;
-						this.searchQuery = this.Media.State.Title;
-						this.activeQuery = this.Media.State.Artist;
+						this.previousTitle = this.shownTitle;
+						this.previousArtist = this.shownArtist;
+						this.shownTitle = this.Media.State.Title;
+						this.shownArtist = this.Media.State.Artist;
 						this.lastRequestTime = DateTime.UtcNow;
 						this.currentLineIndex = -2;
 						this.fallbackLineIndex = 0;
-						this.currentArtist = text;
+						this.currentTrackKey = text;
 						if (this.placeholderArt != null)
 						{
 							this.placeholderArt.Dispose();
@@ -437,7 +437,7 @@ namespace App
 
 		private int GetTotalWidth()
 		{
-			return this.GetCurrentWidth() + (int)Math.Ceiling(this.expectedScrollA);
+			return this.GetCurrentWidth() + (int)Math.Ceiling(this.extraWidth);
 		}
 
 		internal int GetDiscordFlags()
@@ -480,7 +480,7 @@ namespace App
 			this.fadeInLevel = (this.AppState.Ghost ? 1.0 : 0.0);
 			this.layoutScale = (this.Media.State.Playing ? 1.0 : 0.0);
 			this.lastPingTime = DateTime.UtcNow.AddSeconds(-3.0);
-			this.currentArtist = StringTable.CachedString3();
+			this.currentTrackKey = StringTable.CachedString3();
 			for (int i = 0; i < 5; i++)
 			{
 				this.waveformSamples[i] = ((MainForm.modeOrder[i] == page) ? 19 : 6);

@@ -113,7 +113,7 @@ public partial class MainForm : Form {
         AppState.NotificationsMuted = muted;
         // Muting stops every sound source and clears toasts on all windows. Toggling the tray
         // icon's visibility hides any balloon that is already showing.
-        if (muted) { this.DismissAllNotifications(); Kick.StopSounds(); Twitch.StopPlayback(); if (alertSound != null) alertSound.Stop(); foreach (MainForm window in this.AllWindows()) { window.currentAlbum = StringTable.CachedString3(); window.toastUntilUtc = DateTime.MinValue; } if (trayIcon != null) { trayIcon.Visible = false; trayIcon.Visible = true; } }
+        if (muted) { this.DismissAllNotifications(); Kick.StopSounds(); Twitch.StopPlayback(); if (alertSound != null) alertSound.Stop(); foreach (MainForm window in this.AllWindows()) { window.noticeText = StringTable.CachedString3(); window.toastUntilUtc = DateTime.MinValue; } if (trayIcon != null) { trayIcon.Visible = false; trayIcon.Visible = true; } }
         this.SaveSettings();
     }
 
@@ -223,13 +223,13 @@ public partial class MainForm : Form {
     }
     /// <summary>
     /// isClosing is set for as long as the modal dialog is open. The dialog is placed below the bar
-    /// and clamped to the monitor's working area, and it is owned by the tray menu when that menu
+    /// and clamped to the monitor's working area, and it is owned by the settings form when that form
     /// is visible.
     /// </summary>
-    private void ShowSettingsDialog() { isClosing = true; try { using (EntryPromptForm dialog = new EntryPromptForm(this)) { Rectangle area = Screen.FromControl(this).WorkingArea; dialog.Location = new Point(Math.Max(area.Left, Math.Min(area.Right - dialog.Width, Left + (Width - dialog.Width) / 2)), Math.Max(area.Top, Math.Min(area.Bottom - dialog.Height, Top + (int) (186 * dpiScale) + 12))); dialog.ShowDialog((primaryWindow.trayMenu == null || !primaryWindow.trayMenu.Visible) ? (IWin32Window) this : primaryWindow.trayMenu); } } finally { isClosing = false; } }
+    private void ShowSettingsDialog() { isClosing = true; try { using (EntryPromptForm dialog = new EntryPromptForm(this)) { Rectangle area = Screen.FromControl(this).WorkingArea; dialog.Location = new Point(Math.Max(area.Left, Math.Min(area.Right - dialog.Width, Left + (Width - dialog.Width) / 2)), Math.Max(area.Top, Math.Min(area.Bottom - dialog.Height, Top + (int) (186 * dpiScale) + 12))); dialog.ShowDialog((primaryWindow.settingsForm == null || !primaryWindow.settingsForm.Visible) ? (IWin32Window) this : primaryWindow.settingsForm); } } finally { isClosing = false; } }
 
     public bool Locked => primaryWindow.isLocked;
-    public bool SettingsVisible => primaryWindow.trayMenu != null && primaryWindow.trayMenu.Visible;
+    public bool SettingsVisible => primaryWindow.settingsForm != null && primaryWindow.settingsForm.Visible;
     public MainForm() : this(null, 0) { }
     /// <summary>
     /// A null primary makes this the primary window, which creates every shared service. A non-null
@@ -257,8 +257,8 @@ public partial class MainForm : Form {
         rowCount = 1;
         dpiScale = 1f;
         lastScale = 1f;
-        currentArtist = StringTable.CachedString3();
-        currentAlbum = StringTable.CachedString3();
+        currentTrackKey = StringTable.CachedString3();
+        noticeText = StringTable.CachedString3();
         waveformSamples = new double[] { 18d, 6d, 6d, 6d, 6d };
         spectrumBars = new float[5];
         lastFrameTime = DateTime.MinValue;
@@ -275,10 +275,10 @@ public partial class MainForm : Form {
         lineTop = -2;
         lastRequestTime = DateTime.UtcNow;
         lastResponseTime = DateTime.UtcNow;
-        searchQuery = StringTable.CachedString3();
-        activeQuery = StringTable.CachedString3();
-        pendingQuery = StringTable.CachedString3();
-        displayQuery = StringTable.CachedString3();
+        shownTitle = StringTable.CachedString3();
+        shownArtist = StringTable.CachedString3();
+        previousTitle = StringTable.CachedString3();
+        previousArtist = StringTable.CachedString3();
         hitButtons = new List<KeyValuePair<RectangleF, Action>>();
         serviceLevels = new Dictionary<string, double>();
         iconCache = new Dictionary<string, Icon>(StringComparer.OrdinalIgnoreCase);
@@ -286,9 +286,9 @@ public partial class MainForm : Form {
         channelFade = new Dictionary<string, double>();
         layoutEngine = new SmoothingFilter();
         lastRefreshTime = DateTime.MinValue;
-        clockGate = new ItemAnimator();
+        itemAnimator = new ItemAnimator();
         frameStep = 1d / 120d;
-        lastSeekTime = DateTime.MinValue;
+        playToggledAt = DateTime.MinValue;
         urlOpener = new Action<string>(Program.OpenUrl);
         blockedRegions = new List<RectangleF>();
         // Only a primary window outside preview needs a valid session. Secondary windows trust the
@@ -393,7 +393,7 @@ public partial class MainForm : Form {
         if (primary == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
         // Each window has its own 120 Hz frame timer driving UpdateFrame.
         frameTimer = new NativeMethods.FrameTimer(this, UpdateFrame) { Rate = 120 };
-        commandBus = primary == null ? new KeyboardHook(this, AppState, OnKeybindAsync, !Program.Preview) : primaryWindow.commandBus;
+        keyboardHook = primary == null ? new KeyboardHook(this, AppState, OnKeybindAsync, !Program.Preview) : primaryWindow.keyboardHook;
         if (primary == null) {
             refreshTimer = new Timer { Interval = 500 };
             refreshTimer.Tick += (sender, ev) => {
@@ -472,15 +472,15 @@ public partial class MainForm : Form {
                 NativeMethods.SetClickThrough(window, Locked);
             }
         }
-        if (trayMenu != null) trayMenu.Invalidate();
+        if (settingsForm != null) settingsForm.Invalidate();
     }
     public void OpenSettings() {
         if (primaryWindow != this) { primaryWindow.OpenSettings(); return; }
         foreach (MainForm window in this.AllWindows()) { window.isDragActive = false; window.animationStart = DateTime.UtcNow.AddMilliseconds(750); }
-        if (trayMenu == null || trayMenu.IsDisposed) trayMenu = new LiveMonitor.OverlayForm(this);
-        trayMenu.ShowAtCursor();
+        if (settingsForm == null || settingsForm.IsDisposed) settingsForm = new LiveMonitor.OverlayForm(this);
+        settingsForm.ShowAtCursor();
         BeginConnectsHint();
-        if (Program.OpenConnections) { trayMenu.SelectCategory(1); Program.OpenConnections = false; }
+        if (Program.OpenConnections) { settingsForm.SelectCategory(1); Program.OpenConnections = false; }
     }
     /// <summary>
     /// Yields the primary window first, then a snapshot of the secondaries. Callers can therefore
@@ -523,7 +523,7 @@ public partial class MainForm : Form {
         isResizing = true;
         if (whatsNewWindow != null) whatsNewWindow.Close();
         if (hintController != null) hintController.Dispose();
-        if (trayMenu != null) trayMenu.Dispose();
+        if (settingsForm != null) settingsForm.Dispose();
         foreach (MainForm window in openWindows.ToArray()) { window.isResizing = true; window.Close(); }
         openWindows.Clear();
         Close();

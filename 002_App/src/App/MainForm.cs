@@ -39,7 +39,7 @@ namespace App
         private readonly float[] levelHistory = new float[29];
         private DateTime nextLevelSample, recognitionDeadline, autoHideAt;
         private CaptureState lastRecognitionState;
-        private ChimePlayer notifier;
+        private ChimePlayer chime;
         internal Action<String> clipboardWriter;
         public ClipboardMonitor Copies;
         private int copiesIndex,historyIndex;
@@ -80,7 +80,7 @@ namespace App
         private readonly List<MainForm> openWindows = new List<MainForm>();
         private int monitorIndex = 0;
         private NotifyIcon trayIcon;
-        private LiveMonitor.OverlayForm trayMenu;
+        private LiveMonitor.OverlayForm settingsForm;
         private Boolean showAll = false;
         private NativeMethods.FrameTimer frameTimer;
         private System.Windows.Forms.Timer refreshTimer;
@@ -90,7 +90,7 @@ namespace App
         private int currentPage, rowCount, filePageIndex;
         private float dpiScale, lastScale;
         private Point lastMouseLocation;
-        private string currentTitle, currentArtist, currentAlbum;
+        private string pressedFile, currentTrackKey, noticeText;
         private DateTime toastUntilUtc = DateTime.MinValue;
         private Image albumArt, placeholderArt;
         private SoundPlayer alertSound;
@@ -116,10 +116,10 @@ namespace App
         private RectangleF headerBounds;
         private int flipDirection,currentLineIndex,lineTop,fallbackLineIndex;
         private DateTime lastRequestTime,lastResponseTime;
-        private string searchQuery = "";
-        private string activeQuery = "";
-        private string pendingQuery = "";
-        private string displayQuery = "";
+        private string shownTitle = "";
+        private string shownArtist = "";
+        private string previousTitle = "";
+        private string previousArtist = "";
         private readonly List<KeyValuePair<RectangleF, Action>> hitButtons = new List<KeyValuePair<RectangleF, Action>>();
         private readonly Dictionary<string, double> serviceLevels = new Dictionary<string, double>();
         private readonly Dictionary<string, Icon> iconCache = new Dictionary<string, Icon>();
@@ -149,12 +149,12 @@ namespace App
         private float bounceOffset;
         private float accentWidth,contentWidth;
         private float sidebarInset;
-        private readonly ItemAnimator clockGate;
+        private readonly ItemAnimator itemAnimator;
         private double frameStep, playingLevel;
-        private double expectedScrollA,sideHeightOffset;
-        private bool isFavorite,isRepeat;
-        private bool isMuted,isPlaying;
-        private DateTime lastSeekTime;
+        private double extraWidth,sideHeightOffset;
+        private bool playStateKnown,lastPlaying;
+        private bool wasSideEdge,isPlaying;
+        private DateTime playToggledAt;
         internal Action<String> urlOpener;
         private OnboardingForm whatsNewWindow;
         private UpdateChecker updateChecker;
@@ -169,7 +169,7 @@ namespace App
         private Point dragOrigin;
         private double dragOffsetX,swipeTarget,dragVelocity,dragDistance;
         private int dragStartIndex,committedPage;
-        internal KeyboardHook commandBus;
+        internal KeyboardHook keyboardHook;
         
 
         // 基本方法成員
@@ -331,8 +331,8 @@ namespace App
                 // Muted notifications and preview mode stay silent, and the player is created
                 // lazily on first use.
                 if (ReferenceEquals(primaryWindow, this) && state.Status == StringTable.CachedString106() && !AppState.NotificationsMuted && !Program.Preview) {
-                    if (notifier == null) notifier = new ChimePlayer();
-                    notifier.Play();
+                    if (chime == null) chime = new ChimePlayer();
+                    chime.Play();
                 }
             }
             // Auto-hide closes the drawer only while the result is still the success status.

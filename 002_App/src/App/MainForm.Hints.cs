@@ -34,7 +34,7 @@ namespace App
 
     internal bool HasBlockingWindow()
     {
-      if (!isCapturing && !isClosing && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasHint())
+      if (!isCapturing && !isDialogOpen && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasHint())
         return AllWindows().Any(ShouldCaptureMouse);
       return false;
     }
@@ -173,7 +173,7 @@ namespace App
       if (!updatePending || GetReleaseInfo() == null || isUpdateDialogOpen) return;
       if (AppState.NotificationsMuted) { updatePending = false; return; }
       bool anyBusy = AllWindows().Any(IsBarBusy);
-      bool blocked = isCapturing || isClosing || HasHint() || IsActiveOwner() || (whatsNewWindow != null && !whatsNewWindow.IsDisposed) || Screen.AllScreens.Any(ShouldHideOnScreen);
+      bool blocked = isCapturing || isDialogOpen || HasHint() || IsActiveOwner() || (whatsNewWindow != null && !whatsNewWindow.IsDisposed) || Screen.AllScreens.Any(ShouldHideOnScreen);
       if (!NoneTrue(AppState.NotificationsMuted, anyBusy, blocked)) return;
       updatePending = false;
       OnNotificationReceived(new Notification
@@ -188,7 +188,7 @@ namespace App
     internal void ShowUpdateDialog()
     {
       if (primaryWindow != this) { primaryWindow.ShowUpdateDialog(); return; }
-      if (isUpdateDialogOpen || GetReleaseInfo() == null || isResizing) return;
+      if (isUpdateDialogOpen || GetReleaseInfo() == null || isClosing) return;
       isUpdateDialogOpen = true;
       DismissNotifications(StringTable.CachedString386());
       try

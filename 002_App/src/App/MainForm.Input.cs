@@ -687,8 +687,8 @@ namespace App
 
         private void ApplyUpdateInfo(UpdatePackage manifest)
         {
-            // Update results that arrive after disposal or during a resize are dropped.
-            if (isResizing || IsDisposed)
+            // Update results that arrive after disposal or while closing are dropped.
+            if (isClosing || IsDisposed)
             {
                 return;
             }

@@ -228,10 +228,10 @@ namespace App
 			}
 			// On the other edge, the bar is placed at the far right of the window.
 			float barLeft = ((GetLayout().Edge != StringTable.CachedString232()) ? 1f : (clipBounds.Width / dpiScale - 42f + 1f));
-			this.ResetHover();
+			this.ResetTooltip();
 			List<KeyValuePair<string, RectangleF>> list = ActionBarLayout.LayoutVerticalItems(GetLayout(), barLeft + 1f, CalculateAnchorPoint(true).Y * 2f, expand > 0.001, Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected());
 			DrawItems(graphics, list, new PointF(barLeft + 20f, CalculateAnchorPoint(true).Y));
-			DrawToast(graphics);
+			DrawTooltip(graphics);
 			// The card is drawn last, above the pages and bar, shifted by the same inset as the
 			// content.
 			if (card > 0.02 && activeCall != null)
@@ -256,21 +256,21 @@ namespace App
 			PresentedFrames++;
 		}
 
-		private void DrawToast(Graphics g)
+		private void DrawTooltip(Graphics g)
 		{
 			// The toast shows only with pending text and the panel almost fully open.
-			if (pendingStatusText.Length == 0 || bounceLevel < 0.98)
+			if (tooltipText.Length == 0 || bounceLevel < 0.98)
 			{
 				return;
 			}
-			float width = Math.Min(contentWidth - 12f, Math.Max(90f, TextPainter.MeasureText(g, pendingStatusText, 8.5f, true).Width + 16f));
+			float width = Math.Min(contentWidth - 12f, Math.Max(90f, TextPainter.MeasureText(g, tooltipText, 8.5f, true).Width + 16f));
 			// Toasts narrower than 70 are skipped rather than squeezed.
 			if (!(width < 70f))
 			{
-				float y = Math.Max(8f, Math.Min(accentWidth - 38f, pendingBounds.Y));
+				float y = Math.Max(8f, Math.Min(accentWidth - 38f, tooltipBounds.Y));
 				RectangleF box = new RectangleF(sidebarInset + 6f, y, width, 27f);
 				TextPainter.FillRoundedRect(g, box, Color.FromArgb(247, 29, 38, 53), 8f);
-				TextPainter.DrawText(g, pendingStatusText, box.X + 4f, box.Y, box.Width - 8f, box.Height, 8.5f, IconPainter.White, true, true, false, false);
+				TextPainter.DrawText(g, tooltipText, box.X + 4f, box.Y, box.Width - 8f, box.Height, 8.5f, IconPainter.White, true, true, false, false);
 			}
 		}
 
@@ -584,7 +584,7 @@ namespace App
 			RectangleF content = GetContentBounds();
 			this.DrawHeader(g, this.GetLocalizedText(StringTable.CachedString373(), StringTable.CachedString374()));
 			TextPainter.DrawText(g, FormatDuration(Focus.Remaining), content.X, content.Y + 45f, content.Width, 73f, 32f, this.GetForeColor(), true, true, false, false);
-			this.AddHitArea(new RectangleF(content.X, content.Y + 45f, content.Width, 73f), new Action(ShowSettingsDialog));
+			this.AddHitArea(new RectangleF(content.X, content.Y + 45f, content.Width, 73f), new Action(ShowFocusTimeDialog));
 			TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString375(), StringTable.CachedString376()), content.X, content.Y + 125f, content.Width, 30f, 10f, this.GetMutedColor(), false, true, false, false);
 			float half = (content.Width - 12f) / 2f;
 			this.DrawTextButton(g, StringTable.CachedString327(), new RectangleF(content.X, content.Y + 180f, half, 38f), new Action(SubtractFocusMinuteAgain), false, true);

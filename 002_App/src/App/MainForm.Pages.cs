@@ -168,9 +168,9 @@ namespace App {
         }
 
         private void OpenLyricsFile() {
-            // isClosing is raised while the modal dialog is open and reset in finally, so it is
+            // isDialogOpen is raised while the modal dialog is open and reset in finally, so it is
             // cleared even if loading fails.
-            isClosing = true;
+            isDialogOpen = true;
             try {
                 using (var dialog = new System.Windows.Forms.OpenFileDialog { Filter = StringTable.CachedString253(), Title = this.GetLocalizedText(StringTable.CachedString254(), StringTable.CachedString255()) }) {
                     if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK) {
@@ -184,7 +184,7 @@ namespace App {
                 Program.LogException(ex);
                 this.ShowNotice(this.GetLocalizedText(StringTable.CachedString256(), StringTable.CachedString257()));
             } finally {
-                isClosing = false;
+                isDialogOpen = false;
             }
         }
 

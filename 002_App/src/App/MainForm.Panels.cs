@@ -65,7 +65,7 @@ public partial class MainForm : Form {
     private void DrawFocusPanel(Graphics g, float width, bool interactive) {
         TextPainter.DrawText(g, GetLocalizedText(StringTable.CachedString325(), StringTable.CachedString326()), 0f, 43f, width, 23f, 9f, GetMutedColor(), false, true, false, false);
         TextPainter.DrawText(g, FormatDuration(Focus.Remaining), 0f, 66f, width, 58f, 36f, GetForeColor(), true, true, false, false);
-        if (interactive) AddHitArea(new RectangleF(width / 2f - 91f, 66f, 182f, 58f), new Action(ShowSettingsDialog));
+        if (interactive) AddHitArea(new RectangleF(width / 2f - 91f, 66f, 182f, 58f), new Action(ShowFocusTimeDialog));
         DrawTextButton(g, StringTable.CachedString327(), new RectangleF(width / 2f - 150f, 82f, 46f, 31f), SubtractFocusMinute, false, interactive);
         DrawTextButton(g, StringTable.CachedString328(), new RectangleF(width / 2f + 104f, 82f, 46f, 31f), AddFocusMinute, false, interactive);
         DrawTextButton(g, Focus.End.HasValue ? GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : Focus.Paused ? GetLocalizedText(StringTable.CachedString331(), StringTable.CachedString332()) : GetLocalizedText(StringTable.CachedString329(), StringTable.CachedString330()), new RectangleF(width / 2f - 95f, 133f, 116f, 30f), ToggleFocusTimer, true, interactive);
@@ -156,7 +156,7 @@ public partial class MainForm : Form {
     private void ShowFilePicker() {
         // The closing flag is held while the modal dialog is open and cleared in finally, whatever
         // the dialog result.
-        isClosing = true;
+        isDialogOpen = true;
         try {
             using (OpenFileDialog dialog = new OpenFileDialog()) {
                 dialog.Multiselect = true;
@@ -171,7 +171,7 @@ public partial class MainForm : Form {
                 }
             }
         } finally {
-            isClosing = false;
+            isDialogOpen = false;
             lastDragEnd = DateTime.UtcNow;
         }
     }

@@ -16,7 +16,7 @@ namespace App
 	{
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
-			if (!isResizing && e.CloseReason == CloseReason.UserClosing)
+			if (!isClosing && e.CloseReason == CloseReason.UserClosing)
 			{
 				e.Cancel = true;
 				this.isDragActive = false;
@@ -201,7 +201,7 @@ namespace App
 						if (!hoverHandled)
 						{
 							this.hoverUntil = DateTime.MaxValue;
-							if (!this.IsGestureActive() && !this.isAnimating && !this.isDragging && !this.isClosing && Control.MouseButtons == MouseButtons.None)
+							if (!this.IsGestureActive() && !this.isAnimating && !this.isDragging && !this.isDialogOpen && Control.MouseButtons == MouseButtons.None)
 							{
 								this.isDragActive = false;
 							}
@@ -731,9 +731,9 @@ namespace App
 		private double GetHoverLevel(string key, RectangleF bounds)
 		{
 			double num;
-			this.serviceLevels.TryGetValue(key, out num);
+			this.hoverLevels.TryGetValue(key, out num);
 			num = MainForm.Approach(num, this.IsCursorOver(bounds) ? 1.0 : 0.0, 0.23);
-			this.serviceLevels[key] = num;
+			this.hoverLevels[key] = num;
 			return num;
 		}
 
@@ -776,7 +776,7 @@ namespace App
 
 		private void DrawCollapsedBar(Graphics g, float width)
 		{
-			this.ResetHover();
+			this.ResetTooltip();
 			double totalSeconds = (DateTime.UtcNow - this.lastPingTime).TotalSeconds;
 			float num = (float)Math.Max(0.0, Math.Min(1.0, (totalSeconds - 1.02) / 0.33));
 			if (num < 1f)
@@ -802,7 +802,7 @@ namespace App
 			{
 				TextPainter.DrawText(g, StringTable.CachedString182(), 0f, 2f, width, 30f, 10f, IconPainter.White, true, true, false, false);
 			}
-			this.DrawToast(g, width);
+			this.DrawTooltip(g, width);
 			TextPainter.Alpha = 1f;
 		}
 

@@ -122,29 +122,29 @@ public partial class MainForm : Form {
         this.DrawHoverIcon(g, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), bounds, new RectangleF(bounds.X + 3, 9f, 16f, 16f), this.GetBarForeColor(bounds.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
         this.AddHitArea(bounds, ToggleMute);
     }
-    private void ResetHover() {
-        pendingTargetText = StringTable.CachedString3();
-        pendingStatusText = StringTable.CachedString3();
+    private void ResetTooltip() {
+        tooltipKey = StringTable.CachedString3();
+        tooltipText = StringTable.CachedString3();
     }
     /// <summary>
-    /// The eased hover level is stored per key in serviceLevels, so each control fades on its own.
+    /// The eased hover level is stored per key in hoverLevels, so each control fades on its own.
     /// In preview a synthetic pressed point stands in for the mouse.
     /// </summary>
     private float AnimateHover(string key, RectangleF bounds, string tip) {
         bool hovered = Program.Preview && pressedPoint != null ? bounds.Contains(pressedPoint.Value) : this.IsCursorOver(bounds);
         double level;
-        serviceLevels.TryGetValue(StringTable.CachedString178() + key, out level);
+        hoverLevels.TryGetValue(StringTable.CachedString178() + key, out level);
         // Easing.Damp moves toward 1 while hovered and toward 0 otherwise. It uses rate 22 and
         // step frameStep, which the constructor sets to 1/120 to match the 120 Hz frame timer.
         level = Easing.Damp(level, hovered ? 1 : 0, 22d, frameStep);
-        serviceLevels[StringTable.CachedString178() + key] = level;
+        hoverLevels[StringTable.CachedString178() + key] = level;
         // A hovered control becomes the tooltip target only when the bar is not stowed and the
         // card animation has settled.
         if (!isStowed && cardAnimation < 0.01) {
             if (hovered) {
-                pendingTargetText = key;
-                pendingStatusText = tip;
-                pendingBounds = bounds;
+                tooltipKey = key;
+                tooltipText = tip;
+                tooltipBounds = bounds;
             }
         }
         return (float) level;
@@ -169,26 +169,26 @@ public partial class MainForm : Form {
         this.AddHitArea(bounds, action);
     }
 
-    private void DrawToast(Graphics g, float width) {
+    private void DrawTooltip(Graphics g, float width) {
         DateTime now = DateTime.UtcNow;
         // Changing the target restarts the delay timer and the fade, so the tooltip does not carry
         // over between controls.
-        if (pendingSourceText != pendingTargetText) { pendingSourceText = pendingTargetText; pendingSince = now; pendingAnimation = 0; }
+        if (shownTooltipKey != tooltipKey) { shownTooltipKey = tooltipKey; tooltipSince = now; tooltipFade = 0; }
         // The tooltip appears only after 220 ms on the same target, when the bar is mostly shown
         // and neither stowed nor animating.
-        bool visible = pendingStatusText.Length > 0 && bounceLevel > 0.8 && !isStowed && cardAnimation < 0.01 && (now - pendingSince).TotalMilliseconds >= 220;
-        pendingAnimation = Approach(pendingAnimation, visible ? 1 : 0, 0.24);
-        if (pendingAnimation < 0.01 || !visible) return;
+        bool visible = tooltipText.Length > 0 && bounceLevel > 0.8 && !isStowed && cardAnimation < 0.01 && (now - tooltipSince).TotalMilliseconds >= 220;
+        tooltipFade = Approach(tooltipFade, visible ? 1 : 0, 0.24);
+        if (tooltipFade < 0.01 || !visible) return;
         // The tooltip width is text width + 22, at least 108 and at most the bar width - 44. It is
         // then centred under the control and kept 22px from both edges.
-        float toastWidth = Math.Min(width - 44f, Math.Max(108f, TextPainter.MeasureText(g, pendingStatusText, 8.5f, true).Width + 22f));
-        float left = Math.Max(22f, Math.Min(width - toastWidth - 22f, pendingBounds.X + pendingBounds.Width / 2f - toastWidth / 2f));
+        float tooltipWidth = Math.Min(width - 44f, Math.Max(108f, TextPainter.MeasureText(g, tooltipText, 8.5f, true).Width + 22f));
+        float left = Math.Max(22f, Math.Min(width - tooltipWidth - 22f, tooltipBounds.X + tooltipBounds.Width / 2f - tooltipWidth / 2f));
         // The global alpha is scaled for the fade and must be put back afterwards. If it were not
         // restored, every later draw would stay faded.
-        float previousAlpha = TextPainter.Alpha; TextPainter.Alpha *= (float) pendingAnimation;
-        RectangleF box = new RectangleF(left, 37f + (float) (1d - pendingAnimation) * 3f, toastWidth, 27f);
+        float previousAlpha = TextPainter.Alpha; TextPainter.Alpha *= (float) tooltipFade;
+        RectangleF box = new RectangleF(left, 37f + (float) (1d - tooltipFade) * 3f, tooltipWidth, 27f);
         TextPainter.FillRoundedRect(g, box, Color.FromArgb(247, 29, 38, 53), 8f);
-        TextPainter.DrawText(g, pendingStatusText, box.X + 6f, box.Y, box.Width - 12f, box.Height, 8.5f, IconPainter.White, true, true, false, false);
+        TextPainter.DrawText(g, tooltipText, box.X + 6f, box.Y, box.Width - 12f, box.Height, 8.5f, IconPainter.White, true, true, false, false);
         TextPainter.Alpha = previousAlpha;
     }
 
@@ -200,9 +200,9 @@ public partial class MainForm : Form {
         showTranslation = false; translatorProgress = 0; drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0; AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16(); AppState.NotificationsMuted = false;
         RectangleF bounds = target == StringTable.CachedString179() ? ToolbarLayout.TimeFieldBounds(520) : target == StringTable.CachedString180() ? ToolbarLayout.ProgressBarBounds(520, Media.State.Playing ? 1 : 0) : ToolbarLayout.MinusButtonBounds(520);
         pressedPoint = new PointF(bounds.X + bounds.Width / 2f, 17f);
-        // Backdating pendingSince by 1 s gets past the 220 ms tooltip delay, so the tooltip shows
+        // Backdating tooltipSince by 1 s gets past the 220 ms tooltip delay, so the tooltip shows
         // in the single captured frame.
-        pendingSourceText = target; pendingSince = DateTime.UtcNow.AddSeconds(-1); pendingAnimation = 1; serviceLevels[StringTable.CachedString178() + target] = 1;
+        shownTooltipKey = target; tooltipSince = DateTime.UtcNow.AddSeconds(-1); tooltipFade = 1; hoverLevels[StringTable.CachedString178() + target] = 1;
         // pressedPoint is cleared in finally. If it stayed set, later live hover checks would keep
         // using the fake point.
         try { this.RenderSnapshot(path, true, 0); } finally { pressedPoint = null; }
@@ -222,11 +222,11 @@ public partial class MainForm : Form {
         this.SaveSettings();
     }
     /// <summary>
-    /// isClosing is set for as long as the modal dialog is open. The dialog is placed below the bar
+    /// isDialogOpen is set for as long as the modal dialog is open. The dialog is placed below the bar
     /// and clamped to the monitor's working area, and it is owned by the settings form when that form
     /// is visible.
     /// </summary>
-    private void ShowSettingsDialog() { isClosing = true; try { using (EntryPromptForm dialog = new EntryPromptForm(this)) { Rectangle area = Screen.FromControl(this).WorkingArea; dialog.Location = new Point(Math.Max(area.Left, Math.Min(area.Right - dialog.Width, Left + (Width - dialog.Width) / 2)), Math.Max(area.Top, Math.Min(area.Bottom - dialog.Height, Top + (int) (186 * dpiScale) + 12))); dialog.ShowDialog((primaryWindow.settingsForm == null || !primaryWindow.settingsForm.Visible) ? (IWin32Window) this : primaryWindow.settingsForm); } } finally { isClosing = false; } }
+    private void ShowFocusTimeDialog() { isDialogOpen = true; try { using (EntryPromptForm dialog = new EntryPromptForm(this)) { Rectangle area = Screen.FromControl(this).WorkingArea; dialog.Location = new Point(Math.Max(area.Left, Math.Min(area.Right - dialog.Width, Left + (Width - dialog.Width) / 2)), Math.Max(area.Top, Math.Min(area.Bottom - dialog.Height, Top + (int) (186 * dpiScale) + 12))); dialog.ShowDialog((primaryWindow.settingsForm == null || !primaryWindow.settingsForm.Visible) ? (IWin32Window) this : primaryWindow.settingsForm); } } finally { isDialogOpen = false; } }
 
     public bool Locked => primaryWindow.isLocked;
     public bool SettingsVisible => primaryWindow.settingsForm != null && primaryWindow.settingsForm.Visible;
@@ -241,9 +241,9 @@ public partial class MainForm : Form {
         nextLevelSample = DateTime.MinValue;
         autoHideAt = DateTime.MaxValue;
         clipboardWriter = new Action<string>(Clipboard.SetText);
-        pendingSourceText = StringTable.CachedString3();
-        pendingTargetText = StringTable.CachedString3();
-        pendingStatusText = StringTable.CachedString3();
+        shownTooltipKey = StringTable.CachedString3();
+        tooltipKey = StringTable.CachedString3();
+        tooltipText = StringTable.CachedString3();
         clickAreas = new List<ClickArea>();
         openWindows = new List<MainForm>();
         lastPingTime = DateTime.UtcNow;
@@ -280,7 +280,7 @@ public partial class MainForm : Form {
         previousTitle = StringTable.CachedString3();
         previousArtist = StringTable.CachedString3();
         hitButtons = new List<KeyValuePair<RectangleF, Action>>();
-        serviceLevels = new Dictionary<string, double>();
+        hoverLevels = new Dictionary<string, double>();
         iconCache = new Dictionary<string, Icon>(StringComparer.OrdinalIgnoreCase);
         lastTitle = StringTable.CachedString3();
         channelFade = new Dictionary<string, double>();
@@ -413,7 +413,7 @@ public partial class MainForm : Form {
         DragOver += OnFormDragOver;
         DragLeave += OnFormDragLeave;
         DragDrop += OnFormDragDrop;
-        Shown += (sender, ev) => ResetHover();
+        Shown += (sender, ev) => ResetTooltip();
         Load += new LoadHandler { owner = this, parent = primary }.OnFormLoad;
     }
     public string GetLocalizedText(string text, string localText) { return IconPainter.ResolveText(AppState, text, localText); }
@@ -460,9 +460,9 @@ public partial class MainForm : Form {
         // A negative Monitor means every screen: the primary takes screen 0 and one secondary
         // window is created for each other screen.
         monitorIndex = AppState.Monitor < 0 ? 0 : Math.Max(0, Math.Min(AppState.Monitor, Screen.AllScreens.Length - 1));
-        // Old secondaries are marked as resizing before they close, so their close runs as part of
+        // Old secondaries are marked as closing before they close, so their close runs as part of
         // a rebuild. A copy of the list is iterated because closing can change it.
-        foreach (MainForm window in openWindows.ToArray()) { window.isResizing = true; window.Close(); }
+        foreach (MainForm window in openWindows.ToArray()) { window.isClosing = true; window.Close(); }
         openWindows.Clear();
         if (AppState.Monitor < 0) {
             for (int monitor = 1; monitor < Screen.AllScreens.Length; monitor++) {
@@ -519,12 +519,12 @@ public partial class MainForm : Form {
     }
     public void CloseAll() {
         if (primaryWindow != this) { primaryWindow.CloseAll(); return; }
-        // The primary is marked as resizing before the secondaries close, then closes last.
-        isResizing = true;
+        // The primary is marked as closing before the secondaries close, then closes last.
+        isClosing = true;
         if (whatsNewWindow != null) whatsNewWindow.Close();
         if (hintController != null) hintController.Dispose();
         if (settingsForm != null) settingsForm.Dispose();
-        foreach (MainForm window in openWindows.ToArray()) { window.isResizing = true; window.Close(); }
+        foreach (MainForm window in openWindows.ToArray()) { window.isClosing = true; window.Close(); }
         openWindows.Clear();
         Close();
     }

@@ -44,12 +44,12 @@ namespace App
         public ClipboardMonitor Copies;
         private int copiesIndex,historyIndex;
         private double panelAnimationLevel;
-        private String pendingSourceText = "";
-        private string pendingTargetText;
-        private string pendingStatusText;
-        private RectangleF pendingBounds;
-        private DateTime pendingSince;
-        private double pendingAnimation;
+        private String shownTooltipKey = "";
+        private string tooltipKey;
+        private string tooltipText;
+        private RectangleF tooltipBounds;
+        private DateTime tooltipSince;
+        private double tooltipFade;
         private PointF? pressedPoint;
         public MailWatcher Gmail;
         public AppSettings AppState;
@@ -85,7 +85,7 @@ namespace App
         private NativeMethods.FrameTimer frameTimer;
         private System.Windows.Forms.Timer refreshTimer;
         private DateTime lastPingTime, hoverUntil, lastDragEnd, nextWeatherLoad, nextServicePoll;
-        private bool isDragActive, isAnimating, isDragging, isResizing, isClosing;
+        private bool isDragActive, isAnimating, isDragging, isClosing, isDialogOpen;
         private double bounceLevel, layoutScale, fadeInLevel, contentVisibility, avatarFade;
         private int currentPage, rowCount, filePageIndex;
         private float dpiScale, lastScale;
@@ -121,7 +121,7 @@ namespace App
         private string previousTitle = "";
         private string previousArtist = "";
         private readonly List<KeyValuePair<RectangleF, Action>> hitButtons = new List<KeyValuePair<RectangleF, Action>>();
-        private readonly Dictionary<string, double> serviceLevels = new Dictionary<string, double>();
+        private readonly Dictionary<string, double> hoverLevels = new Dictionary<string, double>();
         private readonly Dictionary<string, Icon> iconCache = new Dictionary<string, Icon>();
         private string activeDrawerKey = null;
         // 綁定界面狀態的欄位

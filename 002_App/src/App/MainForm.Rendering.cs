@@ -129,14 +129,13 @@ namespace App
 
 		private void SnapToPageWrapped(int index)
 		{
-			int num = (index + 5) % 5;
-			this.SnapToPage(num);
+			this.SnapToPage((index + 5) % 5);
 		}
 
 		private static double EaseOutCubic(double progress)
 		{
-			double num = Math.Max(0.0, Math.Min(1.0, progress));
-			return 1.0 - Math.Pow(1.0 - num, 3.0);
+			double clamped = Math.Max(0.0, Math.Min(1.0, progress));
+			return 1.0 - Math.Pow(1.0 - clamped, 3.0);
 		}
 
 		private static double Approach(double current, double target, double factor)
@@ -416,9 +415,9 @@ namespace App
 
 		public static float GetBarHeight(float level, double time, int index)
 		{
-			double num = Math.Pow((double)Math.Max(0f, Math.Min(1f, level)), 0.65);
-			double num2 = 0.4 + 0.6 * Math.Abs(Math.Sin(time * 7.5 + (double)index * 0.82));
-			return 2f + (float)(17.0 * num * num2);
+			double weight = Math.Pow((double)Math.Max(0f, Math.Min(1f, level)), 0.65);
+			double ripple = 0.4 + 0.6 * Math.Abs(Math.Sin(time * 7.5 + (double)index * 0.82));
+			return 2f + (float)(17.0 * weight * ripple);
 		}
 
 		private int GetCurrentWidth()
@@ -609,39 +608,39 @@ namespace App
 					graphics.Clear(Color.Transparent);
 					graphics.ScaleTransform(this.dpiScale, this.dpiScale);
 					graphics.ScaleTransform(zoom, zoom);
-					GraphicsPath graphicsPath = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
+					GraphicsPath fillPath = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
 					try
 					{
 						Brush brush = new SolidBrush(Color.FromArgb(Locked ? 0 : 255, Color.Black));
 						try
 						{
-							graphics.FillPath(brush, graphicsPath);
+							graphics.FillPath(brush, fillPath);
 						}
 						finally
 						{
 							if (brush != null)
 							{
-								((IDisposable)brush).Dispose();
+								brush.Dispose();
 							}
 						}
 					}
 					finally
 					{
-						if (graphicsPath != null)
+						if (fillPath != null)
 						{
-							((IDisposable)graphicsPath).Dispose();
+							fillPath.Dispose();
 						}
 					}
-					GraphicsPath graphicsPath2 = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
+					GraphicsPath clipPath = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
 					try
 					{
-						graphics.SetClip(graphicsPath2, CombineMode.Intersect);
+						graphics.SetClip(clipPath, CombineMode.Intersect);
 					}
 					finally
 					{
-						if (graphicsPath2 != null)
+						if (clipPath != null)
 						{
-							((IDisposable)graphicsPath2).Dispose();
+							clipPath.Dispose();
 						}
 					}
 					this.hitButtons.Clear();
@@ -660,16 +659,16 @@ namespace App
 					}
 					graphics.ScaleTransform(1f / zoom, 1f / zoom);
 					graphics.ResetClip();
-					GraphicsPath graphicsPath3 = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
+					GraphicsPath outline = DockLayout.CreateOutline(width, height, this.GetLayout(), (float)easedStart);
 					try
 					{
-						graphics.SetClip(graphicsPath3, CombineMode.Intersect);
+						graphics.SetClip(outline, CombineMode.Intersect);
 					}
 					finally
 					{
-						if (graphicsPath3 != null)
+						if (outline != null)
 						{
-							((IDisposable)graphicsPath3).Dispose();
+							outline.Dispose();
 						}
 					}
 					this.hitScale = 1f;
@@ -730,19 +729,19 @@ namespace App
 
 		private double GetHoverLevel(string key, RectangleF bounds)
 		{
-			double num;
-			this.hoverLevels.TryGetValue(key, out num);
-			num = MainForm.Approach(num, this.IsCursorOver(bounds) ? 1.0 : 0.0, 0.23);
-			this.hoverLevels[key] = num;
-			return num;
+			double level;
+			this.hoverLevels.TryGetValue(key, out level);
+			level = MainForm.Approach(level, this.IsCursorOver(bounds) ? 1.0 : 0.0, 0.23);
+			this.hoverLevels[key] = level;
+			return level;
 		}
 
 		private void DrawIconAction(Graphics g, string icon, RectangleF bounds, Action action, Color color, bool clickable = true)
 		{
-			float num = (float)this.GetHoverLevel(icon + bounds.X, bounds);
-			float num2 = Math.Max(8f, Math.Min(bounds.Width, bounds.Height) - 14f) + num * 2f;
-			RectangleF rectangleF = new RectangleF(bounds.X + (bounds.Width - num2) / 2f, bounds.Y + (bounds.Height - num2) / 2f, num2, num2);
-			IconPainter.DrawIcon(g, icon, rectangleF, color, 1.7f);
+			float hover = (float)this.GetHoverLevel(icon + bounds.X, bounds);
+			float size = Math.Max(8f, Math.Min(bounds.Width, bounds.Height) - 14f) + hover * 2f;
+			RectangleF iconBounds = new RectangleF(bounds.X + (bounds.Width - size) / 2f, bounds.Y + (bounds.Height - size) / 2f, size, size);
+			IconPainter.DrawIcon(g, icon, iconBounds, color, 1.7f);
 			if (clickable)
 			{
 				this.AddHitArea(bounds, action);
@@ -751,8 +750,8 @@ namespace App
 
 		private void DrawTextButton(Graphics g, string text, RectangleF bounds, Action action, bool primary = false, bool clickable = true)
 		{
-			float num = (float)this.GetHoverLevel(text + bounds.X, bounds);
-			TextPainter.FillRoundedRect(g, bounds, primary ? MainForm.BlendColor(IconPainter.Mint, Color.White, num * 0.15f) : MainForm.BlendColor(this.GetCardColor(), Color.FromArgb(65, 69, 81), num * 0.4f), 12f);
+			float hover = (float)this.GetHoverLevel(text + bounds.X, bounds);
+			TextPainter.FillRoundedRect(g, bounds, primary ? MainForm.BlendColor(IconPainter.Mint, Color.White, hover * 0.15f) : MainForm.BlendColor(this.GetCardColor(), Color.FromArgb(65, 69, 81), hover * 0.4f), 12f);
 			TextPainter.DrawText(g, text, bounds.X, bounds.Y, bounds.Width, bounds.Height, 10f, primary ? IconPainter.Ink : this.GetForeColor(), true, true, false, false);
 			if (clickable)
 			{
@@ -778,27 +777,26 @@ namespace App
 		{
 			this.ResetTooltip();
 			double totalSeconds = (DateTime.UtcNow - this.lastPingTime).TotalSeconds;
-			float num = (float)Math.Max(0.0, Math.Min(1.0, (totalSeconds - 1.02) / 0.33));
-			if (num < 1f)
+			float fade = (float)Math.Max(0.0, Math.Min(1.0, (totalSeconds - 1.02) / 0.33));
+			if (fade < 1f)
 			{
-				this.DrawStartupGauge(g, width, totalSeconds, 1f - num);
-				if (num <= 0f)
+				this.DrawStartupGauge(g, width, totalSeconds, 1f - fade);
+				if (fade <= 0f)
 				{
 					return;
 				}
-				TextPainter.Alpha = num;
+				TextPainter.Alpha = fade;
 			}
-			List<KeyValuePair<string, RectangleF>> list = ActionBarLayout.LayoutHorizontalItems(this.GetLayout(), width, bounceLevel > 0.001, this.Media.State.Playing, this.IsDiscordVoiceActive(), this.GetDiscordFlags(), this.IsObsConnected());
-			PointF pointF = this.CalculateAnchorPoint(false);
-			for (int i = 0; i < list.Count; i++)
+			List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(this.GetLayout(), width, bounceLevel > 0.001, this.Media.State.Playing, this.IsDiscordVoiceActive(), this.GetDiscordFlags(), this.IsObsConnected());
+			PointF anchor = this.CalculateAnchorPoint(false);
+			for (int i = 0; i < items.Count; i++)
 			{
-				KeyValuePair<string, RectangleF> keyValuePair = list[i];
-				RectangleF value = keyValuePair.Value;
-				value.Offset(pointF.X - width / 2f, 0f);
-				list[i] = new KeyValuePair<string, RectangleF>(list[i].Key, value);
+				RectangleF value = items[i].Value;
+				value.Offset(anchor.X - width / 2f, 0f);
+				items[i] = new KeyValuePair<string, RectangleF>(items[i].Key, value);
 			}
-			this.DrawItems(g, list, pointF);
-			if (list.Count == 0)
+			this.DrawItems(g, items, anchor);
+			if (items.Count == 0)
 			{
 				TextPainter.DrawText(g, StringTable.CachedString182(), 0f, 2f, width, 30f, 10f, IconPainter.White, true, true, false, false);
 			}
@@ -823,11 +821,11 @@ namespace App
 				{
 					if (key == StringTable.CachedString131())
 					{
-						float num = this.AnimateHover(StringTable.CachedString199(), bounds, this.GetLocalizedText(StringTable.CachedString200(), StringTable.CachedString201()));
+						float hover = this.AnimateHover(StringTable.CachedString199(), bounds, this.GetLocalizedText(StringTable.CachedString200(), StringTable.CachedString201()));
 						for (int i = 0; i < 5; i++)
 						{
-							float num2 = MainForm.GetBarHeight(this.spectrumBars[i], (double)Environment.TickCount / 1000.0, i) * (1f + 0.12f * num);
-							TextPainter.FillRoundedRect(g, new RectangleF(bounds.X + bounds.Width / 2f - 9f + (float)(i * 4), bounds.Y + bounds.Height / 2f - num2 / 2f, 2f, num2), Color.FromArgb((int)(layoutScale * 255.0), accentColor2), 1f);
+							float barHeight = MainForm.GetBarHeight(this.spectrumBars[i], (double)Environment.TickCount / 1000.0, i) * (1f + 0.12f * hover);
+							TextPainter.FillRoundedRect(g, new RectangleF(bounds.X + bounds.Width / 2f - 9f + (float)(i * 4), bounds.Y + bounds.Height / 2f - barHeight / 2f, 2f, barHeight), Color.FromArgb((int)(layoutScale * 255.0), accentColor2), 1f);
 						}
 					}
 					else

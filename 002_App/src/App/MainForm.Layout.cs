@@ -134,8 +134,8 @@ namespace App
 			// with a zero dimension.
 			int pixelWidth = Math.Max(1, (int)Math.Ceiling((double)(bounceOffset * dpiScale)));
 			int pixelHeight = Math.Max(1, (int)Math.Ceiling((double)(accentWidth * dpiScale)));
-			Rectangle rectangle = DockLayout.ComputePosition(workingArea, new Size(pixelWidth, pixelHeight), GetLayout(), false);
-			clipBounds = rectangle;
+			Rectangle bounds = DockLayout.ComputePosition(workingArea, new Size(pixelWidth, pixelHeight), GetLayout(), false);
+			clipBounds = bounds;
 			// The back buffer is reallocated only when the pixel size changes. Otherwise it is
 			// reused, which is why it is cleared to transparent below.
 			if (backBuffer == null || backBuffer.Width != pixelWidth || backBuffer.Height != pixelHeight)
@@ -229,8 +229,8 @@ namespace App
 			// On the other edge, the bar is placed at the far right of the window.
 			float barLeft = ((GetLayout().Edge != StringTable.CachedString232()) ? 1f : (clipBounds.Width / dpiScale - 42f + 1f));
 			this.ResetTooltip();
-			List<KeyValuePair<string, RectangleF>> list = ActionBarLayout.LayoutVerticalItems(GetLayout(), barLeft + 1f, CalculateAnchorPoint(true).Y * 2f, expand > 0.001, Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected());
-			DrawItems(graphics, list, new PointF(barLeft + 20f, CalculateAnchorPoint(true).Y));
+			List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutVerticalItems(GetLayout(), barLeft + 1f, CalculateAnchorPoint(true).Y * 2f, expand > 0.001, Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected());
+			DrawItems(graphics, items, new PointF(barLeft + 20f, CalculateAnchorPoint(true).Y));
 			DrawTooltip(graphics);
 			// The card is drawn last, above the pages and bar, shifted by the same inset as the
 			// content.
@@ -252,7 +252,7 @@ namespace App
 			{
 				backBuffer.Bitmap.Save(activeDrawerKey);
 			}
-			backBuffer.PresentTo(this, rectangle.X, rectangle.Y);
+			backBuffer.PresentTo(this, bounds.X, bounds.Y);
 			PresentedFrames++;
 		}
 

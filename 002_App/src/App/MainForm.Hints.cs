@@ -34,7 +34,7 @@ namespace App
 
     internal bool HasBlockingWindow()
     {
-      if (!isCapturing && !isDialogOpen && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsActiveOwner() && !HasHint())
+      if (!isCapturing && !isDialogOpen && !SettingsVisible && (ContextMenuStrip == null || !ContextMenuStrip.Visible) && !IsAutoHidden() && !HasHint())
         return AllWindows().Any(ShouldCaptureMouse);
       return false;
     }
@@ -107,7 +107,7 @@ namespace App
 
     private void UpdateCursor()
     {
-      if (isDragging || IsActiveOwner() || isCapturing) return;
+      if (isDragging || IsAutoHidden() || isCapturing) return;
       Point client = PointToClient(Cursor.Position);
       Cursor cursor = IsGestureActive() ? Cursors.SizeWE : IsHitInteractive(new PointF(client.X / dpiScale, client.Y / dpiScale)) ? Cursors.Hand : Cursors.Default;
       if (Cursor != cursor) Cursor = cursor;
@@ -173,7 +173,7 @@ namespace App
       if (!updatePending || GetReleaseInfo() == null || isUpdateDialogOpen) return;
       if (AppState.NotificationsMuted) { updatePending = false; return; }
       bool anyBusy = AllWindows().Any(IsBarBusy);
-      bool blocked = isCapturing || isDialogOpen || HasHint() || IsActiveOwner() || (whatsNewWindow != null && !whatsNewWindow.IsDisposed) || Screen.AllScreens.Any(ShouldHideOnScreen);
+      bool blocked = isCapturing || isDialogOpen || HasHint() || IsAutoHidden() || (whatsNewWindow != null && !whatsNewWindow.IsDisposed) || Screen.AllScreens.Any(ShouldHideOnScreen);
       if (!NoneTrue(AppState.NotificationsMuted, anyBusy, blocked)) return;
       updatePending = false;
       OnNotificationReceived(new Notification
@@ -381,7 +381,7 @@ namespace App
 
     private void HandleMouseDown(MouseEventArgs e)
     {
-      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasHint() || IsActiveOwner() || isStowed || isCardPressed || isScrubbing || isDragging || isSnapping) return;
+      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasHint() || IsAutoHidden() || isStowed || isCardPressed || isScrubbing || isDragging || isSnapping) return;
       PointF point = new PointF(e.X / dpiScale, e.Y / dpiScale);
       if (!IsInteractivePoint(point)) return;
       isSwipePending = true;

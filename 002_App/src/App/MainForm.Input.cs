@@ -132,7 +132,7 @@ namespace App
 
         private void OnFormMouseDown(object sender, MouseEventArgs e)
         {
-            if (HasHint() || isStowed || IsActiveOwner() || isCapturing)
+            if (HasHint() || isStowed || IsAutoHidden() || isCapturing)
             {
                 return;
             }
@@ -199,7 +199,7 @@ namespace App
 
         private void OnFormMouseWheel(object sender, MouseEventArgs e)
         {
-            if (HasHint() || IsActiveOwner())
+            if (HasHint() || IsAutoHidden())
             {
                 return;
             }
@@ -239,7 +239,7 @@ namespace App
                     return;
                 }
             }
-            if (HasHint() || IsActiveOwner())
+            if (HasHint() || IsAutoHidden())
             {
                 return;
             }
@@ -279,7 +279,7 @@ namespace App
 
         private void OnFormDoubleClick(object sender, MouseEventArgs e)
         {
-            if (HasHint() || IsActiveOwner())
+            if (HasHint() || IsAutoHidden())
             {
                 return;
             }
@@ -317,7 +317,7 @@ namespace App
 
         private void OnFormDragEnter(object sender, DragEventArgs e)
         {
-            if (!HasHint() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasHint() && !IsAutoHidden() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 // Link is used when the drag source allows it, and Copy otherwise. Dropped paths
                 // are only stored as references, never copied.
@@ -330,7 +330,7 @@ namespace App
 
         private void OnFormDragOver(object sender, DragEventArgs e)
         {
-            if (!HasHint() && !IsActiveOwner() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasHint() && !IsAutoHidden() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 e.Effect = (e.AllowedEffect & DragDropEffects.Link) != 0 ? DragDropEffects.Link : DragDropEffects.Copy;
                 // The time of the last drag activity is recorded on every DragOver, on DragLeave
@@ -496,7 +496,7 @@ namespace App
             Focus.Paused = false;
         }
 
-        private void RefreshAsync()
+        private void OnObsChanged()
         {
             try
             {

@@ -309,7 +309,7 @@ public partial class MainForm : Form {
             }
         }
     }
-    internal bool IsActiveOwner() => primaryWindow.isPageLoaded;
+    internal bool IsAutoHidden() => primaryWindow.isAutoHidden;
     private void SyncWindowState(bool force = false) {
         // Only the primary window runs the sync; other windows forward to it, so every window is
         // updated together.
@@ -322,14 +322,14 @@ public partial class MainForm : Form {
         // Syncs are limited to one per 35 ms unless forced.
         nextSyncTime = DateTime.UtcNow.AddMilliseconds(35d);
         bool hidden = !Program.Preview && NativeMethods.ShouldAutoHide();
-        isPageLoaded = hidden;
+        isAutoHidden = hidden;
         foreach (MainForm form in AllWindows()) {
             bool clickThrough = Locked || hidden;
             // Click-through is changed only when it differs from the tracked state, which avoids
             // redundant native calls.
-            if (form.isPageScrolling != clickThrough) {
+            if (form.isClickThrough != clickThrough) {
                 NativeMethods.SetClickThrough(form, clickThrough);
-                form.isPageScrolling = clickThrough;
+                form.isClickThrough = clickThrough;
             }
             if (form.previewForm != null)
                 NativeMethods.SetClickThrough(form.previewForm, hidden);
@@ -349,7 +349,7 @@ public partial class MainForm : Form {
         // Only the primary window owns the broadcast connection.
         if (primaryWindow != this) return;
         obsClient = new RelayClient();
-        obsClient.AddChanged(RefreshAsync);
+        obsClient.AddChanged(OnObsChanged);
         if (!Program.Preview) {
             if (Program.ConnectObs) {
                 // The one-time connect request is cleared before connecting so it is honoured only
@@ -375,12 +375,12 @@ public partial class MainForm : Form {
     /// A redraw is needed while the panel fade or the scroll smoothing has not settled, or a scene
     /// highlight is still animating.
     /// </summary>
-    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isObsPanelOpen?1:0))>0.001||Math.Abs(previousSeekPosition-scrollPosition)>0.05||hasChannelAnimation||isGesturing;
+    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isObsPanelOpen?1:0))>0.001||Math.Abs(obsScroll-obsScrollTarget)>0.05||hasChannelAnimation||isGesturing;
     private void ToggleObsPanel() {
         if(!IsObsConnected()) return;
         isObsPanelOpen = !isObsPanelOpen;
         // Opening the list closes the other drawers and resets the scroll to the top.
-        if(isObsPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;lastTitle=StringTable.CachedString3();previousSeekPosition=scrollPosition=0d;ResetDrag();}
+        if(isObsPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;obsStatusText=StringTable.CachedString3();obsScroll=obsScrollTarget=0d;ResetDrag();}
             // The timer rate is raised and woken so the open or close animation runs smoothly.
             frameTimer.Rate = 120;frameTimer.Wake();
     }
@@ -401,7 +401,7 @@ public partial class MainForm : Form {
         if(!IsObsConnected()) isObsPanelOpen=false;
         // While a drawer is active the fade snaps to its target instead of easing.
         fadeProgress = activeDrawerKey != null ? (isObsPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isObsPanelOpen?1:0),21d,elapsed);
-        previousSeekPosition = Easing.Damp(previousSeekPosition,scrollPosition,27d,elapsed);hasChannelAnimation=false;
+        obsScroll = Easing.Damp(obsScroll,obsScrollTarget,27d,elapsed);hasChannelAnimation=false;
         foreach(string name in obsClient.state.Items) {
             channelFade.TryGetValue(name,out double current);
             double target = (obsClient.state.Label==name?1:0);
@@ -414,7 +414,7 @@ public partial class MainForm : Form {
             channelFade.Remove(stale);
         // The list hit area is cleared once fully closed, so wheel events no longer scroll a
         // hidden list.
-        if(!isObsPanelOpen&&fadeProgress<0.001)statusBounds=RectangleF.Empty;
+        if(!isObsPanelOpen&&fadeProgress<0.001)obsListBounds=RectangleF.Empty;
     }
     private void DrawContentLayers(Graphics g, float width) {
         float offset = GetSlideOffset();float contentWidth = width - 208f * (float)layoutProgress - offset;
@@ -445,7 +445,7 @@ public partial class MainForm : Form {
             using(Pen pen=new Pen(TextPainter.ApplyAlpha(Color.FromArgb((int)(fadeProgress*100d),IconPainter.Mint)),1f))
                 g.DrawLine(pen,offset-3,45,offset-3,GetCurrentHeight()-19);
         }
-        else statusBounds=RectangleF.Empty;
+        else obsListBounds=RectangleF.Empty;
     }
     private void DrawMediaPanel(Graphics g) {
         RectangleF bounds = GetContentBounds();
@@ -455,21 +455,21 @@ public partial class MainForm : Form {
     }
     private void DrawChannelList(Graphics g, RectangleF bounds, bool interactive) {
         IconPainter.DrawIcon(g,StringTable.CachedString211(),new RectangleF(bounds.X+1,bounds.Y+3,17,17),GetForeColor(),1.7f);
-        TextPainter.DrawText(g,DateTime.UtcNow<statusExpiry?lastTitle:StringTable.CachedString352()+GetLocalizedText(StringTable.CachedString353(),StringTable.CachedString354()),bounds.X+26,bounds.Y,bounds.Width-58,23,9f,GetForeColor(),true,false,false,false);
+        TextPainter.DrawText(g,DateTime.UtcNow<obsStatusUntil?obsStatusText:StringTable.CachedString352()+GetLocalizedText(StringTable.CachedString353(),StringTable.CachedString354()),bounds.X+26,bounds.Y,bounds.Width-58,23,9f,GetForeColor(),true,false,false,false);
         DrawIconAction(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),CloseObsPanel,GetMutedColor(),interactive);
         RectangleF list=new RectangleF(bounds.X,bounds.Y+28,bounds.Width,bounds.Height-28);
-        statusBounds=RectangleF.Intersect(list,g.ClipBounds);
+        obsListBounds=RectangleF.Intersect(list,g.ClipBounds);
         // Rows are 28 units apart and the last has no 3-unit gap; 10 scenes in a 200-unit list
         // give a max scroll of 77.
         float maxScroll = Math.Max(0,obsClient.state.Items.Length*28-3-list.Height);
         // Both target and smoothed scroll are clamped after a resize or list change, so neither
         // can exceed the content.
-        scrollPosition=Math.Max(0,Math.Min(maxScroll,scrollPosition));previousSeekPosition=Math.Max(0,Math.Min(maxScroll,previousSeekPosition));
+        obsScrollTarget=Math.Max(0,Math.Min(maxScroll,obsScrollTarget));obsScroll=Math.Max(0,Math.Min(maxScroll,obsScroll));
         GraphicsState clipState=g.Save();g.SetClip(list,CombineMode.Intersect);
         for(int i=0;i<obsClient.state.Items.Length;i++)
         {
             string name=obsClient.state.Items[i];
-            RectangleF row=new RectangleF(list.X,list.Y+i*28-(float)previousSeekPosition,list.Width-7,25);
+            RectangleF row=new RectangleF(list.X,list.Y+i*28-(float)obsScroll,list.Width-7,25);
             // Rows entirely outside the visible list are skipped.
             if(row.Bottom<=list.Top||row.Top>=list.Bottom)continue;
             channelFade.TryGetValue(name,out double fade);
@@ -493,7 +493,7 @@ public partial class MainForm : Form {
             // The thumb matches the visible share of the list, but never shrinks below 18 units.
             float thumb=Math.Max(18f,list.Height*list.Height/Math.Max(1,obsClient.state.Items.Length*28));
             TextPainter.FillRoundedRect(g,new RectangleF(list.Right-3,list.Y,2,list.Height),IconPainter.Line,1f);
-            TextPainter.FillRoundedRect(g,new RectangleF(list.Right-3,list.Y+(list.Height-thumb)*(float)(previousSeekPosition/maxScroll),2,thumb),IconPainter.Mint,1f);
+            TextPainter.FillRoundedRect(g,new RectangleF(list.Right-3,list.Y+(list.Height-thumb)*(float)(obsScroll/maxScroll),2,thumb),IconPainter.Mint,1f);
         }
         if(!IsObsConnected()) TextPainter.DrawText(g,GetLocalizedText(StringTable.CachedString357(),StringTable.CachedString358()),list.X,list.Y,list.Width,42,10f,GetMutedColor(),false,true,true,false);
         else if(obsClient.state.Items.Length == 0) TextPainter.DrawText(g, GetLocalizedText(StringTable.CachedString359(),StringTable.CachedString360()),list.X,list.Y,list.Width,42,10f,GetMutedColor(),false,true,true,false);
@@ -501,10 +501,10 @@ public partial class MainForm : Form {
     private bool HandleListScroll(MouseEventArgs e) {
         // Wheel input is taken only when the list is open, at least half faded in, and the pointer
         // is over it in unscaled units.
-        if(!isObsPanelOpen||fadeProgress<0.5||!statusBounds.Contains(new PointF(e.X/dpiScale,e.Y/dpiScale))) return false;
-        float maxScroll=Math.Max(0,obsClient.state.Items.Length*28-3-statusBounds.Height);
+        if(!isObsPanelOpen||fadeProgress<0.5||!obsListBounds.Contains(new PointF(e.X/dpiScale,e.Y/dpiScale))) return false;
+        float maxScroll=Math.Max(0,obsClient.state.Items.Length*28-3-obsListBounds.Height);
         // One wheel notch (120) scrolls 56 units, two rows.
-        scrollPosition=Math.Max(0,Math.Min(maxScroll,scrollPosition-e.Delta/120d*56d));
+        obsScrollTarget=Math.Max(0,Math.Min(maxScroll,obsScrollTarget-e.Delta/120d*56d));
         frameTimer.Rate = 120;frameTimer.Wake();
         return true;
     }

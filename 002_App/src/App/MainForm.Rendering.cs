@@ -181,7 +181,7 @@ namespace App
 						{
 							if (this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.IsActive(DateTime.UtcNow))
 							{
-								if (!this.IsActiveOwner() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart)
+								if (!this.IsAutoHidden() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart)
 								{
 									if (this.hoverUntil == DateTime.MaxValue)
 									{
@@ -205,7 +205,7 @@ namespace App
 								this.isDragActive = false;
 							}
 						}
-						if (this.IsActiveOwner() || this.isStowed || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating))
+						if (this.IsAutoHidden() || this.isStowed || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating))
 						{
 							this.isDragActive = false;
 						}
@@ -213,7 +213,7 @@ namespace App
 						{
 							this.hoverEnd = DateTime.UtcNow;
 						}
-						if (!this.IsActiveOwner() && this.IsSettingsHintActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35)
+						if (!this.IsAutoHidden() && this.IsSettingsHintActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35)
 						{
 							this.isDragActive = true;
 						}
@@ -715,7 +715,7 @@ namespace App
 		private bool IsCursorOver(RectangleF bounds)
 		{
 			bool result;
-			if (this.IsActiveOwner())
+			if (this.IsAutoHidden())
 			{
 				result = false;
 			}

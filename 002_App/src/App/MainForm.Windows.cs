@@ -282,7 +282,7 @@ public partial class MainForm : Form {
         hitButtons = new List<KeyValuePair<RectangleF, Action>>();
         hoverLevels = new Dictionary<string, double>();
         iconCache = new Dictionary<string, Icon>(StringComparer.OrdinalIgnoreCase);
-        lastTitle = StringTable.CachedString3();
+        obsStatusText = StringTable.CachedString3();
         channelFade = new Dictionary<string, double>();
         layoutEngine = new SmoothingFilter();
         lastRefreshTime = DateTime.MinValue;
@@ -427,8 +427,8 @@ public partial class MainForm : Form {
     } }
     protected override void WndProc(ref Message m) {
         // Every window re-syncs its state on this message before anything else. While
-        // IsActiveOwner holds, it answers -1 and skips the base handler.
-        if (m.Msg == 132) { this.SyncWindowState(false); if (this.IsActiveOwner()) { m.Result = (IntPtr) (-1); return; } }
+        // IsAutoHidden holds, it answers -1 and skips the base handler.
+        if (m.Msg == 132) { this.SyncWindowState(false); if (this.IsAutoHidden()) { m.Result = (IntPtr) (-1); return; } }
         // This message is always answered with 3 and never reaches the base handler, whatever the
         // window's state.
         if (m.Msg == 33) { m.Result = (IntPtr) 3; return; }

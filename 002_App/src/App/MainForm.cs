@@ -126,16 +126,16 @@ namespace App
         private string activeDrawerKey = null;
         // 綁定界面狀態的欄位
         private int voiceRequest;
-        private bool isPageLoaded;
-        private bool isPageScrolling;
+        private bool isAutoHidden;
+        private bool isClickThrough;
         private DateTime nextSyncTime;
         internal RelayClient obsClient;
         private bool isObsPanelOpen;
         private bool isGesturing;
-        private double fadeProgress,previousSeekPosition,scrollPosition;
-        private string lastTitle = "";
-        private DateTime statusExpiry;
-        private RectangleF statusBounds;
+        private double fadeProgress,obsScroll,obsScrollTarget;
+        private string obsStatusText = "";
+        private DateTime obsStatusUntil;
+        private RectangleF obsListBounds;
         private readonly Dictionary<string, double> channelFade = new Dictionary<string, double>();
         private bool hasChannelAnimation;
         private readonly SmoothingFilter layoutEngine;

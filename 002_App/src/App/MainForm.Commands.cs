@@ -279,7 +279,7 @@ namespace App
 				Media.SetEnabled(enabled);
 				if (!enabled)
 				{
-					isAccentLocked = false;
+					showLyrics = false;
 					isCardPressed = false;
 					isScrubbing = false;
 					headerBounds = RectangleF.Empty;
@@ -381,9 +381,9 @@ namespace App
 			{
 				foreach (MainForm current in AllWindows())
 				{
-					if (current.activeCall != null && current.activeCall.Kind == kind)
+					if (current.activeNotification != null && current.activeNotification.Kind == kind)
 					{
-						current.activeCall.Dismissed = true;
+						current.activeNotification.Dismissed = true;
 					}
 				}
 			}

@@ -20,8 +20,8 @@ namespace App
       frameStep = elapsed;
       double widthTarget = Math.Max(0, ActionBarLayout.ComputeBarWidth(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetCurrentWidth());
       double heightTarget = Math.Max(0, ActionBarLayout.ComputeBarHeight(GetLayout(), Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected()) - GetLayout().SideHeight);
-      extraWidth = activeDrawerKey != null ? widthTarget : Easing.Damp(extraWidth, widthTarget, 20d, elapsed);
-      sideHeightOffset = activeDrawerKey != null ? heightTarget : Easing.Damp(sideHeightOffset, heightTarget, 20d, elapsed);
+      extraWidth = snapshotPath != null ? widthTarget : Easing.Damp(extraWidth, widthTarget, 20d, elapsed);
+      sideHeightOffset = snapshotPath != null ? heightTarget : Easing.Damp(sideHeightOffset, heightTarget, 20d, elapsed);
       if (wasSideEdge != GetLayout().IsSideEdge()) { itemAnimator.Reset(); wasSideEdge = GetLayout().IsSideEdge(); }
       bool playing = IsMediaPlaying();
       if (!playStateKnown) { playStateKnown = true; lastPlaying = playing; playingLevel = playing ? 1 : 0; }
@@ -40,7 +40,7 @@ namespace App
     }
 
     internal void ResetNotifications()
-    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.isAccentLocked = false; others.isObsPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
+    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.showLyrics = false; others.isObsPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
 
     private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)
     {
@@ -80,10 +80,10 @@ namespace App
 
     private void DrawItems(Graphics graphics, List<KeyValuePair<string, RectangleF>> items, PointF anchor)
     {
-      bool hasDrawer = activeDrawerKey != null;
+      bool isSnapshot = snapshotPath != null;
       if (cardAnimation > 0.001 && !items.Any(MatchesTimeKey))
         items.Add(new KeyValuePair<string, RectangleF>(StringTable.CachedString202(), new RectangleF(anchor.X - 14f, anchor.Y - 14f, 28f, 28f)));
-      foreach (LayoutItem item in itemAnimator.Advance(items, anchor, frameStep, GetOpacityForKey, hasDrawer))
+      foreach (LayoutItem item in itemAnimator.Advance(items, anchor, frameStep, GetOpacityForKey, isSnapshot))
       {
         float alpha = TextPainter.Alpha;
         TextPainter.Alpha = alpha * item.Scale * (item.Label == StringTable.CachedString202() ? 1f : 1f - (float)cardAnimation);
@@ -359,10 +359,10 @@ namespace App
       if (blockedRegions.Exists(region => region.Contains(absolute))) return false;
       if (new RectangleF(18f, 83f, 22f, 22f).Contains(point) || new RectangleF(width - 40f, 83f, 22f, 22f).Contains(point)) return false;
       float total = 0f;
-      foreach (double sample in waveformSamples) total += (float)sample + 7f;
+      foreach (double sample in pageDotWidths) total += (float)sample + 7f;
       total -= 7f;
       float x = width / 2f - total / 2f;
-      foreach (double sample in waveformSamples)
+      foreach (double sample in pageDotWidths)
       {
         if (new RectangleF(x, 174f, (float)sample, 3.5f).Contains(point)) return false;
         x += (float)sample + 7f;
@@ -472,12 +472,12 @@ namespace App
     {
       if (!isSwiping && !isSnapping)
       {
-        cornerRadius = (float)(rowCount * (1d - contentVisibility) * 14d);
+        pageShiftX = (float)(rowCount * (1d - contentVisibility) * 14d);
         GraphicsState state = graphics.Save();
-        graphics.TranslateTransform(cornerRadius, 0f);
+        graphics.TranslateTransform(pageShiftX, 0f);
         DrawPage(graphics, width, currentPage, true);
         graphics.Restore(state);
-        cornerRadius = 0f;
+        pageShiftX = 0f;
         return;
       }
       int next = committedPage == dragStartIndex ? GetItemAt(dragOffsetX < 0d ? 1 : -1) : committedPage;
@@ -493,7 +493,7 @@ namespace App
       graphics.Restore(incoming);
       hitButtons.Clear();
       clickAreas.Clear();
-      cornerRadius = 0f;
+      pageShiftX = 0f;
     }
 
     private void SendDiscordMessage(string message)

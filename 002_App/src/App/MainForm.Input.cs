@@ -219,7 +219,7 @@ namespace App
                 ScrollCopies(e.Delta);
                 return;
             }
-            if (currentPage == 1 && isAccentLocked && !Lyrics.Document.Timed)
+            if (currentPage == 1 && showLyrics && !Lyrics.Document.Timed)
             {
                 // Wheel up (positive Delta) moves one line back and wheel down moves one line
                 // forward. The result is clamped to 0..Lines.Count-1, so with no lines it stays at
@@ -271,7 +271,7 @@ namespace App
             }
             // A click in the top strip dismisses notifications only when a call is present, the
             // card is shown (offset above 0.1), and no button or line was hit first.
-            if (activeCall != null && cardOffset > 0.1 && point.Y < 35)
+            if (activeNotification != null && cardOffset > 0.1 && point.Y < 35)
             {
                 DismissAllNotifications();
             }
@@ -710,7 +710,7 @@ namespace App
         /// </summary>
         private static bool IsBarBusy(MainForm window)
         {
-            if (window.activeCall == null || !window.activeCall.IsActive(DateTime.UtcNow))
+            if (window.activeNotification == null || !window.activeNotification.IsActive(DateTime.UtcNow))
             {
                 if (!window.isDragActive && !window.isStowed)
                 {
@@ -769,7 +769,7 @@ namespace App
                         Owner.showTranslation = true;
                         Owner.drawerOpen = false;
                         Owner.Recognition.Stop();
-                        Owner.isAccentLocked = false;
+                        Owner.showLyrics = false;
                         Owner.lyricsScrollOffset = Owner.translatorScrollTarget = 0f;
                         Owner.isDragActive = true;
                         awaiter = Owner.Translator.Translate(LanguageCatalog.ResolveLanguage(Owner.AppState)).GetAwaiter();
@@ -842,7 +842,7 @@ namespace App
                             {
                                 Owner.CloseTranslator();
                             }
-                            Owner.isAccentLocked = false;
+                            Owner.showLyrics = false;
                             // MinValue clears any previous recognition deadline.
                             Owner.recognitionDeadline = DateTime.MinValue;
                             if (!Owner.Recognition.State.Busy)

@@ -24,10 +24,10 @@ namespace App
 			string icon = ((runner.step > 0) ? StringTable.CachedString362() : StringTable.CachedString361());
 			float hover = (float)this.GetHoverLevel(StringTable.CachedString363() + icon, bounds);
 			double elapsed = (DateTime.UtcNow - lastRefreshTime).TotalSeconds;
-			// The bump runs only on the icon whose step matches badgeCount, over the first 0.25 s
+			// The bump runs only on the icon whose step matches mediaStep, over the first 0.25 s
 			// after lastRefreshTime. Outside that window, or if the clock went backwards, progress
 			// stays at 1 and there is no animation.
-			float progress = ((runner.step == badgeCount && elapsed >= 0.0 && elapsed < 0.25) ? ((float)(elapsed / 0.25)) : 1f);
+			float progress = ((runner.step == mediaStep && elapsed >= 0.0 && elapsed < 0.25) ? ((float)(elapsed / 0.25)) : 1f);
 			// Hover grows the icon by up to 12%, and the bump shrinks it along a sine curve. For
 			// example, with hover 1 and progress 0.5 the scale is 1 + 0.12 - 0.12 = 1.0. At
 			// progress 0 or 1 the sine term is 0.
@@ -128,7 +128,7 @@ namespace App
 			{
 				// While a card shows, the height never drops below what the card needs: 174 with
 				// an active call id, otherwise 135.
-				accentWidth = Math.Max(accentWidth, (float)((activeCall != null && !string.IsNullOrEmpty(activeCall.CallId)) ? 174 : 135));
+				accentWidth = Math.Max(accentWidth, (float)((activeNotification != null && !string.IsNullOrEmpty(activeNotification.CallId)) ? 174 : 135));
 			}
 			// Pixel sizes are rounded up and kept at 1 or more, so the DIB canvas is never created
 			// with a zero dimension.
@@ -169,8 +169,8 @@ namespace App
 			// reset before any page draws.
 			hitButtons.Clear();
 			clickAreas.Clear();
-			cardHeight = 0f;
-			cornerRadius = 0f;
+			contentShiftX = 0f;
+			pageShiftX = 0f;
 			hitScale = 1f;
 			LastPageDrawCount = 0;
 			// On the edge this constant names, the 42-unit bar sits on the left and the content is
@@ -234,23 +234,23 @@ namespace App
 			DrawTooltip(graphics);
 			// The card is drawn last, above the pages and bar, shifted by the same inset as the
 			// content.
-			if (card > 0.02 && activeCall != null)
+			if (card > 0.02 && activeNotification != null)
 			{
 				GraphicsState gState3 = graphics.Save();
 				graphics.TranslateTransform(sidebarInset, 0f);
-				cornerRadius = sidebarInset;
+				pageShiftX = sidebarInset;
 				DrawNotification(graphics, contentWidth);
-				cornerRadius = 0f;
+				pageShiftX = 0f;
 				graphics.Restore(gState3);
 			}
 			graphics.Restore(gState);
 			TextPainter.Alpha = 1f;
 			TextPainter.Outline = 0f;
 			graphics.Flush();
-			// When activeDrawerKey is set, each finished frame is also written to that path.
-			if (activeDrawerKey != null)
+			// When snapshotPath is set, each finished frame is also written to that path.
+			if (snapshotPath != null)
 			{
-				backBuffer.Bitmap.Save(activeDrawerKey);
+				backBuffer.Bitmap.Save(snapshotPath);
 			}
 			backBuffer.PresentTo(this, bounds.X, bounds.Y);
 			PresentedFrames++;
@@ -421,7 +421,7 @@ namespace App
 				return;
 			}
 			Color color = ColorExtractor.Lighten(accentColor2);
-			double position = GetScrollPosition();
+			double position = GetSmoothedPosition();
 			headerBounds = new RectangleF(content.X, y, content.Width, 17f);
 			TextPainter.FillRoundedRect(g, new RectangleF(content.X, y + 7f, content.Width, 3f), IconPainter.Line, 1.5f);
 			// Progress is clamped to 0..1, and a zero or unknown duration shows an empty bar
@@ -443,11 +443,11 @@ namespace App
 			{
 				g.FillEllipse(brush, cardBounds.X + cardBounds.Width * Audio.Volume - 3f, y + 9f, 7f, 7f);
 			}
-			this.DrawIconAction(g, StringTable.CachedString268(), new RectangleF(content.Right - 28f, y - 2f, 28f, 28f), new Action(this.ToggleLyrics), isAccentLocked ? color : this.GetForeColor(), true);
+			this.DrawIconAction(g, StringTable.CachedString268(), new RectangleF(content.Right - 28f, y - 2f, 28f, 28f), new Action(this.ToggleLyrics), showLyrics ? color : this.GetForeColor(), true);
 			y += 39f;
 			// Lyrics appear only when locked on and at least 78 units of height remain, and they
 			// never take more than 117.
-			if (isAccentLocked && content.Bottom - y >= 78f)
+			if (showLyrics && content.Bottom - y >= 78f)
 			{
 				this.DrawLyrics(g, new RectangleF(content.X, y, content.Width, Math.Min(117f, content.Bottom - y)), true);
 			}
@@ -648,7 +648,7 @@ namespace App
 		/// </summary>
 		internal bool IsFrameStable()
 		{
-			if (NeedsRedraw() || layoutEngine.Changed)
+			if (NeedsRedraw() || positionSmoother.Changed)
 			{
 				return true;
 			}
@@ -670,7 +670,7 @@ namespace App
 			{
 				return true;
 			}
-			if (isAccentLocked && (DateTime.UtcNow - lastResponseTime).TotalSeconds < 0.15)
+			if (showLyrics && (DateTime.UtcNow - lastResponseTime).TotalSeconds < 0.15)
 			{
 				return true;
 			}

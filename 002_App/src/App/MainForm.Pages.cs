@@ -137,7 +137,7 @@ namespace App {
         private void DrawNotification(System.Drawing.Graphics graphics, float width) {
             var opacity = TextPainter.Alpha;
             TextPainter.Alpha = (float)this.cardOffset;
-            if (!string.IsNullOrEmpty(this.activeCall.CallId)) {
+            if (!string.IsNullOrEmpty(this.activeNotification.CallId)) {
                 this.DrawNotificationPanel(graphics, width);
                 TextPainter.Alpha = opacity;
                 return;
@@ -145,15 +145,15 @@ namespace App {
             var iconX = 28f;
             var iconY = 42f + (float)(1.0 - this.cardOffset) * 8f;
             var iconRect = new System.Drawing.RectangleF(iconX, iconY, 38f, 38f);
-            if (this.activeCall.Avatar != null) IconPainter.DrawImageCover(graphics, this.activeCall.Avatar, iconRect, 1f, 19f);
+            if (this.activeNotification.Avatar != null) IconPainter.DrawImageCover(graphics, this.activeNotification.Avatar, iconRect, 1f, 19f);
             else {
-                TextPainter.FillRoundedRect(graphics, iconRect, ServiceStyle.GetBrandColor(this.activeCall.Kind), 19f);
-                IconPainter.DrawIcon(graphics, ServiceStyle.GetDisplayName(this.activeCall.Kind), new System.Drawing.RectangleF(iconX + 7f, iconY + 7f, 24f, 24f), this.activeCall.Kind == StringTable.CachedString252() ? IconPainter.Ink : System.Drawing.Color.White, 1.7f);
+                TextPainter.FillRoundedRect(graphics, iconRect, ServiceStyle.GetBrandColor(this.activeNotification.Kind), 19f);
+                IconPainter.DrawIcon(graphics, ServiceStyle.GetDisplayName(this.activeNotification.Kind), new System.Drawing.RectangleF(iconX + 7f, iconY + 7f, 24f, 24f), this.activeNotification.Kind == StringTable.CachedString252() ? IconPainter.Ink : System.Drawing.Color.White, 1.7f);
             }
-            TextPainter.DrawText(graphics, activeCall.Name, iconX + 49f, iconY - 1f, width - 108f, 23f, 11f, GetForeColor(), true, false, false, false);
-            TextPainter.DrawText(graphics, activeCall.Body, iconX + 49f, iconY + 23f, width - 108f, 24f, 9f, GetMutedColor(), false, false, false, false);
-            if (activeCall.Activate != null && !AppState.NotificationsMuted && activeCall.IsActive(DateTime.UtcNow)) {
-                var action = new ActivateAction { Owner = this, current = activeCall };
+            TextPainter.DrawText(graphics, activeNotification.Name, iconX + 49f, iconY - 1f, width - 108f, 23f, 11f, GetForeColor(), true, false, false, false);
+            TextPainter.DrawText(graphics, activeNotification.Body, iconX + 49f, iconY + 23f, width - 108f, 24f, 9f, GetMutedColor(), false, false, false, false);
+            if (activeNotification.Activate != null && !AppState.NotificationsMuted && activeNotification.IsActive(DateTime.UtcNow)) {
+                var action = new ActivateAction { Owner = this, current = activeNotification };
                 AddHitArea(new System.Drawing.RectangleF(20f, 36f, width - 40f, 60f), action.Run);
             }
             TextPainter.Alpha = opacity;
@@ -164,7 +164,7 @@ namespace App {
             // panel offsets are taken off, and the result is divided by the bar width and clamped
             // to 0..1 before scaling by Duration. A point halfway along a 200-second track gives
             // 100.
-            pendingSeek = System.Math.Max(0f, System.Math.Min(1f, (x / dpiScale - this.GetLeftOffset() - cornerRadius - headerBounds.X) / headerBounds.Width)) * Media.State.Duration;
+            pendingSeek = System.Math.Max(0f, System.Math.Min(1f, (x / dpiScale - this.GetLeftOffset() - pageShiftX - headerBounds.X) / headerBounds.Width)) * Media.State.Duration;
         }
 
         private void OpenLyricsFile() {
@@ -228,7 +228,7 @@ namespace App {
                 return;
             }
 
-            var p = this.GetScrollPosition();
+            var p = this.GetSmoothedPosition();
             // headerBounds is 16 units tall around a 2.5-unit track, so the scrub bar is easier to
             // grab. UpdateScrubPosition reads it.
             this.headerBounds = new System.Drawing.RectangleF(52f, 119f, artWidthReal, 16f);
@@ -259,13 +259,13 @@ namespace App {
             var knobX = cardBounds.X + Audio.Volume * cardBounds.Width;
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(cardBounds.X, 153f, System.Math.Max(1f, knobX - cardBounds.X), 3f), Audio.VolumeAvailable ? accent : this.GetMutedColor(), 1.5f);
             using (var knob = new System.Drawing.SolidBrush(TextPainter.ApplyAlpha(Audio.VolumeAvailable ? accent : this.GetMutedColor()))) graphics.FillEllipse(knob, knobX - 3f, 151f, 6f, 6f);
-            this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.isAccentLocked ? accent : GetForeColor(), interactive);
+            this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.showLyrics ? accent : GetForeColor(), interactive);
             this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);
             this.DrawPulse(graphics, new System.Drawing.RectangleF(center - 18f, 138f, 36f, 28f), accent, interactive);
             this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center + 35f, 139f, 29f, 27f), 1, interactive);
             if (this.lyricsPanelProgress > .01) {
                 TextPainter.Alpha = alpha * ((float)this.lyricsPanelProgress);
-                this.DrawLyrics(graphics, new System.Drawing.RectangleF(textWidth + 23f + (float)(1.0 - lyricsPanelProgress) * 14f, 42f, Math.Max(120f, width - textWidth - 75f), 117f), interactive && isAccentLocked);
+                this.DrawLyrics(graphics, new System.Drawing.RectangleF(textWidth + 23f + (float)(1.0 - lyricsPanelProgress) * 14f, 42f, Math.Max(120f, width - textWidth - 75f), 117f), interactive && showLyrics);
                 TextPainter.Alpha = alpha;
             }
         }
@@ -331,7 +331,7 @@ namespace App {
                     // offsets and scaled by hitScale into the coordinate space clickAreas uses.
                     var hit = System.Drawing.RectangleF.Intersect(entryRect, timed);
                     if (hit.Height > 4f) clickAreas.Add(new ClickArea {
-                        Rect = new System.Drawing.RectangleF((hit.X + cornerRadius + cardHeight) * hitScale, hit.Y * hitScale, hit.Width * hitScale, hit.Height * hitScale),
+                        Rect = new System.Drawing.RectangleF((hit.X + pageShiftX + contentShiftX) * hitScale, hit.Y * hitScale, hit.Width * hitScale, hit.Height * hitScale),
                         Time = entry.Time, Key = lyricDocument.Key
                     });
                 }
@@ -368,14 +368,14 @@ namespace App {
 
         private void DrawVoicePanel(System.Drawing.Graphics graphics, float width) {
             var opacity = TextPainter.Alpha;
-            TextPainter.Alpha = (float)copiesAnimation;
+            TextPainter.Alpha = (float)voicePanelProgress;
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(28f, 45f, 36f, 36f), System.Drawing.Color.FromArgb(24, 52, 79), 18f);
             IconPainter.DrawIcon(graphics, StringTable.CachedString224(), new System.Drawing.RectangleF(37f, 53f, 18f, 21f), System.Drawing.Color.FromArgb(111, 204, 255), 1.7f);
             TextPainter.DrawText(graphics, Voice.State.Listening ? StringTable.CachedString288() : Voice.State.Status, 78f, 39f, width - 132f, 27f, 11f, GetForeColor(), true, false, false, false);
             var waveformWidth = width - 145F;
             // The level is clamped to 0..1 and raised to 0.65, which lifts quiet input. 0.1
             // becomes about 0.22.
-            var levelWeight= Math.Pow(Math.Max(0.0, Math.Min(1.0, copiesTarget)), .65);
+            var levelWeight= Math.Pow(Math.Max(0.0, Math.Min(1.0, voiceLevel)), .65);
             for (int bar = 0;bar < 36;bar += 1) {
                 // Each bar is at least 3 units tall. Its phase is offset by bar × 0.7, so the bars
                 // ripple over time instead of moving together.
@@ -418,8 +418,8 @@ namespace App {
                 // The card shows in every window. A replaced notification is disposed unless it
                 // is the incoming one itself.
                 foreach (var window in Owner.AllWindows()) {
-                    var previous = window.activeCall;
-                    window.activeCall = incoming;
+                    var previous = window.activeNotification;
+                    window.activeNotification = incoming;
                     if (previous != null && previous != incoming) previous.Dispose();
                 }
             }

@@ -178,7 +178,7 @@ public partial class MainForm : Form {
     private void DrawNotificationPanel(Graphics g, float width) {
         // The call is captured once so the button callbacks act on this notification even if a
         // different one replaces it before the click.
-        Notification current = activeCall;
+        Notification current = activeNotification;
         if (current == null) return;
         // As cardOffset goes from 0 to 1 the card slides up 8 units into place.
         float top = 42f + (float)(1 - cardOffset) * 8f;
@@ -201,12 +201,12 @@ public partial class MainForm : Form {
     // A button acts only while its call is still the one on the card and still active; the card is
     // dismissed before the call's own action runs.
     private void DeclineIfCurrent(Notification call) {
-        if (call != activeCall || !call.IsActive(DateTime.UtcNow)) return;
+        if (call != activeNotification || !call.IsActive(DateTime.UtcNow)) return;
         call.Dismissed = true;
         call.Decline?.Invoke();
     }
     private void AnswerIfCurrent(Notification call) {
-        if (call != activeCall || !call.IsActive(DateTime.UtcNow)) return;
+        if (call != activeNotification || !call.IsActive(DateTime.UtcNow)) return;
         call.Dismissed = true;
         call.Answer?.Invoke();
     }
@@ -243,8 +243,8 @@ public partial class MainForm : Form {
         // Blocking a channel also dismisses a matching call already showing in every window.
         if (!enabled)
             foreach (MainForm form in AllWindows())
-                if (form.activeCall != null && form.activeCall.Kind == StringTable.CachedString77() && form.activeCall.ChannelId == channelId)
-                    form.activeCall.Dismissed = true;
+                if (form.activeNotification != null && form.activeNotification.Kind == StringTable.CachedString77() && form.activeNotification.ChannelId == channelId)
+                    form.activeNotification.Dismissed = true;
         SaveSettings();
     }
     public void SetWhatsAppChatBlocked(string id, bool enabled) {
@@ -259,14 +259,14 @@ public partial class MainForm : Form {
             AppState.WhatsAppBlockedChats.Add(id);
         if (!enabled)
             foreach (MainForm form in AllWindows())
-                if (form.activeCall != null && form.activeCall.Kind == StringTable.CachedString78() && form.activeCall.ChannelId == id)
-                    form.activeCall.Dismissed = true;
+                if (form.activeNotification != null && form.activeNotification.Kind == StringTable.CachedString78() && form.activeNotification.ChannelId == id)
+                    form.activeNotification.Dismissed = true;
         SaveSettings();
     }
     public void DismissNotifications(string kind) {
         foreach (MainForm form in AllWindows())
-            if (form.activeCall != null && form.activeCall.Kind == kind)
-                form.activeCall.Dismissed = true;
+            if (form.activeNotification != null && form.activeNotification.Kind == kind)
+                form.activeNotification.Dismissed = true;
     }
     public void SetTelegramChatBlocked(string id, bool enabled) {
         if (!TelegramNotifier.IsChatIdValid(id)) return;
@@ -277,21 +277,21 @@ public partial class MainForm : Form {
             AppState.TelegramBlockedChats.Add(id);
         if (!enabled)
             foreach (MainForm form in AllWindows())
-                if (form.activeCall != null && form.activeCall.Kind == StringTable.CachedString249() && form.activeCall.ChannelId == id)
-                    form.activeCall.Dismissed = true;
+                if (form.activeNotification != null && form.activeNotification.Kind == StringTable.CachedString249() && form.activeNotification.ChannelId == id)
+                    form.activeNotification.Dismissed = true;
         SaveSettings();
     }
     private void RefreshTelegramAvatar(string chatId) {
         if (IsDisposed) return;
         foreach (MainForm form in AllWindows()){
-            if (form.activeCall != null && form.activeCall.Kind==StringTable.CachedString249() && form.activeCall.ChannelId == chatId) {
+            if (form.activeNotification != null && form.activeNotification.Kind==StringTable.CachedString249() && form.activeNotification.ChannelId == chatId) {
             // The avatar is fetched for each window showing this chat; the old image is disposed
             // only when a new one was actually returned.
             Image avatar = Telegram.GetAvatar(chatId);
                 if (avatar != null) {
-                    if (form.activeCall.Avatar != null)
-                        form.activeCall.Avatar.Dispose();
-                    form.activeCall.Avatar = avatar;
+                    if (form.activeNotification.Avatar != null)
+                        form.activeNotification.Avatar.Dispose();
+                    form.activeNotification.Avatar = avatar;
                 }
             }
         }
@@ -299,12 +299,12 @@ public partial class MainForm : Form {
     private void RefreshWhatsAppAvatar(string chatId) {
         if (IsDisposed) return;
         foreach (MainForm form in AllWindows()){
-            if (form.activeCall != null && form.activeCall.Kind==StringTable.CachedString78() && form.activeCall.ChannelId == chatId) {
+            if (form.activeNotification != null && form.activeNotification.Kind==StringTable.CachedString78() && form.activeNotification.ChannelId == chatId) {
             Image avatar = WhatsApp.GetChatAvatar(chatId);
                 if (avatar != null) {
-                    if (form.activeCall.Avatar != null)
-                        form.activeCall.Avatar.Dispose();
-                    form.activeCall.Avatar = avatar;
+                    if (form.activeNotification.Avatar != null)
+                        form.activeNotification.Avatar.Dispose();
+                    form.activeNotification.Avatar = avatar;
                 }
             }
         }
@@ -380,7 +380,7 @@ public partial class MainForm : Form {
         if(!IsObsConnected()) return;
         isObsPanelOpen = !isObsPanelOpen;
         // Opening the list closes the other drawers and resets the scroll to the top.
-        if(isObsPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;obsStatusText=StringTable.CachedString3();obsScroll=obsScrollTarget=0d;ResetDrag();}
+        if(isObsPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();showLyrics=false;obsStatusText=StringTable.CachedString3();obsScroll=obsScrollTarget=0d;ResetDrag();}
             // The timer rate is raised and woken so the open or close animation runs smoothly.
             frameTimer.Rate = 120;frameTimer.Wake();
     }
@@ -393,14 +393,14 @@ public partial class MainForm : Form {
         MediaTrack track=Media.State;
         // While scrubbing the pending seek is shown; for a short time after a change the held
         // offset is used instead of the reported position.
-        double position=isScrubbing?pendingSeek:DateTime.UtcNow<layoutChangedAt?layoutOffset:track.Current;
-        layoutEngine.Smooth(track.Title + StringTable.CachedString193() + track.Artist, position, elapsed, activeDrawerKey != null);
+        double position=isScrubbing?pendingSeek:DateTime.UtcNow<heldSeekUntil?heldSeekPosition:track.Current;
+        positionSmoother.Smooth(track.Title + StringTable.CachedString193() + track.Artist, position, elapsed, snapshotPath != null);
     }
-    private double GetScrollPosition() => layoutEngine.Smoothed;
+    private double GetSmoothedPosition() => positionSmoother.Smoothed;
     private void UpdateAnimations(double elapsed) {
         if(!IsObsConnected()) isObsPanelOpen=false;
         // While a drawer is active the fade snaps to its target instead of easing.
-        fadeProgress = activeDrawerKey != null ? (isObsPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isObsPanelOpen?1:0),21d,elapsed);
+        fadeProgress = snapshotPath != null ? (isObsPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isObsPanelOpen?1:0),21d,elapsed);
         obsScroll = Easing.Damp(obsScroll,obsScrollTarget,27d,elapsed);hasChannelAnimation=false;
         foreach(string name in obsClient.state.Items) {
             channelFade.TryGetValue(name,out double current);
@@ -419,21 +419,21 @@ public partial class MainForm : Form {
     private void DrawContentLayers(Graphics g, float width) {
         float offset = GetSlideOffset();float contentWidth = width - 208f * (float)layoutProgress - offset;
         GraphicsState state = g.Save();
-        g.TranslateTransform(offset, 0f);cardHeight=offset;
+        g.TranslateTransform(offset, 0f);contentShiftX=offset;
         // The clip keeps pages inside the card, with a width of at least 1 so a fully open panel
         // never yields an empty rectangle.
         g.SetClip(new RectangleF(20f, 35f, Math.Max(1f, contentWidth-40f), GetCurrentHeight() - 40), CombineMode.Intersect);
         DrawPages(g, contentWidth);
-        g.Restore(state);cornerRadius=0f;
+        g.Restore(state);pageShiftX=0f;
         state = g.Save();
-        g.TranslateTransform(offset, 0f);cardHeight=offset;
+        g.TranslateTransform(offset, 0f);contentShiftX=offset;
         DrawModeBar(g, contentWidth);
-        g.Restore(state);cardHeight=0f;
+        g.Restore(state);contentShiftX=0f;
         DrawRecognitionPanel(g, width);
         state = g.Save();
-        g.TranslateTransform(offset, 0f);cardHeight=offset;
+        g.TranslateTransform(offset, 0f);contentShiftX=offset;
         DrawTranslatorPanel(g, width - offset);
-        g.Restore(state);cardHeight=0f;
+        g.Restore(state);contentShiftX=0f;
         // The scene list beside the content is drawn only once it has slid out more than 20 units.
         if(fadeProgress>0.001&&offset>20)
         {
@@ -513,7 +513,7 @@ public partial class MainForm : Form {
         // For 0.25 s after a refresh the art tilts by a half sine bump that returns to zero.
         float bump=since>=0&&since<0.25?(float)Math.Sin(since/0.25*Math.PI):0f;
         float progress=(float)avatarFade;
-        float angle=flipDirection*(1f-progress)*6f+badgeCount*bump*2.5f;
+        float angle=flipDirection*(1f-progress)*6f+mediaStep*bump*2.5f;
         GraphicsState state;
         // The previous art fades out and slides away while the new art fades in, until progress
         // reaches 1.

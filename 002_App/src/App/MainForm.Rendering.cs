@@ -33,9 +33,9 @@ namespace App
 				{
 					this.backBuffer.Dispose();
 				}
-				if (this.rightSlide != null)
+				if (this.backdropLine != null)
 				{
-					this.rightSlide.Dispose();
+					this.backdropLine.Dispose();
 				}
 				if (this.pendingResource != null)
 				{
@@ -102,9 +102,9 @@ namespace App
 				{
 					this.placeholderArt.Dispose();
 				}
-				if (activeCall != null)
+				if (activeNotification != null)
 				{
-					activeCall.Dispose();
+					activeNotification.Dispose();
 				}
 				Icon.Dispose();
 				base.OnFormClosing(e);
@@ -169,9 +169,9 @@ namespace App
 					this.AdvanceAnimation(deltaSeconds);
 					this.UpdateMediaProgress(deltaSeconds);
 					this.StepMotion(deltaSeconds);
-					if (this.activeDrawerKey == null)
+					if (this.snapshotPath == null)
 					{
-						bool cursorInside = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.isAccentLocked ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
+						bool cursorInside = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.showLyrics ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
 						if (!cursorInside)
 						{
 							this.isPlaying = false;
@@ -179,9 +179,9 @@ namespace App
 						bool hoverHandled = false;
 						if (cursorInside && !this.isPlaying)
 						{
-							if (this.activeCall == null || string.IsNullOrEmpty(this.activeCall.CallId) || !this.activeCall.IsActive(DateTime.UtcNow))
+							if (this.activeNotification == null || string.IsNullOrEmpty(this.activeNotification.CallId) || !this.activeNotification.IsActive(DateTime.UtcNow))
 							{
-								if (!this.IsAutoHidden() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.copiesAnimation < 0.05 && DateTime.UtcNow >= this.animationStart)
+								if (!this.IsAutoHidden() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.voicePanelProgress < 0.05 && DateTime.UtcNow >= this.animationStart)
 								{
 									if (this.hoverUntil == DateTime.MaxValue)
 									{
@@ -222,19 +222,19 @@ namespace App
 					this.cardAnimation = Easing.Damp(this.cardAnimation, this.isStowed ? 1.0 : 0.0, 16.0, deltaSeconds);
 					if (this.Voice.State.Visible && !this.isStowed)
 					{
-						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 1.0, 0.18);
+						this.voicePanelProgress = MainForm.Approach(this.voicePanelProgress, 1.0, 0.18);
 					}
 					else
 					{
-						this.copiesAnimation = MainForm.Approach(this.copiesAnimation, 0.0, 0.18);
+						this.voicePanelProgress = MainForm.Approach(this.voicePanelProgress, 0.0, 0.18);
 					}
-					this.copiesTarget = MainForm.Approach(this.copiesTarget, (double)this.Voice.Level, 0.3);
-					if (this.activeCall != null && this.activeCall.Kind == StringTable.CachedString192() && !this.activeCall.IsActive(DateTime.UtcNow) && this.cardOffset < 0.005)
+					this.voiceLevel = MainForm.Approach(this.voiceLevel, (double)this.Voice.Level, 0.3);
+					if (this.activeNotification != null && this.activeNotification.Kind == StringTable.CachedString192() && !this.activeNotification.IsActive(DateTime.UtcNow) && this.cardOffset < 0.005)
 					{
-						this.activeCall.Dispose();
-						this.activeCall = null;
+						this.activeNotification.Dispose();
+						this.activeNotification = null;
 					}
-					if (this.activeCall != null && !this.AppState.NotificationsMuted && this.activeCall.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isStowed && !this.Voice.State.Visible)
+					if (this.activeNotification != null && !this.AppState.NotificationsMuted && this.activeNotification.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isStowed && !this.Voice.State.Visible)
 					{
 						this.cardOffset = MainForm.Approach(this.cardOffset, 1.0, 0.2);
 					}
@@ -245,14 +245,14 @@ namespace App
 					this.layoutScale = Easing.Damp(this.layoutScale, this.Media.State.Playing ? 1.0 : 0.0, 18.0, deltaSeconds);
 					this.fadeInLevel = MainForm.Approach(this.fadeInLevel, this.AppState.Ghost ? 1.0 : 0.0, 0.14);
 					this.contentVisibility = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRenderTime).TotalSeconds / 0.28);
-					this.panelAnimationLevel = MainForm.Approach(this.panelAnimationLevel, (double)this.copiesIndex, 0.25);
+					this.copiesScroll = MainForm.Approach(this.copiesScroll, (double)this.copiesIndex, 0.25);
 					this.avatarFade = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRequestTime).TotalSeconds / 0.28);
-					this.lyricsPanelProgress = MainForm.Approach(this.lyricsPanelProgress, this.isAccentLocked ? 1.0 : 0.0, 0.16);
+					this.lyricsPanelProgress = MainForm.Approach(this.lyricsPanelProgress, this.showLyrics ? 1.0 : 0.0, 0.16);
 					this.progressCurrent = MainForm.Approach(this.progressCurrent, 0.0, 0.17);
 					this.accentColor2 = ColorExtractor.Blend(this.accentColor2, this.activeColor, 0.1);
 					for (int i = 0; i < 5; i++)
 					{
-						this.waveformSamples[i] = Easing.Damp(this.waveformSamples[i], (double)((this.GetActivePage() == MainForm.modeOrder[i]) ? 19 : 6), 32.0, deltaSeconds);
+						this.pageDotWidths[i] = Easing.Damp(this.pageDotWidths[i], (double)((this.GetActivePage() == MainForm.modeOrder[i]) ? 19 : 6), 32.0, deltaSeconds);
 					}
 					this.OnRecognitionTick();
 					this.UpdateAnimations();
@@ -328,11 +328,11 @@ namespace App
 							}
 						}
 					}
-					if (this.activeDrawerKey != null)
+					if (this.snapshotPath != null)
 					{
 						this.avatarFade = 1.0;
 						this.accentColor2 = this.activeColor;
-						this.lyricsPanelProgress = (this.isAccentLocked ? 1.0 : 0.0);
+						this.lyricsPanelProgress = (this.showLyrics ? 1.0 : 0.0);
 					}
 					this.Paint();
 					this.UpdateCursor();
@@ -465,7 +465,7 @@ namespace App
 
 		private float GetBodyWidth()
 		{
-			return (238f + (float)Math.Max(cardOffset, copiesAnimation) * 180f + (float)bounceLevel * ((float)GetTotalWidth() + 120f * (float)lyricsPanelProgress + 208f * (float)layoutProgress + GetPanelWidth() * (float)this.fadeProgress - 238f)) * (1f - (float)cardAnimation) + 119f * (float)cardAnimation;
+			return (238f + (float)Math.Max(cardOffset, voicePanelProgress) * 180f + (float)bounceLevel * ((float)GetTotalWidth() + 120f * (float)lyricsPanelProgress + 208f * (float)layoutProgress + GetPanelWidth() * (float)this.fadeProgress - 238f)) * (1f - (float)cardAnimation) + 119f * (float)cardAnimation;
 		}
 
 		public void RenderSnapshot(string path, bool expanded, int page)
@@ -482,12 +482,12 @@ namespace App
 			this.currentTrackKey = StringTable.CachedString3();
 			for (int i = 0; i < 5; i++)
 			{
-				this.waveformSamples[i] = ((MainForm.modeOrder[i] == page) ? 19 : 6);
+				this.pageDotWidths[i] = ((MainForm.modeOrder[i] == page) ? 19 : 6);
 			}
 			this.toastUntilUtc = DateTime.MinValue;
-			this.activeDrawerKey = path;
+			this.snapshotPath = path;
 			this.UpdateFrame();
-			this.activeDrawerKey = null;
+			this.snapshotPath = null;
 		}
 
 		private Color GetForeColor()
@@ -526,7 +526,7 @@ namespace App
 				{
 					float width = this.GetBodyWidth();
 					float height = (bounceLevel < 0.0) ? (34f + (float)bounceLevel * 70f) : (34f + (float)Math.Pow(Math.Max(0.0, bounceLevel), 1.12) * (float)(GetCurrentHeight() - 34));
-					height += (float)Math.Max(cardOffset, copiesAnimation) * (float)((this.activeCall != null && !string.IsNullOrEmpty(this.activeCall.CallId)) ? 96 : 64) + (float)Math.Max(0.0, bounceLevel) * 108f * (float)translatorProgress;
+					height += (float)Math.Max(cardOffset, voicePanelProgress) * (float)((this.activeNotification != null && !string.IsNullOrEmpty(this.activeNotification.CallId)) ? 96 : 64) + (float)Math.Max(0.0, bounceLevel) * 108f * (float)translatorProgress;
 					height = height * (1f - (float)cardAnimation) + 24f * (float)cardAnimation;
 					double startProgress = Math.Min(1.0, (DateTime.UtcNow - this.lastPingTime).TotalSeconds / 0.9);
 					double easedStart = 1.0 - Math.Pow(1.0 - startProgress, 3.0);
@@ -564,9 +564,9 @@ namespace App
 							}
 						}
 					}
-					if (this.activeCall != null && ServiceStyle.IsLiveKind(this.activeCall.Kind) && this.cardOffset > 0.01)
+					if (this.activeNotification != null && ServiceStyle.IsLiveKind(this.activeNotification.Kind) && this.cardOffset > 0.01)
 					{
-						double totalSeconds = (DateTime.UtcNow - this.activeCall.Created).TotalSeconds;
+						double totalSeconds = (DateTime.UtcNow - this.activeNotification.Created).TotalSeconds;
 						if (totalSeconds < 0.9)
 						{
 							top -= (int)(Math.Abs(Math.Sin(totalSeconds * 3.141592653589793 / 0.45)) * 8.0 * (double)this.dpiScale);
@@ -581,16 +581,16 @@ namespace App
 					if (fadeInLevel > 0.5 && DateTime.UtcNow >= this.lastInputTime)
 					{
 						this.lastInputTime = DateTime.UtcNow.AddMilliseconds(100.0);
-						if (this.rightSlide == null || this.rightSlide.Width != pixelWidth)
+						if (this.backdropLine == null || this.backdropLine.Width != pixelWidth)
 						{
-							if (this.rightSlide != null)
+							if (this.backdropLine != null)
 							{
-								this.rightSlide.Dispose();
+								this.backdropLine.Dispose();
 							}
-							this.rightSlide = new NativeMethods.DibCanvas(pixelWidth, 1);
+							this.backdropLine = new NativeMethods.DibCanvas(pixelWidth, 1);
 						}
-						this.rightSlide.BlitLine(left, top + (int)(32f * this.dpiScale));
-						this.accentColor = NativeMethods.GetContrastingTextColor(this.rightSlide.GetPixelColor(pixelWidth / 2));
+						this.backdropLine.BlitLine(left, top + (int)(32f * this.dpiScale));
+						this.accentColor = NativeMethods.GetContrastingTextColor(this.backdropLine.GetPixelColor(pixelWidth / 2));
 					}
 					if (this.backBuffer == null || this.backBuffer.Width != pixelWidth || this.backBuffer.Height != pixelHeight)
 					{
@@ -675,21 +675,21 @@ namespace App
 					TextPainter.Alpha = 1f;
 					TextPainter.Outline = (float)fadeInLevel;
 					this.DrawCollapsedBar(graphics, (width - 208f * (float)layoutProgress * (float)Math.Max(0.0, bounceLevel)) * zoom);
-					if (copiesAnimation > 0.02)
+					if (voicePanelProgress > 0.02)
 					{
 						this.DrawVoicePanel(graphics, width * zoom);
 					}
 					else
 					{
-						if (cardOffset > 0.02 && this.activeCall != null)
+						if (cardOffset > 0.02 && this.activeNotification != null)
 						{
 							this.DrawNotification(graphics, width * zoom);
 						}
 					}
 					graphics.Flush(FlushIntention.Sync);
-					if (this.activeDrawerKey != null)
+					if (this.snapshotPath != null)
 					{
-						bitmap.Save(this.activeDrawerKey);
+						bitmap.Save(this.snapshotPath);
 					}
 					this.backBuffer.PresentTo(this, left, top);
 					this.PresentedFrames++;
@@ -709,7 +709,7 @@ namespace App
 
 		private void AddHitArea(RectangleF bounds, Action action)
 		{
-			this.hitButtons.Add(new KeyValuePair<RectangleF, Action>(new RectangleF((bounds.X + cornerRadius + cardHeight) * hitScale, bounds.Y * hitScale, bounds.Width * hitScale, bounds.Height * hitScale), action));
+			this.hitButtons.Add(new KeyValuePair<RectangleF, Action>(new RectangleF((bounds.X + pageShiftX + contentShiftX) * hitScale, bounds.Y * hitScale, bounds.Width * hitScale, bounds.Height * hitScale), action));
 		}
 
 		private bool IsCursorOver(RectangleF bounds)
@@ -722,7 +722,7 @@ namespace App
 			else
 			{
 				Point point = this.PointToClient(Cursor.Position);
-				result = bounds.Contains(new PointF((float)point.X / (dpiScale * hitScale) - cornerRadius - cardHeight, (float)point.Y / (dpiScale * hitScale)));
+				result = bounds.Contains(new PointF((float)point.X / (dpiScale * hitScale) - pageShiftX - contentShiftX, (float)point.Y / (dpiScale * hitScale)));
 			}
 			return result;
 		}
@@ -768,7 +768,7 @@ namespace App
 			}
 			else
 			{
-				result = MainForm.BlendColor(IconPainter.White, (this.rightSlide == null) ? Color.White : NativeMethods.GetContrastingTextColor(this.rightSlide.GetPixelColor((int)(x * this.dpiScale))), (float)fadeInLevel);
+				result = MainForm.BlendColor(IconPainter.White, (this.backdropLine == null) ? Color.White : NativeMethods.GetContrastingTextColor(this.backdropLine.GetPixelColor((int)(x * this.dpiScale))), (float)fadeInLevel);
 			}
 			return result;
 		}
@@ -900,7 +900,7 @@ namespace App
 		private void DrawModeBar(Graphics g, float width)
 		{
 			float totalWidth = 0f;
-			foreach (double sample in this.waveformSamples)
+			foreach (double sample in this.pageDotWidths)
 			{
 				totalWidth += (float)sample + 7f;
 			}
@@ -910,7 +910,7 @@ namespace App
 			for (int j = 0; j < 5; j++)
 			{
 				int mode = MainForm.modeOrder[j];
-				float segmentWidth = (float)this.waveformSamples[j];
+				float segmentWidth = (float)this.pageDotWidths[j];
 				TextPainter.FillRoundedRect(g, new RectangleF(x, (float)(GetCurrentHeight() - 12), segmentWidth, 3.5f), (this.GetActivePage() == mode) ? this.GetForeColor() : MainForm.BlendColor(this.GetMutedColor(), Color.FromArgb(65, 70, 83), 0.45f), 1.7f);
 				this.AddHitArea(new RectangleF(x - 5f, (float)(GetCurrentHeight() - 22), segmentWidth + 10f, 20f), new Action(delegate()
 				{

@@ -26,9 +26,9 @@ public partial class MainForm : Form {
         // Both copiesIndex and the scroll level are clamped to the last full page of three. With 5
         // entries the largest start is 2, and with fewer than 3 entries the start is 0.
         copiesIndex = Math.Min(copiesIndex, Math.Max(0, count - 3));
-        // panelAnimationLevel is fractional so scrolling can move smoothly. It stays within
+        // copiesScroll is fractional so scrolling can move smoothly. It stays within
         // 0..max(0, count-3) so the scrollbar ratio further down stays between 0 and 1.
-        panelAnimationLevel = Math.Max(0, Math.Min(Math.Max(0, count - 3), panelAnimationLevel));
+        copiesScroll = Math.Max(0, Math.Min(Math.Max(0, count - 3), copiesScroll));
         TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString154(), StringTable.CachedString155()), 51f, 38f, half - 56f, 25f, 10f, this.GetForeColor(), true, false, false, false);
         TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString156(), StringTable.CachedString157()), half + 13f, 38f, half - 75f, 25f, 10f, this.GetForeColor(), true, false, false, false);
         using (Pen divider = new Pen(IconPainter.Line)) {
@@ -71,13 +71,13 @@ public partial class MainForm : Form {
         g.SetClip(viewport);
         // Rows are drawn starting from the floor of the scroll level. Up to 4 are drawn because a
         // fractional offset can leave parts of four rows visible at once.
-        int first = (int)Math.Floor(panelAnimationLevel);
+        int first = (int)Math.Floor(copiesScroll);
         for (int i = first; i < count && i < first + 4; i++) {
             var entry = Copies.Entries[i];
             var open = new Action(new EntryOpener { entry = entry, owner = this }.Open);
             // Each row is 27px high. When the level is 1.5, row 1 sits at 70-13.5 and row 2 at
             // 83.5.
-            float y = 70f + (float) (i - panelAnimationLevel) * 27f;
+            float y = 70f + (float) (i - copiesScroll) * 27f;
             RectangleF row = new RectangleF(half + 13f, y, half - 65f, 24f);
             var hover = this.GetHoverLevel(StringTable.CachedString166() + entry.Key, row);
             TextPainter.FillRoundedRect(g, row, BlendColor(this.GetCardColor(), Color.FromArgb(56, 71, 88), (float) (hover * 0.65)), 7f);
@@ -97,7 +97,7 @@ public partial class MainForm : Form {
             TextPainter.FillRoundedRect(g, new RectangleF(width - 48f, 72f, 3f, 78f), this.GetCardColor(), 1.5f);
             // The thumb travels (78 - thumb height) × level / (count - 3). It reaches the bottom
             // when the level equals count - 3.
-            TextPainter.FillRoundedRect(g, new RectangleF(width - 48f, 72f + (78f - thumb) * (float) (panelAnimationLevel / (count - 3)), 3f, thumb), this.GetMutedColor(), 1.5f);
+            TextPainter.FillRoundedRect(g, new RectangleF(width - 48f, 72f + (78f - thumb) * (float) (copiesScroll / (count - 3)), 3f, thumb), this.GetMutedColor(), 1.5f);
         }
     }
 
@@ -105,7 +105,7 @@ public partial class MainForm : Form {
         // Mute and dismiss state lives on the primary window. Calls made on a secondary window are
         // forwarded so all windows act on one state.
         if (primaryWindow != this) { primaryWindow.DismissAllNotifications(); return; }
-        foreach (MainForm window in this.AllWindows()) { if (window.activeCall != null) window.activeCall.Dismissed = true; }
+        foreach (MainForm window in this.AllWindows()) { if (window.activeNotification != null) window.activeNotification.Dismissed = true; }
     }
 
     public void SetMuted(bool muted) {
@@ -197,7 +197,7 @@ public partial class MainForm : Form {
     /// closed, mute is cleared and the language is chosen before capture.
     /// </summary>
     internal void RenderHoverSnapshot(string path, bool primaryLanguage, string target = "bell") {
-        showTranslation = false; translatorProgress = 0; drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0; AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16(); AppState.NotificationsMuted = false;
+        showTranslation = false; translatorProgress = 0; drawerOpen = false; layoutProgress = 0; showLyrics = false; lyricsPanelProgress = 0; AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16(); AppState.NotificationsMuted = false;
         RectangleF bounds = target == StringTable.CachedString179() ? ToolbarLayout.TimeFieldBounds(520) : target == StringTable.CachedString180() ? ToolbarLayout.ProgressBarBounds(520, Media.State.Playing ? 1 : 0) : ToolbarLayout.MinusButtonBounds(520);
         pressedPoint = new PointF(bounds.X + bounds.Width / 2f, 17f);
         // Backdating tooltipSince by 1 s gets past the 220 ms tooltip delay, so the tooltip shows
@@ -259,7 +259,7 @@ public partial class MainForm : Form {
         lastScale = 1f;
         currentTrackKey = StringTable.CachedString3();
         noticeText = StringTable.CachedString3();
-        waveformSamples = new double[] { 18d, 6d, 6d, 6d, 6d };
+        pageDotWidths = new double[] { 18d, 6d, 6d, 6d, 6d };
         spectrumBars = new float[5];
         lastFrameTime = DateTime.MinValue;
         lastInputTime = DateTime.MinValue;
@@ -284,7 +284,7 @@ public partial class MainForm : Form {
         iconCache = new Dictionary<string, Icon>(StringComparer.OrdinalIgnoreCase);
         obsStatusText = StringTable.CachedString3();
         channelFade = new Dictionary<string, double>();
-        layoutEngine = new SmoothingFilter();
+        positionSmoother = new SmoothingFilter();
         lastRefreshTime = DateTime.MinValue;
         itemAnimator = new ItemAnimator();
         frameStep = 1d / 120d;

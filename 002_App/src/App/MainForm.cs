@@ -43,7 +43,7 @@ namespace App
         internal Action<String> clipboardWriter;
         public ClipboardMonitor Copies;
         private int copiesIndex,historyIndex;
-        private double panelAnimationLevel;
+        private double copiesScroll;
         private String shownTooltipKey = "";
         private string tooltipKey;
         private string tooltipText;
@@ -65,14 +65,14 @@ namespace App
         public NotificationWatcher Discord;
         public KickChannelNotifier Kick;
         public VoiceListener Voice;
-        private double copiesAnimation = 0, copiesTarget = 0;
+        private double voicePanelProgress = 0, voiceLevel = 0;
         private readonly List<ClickArea> clickAreas = new List<ClickArea>();
         private bool isStowed;
         private bool isLocked;
         private double cardAnimation = 0;
         private bool isCardPressed;
         private RectangleF cardBounds;
-        private Notification activeCall;
+        private Notification activeNotification;
         private double cardOffset;
         public AudioMeter Audio;
         public CountdownState Focus;
@@ -94,10 +94,10 @@ namespace App
         private DateTime toastUntilUtc = DateTime.MinValue;
         private Image albumArt, placeholderArt;
         private SoundPlayer alertSound;
-        private double[] waveformSamples = new double[24];
+        private double[] pageDotWidths = new double[24];
         private readonly float[] spectrumBars = new float[24];
         private DateTime animationStart;
-        private NativeMethods.DibCanvas backBuffer, rightSlide;
+        private NativeMethods.DibCanvas backBuffer, backdropLine;
         private TrayIconForm previewForm;
         private IDisposable pendingResource;
         private DateTime lastFrameTime = DateTime.MinValue;
@@ -105,13 +105,13 @@ namespace App
         private DateTime lastRenderTime = DateTime.MinValue;
         public long PresentedFrames;
         public int LastPageDrawCount;
-        private float cornerRadius,cardHeight;
+        private float pageShiftX,contentShiftX;
         private Rectangle clipBounds;
         private float hitScale;
         private double hoverLevel;
         private DateTime hoverStart, hoverEnd;
         private Color accentColor,accentColor2,activeColor;
-        private bool isAccentLocked,isScrubbing;
+        private bool showLyrics,isScrubbing;
         private double lyricsPanelProgress,pendingSeek,progressCurrent;
         private RectangleF headerBounds;
         private int flipDirection,currentLineIndex,lineTop,fallbackLineIndex;
@@ -123,7 +123,7 @@ namespace App
         private readonly List<KeyValuePair<RectangleF, Action>> hitButtons = new List<KeyValuePair<RectangleF, Action>>();
         private readonly Dictionary<string, double> hoverLevels = new Dictionary<string, double>();
         private readonly Dictionary<string, Icon> iconCache = new Dictionary<string, Icon>();
-        private string activeDrawerKey = null;
+        private string snapshotPath = null;
         // 綁定界面狀態的欄位
         private int voiceRequest;
         private bool isAutoHidden;
@@ -138,12 +138,12 @@ namespace App
         private RectangleF obsListBounds;
         private readonly Dictionary<string, double> channelFade = new Dictionary<string, double>();
         private bool hasChannelAnimation;
-        private readonly SmoothingFilter layoutEngine;
-        private double layoutOffset;
-        private DateTime layoutChangedAt, lastRefreshTime;
+        private readonly SmoothingFilter positionSmoother;
+        private double heldSeekPosition;
+        private DateTime heldSeekUntil, lastRefreshTime;
         private DateTime lastCheckAt;
         private bool isMediaPending;
-        private int badgeCount;
+        private int mediaStep;
         internal CaptureHistory historyStore;
         private bool isCapturing;
         private float bounceOffset;
@@ -297,7 +297,7 @@ namespace App
             // Opens the translator already fully expanded and collapses the recognition drawer, so
             // the two panels never animate over each other.
             showTranslation = true; translatorProgress = 1; 
-            drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0;
+            drawerOpen = false; layoutProgress = 0; showLyrics = false; lyricsPanelProgress = 0;
             AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16();
             Translator.State = new TranslationResult { Status = StringTable.CachedString66(), Text = text, Source = source, Target = target };
             this.RenderSnapshot(title, true, 0);
@@ -463,7 +463,7 @@ namespace App
         }
         internal void ShowRecognition(String title, string status, bool primaryLanguage) {
             drawerOpen = true; layoutProgress = 1; 
-            isAccentLocked = false; lyricsPanelProgress = 0;
+            showLyrics = false; lyricsPanelProgress = 0;
             Recognition.State = new CaptureState { Status = status, Title = status == StringTable.CachedString106() ? StringTable.CachedString143() : StringTable.CachedString3(), Artist = status == StringTable.CachedString106() ? StringTable.CachedString144() : StringTable.CachedString3() };
             AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16();
             // Fills the history with a fixed sine pattern in the range 0.15..0.85, so the waveform

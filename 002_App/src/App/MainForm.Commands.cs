@@ -82,8 +82,8 @@ namespace App
 					Restore();
 					foreach (MainForm item in AllWindows())
 					{
-						item.isDragActive = false;
-						item.animationStart = DateTime.UtcNow.AddSeconds(8.0);
+						item.isExpanded = false;
+						item.hoverBlockedUntil = DateTime.UtcNow.AddSeconds(8.0);
 					}
 					await Voice.HandleTextAsync(VoiceCommands.ResolveCommandReply(command.Target, AppState.Now));
 				}
@@ -280,10 +280,10 @@ namespace App
 				if (!enabled)
 				{
 					showLyrics = false;
-					isCardPressed = false;
+					isVolumeDragging = false;
 					isScrubbing = false;
-					headerBounds = RectangleF.Empty;
-					cardBounds = RectangleF.Empty;
+					seekBounds = RectangleF.Empty;
+					volumeBounds = RectangleF.Empty;
 				}
 			}
 			else if (kind == StringTable.CachedString77())

@@ -40,7 +40,7 @@ namespace App
     }
 
     internal void ResetNotifications()
-    { foreach (MainForm others in AllWindows()) { others.isDragActive = false; others.isPlaying = true; others.hoverUntil = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.showLyrics = false; others.isObsPanelOpen = false; if (others.cardOffset > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
+    { foreach (MainForm others in AllWindows()) { others.isExpanded = false; others.hoverSuppressed = true; others.hoverSince = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.showLyrics = false; others.isObsPanelOpen = false; if (others.notificationProgress > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
 
     private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)
     {
@@ -81,17 +81,17 @@ namespace App
     private void DrawItems(Graphics graphics, List<KeyValuePair<string, RectangleF>> items, PointF anchor)
     {
       bool isSnapshot = snapshotPath != null;
-      if (cardAnimation > 0.001 && !items.Any(MatchesTimeKey))
+      if (stowProgress > 0.001 && !items.Any(MatchesTimeKey))
         items.Add(new KeyValuePair<string, RectangleF>(StringTable.CachedString202(), new RectangleF(anchor.X - 14f, anchor.Y - 14f, 28f, 28f)));
       foreach (LayoutItem item in itemAnimator.Advance(items, anchor, frameStep, GetOpacityForKey, isSnapshot))
       {
         float alpha = TextPainter.Alpha;
-        TextPainter.Alpha = alpha * item.Scale * (item.Label == StringTable.CachedString202() ? 1f : 1f - (float)cardAnimation);
+        TextPainter.Alpha = alpha * item.Scale * (item.Label == StringTable.CachedString202() ? 1f : 1f - (float)stowProgress);
         RectangleF bounds = item.Bounds;
         if (item.Label == StringTable.CachedString202())
         {
-          RectangleF target = GetLayout().IsSideEdge() ? new RectangleF(bounceOffset / 2f - 14f, accentWidth / 2f - 14f, 28f, 28f) : new RectangleF(backBuffer.Width / dpiScale / 2f - 14f, -2f, 28f, 28f);
-          bounds = LerpRect(bounds, target, (float)cardAnimation);
+          RectangleF target = GetLayout().IsSideEdge() ? new RectangleF(sideWindowWidth / 2f - 14f, sideWindowHeight / 2f - 14f, 28f, 28f) : new RectangleF(backBuffer.Width / dpiScale / 2f - 14f, -2f, 28f, 28f);
+          bounds = LerpRect(bounds, target, (float)stowProgress);
         }
         DrawBarItem(graphics, item.Label, bounds);
         TextPainter.Alpha = alpha;
@@ -102,7 +102,7 @@ namespace App
     {
       var tester = new PointHitTester();
       tester.point = point;
-      return isStowed || hitButtons.Any(tester.ContainsButton) || clickAreas.Any(tester.ContainsArea) || currentPage == 1 && bounceLevel > 0.98 && (headerBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)) || cardBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)));
+      return isStowed || hitButtons.Any(tester.ContainsButton) || clickAreas.Any(tester.ContainsArea) || currentPage == 1 && expandLevel > 0.98 && (seekBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)) || volumeBounds.Contains(new PointF(tester.point.X - GetLeftOffset(), tester.point.Y)));
     }
 
     private void UpdateCursor()
@@ -309,23 +309,23 @@ namespace App
         if (primaryWindow.settingsForm == null || !primaryWindow.settingsForm.Visible) return Rectangle.Empty;
         return primaryWindow.settingsForm.RectangleToScreen(Rectangle.Round(primaryWindow.settingsForm.GetCategoryRect(1)));
       }
-      if (!Visible || clipBounds.IsEmpty || (DateTime.UtcNow - lastPingTime).TotalSeconds < 1.5) return Rectangle.Empty;
+      if (!Visible || clipBounds.IsEmpty || (DateTime.UtcNow - startedAt).TotalSeconds < 1.5) return Rectangle.Empty;
       if (mode == HintMode.Settings)
       {
-        if (isStowed || cardAnimation > 0.01 || bounceLevel < 0.98) return Rectangle.Empty;
+        if (isStowed || stowProgress > 0.01 || expandLevel < 0.98) return Rectangle.Empty;
         float width = clipBounds.Width / dpiScale;
-        List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), GetLayout().IsSideEdge() ? 520f : width, true, layoutScale > 0.02, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
+        List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), GetLayout().IsSideEdge() ? 520f : width, true, mediaLevel > 0.02, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
         RectangleF rect = items.Find(MatchesBadgeKey).Value;
         if (GetLayout().IsSideEdge())
         {
-          List<KeyValuePair<string, RectangleF>> vertical = ActionBarLayout.LayoutVerticalItems(GetLayout(), GetLayout().Edge == StringTable.CachedString232() ? bounceOffset - 42f + 2f : 2f, accentWidth, true, Media.State.Playing, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
+          List<KeyValuePair<string, RectangleF>> vertical = ActionBarLayout.LayoutVerticalItems(GetLayout(), GetLayout().Edge == StringTable.CachedString232() ? sideWindowWidth - 42f + 2f : 2f, sideWindowHeight, true, Media.State.Playing, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
           rect = vertical.Find(MatchesBadgeKeyAlt).Value;
         }
         return new Rectangle(clipBounds.Left + (int)(rect.X * dpiScale), clipBounds.Top + (int)(rect.Y * dpiScale), (int)(rect.Width * dpiScale), (int)(rect.Height * dpiScale));
       }
       if (mode == HintMode.RestoreEye)
       {
-        if (cardAnimation < 0.98) return Rectangle.Empty;
+        if (stowProgress < 0.98) return Rectangle.Empty;
         if (GetLayout().IsSideEdge()) return clipBounds;
         return new Rectangle(clipBounds.Left + clipBounds.Width / 2 - (int)(17f * dpiScale), clipBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
       }
@@ -381,7 +381,7 @@ namespace App
 
     private void HandleMouseDown(MouseEventArgs e)
     {
-      if (e.Button != MouseButtons.Left || bounceLevel < 0.98 || HasHint() || IsAutoHidden() || isStowed || isCardPressed || isScrubbing || isDragging || isSnapping) return;
+      if (e.Button != MouseButtons.Left || expandLevel < 0.98 || HasHint() || IsAutoHidden() || isStowed || isVolumeDragging || isScrubbing || isDragging || isSnapping) return;
       PointF point = new PointF(e.X / dpiScale, e.Y / dpiScale);
       if (!IsInteractivePoint(point)) return;
       isSwipePending = true;
@@ -402,7 +402,7 @@ namespace App
         isSwipePending = false;
         isSwiping = true;
         Capture = true;
-        isDragActive = true;
+        isExpanded = true;
       }
       double dt = Math.Max(0.001, (DateTime.UtcNow - listRefreshAt).TotalSeconds);
       double clamped = Math.Max(-GetSwipeLimit() * 0.96, Math.Min(GetSwipeLimit() * 0.96, dx));
@@ -424,7 +424,7 @@ namespace App
       isSwiping = isSwipePending = false;
       isSnapping = true;
       Capture = false;
-      isDragActive = true;
+      isExpanded = true;
     }
 
     private void ResetDrag()
@@ -464,8 +464,8 @@ namespace App
           lastRenderTime = DateTime.UtcNow.AddSeconds(-1d);
         }
       }
-      if (isSwiping || isSnapping) isDragActive = true;
-      frameTimer.Rate = IsFrameStable() || IsGestureActive() || (bounceLevel > 0.001 && bounceLevel < 0.999) ? 120 : 60;
+      if (isSwiping || isSnapping) isExpanded = true;
+      frameTimer.Rate = IsFrameStable() || IsGestureActive() || (expandLevel > 0.001 && expandLevel < 0.999) ? 120 : 60;
     }
 
     private void DrawPages(Graphics graphics, float width)
@@ -502,7 +502,7 @@ namespace App
     private void DrawDiscordControls(Graphics graphics, float width)
     {
       if (!AppState.DiscordEnabled || !Discord.VoiceActive) return;
-      List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), width, true, layoutScale > 0.02, false, 7, false);
+      List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), width, true, mediaLevel > 0.02, false, 7, false);
       float x = items.Count != 0 ? items.Last().Value.Right + 4f : width / 2f;
       string[] actions = { StringTable.CachedString219(), StringTable.CachedString220(), StringTable.CachedString221() };
       string[] icons = { Discord.VoiceMuted ? StringTable.CachedString225() : StringTable.CachedString224(), Discord.VoiceDeafened ? StringTable.CachedString223() : StringTable.CachedString222(), StringTable.CachedString221() };

@@ -138,29 +138,29 @@ namespace App
             }
             if (GetLayout().IsSideEdge() && isObsPanelOpen)
             {
-                headerBounds = cardBounds = RectangleF.Empty;
+                seekBounds = volumeBounds = RectangleF.Empty;
             }
             // A rectangle left over from an earlier frame must not stay clickable after the media
             // page is hidden, or when there is no duration to seek in or no title to show. These
             // two lines zero the rectangles in those cases.
-            headerBounds = currentPage == 1 && Media.State.Duration > 0 ? headerBounds : RectangleF.Empty;
-            cardBounds = currentPage == 1 && Media.State.Title.Length > 0 ? cardBounds : RectangleF.Empty;
+            seekBounds = currentPage == 1 && Media.State.Duration > 0 ? seekBounds : RectangleF.Empty;
+            volumeBounds = currentPage == 1 && Media.State.Title.Length > 0 ? volumeBounds : RectangleF.Empty;
             // Both hit rectangles are stored in unscaled coordinates measured from the content's
             // left edge, so the mouse X is divided by dpiScale and then GetLeftOffset() is
             // subtracted before testing. Y is only divided by dpiScale. For example, at dpiScale
             // 1.5 with a left offset of 40, a click at X=150 tests at 150/1.5-40 = 60.
-            if (e.Button == MouseButtons.Left && currentPage == 1 && bounceLevel > 0.98 && cardBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)))
+            if (e.Button == MouseButtons.Left && currentPage == 1 && expandLevel > 0.98 && volumeBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)))
             {
-                isCardPressed = true;
+                isVolumeDragging = true;
                 Capture = true;
                 SetVolumeAt(e.X);
                 return;
             }
             lastMouseLocation = e.Location;
             pressedFile = HitTestFile(e.Location);
-            // Scrubbing starts only once the bounce animation has nearly finished (above 0.98), so
+            // Scrubbing starts only once the expand animation has nearly finished (above 0.98), so
             // a press during the animation cannot hit a bar that is still moving.
-            if (e.Button == MouseButtons.Left && currentPage == 1 && bounceLevel > 0.98 && headerBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)) && Media.State.Duration > 0)
+            if (e.Button == MouseButtons.Left && currentPage == 1 && expandLevel > 0.98 && seekBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)) && Media.State.Duration > 0)
             {
                 isScrubbing = true;
                 Capture = true;
@@ -175,10 +175,10 @@ namespace App
         {
             // The card seek is applied again at the release point, so the final position wins over
             // the one taken at the press.
-            if (isCardPressed)
+            if (isVolumeDragging)
             {
                 SetVolumeAt(e.X);
-                isCardPressed = false;
+                isVolumeDragging = false;
                 Capture = false;
             }
             // The drag is ended and the hovered file cleared before the scrub check, because that
@@ -243,9 +243,9 @@ namespace App
             {
                 return;
             }
-            // A left click is ignored while the card animation is above 0.01, so a click can never
-            // land on a half-animated card.
-            if (e.Button != MouseButtons.Left || isDragging || Locked || isStowed || cardAnimation > 0.01)
+            // A left click is ignored while the stow animation is above 0.01, so a click can never
+            // land on a half-animated bar.
+            if (e.Button != MouseButtons.Left || isDragging || Locked || isStowed || stowProgress > 0.01)
             {
                 return;
             }
@@ -271,7 +271,7 @@ namespace App
             }
             // A click in the top strip dismisses notifications only when a call is present, the
             // card is shown (offset above 0.1), and no button or line was hit first.
-            if (activeNotification != null && cardOffset > 0.1 && point.Y < 35)
+            if (activeNotification != null && notificationProgress > 0.1 && point.Y < 35)
             {
                 DismissAllNotifications();
             }
@@ -322,9 +322,9 @@ namespace App
                 // Link is used when the drag source allows it, and Copy otherwise. Dropped paths
                 // are only stored as references, never copied.
                 e.Effect = (e.AllowedEffect & DragDropEffects.Link) != 0 ? DragDropEffects.Link : DragDropEffects.Copy;
-                isAnimating = true;
+                isFileDragOver = true;
                 SnapToPage(0);
-                isDragActive = true;
+                isExpanded = true;
             }
         }
 
@@ -341,7 +341,7 @@ namespace App
 
         private void OnFormDragLeave(object sender, EventArgs e)
         {
-            isAnimating = false;
+            isFileDragOver = false;
             lastDragEnd = DateTime.UtcNow;
         }
 
@@ -349,7 +349,7 @@ namespace App
         {
             // The animation flag is cleared before the guards, so a rejected drop still ends the
             // drag visuals.
-            isAnimating = false;
+            isFileDragOver = false;
             if (HasHint() || Locked)
             {
                 return;
@@ -594,15 +594,15 @@ namespace App
         }
 
         /// <summary>
-        /// The mouse is captured only when the bar is not busy and something is visible (a drag, a
-        /// bounce above 0.1, or a card offset above 0.1), and even then only while the cursor is
+        /// The mouse is captured only when the bar is not busy and something is visible (the bar expanded,
+        /// an expand level above 0.1, or a notification progress above 0.1), and even then only while the cursor is
         /// inside the anchor.
         /// </summary>
         private static bool ShouldCaptureMouse(MainForm window)
         {
             if (!window.isStowed)
             {
-                if (window.isDragActive || window.bounceLevel > 0.1 || window.cardOffset > 0.1)
+                if (window.isExpanded || window.expandLevel > 0.1 || window.notificationProgress > 0.1)
                 {
                     return window.IsPointInAnchor(Cursor.Position);
                 }
@@ -657,9 +657,9 @@ namespace App
             {
                 return 1f;
             }
-            // The keys listed above fade in with the bounce level, which is clamped to 0..1. Every
+            // The keys listed above fade in with the expand level, which is clamped to 0..1. Every
             // other key is drawn fully opaque.
-            return (float)Math.Max(0d, Math.Min(1d, bounceLevel));
+            return (float)Math.Max(0d, Math.Min(1d, expandLevel));
         }
 
         private void OnUpdateItemClick(object sender, EventArgs e)
@@ -705,14 +705,14 @@ namespace App
 
         /// <summary>
         /// The bar counts as busy, and recognition as not idle, while a call is active at the
-        /// current time, a drag is active, or isStowed is set. Otherwise the result is the Locked
+        /// current time, the bar is expanded, or isStowed is set. Otherwise the result is the Locked
         /// flag.
         /// </summary>
         private static bool IsBarBusy(MainForm window)
         {
             if (window.activeNotification == null || !window.activeNotification.IsActive(DateTime.UtcNow))
             {
-                if (!window.isDragActive && !window.isStowed)
+                if (!window.isExpanded && !window.isStowed)
                 {
                     return window.Locked;
                 }
@@ -771,7 +771,7 @@ namespace App
                         Owner.Recognition.Stop();
                         Owner.showLyrics = false;
                         Owner.lyricsScrollOffset = Owner.translatorScrollTarget = 0f;
-                        Owner.isDragActive = true;
+                        Owner.isExpanded = true;
                         awaiter = Owner.Translator.Translate(LanguageCatalog.ResolveLanguage(Owner.AppState)).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
@@ -1063,7 +1063,7 @@ namespace App
 
             public void OnFormLoad(object sender, EventArgs e)
             {
-                owner.lastPingTime = DateTime.UtcNow;
+                owner.startedAt = DateTime.UtcNow;
                 // Only the window without a parent plays the sound, loads the screens, shows
                 // settings, attaches clipboard monitoring and checks for updates. In preview mode,
                 // settings open only when asked for, and there is no monitoring and no update

@@ -102,7 +102,7 @@ namespace App
 		{
 			// The content area is kept at least 70 wide and 80 high, so the page layout math stays
 			// positive during expansion.
-			return new RectangleF(sidebarInset + 16f, 32f, Math.Max(70f, contentWidth - 32f), Math.Max(80f, accentWidth - 88f));
+			return new RectangleF(sidebarInset + 16f, 32f, Math.Max(70f, contentWidth - 32f), Math.Max(80f, sideWindowHeight - 88f));
 		}
 
 		private void RecalculateLayout()
@@ -110,30 +110,30 @@ namespace App
 			// The monitor index is clamped, so a stale index after a monitor is unplugged falls
 			// back to the nearest existing screen.
 			Rectangle workingArea = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))].WorkingArea;
-			float expand = (float)Math.Max(0.0, Math.Min(1.0, bounceLevel));
-			float card = (float)cardOffset;
+			float expand = (float)Math.Max(0.0, Math.Min(1.0, expandLevel));
+			float card = (float)notificationProgress;
 			// The side panel is capped at the monitor's working area minus a 12-unit margin, in
 			// DPI-independent units.
 			float sideWidth = Math.Min((float)GetLayout().SideWidth, (float)workingArea.Width / dpiScale - 12f);
 			float sideHeight = Math.Min((float)GetLayout().SideHeight + (float)sideHeightOffset, (float)workingArea.Height / dpiScale - 12f);
 			// Width is interpolated from the 42-unit bar to the full side width by the larger of
-			// expand and card, then blended towards 28 by cardAnimation. For example, with
-			// sideWidth 300, expand 0.5 and cardAnimation 0, the width is 42 + 258 * 0.5 = 171.
-			bounceOffset = (42f + (sideWidth - 42f) * Math.Max(expand, card)) * (1f - (float)cardAnimation) + 28f * (float)cardAnimation;
+			// expand and card, then blended towards 28 by stowProgress. For example, with
+			// sideWidth 300, expand 0.5 and stowProgress 0, the width is 42 + 258 * 0.5 = 171.
+			sideWindowWidth = (42f + (sideWidth - 42f) * Math.Max(expand, card)) * (1f - (float)stowProgress) + 28f * (float)stowProgress;
 			// The collapsed height is at least 126, or 30 per bar item plus 12 when there are more
 			// items.
-			float barHeight = Math.Max(126, ActionBarLayout.LayoutHorizontalItems(GetLayout(), 520f, false, layoutScale > 0.02, false, 7, false).Count * 30 + 12);
-			accentWidth = (barHeight + (sideHeight - barHeight) * expand) * (1f - (float)cardAnimation) + 65f * (float)cardAnimation;
+			float barHeight = Math.Max(126, ActionBarLayout.LayoutHorizontalItems(GetLayout(), 520f, false, mediaLevel > 0.02, false, 7, false).Count * 30 + 12);
+			sideWindowHeight = (barHeight + (sideHeight - barHeight) * expand) * (1f - (float)stowProgress) + 65f * (float)stowProgress;
 			if (card > 0.01)
 			{
 				// While a card shows, the height never drops below what the card needs: 174 with
 				// an active call id, otherwise 135.
-				accentWidth = Math.Max(accentWidth, (float)((activeNotification != null && !string.IsNullOrEmpty(activeNotification.CallId)) ? 174 : 135));
+				sideWindowHeight = Math.Max(sideWindowHeight, (float)((activeNotification != null && !string.IsNullOrEmpty(activeNotification.CallId)) ? 174 : 135));
 			}
 			// Pixel sizes are rounded up and kept at 1 or more, so the DIB canvas is never created
 			// with a zero dimension.
-			int pixelWidth = Math.Max(1, (int)Math.Ceiling((double)(bounceOffset * dpiScale)));
-			int pixelHeight = Math.Max(1, (int)Math.Ceiling((double)(accentWidth * dpiScale)));
+			int pixelWidth = Math.Max(1, (int)Math.Ceiling((double)(sideWindowWidth * dpiScale)));
+			int pixelHeight = Math.Max(1, (int)Math.Ceiling((double)(sideWindowHeight * dpiScale)));
 			Rectangle bounds = DockLayout.ComputePosition(workingArea, new Size(pixelWidth, pixelHeight), GetLayout(), false);
 			clipBounds = bounds;
 			// The back buffer is reallocated only when the pixel size changes. Otherwise it is
@@ -152,7 +152,7 @@ namespace App
 			graphics.Clear(Color.Transparent);
 			IconPainter.ApplyHighQualityRendering(graphics);
 			graphics.ScaleTransform(dpiScale, dpiScale);
-			using (GraphicsPath p = DockLayout.CreateOutline(bounceOffset, accentWidth, GetLayout(), 1f))
+			using (GraphicsPath p = DockLayout.CreateOutline(sideWindowWidth, sideWindowHeight, GetLayout(), 1f))
 			{
 				using (SolidBrush brush = new SolidBrush(GetLayout().ShadowColor()))
 				{
@@ -161,7 +161,7 @@ namespace App
 			}
 			GraphicsState gState = graphics.Save();
 			// A second outline is built because the first path is disposed after the shadow fill.
-			using (GraphicsPath clip = DockLayout.CreateOutline(bounceOffset, accentWidth, GetLayout(), 1f))
+			using (GraphicsPath clip = DockLayout.CreateOutline(sideWindowWidth, sideWindowHeight, GetLayout(), 1f))
 			{
 				graphics.SetClip(clip);
 			}
@@ -176,14 +176,14 @@ namespace App
 			// On the edge this constant names, the 42-unit bar sits on the left and the content is
 			// pushed right by the same amount.
 			sidebarInset = ((GetLayout().Edge == StringTable.CachedString197()) ? 42f : 0f);
-			contentWidth = bounceOffset - 42f;
+			contentWidth = sideWindowWidth - 42f;
 			// Pages appear only once the panel is more than 65% expanded, and never while a call
 			// or notification card is animating. Alpha ramps linearly from 0 to 1 over expand
 			// 0.65..1. For example, expand 0.825 gives alpha 0.5.
-			if (expand > 0.65 && cardAnimation < 0.01)
+			if (expand > 0.65 && stowProgress < 0.01)
 			{
 				GraphicsState gState2 = graphics.Save();
-				graphics.SetClip(new RectangleF(sidebarInset, 12f, Math.Max(1f, contentWidth), accentWidth - 19f), CombineMode.Intersect);
+				graphics.SetClip(new RectangleF(sidebarInset, 12f, Math.Max(1f, contentWidth), sideWindowHeight - 19f), CombineMode.Intersect);
 				TextPainter.Alpha = (expand - 0.65f) / 0.35f;
 				float alpha = TextPainter.Alpha;
 				// fadeProgress cross-fades from the page to the media panel. In between, both are
@@ -259,7 +259,7 @@ namespace App
 		private void DrawTooltip(Graphics g)
 		{
 			// The toast shows only with pending text and the panel almost fully open.
-			if (tooltipText.Length == 0 || bounceLevel < 0.98)
+			if (tooltipText.Length == 0 || expandLevel < 0.98)
 			{
 				return;
 			}
@@ -267,7 +267,7 @@ namespace App
 			// Toasts narrower than 70 are skipped rather than squeezed.
 			if (!(width < 70f))
 			{
-				float y = Math.Max(8f, Math.Min(accentWidth - 38f, tooltipBounds.Y));
+				float y = Math.Max(8f, Math.Min(sideWindowHeight - 38f, tooltipBounds.Y));
 				RectangleF box = new RectangleF(sidebarInset + 6f, y, width, 27f);
 				TextPainter.FillRoundedRect(g, box, Color.FromArgb(247, 29, 38, 53), 8f);
 				TextPainter.DrawText(g, tooltipText, box.X + 4f, box.Y, box.Width - 8f, box.Height, 8.5f, IconPainter.White, true, true, false, false);
@@ -285,7 +285,7 @@ namespace App
 				IndexAction action = new IndexAction();
 				action.Owner = this;
 				action.index = modeOrder[i];
-				RectangleF tab = new RectangleF(content.Left + (float)i * tabWidth, accentWidth - 43f, tabWidth - 3f, 29f);
+				RectangleF tab = new RectangleF(content.Left + (float)i * tabWidth, sideWindowHeight - 43f, tabWidth - 3f, 29f);
 				TextPainter.FillRoundedRect(g, tab, (GetActivePage() == action.index) ? this.GetCardColor() : Color.Transparent, 8f);
 				IconPainter.DrawIcon(g, icons[i], new RectangleF(tab.X + tab.Width / 2f - 7f, tab.Y + 6f, 14f, 14f), (GetActivePage() == action.index) ? this.GetForeColor() : this.GetMutedColor(), 1.7f);
 				this.AddHitArea(tab, new Action(action.Execute));
@@ -417,12 +417,12 @@ namespace App
 				this.DrawTextButton(g, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new RectangleF(content.X, y, content.Width, 34f), new Action(OpenMediaAppAgain), false, true);
 				// With no track, the seek and volume areas are emptied, so drags there hit
 				// nothing.
-				headerBounds = (cardBounds = RectangleF.Empty);
+				seekBounds = (volumeBounds = RectangleF.Empty);
 				return;
 			}
 			Color color = ColorExtractor.Lighten(accentColor2);
 			double position = GetSmoothedPosition();
-			headerBounds = new RectangleF(content.X, y, content.Width, 17f);
+			seekBounds = new RectangleF(content.X, y, content.Width, 17f);
 			TextPainter.FillRoundedRect(g, new RectangleF(content.X, y + 7f, content.Width, 3f), IconPainter.Line, 1.5f);
 			// Progress is clamped to 0..1, and a zero or unknown duration shows an empty bar
 			// instead of dividing by zero.
@@ -436,12 +436,12 @@ namespace App
 			this.DrawModeIcon(g, new RectangleF(content.X + content.Width / 2f + 33f, y, 28f, 34f), 1, true);
 			y += 48f;
 			IconPainter.DrawIcon(g, StringTable.CachedString266(), new RectangleF(content.X, y + 4f, 15f, 15f), this.GetForeColor(), 1.7f);
-			cardBounds = new RectangleF(content.X + 26f, y, content.Width - 62f, 23f);
-			TextPainter.FillRoundedRect(g, new RectangleF(cardBounds.X, y + 11f, cardBounds.Width, 3f), IconPainter.Line, 1.5f);
-			TextPainter.FillRoundedRect(g, new RectangleF(cardBounds.X, y + 11f, Math.Max(1f, cardBounds.Width * Audio.Volume), 3f), color, 1.5f);
+			volumeBounds = new RectangleF(content.X + 26f, y, content.Width - 62f, 23f);
+			TextPainter.FillRoundedRect(g, new RectangleF(volumeBounds.X, y + 11f, volumeBounds.Width, 3f), IconPainter.Line, 1.5f);
+			TextPainter.FillRoundedRect(g, new RectangleF(volumeBounds.X, y + 11f, Math.Max(1f, volumeBounds.Width * Audio.Volume), 3f), color, 1.5f);
 			using (SolidBrush brush = new SolidBrush(color))
 			{
-				g.FillEllipse(brush, cardBounds.X + cardBounds.Width * Audio.Volume - 3f, y + 9f, 7f, 7f);
+				g.FillEllipse(brush, volumeBounds.X + volumeBounds.Width * Audio.Volume - 3f, y + 9f, 7f, 7f);
 			}
 			this.DrawIconAction(g, StringTable.CachedString268(), new RectangleF(content.Right - 28f, y - 2f, 28f, 28f), new Action(this.ToggleLyrics), showLyrics ? color : this.GetForeColor(), true);
 			y += 39f;
@@ -666,7 +666,7 @@ namespace App
 			{
 				return true;
 			}
-			if (cardAnimation > 0.001 && cardAnimation < 0.999)
+			if (stowProgress > 0.001 && stowProgress < 0.999)
 			{
 				return true;
 			}

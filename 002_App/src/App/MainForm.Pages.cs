@@ -16,9 +16,9 @@ namespace App {
 
         private void DrawIconButton(System.Drawing.Graphics graphics, string icon, System.Drawing.RectangleF bounds, System.Action onClick) {
             var progress = (float)GetHoverLevel(StringTable.CachedString233() + icon, bounds);
-            var fill = fadeInLevel > .5 ? Color.FromArgb(28, GetForeColor()) : Color.FromArgb(80 + (int)(progress * 70f), 100, 109, 125);
+            var fill = ghostLevel > .5 ? Color.FromArgb(28, GetForeColor()) : Color.FromArgb(80 + (int)(progress * 70f), 100, 109, 125);
             TextPainter.FillRoundedRect(graphics, bounds, fill, 11f);
-            if (progress > .01 && fadeInLevel < .5) {
+            if (progress > .01 && ghostLevel < .5) {
                 using (var pen = new Pen(Color.FromArgb((int)(progress * 160f), 78, 155, 255), 1f)) graphics.DrawEllipse(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             IconPainter.DrawIcon(graphics, icon,
@@ -49,7 +49,7 @@ namespace App {
         }
 
         private void DrawFileList(System.Drawing.Graphics graphics, float width, bool interactive) {
-            if (isAnimating) {
+            if (isFileDragOver) {
                 var panel = new System.Drawing.RectangleF(51f, 44f, width - 102f, 102f);
                 using (var path = TextPainter.CreateRoundedPath(panel, 13f)) {
                     using (var pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(175, 190, 209, 232), 1.1f) { DashStyle = System.Drawing.Drawing2D.DashStyle.Dash, DashOffset = -((Environment.TickCount % 2000) / 120f) }) graphics.DrawPath(pen, path);
@@ -136,14 +136,14 @@ namespace App {
 
         private void DrawNotification(System.Drawing.Graphics graphics, float width) {
             var opacity = TextPainter.Alpha;
-            TextPainter.Alpha = (float)this.cardOffset;
+            TextPainter.Alpha = (float)this.notificationProgress;
             if (!string.IsNullOrEmpty(this.activeNotification.CallId)) {
                 this.DrawNotificationPanel(graphics, width);
                 TextPainter.Alpha = opacity;
                 return;
             }
             var iconX = 28f;
-            var iconY = 42f + (float)(1.0 - this.cardOffset) * 8f;
+            var iconY = 42f + (float)(1.0 - this.notificationProgress) * 8f;
             var iconRect = new System.Drawing.RectangleF(iconX, iconY, 38f, 38f);
             if (this.activeNotification.Avatar != null) IconPainter.DrawImageCover(graphics, this.activeNotification.Avatar, iconRect, 1f, 19f);
             else {
@@ -164,7 +164,7 @@ namespace App {
             // panel offsets are taken off, and the result is divided by the bar width and clamped
             // to 0..1 before scaling by Duration. A point halfway along a 200-second track gives
             // 100.
-            pendingSeek = System.Math.Max(0f, System.Math.Min(1f, (x / dpiScale - this.GetLeftOffset() - pageShiftX - headerBounds.X) / headerBounds.Width)) * Media.State.Duration;
+            pendingSeek = System.Math.Max(0f, System.Math.Min(1f, (x / dpiScale - this.GetLeftOffset() - pageShiftX - seekBounds.X) / seekBounds.Width)) * Media.State.Duration;
         }
 
         private void OpenLyricsFile() {
@@ -221,7 +221,7 @@ namespace App {
             TextPainter.DrawText(graphics, cachedState.Title.Length == 0 ? this.GetLocalizedText(StringTable.CachedString260(), StringTable.CachedString261()) : cachedState.Artist, 135f + slide, 78f, Math.Max(60f, textWidth - 137f), 23f, 9f, GetMutedColor(), false, false, false, false);
             TextPainter.Alpha = alpha;
             graphics.Restore(clip);
-            // With no title, only the button is drawn. headerBounds and cardBounds then keep their
+            // With no title, only the button is drawn. seekBounds and volumeBounds then keep their
             // earlier values.
             if (cachedState.Title.Length == 0) {
                 this.DrawTextButton(graphics, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new System.Drawing.RectangleF(134f, 111f, 118f, 29f), OpenMediaApp, false, interactive);
@@ -229,17 +229,17 @@ namespace App {
             }
 
             var p = this.GetSmoothedPosition();
-            // headerBounds is 16 units tall around a 2.5-unit track, so the scrub bar is easier to
+            // seekBounds is 16 units tall around a 2.5-unit track, so the scrub bar is easier to
             // grab. UpdateScrubPosition reads it.
-            this.headerBounds = new System.Drawing.RectangleF(52f, 119f, artWidthReal, 16f);
+            this.seekBounds = new System.Drawing.RectangleF(52f, 119f, artWidthReal, 16f);
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, artWidthReal, 2.5f),
-                BlendColor(System.Drawing.Color.FromArgb(49, 54, 65), System.Drawing.Color.FromArgb(100, 20, 24, 30), ((float)this.fadeInLevel)), 1f);
+                BlendColor(System.Drawing.Color.FromArgb(49, 54, 65), System.Drawing.Color.FromArgb(100, 20, 24, 30), ((float)this.ghostLevel)), 1f);
             if (cachedState.Duration > 0) {
                 // The fill is at least 1 unit wide, so a position of 0 still shows a dot. The
                 // Duration > 0 guard prevents division by zero.
                 var progress = System.Math.Max(1f, artWidthReal * ((float)(p / cachedState.Duration)));
                 TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, progress, 2.5f), accent, 1f);
-                if (this.isScrubbing || this.IsCursorOver(this.headerBounds)) {
+                if (this.isScrubbing || this.IsCursorOver(this.seekBounds)) {
                     using (var knob = new SolidBrush(TextPainter.ApplyAlpha(accent))) graphics.FillEllipse(knob, 49f + progress, 123.5f, 7f, 7f);
                 }
             }
@@ -250,14 +250,14 @@ namespace App {
                 : StringTable.CachedString3(), textWidth - 58f, 132f, 58f, 22f, 7.5f, GetMutedColor(), false, true, false, false);
             // The volume slider ends 78 units left of center and is at least 22 wide. Its start
             // never goes below 97, leaving room for the icon drawn 17 units to the left.
-            this.cardBounds = new System.Drawing.RectangleF(System.Math.Max(97f, center - 141f), 145f, System.Math.Max(22f, center - 78f - System.Math.Max(97f, center - 141f)), 19f);
-            IconPainter.DrawIcon(graphics, StringTable.CachedString266(), new System.Drawing.RectangleF(this.cardBounds.X - 17f, 148f, 12f, 12f), this.Audio.VolumeAvailable ? GetForeColor() : GetMutedColor(), 1.7f);
-            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(this.cardBounds.X, 153f, this.cardBounds.Width, 3f), IconPainter.Line, 1.5f);
-            if (isCardPressed || this.IsCursorOver(cardBounds)) TextPainter.DrawText(graphics, ((int)(Audio.Volume * 100)).ToString() + StringTable.CachedString267(), cardBounds.X, 132f, cardBounds.Width, 13f, 6.5f, GetMutedColor(), false, true, false, false);
+            this.volumeBounds = new System.Drawing.RectangleF(System.Math.Max(97f, center - 141f), 145f, System.Math.Max(22f, center - 78f - System.Math.Max(97f, center - 141f)), 19f);
+            IconPainter.DrawIcon(graphics, StringTable.CachedString266(), new System.Drawing.RectangleF(this.volumeBounds.X - 17f, 148f, 12f, 12f), this.Audio.VolumeAvailable ? GetForeColor() : GetMutedColor(), 1.7f);
+            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(this.volumeBounds.X, 153f, this.volumeBounds.Width, 3f), IconPainter.Line, 1.5f);
+            if (isVolumeDragging || this.IsCursorOver(volumeBounds)) TextPainter.DrawText(graphics, ((int)(Audio.Volume * 100)).ToString() + StringTable.CachedString267(), volumeBounds.X, 132f, volumeBounds.Width, 13f, 6.5f, GetMutedColor(), false, true, false, false);
             // Volume is treated as a 0..1 fraction. At 0.5 the knob sits at the middle of the
             // slider.
-            var knobX = cardBounds.X + Audio.Volume * cardBounds.Width;
-            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(cardBounds.X, 153f, System.Math.Max(1f, knobX - cardBounds.X), 3f), Audio.VolumeAvailable ? accent : this.GetMutedColor(), 1.5f);
+            var knobX = volumeBounds.X + Audio.Volume * volumeBounds.Width;
+            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(volumeBounds.X, 153f, System.Math.Max(1f, knobX - volumeBounds.X), 3f), Audio.VolumeAvailable ? accent : this.GetMutedColor(), 1.5f);
             using (var knob = new System.Drawing.SolidBrush(TextPainter.ApplyAlpha(Audio.VolumeAvailable ? accent : this.GetMutedColor()))) graphics.FillEllipse(knob, knobX - 3f, 151f, 6f, 6f);
             this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.showLyrics ? accent : GetForeColor(), interactive);
             this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);

@@ -104,7 +104,7 @@ public partial class MainForm : Form {
         if (GetLayout().IsSideEdge() && isObsPanelOpen) return null;
         // Dragging is refused while the page or content is still animating in (below 0.98), on any
         // page other than the first, or when locked.
-        if (currentPage != 0 || bounceLevel < 0.98 || contentVisibility < 0.98 || isAnimating || Locked) return null;
+        if (currentPage != 0 || expandLevel < 0.98 || contentVisibility < 0.98 || isFileDragOver || Locked) return null;
         if (GetLayout().IsSideEdge()) return GetFileAt(point);
         float x = point.X/dpiScale-GetLeftOffset();float y = point.Y/dpiScale;
         // Each file slot is 84 units wide starting at x 51, with a 78-unit hit area; for example x
@@ -120,7 +120,7 @@ public partial class MainForm : Form {
         return AppState.Files[index];
     }
     private void OnFormMouseMove(object sender, MouseEventArgs e) {
-        if (isCardPressed) {
+        if (isVolumeDragging) {
             SetVolumeAt(e.X);
             return;
         }
@@ -180,8 +180,8 @@ public partial class MainForm : Form {
         // different one replaces it before the click.
         Notification current = activeNotification;
         if (current == null) return;
-        // As cardOffset goes from 0 to 1 the card slides up 8 units into place.
-        float top = 42f + (float)(1 - cardOffset) * 8f;
+        // As notificationProgress goes from 0 to 1 the card slides up 8 units into place.
+        float top = 42f + (float)(1 - notificationProgress) * 8f;
         RectangleF avatarBounds = new RectangleF(25f, top, 36f, 36f);
         if (current.Avatar != null)
             IconPainter.DrawImageCover(g, current.Avatar, avatarBounds, 1f, 18f);
@@ -337,10 +337,10 @@ public partial class MainForm : Form {
             // capture released so no gesture stays stuck.
             if (hidden) {
                 form.ResetDrag();
-                form.isDragActive = false;
-                form.hoverUntil = DateTime.MaxValue;
-                if (form.isCardPressed || form.isScrubbing) {
-                    form.isCardPressed = form.isScrubbing = false; form.Capture = false;
+                form.isExpanded = false;
+                form.hoverSince = DateTime.MaxValue;
+                if (form.isVolumeDragging || form.isScrubbing) {
+                    form.isVolumeDragging = form.isScrubbing = false; form.Capture = false;
                 }
             }
         }
@@ -369,7 +369,7 @@ public partial class MainForm : Form {
         // bound the result.
         return Math.Max(180f,Math.Min(248f,area.Width/Math.Max(0.8f,dpiScale)-GetTotalWidth()-28f));
     }
-    private float GetSlideOffset() => GetPanelWidth()*(float)fadeProgress*(float)Math.Max(0d,Math.Min(1d,bounceLevel));
+    private float GetSlideOffset() => GetPanelWidth()*(float)fadeProgress*(float)Math.Max(0d,Math.Min(1d,expandLevel));
     private float GetLeftOffset() => GetLayout().IsSideEdge()?0f:GetSlideOffset();
     /// <summary>
     /// A redraw is needed while the panel fade or the scroll smoothing has not settled, or a scene

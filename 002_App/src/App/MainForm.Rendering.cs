@@ -19,7 +19,7 @@ namespace App
 			if (!isClosing && e.CloseReason == CloseReason.UserClosing)
 			{
 				e.Cancel = true;
-				this.isDragActive = false;
+				this.isExpanded = false;
 			}
 			else
 			{
@@ -171,27 +171,27 @@ namespace App
 					this.StepMotion(deltaSeconds);
 					if (this.snapshotPath == null)
 					{
-						bool cursorInside = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isDragActive || this.bounceLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.showLyrics ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
+						bool cursorInside = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isExpanded || this.expandLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.showLyrics ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
 						if (!cursorInside)
 						{
-							this.isPlaying = false;
+							this.hoverSuppressed = false;
 						}
 						bool hoverHandled = false;
-						if (cursorInside && !this.isPlaying)
+						if (cursorInside && !this.hoverSuppressed)
 						{
 							if (this.activeNotification == null || string.IsNullOrEmpty(this.activeNotification.CallId) || !this.activeNotification.IsActive(DateTime.UtcNow))
 							{
-								if (!this.IsAutoHidden() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.voicePanelProgress < 0.05 && DateTime.UtcNow >= this.animationStart)
+								if (!this.IsAutoHidden() && !this.HasHint() && !this.Locked && !this.isStowed && !this.Voice.State.Visible && this.voicePanelProgress < 0.05 && DateTime.UtcNow >= this.hoverBlockedUntil)
 								{
-									if (this.hoverUntil == DateTime.MaxValue)
+									if (this.hoverSince == DateTime.MaxValue)
 									{
-										this.hoverUntil = DateTime.UtcNow;
+										this.hoverSince = DateTime.UtcNow;
 									}
 									this.lastDragEnd = DateTime.UtcNow;
-									TimeSpan t = DateTime.UtcNow - this.hoverUntil;
-									if (t.TotalMilliseconds > (double)this.GetLayout().HoverDelay && this.cardOffset < 0.05)
+									TimeSpan t = DateTime.UtcNow - this.hoverSince;
+									if (t.TotalMilliseconds > (double)this.GetLayout().HoverDelay && this.notificationProgress < 0.05)
 									{
-										this.isDragActive = true;
+										this.isExpanded = true;
 									}
 									hoverHandled = true;
 								}
@@ -199,27 +199,27 @@ namespace App
 						}
 						if (!hoverHandled)
 						{
-							this.hoverUntil = DateTime.MaxValue;
-							if (!this.IsGestureActive() && !this.isAnimating && !this.isDragging && !this.isDialogOpen && Control.MouseButtons == MouseButtons.None)
+							this.hoverSince = DateTime.MaxValue;
+							if (!this.IsGestureActive() && !this.isFileDragOver && !this.isDragging && !this.isDialogOpen && Control.MouseButtons == MouseButtons.None)
 							{
-								this.isDragActive = false;
+								this.isExpanded = false;
 							}
 						}
-						if (this.IsAutoHidden() || this.isStowed || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.lastPingTime).TotalSeconds < 1.35 && !this.isAnimating))
+						if (this.IsAutoHidden() || this.isStowed || this.Locked || this.Voice.State.Visible || ((DateTime.UtcNow - this.startedAt).TotalSeconds < 1.35 && !this.isFileDragOver))
 						{
-							this.isDragActive = false;
+							this.isExpanded = false;
 						}
-						if (this.isDragActive && this.bounceLevel < 0.015)
+						if (this.isExpanded && this.expandLevel < 0.015)
 						{
 							this.hoverEnd = DateTime.UtcNow;
 						}
-						if (!this.IsAutoHidden() && this.IsSettingsHintActive() && (DateTime.UtcNow - this.lastPingTime).TotalSeconds >= 1.35)
+						if (!this.IsAutoHidden() && this.IsSettingsHintActive() && (DateTime.UtcNow - this.startedAt).TotalSeconds >= 1.35)
 						{
-							this.isDragActive = true;
+							this.isExpanded = true;
 						}
-						this.bounceLevel = MainForm.Spring(this.bounceLevel, this.isDragActive ? 1.0 : 0.0, ref this.hoverLevel, this.isDragActive ? 0.115 : 0.065, deltaSeconds);
+						this.expandLevel = MainForm.Spring(this.expandLevel, this.isExpanded ? 1.0 : 0.0, ref this.expandVelocity, this.isExpanded ? 0.115 : 0.065, deltaSeconds);
 					}
-					this.cardAnimation = Easing.Damp(this.cardAnimation, this.isStowed ? 1.0 : 0.0, 16.0, deltaSeconds);
+					this.stowProgress = Easing.Damp(this.stowProgress, this.isStowed ? 1.0 : 0.0, 16.0, deltaSeconds);
 					if (this.Voice.State.Visible && !this.isStowed)
 					{
 						this.voicePanelProgress = MainForm.Approach(this.voicePanelProgress, 1.0, 0.18);
@@ -229,21 +229,21 @@ namespace App
 						this.voicePanelProgress = MainForm.Approach(this.voicePanelProgress, 0.0, 0.18);
 					}
 					this.voiceLevel = MainForm.Approach(this.voiceLevel, (double)this.Voice.Level, 0.3);
-					if (this.activeNotification != null && this.activeNotification.Kind == StringTable.CachedString192() && !this.activeNotification.IsActive(DateTime.UtcNow) && this.cardOffset < 0.005)
+					if (this.activeNotification != null && this.activeNotification.Kind == StringTable.CachedString192() && !this.activeNotification.IsActive(DateTime.UtcNow) && this.notificationProgress < 0.005)
 					{
 						this.activeNotification.Dispose();
 						this.activeNotification = null;
 					}
-					if (this.activeNotification != null && !this.AppState.NotificationsMuted && this.activeNotification.IsActive(DateTime.UtcNow) && !this.isDragActive && !this.Locked && !this.isStowed && !this.Voice.State.Visible)
+					if (this.activeNotification != null && !this.AppState.NotificationsMuted && this.activeNotification.IsActive(DateTime.UtcNow) && !this.isExpanded && !this.Locked && !this.isStowed && !this.Voice.State.Visible)
 					{
-						this.cardOffset = MainForm.Approach(this.cardOffset, 1.0, 0.2);
+						this.notificationProgress = MainForm.Approach(this.notificationProgress, 1.0, 0.2);
 					}
 					else
 					{
-						this.cardOffset = MainForm.Approach(this.cardOffset, 0.0, 0.2);
+						this.notificationProgress = MainForm.Approach(this.notificationProgress, 0.0, 0.2);
 					}
-					this.layoutScale = Easing.Damp(this.layoutScale, this.Media.State.Playing ? 1.0 : 0.0, 18.0, deltaSeconds);
-					this.fadeInLevel = MainForm.Approach(this.fadeInLevel, this.AppState.Ghost ? 1.0 : 0.0, 0.14);
+					this.mediaLevel = Easing.Damp(this.mediaLevel, this.Media.State.Playing ? 1.0 : 0.0, 18.0, deltaSeconds);
+					this.ghostLevel = MainForm.Approach(this.ghostLevel, this.AppState.Ghost ? 1.0 : 0.0, 0.14);
 					this.contentVisibility = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRenderTime).TotalSeconds / 0.28);
 					this.copiesScroll = MainForm.Approach(this.copiesScroll, (double)this.copiesIndex, 0.25);
 					this.avatarFade = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRequestTime).TotalSeconds / 0.28);
@@ -336,7 +336,7 @@ namespace App
 					}
 					this.Paint();
 					this.UpdateCursor();
-					this.frameTimer.Rate = ((this.isDragActive || (this.bounceLevel > 0.001 && this.bounceLevel < 0.999) || this.IsFrameStable() || this.avatarFade < 0.999 || (this.cardOffset > 0.001 && this.cardOffset < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
+					this.frameTimer.Rate = ((this.isExpanded || (this.expandLevel > 0.001 && this.expandLevel < 0.999) || this.IsFrameStable() || this.avatarFade < 0.999 || (this.notificationProgress > 0.001 && this.notificationProgress < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
 					if (DateTime.UtcNow >= this.lastFrameTime)
 					{
 						this.lastFrameTime = DateTime.UtcNow.AddMilliseconds(200.0);
@@ -465,20 +465,20 @@ namespace App
 
 		private float GetBodyWidth()
 		{
-			return (238f + (float)Math.Max(cardOffset, voicePanelProgress) * 180f + (float)bounceLevel * ((float)GetTotalWidth() + 120f * (float)lyricsPanelProgress + 208f * (float)layoutProgress + GetPanelWidth() * (float)this.fadeProgress - 238f)) * (1f - (float)cardAnimation) + 119f * (float)cardAnimation;
+			return (238f + (float)Math.Max(notificationProgress, voicePanelProgress) * 180f + (float)expandLevel * ((float)GetTotalWidth() + 120f * (float)lyricsPanelProgress + 208f * (float)layoutProgress + GetPanelWidth() * (float)this.fadeProgress - 238f)) * (1f - (float)stowProgress) + 119f * (float)stowProgress;
 		}
 
 		public void RenderSnapshot(string path, bool expanded, int page)
 		{
 			this.ResetDrag();
-			this.bounceLevel = (expanded ? 1.0 : 0.0);
-			this.isDragActive = expanded;
+			this.expandLevel = (expanded ? 1.0 : 0.0);
+			this.isExpanded = expanded;
 			this.currentPage = page;
 			this.contentVisibility = 1.0;
 			this.avatarFade = 1.0;
-			this.fadeInLevel = (this.AppState.Ghost ? 1.0 : 0.0);
-			this.layoutScale = (this.Media.State.Playing ? 1.0 : 0.0);
-			this.lastPingTime = DateTime.UtcNow.AddSeconds(-3.0);
+			this.ghostLevel = (this.AppState.Ghost ? 1.0 : 0.0);
+			this.mediaLevel = (this.Media.State.Playing ? 1.0 : 0.0);
+			this.startedAt = DateTime.UtcNow.AddSeconds(-3.0);
 			this.currentTrackKey = StringTable.CachedString3();
 			for (int i = 0; i < 5; i++)
 			{
@@ -492,17 +492,17 @@ namespace App
 
 		private Color GetForeColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(25, 31, 42) : IconPainter.White, accentColor, (float)fadeInLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(25, 31, 42) : IconPainter.White, accentColor, (float)ghostLevel);
 		}
 
 		private Color GetMutedColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(77, 87, 103) : IconPainter.Gray, accentColor, (float)fadeInLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(77, 87, 103) : IconPainter.Gray, accentColor, (float)ghostLevel);
 		}
 
 		private Color GetCardColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(215, 223, 235) : IconPainter.Card, Color.FromArgb(210, 237, 240, 242), (float)fadeInLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(215, 223, 235) : IconPainter.Card, Color.FromArgb(210, 237, 240, 242), (float)ghostLevel);
 		}
 
 		private static Color BlendColor(Color from, Color to, float amount)
@@ -525,13 +525,13 @@ namespace App
 				else
 				{
 					float width = this.GetBodyWidth();
-					float height = (bounceLevel < 0.0) ? (34f + (float)bounceLevel * 70f) : (34f + (float)Math.Pow(Math.Max(0.0, bounceLevel), 1.12) * (float)(GetCurrentHeight() - 34));
-					height += (float)Math.Max(cardOffset, voicePanelProgress) * (float)((this.activeNotification != null && !string.IsNullOrEmpty(this.activeNotification.CallId)) ? 96 : 64) + (float)Math.Max(0.0, bounceLevel) * 108f * (float)translatorProgress;
-					height = height * (1f - (float)cardAnimation) + 24f * (float)cardAnimation;
-					double startProgress = Math.Min(1.0, (DateTime.UtcNow - this.lastPingTime).TotalSeconds / 0.9);
+					float height = (expandLevel < 0.0) ? (34f + (float)expandLevel * 70f) : (34f + (float)Math.Pow(Math.Max(0.0, expandLevel), 1.12) * (float)(GetCurrentHeight() - 34));
+					height += (float)Math.Max(notificationProgress, voicePanelProgress) * (float)((this.activeNotification != null && !string.IsNullOrEmpty(this.activeNotification.CallId)) ? 96 : 64) + (float)Math.Max(0.0, expandLevel) * 108f * (float)translatorProgress;
+					height = height * (1f - (float)stowProgress) + 24f * (float)stowProgress;
+					double startProgress = Math.Min(1.0, (DateTime.UtcNow - this.startedAt).TotalSeconds / 0.9);
 					double easedStart = 1.0 - Math.Pow(1.0 - startProgress, 3.0);
 					width = (float)(140.0 + (double)(width - 140f) * easedStart);
-					float zoom = 1f - 0f * (float)bounceLevel;
+					float zoom = 1f - 0f * (float)expandLevel;
 					int pixelWidth = Math.Max(1, (int)Math.Ceiling((double)(width * this.dpiScale * zoom)));
 					int pixelHeight = Math.Max(1, (int)Math.Ceiling((double)(height * this.dpiScale * zoom)));
 					Screen screen = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))];
@@ -540,7 +540,7 @@ namespace App
 					int top = rc.Y;
 					if (!this.GetLayout().Floating)
 					{
-						int inset = (int)(6f * this.dpiScale * cardAnimation);
+						int inset = (int)(6f * this.dpiScale * stowProgress);
 						if (this.GetLayout().Edge == StringTable.CachedString195())
 						{
 							top -= inset;
@@ -564,7 +564,7 @@ namespace App
 							}
 						}
 					}
-					if (this.activeNotification != null && ServiceStyle.IsLiveKind(this.activeNotification.Kind) && this.cardOffset > 0.01)
+					if (this.activeNotification != null && ServiceStyle.IsLiveKind(this.activeNotification.Kind) && this.notificationProgress > 0.01)
 					{
 						double totalSeconds = (DateTime.UtcNow - this.activeNotification.Created).TotalSeconds;
 						if (totalSeconds < 0.9)
@@ -575,10 +575,10 @@ namespace App
 					if (this.GetLayout().Edge == StringTable.CachedString195() || this.GetLayout().Edge == StringTable.CachedString196())
 					{
 						Rectangle workingArea = screen.WorkingArea;
-						left = Math.Max(workingArea.Left, Math.Min(screen.WorkingArea.Right - pixelWidth, left + (int)((208.0 * this.layoutProgress * Math.Max(0.0, bounceLevel) - (double)GetSlideOffset()) * (double)this.dpiScale / 2.0)));
+						left = Math.Max(workingArea.Left, Math.Min(screen.WorkingArea.Right - pixelWidth, left + (int)((208.0 * this.layoutProgress * Math.Max(0.0, expandLevel) - (double)GetSlideOffset()) * (double)this.dpiScale / 2.0)));
 					}
 					this.clipBounds = new Rectangle(left, top, pixelWidth, pixelHeight);
-					if (fadeInLevel > 0.5 && DateTime.UtcNow >= this.lastInputTime)
+					if (ghostLevel > 0.5 && DateTime.UtcNow >= this.lastInputTime)
 					{
 						this.lastInputTime = DateTime.UtcNow.AddMilliseconds(100.0);
 						if (this.backdropLine == null || this.backdropLine.Width != pixelWidth)
@@ -650,10 +650,10 @@ namespace App
 					graphics.ScaleTransform(zoom, zoom);
 					this.hitScale = zoom;
 					this.LastPageDrawCount = 0;
-					if (bounceLevel > 0.65)
+					if (expandLevel > 0.65)
 					{
-						TextPainter.Outline = (float)fadeInLevel;
-						TextPainter.Alpha = (float)Math.Max(0.0, Math.Min(1.0, (bounceLevel - 0.65) / 0.35));
+						TextPainter.Outline = (float)ghostLevel;
+						TextPainter.Alpha = (float)Math.Max(0.0, Math.Min(1.0, (expandLevel - 0.65) / 0.35));
 						this.DrawContentLayers(graphics, width);
 						TextPainter.Alpha = 1f;
 					}
@@ -673,15 +673,15 @@ namespace App
 					}
 					this.hitScale = 1f;
 					TextPainter.Alpha = 1f;
-					TextPainter.Outline = (float)fadeInLevel;
-					this.DrawCollapsedBar(graphics, (width - 208f * (float)layoutProgress * (float)Math.Max(0.0, bounceLevel)) * zoom);
+					TextPainter.Outline = (float)ghostLevel;
+					this.DrawCollapsedBar(graphics, (width - 208f * (float)layoutProgress * (float)Math.Max(0.0, expandLevel)) * zoom);
 					if (voicePanelProgress > 0.02)
 					{
 						this.DrawVoicePanel(graphics, width * zoom);
 					}
 					else
 					{
-						if (cardOffset > 0.02 && this.activeNotification != null)
+						if (notificationProgress > 0.02 && this.activeNotification != null)
 						{
 							this.DrawNotification(graphics, width * zoom);
 						}
@@ -762,13 +762,13 @@ namespace App
 		private Color GetBarForeColor(float x)
 		{
 			Color result;
-			if (fadeInLevel <= 0.5)
+			if (ghostLevel <= 0.5)
 			{
 				result = this.GetForeColor();
 			}
 			else
 			{
-				result = MainForm.BlendColor(IconPainter.White, (this.backdropLine == null) ? Color.White : NativeMethods.GetContrastingTextColor(this.backdropLine.GetPixelColor((int)(x * this.dpiScale))), (float)fadeInLevel);
+				result = MainForm.BlendColor(IconPainter.White, (this.backdropLine == null) ? Color.White : NativeMethods.GetContrastingTextColor(this.backdropLine.GetPixelColor((int)(x * this.dpiScale))), (float)ghostLevel);
 			}
 			return result;
 		}
@@ -776,7 +776,7 @@ namespace App
 		private void DrawCollapsedBar(Graphics g, float width)
 		{
 			this.ResetTooltip();
-			double totalSeconds = (DateTime.UtcNow - this.lastPingTime).TotalSeconds;
+			double totalSeconds = (DateTime.UtcNow - this.startedAt).TotalSeconds;
 			float fade = (float)Math.Max(0.0, Math.Min(1.0, (totalSeconds - 1.02) / 0.33));
 			if (fade < 1f)
 			{
@@ -787,7 +787,7 @@ namespace App
 				}
 				TextPainter.Alpha = fade;
 			}
-			List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(this.GetLayout(), width, bounceLevel > 0.001, this.Media.State.Playing, this.IsDiscordVoiceActive(), this.GetDiscordFlags(), this.IsObsConnected());
+			List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(this.GetLayout(), width, expandLevel > 0.001, this.Media.State.Playing, this.IsDiscordVoiceActive(), this.GetDiscordFlags(), this.IsObsConnected());
 			PointF anchor = this.CalculateAnchorPoint(false);
 			for (int i = 0; i < items.Count; i++)
 			{
@@ -825,14 +825,14 @@ namespace App
 						for (int i = 0; i < 5; i++)
 						{
 							float barHeight = MainForm.GetBarHeight(this.spectrumBars[i], (double)Environment.TickCount / 1000.0, i) * (1f + 0.12f * hover);
-							TextPainter.FillRoundedRect(g, new RectangleF(bounds.X + bounds.Width / 2f - 9f + (float)(i * 4), bounds.Y + bounds.Height / 2f - barHeight / 2f, 2f, barHeight), Color.FromArgb((int)(layoutScale * 255.0), accentColor2), 1f);
+							TextPainter.FillRoundedRect(g, new RectangleF(bounds.X + bounds.Width / 2f - 9f + (float)(i * 4), bounds.Y + bounds.Height / 2f - barHeight / 2f, 2f, barHeight), Color.FromArgb((int)(mediaLevel * 255.0), accentColor2), 1f);
 						}
 					}
 					else
 					{
 						if (key == StringTable.CachedString202())
 						{
-							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StowWithHint), MainForm.BlendColor(color, Color.White, (float)cardAnimation), this.isStowed ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
+							this.DrawButton(g, key, StringTable.CachedString202(), bounds, new Action(this.StowWithHint), MainForm.BlendColor(color, Color.White, (float)stowProgress), this.isStowed ? this.GetLocalizedText(StringTable.CachedString205(), StringTable.CachedString206()) : this.GetLocalizedText(StringTable.CachedString203(), StringTable.CachedString204()));
 						}
 						else
 						{

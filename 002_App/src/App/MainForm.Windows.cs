@@ -139,8 +139,8 @@ public partial class MainForm : Form {
         level = Easing.Damp(level, hovered ? 1 : 0, 22d, frameStep);
         hoverLevels[StringTable.CachedString178() + key] = level;
         // A hovered control becomes the tooltip target only when the bar is not stowed and the
-        // card animation has settled.
-        if (!isStowed && cardAnimation < 0.01) {
+        // stow animation has settled.
+        if (!isStowed && stowProgress < 0.01) {
             if (hovered) {
                 tooltipKey = key;
                 tooltipText = tip;
@@ -176,7 +176,7 @@ public partial class MainForm : Form {
         if (shownTooltipKey != tooltipKey) { shownTooltipKey = tooltipKey; tooltipSince = now; tooltipFade = 0; }
         // The tooltip appears only after 220 ms on the same target, when the bar is mostly shown
         // and neither stowed nor animating.
-        bool visible = tooltipText.Length > 0 && bounceLevel > 0.8 && !isStowed && cardAnimation < 0.01 && (now - tooltipSince).TotalMilliseconds >= 220;
+        bool visible = tooltipText.Length > 0 && expandLevel > 0.8 && !isStowed && stowProgress < 0.01 && (now - tooltipSince).TotalMilliseconds >= 220;
         tooltipFade = Approach(tooltipFade, visible ? 1 : 0, 0.24);
         if (tooltipFade < 0.01 || !visible) return;
         // The tooltip width is text width + 22, at least 108 and at most the bar width - 44. It is
@@ -246,8 +246,8 @@ public partial class MainForm : Form {
         tooltipText = StringTable.CachedString3();
         clickAreas = new List<ClickArea>();
         openWindows = new List<MainForm>();
-        lastPingTime = DateTime.UtcNow;
-        hoverUntil = DateTime.MaxValue;
+        startedAt = DateTime.UtcNow;
+        hoverSince = DateTime.MaxValue;
         lastDragEnd = DateTime.UtcNow;
         nextWeatherLoad = DateTime.MinValue;
         nextServicePoll = DateTime.MinValue;
@@ -476,7 +476,7 @@ public partial class MainForm : Form {
     }
     public void OpenSettings() {
         if (primaryWindow != this) { primaryWindow.OpenSettings(); return; }
-        foreach (MainForm window in this.AllWindows()) { window.isDragActive = false; window.animationStart = DateTime.UtcNow.AddMilliseconds(750); }
+        foreach (MainForm window in this.AllWindows()) { window.isExpanded = false; window.hoverBlockedUntil = DateTime.UtcNow.AddMilliseconds(750); }
         if (settingsForm == null || settingsForm.IsDisposed) settingsForm = new LiveMonitor.OverlayForm(this);
         settingsForm.ShowAtCursor();
         BeginConnectsHint();
@@ -496,7 +496,7 @@ public partial class MainForm : Form {
         // Locking turns on ghost mode. Unlocking does not turn it off; ExitGhostMode does that.
         if (locked) AppState.Ghost = true;
         // Unlocking disposes any preview form, which is left in place while locked.
-        foreach (MainForm window in this.AllWindows()) { window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; NativeMethods.SetClickThrough(window, locked); if (!locked && window.previewForm != null) { window.previewForm.Dispose(); window.previewForm = null; } }
+        foreach (MainForm window in this.AllWindows()) { window.isExpanded = false; window.hoverSince = DateTime.MaxValue; NativeMethods.SetClickThrough(window, locked); if (!locked && window.previewForm != null) { window.previewForm.Dispose(); window.previewForm = null; } }
         this.SaveSettings();
         if (locked && !AppState.NotificationsMuted) trayIcon.ShowBalloonTip(3500, StringTable.CachedString182(), this.GetLocalizedText(StringTable.CachedString190(), StringTable.CachedString191()), ToolTipIcon.Info);
     }
@@ -507,7 +507,7 @@ public partial class MainForm : Form {
         if (primaryWindow != this) { primaryWindow.SetStowed(stowed); return; }
         // Stowing stops recognition and translation first and closes all panels.
         if (stowed) { Recognition.Stop(); Translator.Cancel(); foreach (MainForm window in this.AllWindows()) { window.drawerOpen = false; window.showTranslation = false; window.isObsPanelOpen = false; } }
-        foreach (MainForm window in this.AllWindows()) { window.isStowed = stowed; window.isDragActive = false; window.hoverUntil = DateTime.MaxValue; window.animationStart = DateTime.UtcNow.AddMilliseconds(600); }
+        foreach (MainForm window in this.AllWindows()) { window.isStowed = stowed; window.isExpanded = false; window.hoverSince = DateTime.MaxValue; window.hoverBlockedUntil = DateTime.UtcNow.AddMilliseconds(600); }
         // Unstowing always clears ghost mode and saves.
         if (!stowed) { AppState.Ghost = false; this.SaveSettings(); if (hintController != null) hintController.FinishRestoreEye(); }
     }
@@ -515,7 +515,7 @@ public partial class MainForm : Form {
     private void SetVolumeAt(float x) {
         // Maps the cursor x to a volume from 0 to 1 across the card, after removing DPI scaling
         // and the left offset. A card with zero width is skipped so there is no division by zero.
-        if (cardBounds.Width > 0f) Audio.SetVolume((float) Math.Max(0, Math.Min(1, (x / dpiScale - this.GetLeftOffset() - cardBounds.X) / cardBounds.Width)));
+        if (volumeBounds.Width > 0f) Audio.SetVolume((float) Math.Max(0, Math.Min(1, (x / dpiScale - this.GetLeftOffset() - volumeBounds.X) / volumeBounds.Width)));
     }
     public void CloseAll() {
         if (primaryWindow != this) { primaryWindow.CloseAll(); return; }

@@ -69,11 +69,11 @@ namespace App
         private readonly List<ClickArea> clickAreas = new List<ClickArea>();
         private bool isStowed;
         private bool isLocked;
-        private double cardAnimation = 0;
-        private bool isCardPressed;
-        private RectangleF cardBounds;
+        private double stowProgress = 0;
+        private bool isVolumeDragging;
+        private RectangleF volumeBounds;
         private Notification activeNotification;
-        private double cardOffset;
+        private double notificationProgress;
         public AudioMeter Audio;
         public CountdownState Focus;
         private MainForm primaryWindow;
@@ -84,9 +84,9 @@ namespace App
         private Boolean showAll = false;
         private NativeMethods.FrameTimer frameTimer;
         private System.Windows.Forms.Timer refreshTimer;
-        private DateTime lastPingTime, hoverUntil, lastDragEnd, nextWeatherLoad, nextServicePoll;
-        private bool isDragActive, isAnimating, isDragging, isClosing, isDialogOpen;
-        private double bounceLevel, layoutScale, fadeInLevel, contentVisibility, avatarFade;
+        private DateTime startedAt, hoverSince, lastDragEnd, nextWeatherLoad, nextServicePoll;
+        private bool isExpanded, isFileDragOver, isDragging, isClosing, isDialogOpen;
+        private double expandLevel, mediaLevel, ghostLevel, contentVisibility, avatarFade;
         private int currentPage, rowCount, filePageIndex;
         private float dpiScale, lastScale;
         private Point lastMouseLocation;
@@ -96,7 +96,7 @@ namespace App
         private SoundPlayer alertSound;
         private double[] pageDotWidths = new double[24];
         private readonly float[] spectrumBars = new float[24];
-        private DateTime animationStart;
+        private DateTime hoverBlockedUntil;
         private NativeMethods.DibCanvas backBuffer, backdropLine;
         private TrayIconForm previewForm;
         private IDisposable pendingResource;
@@ -108,12 +108,12 @@ namespace App
         private float pageShiftX,contentShiftX;
         private Rectangle clipBounds;
         private float hitScale;
-        private double hoverLevel;
+        private double expandVelocity;
         private DateTime hoverStart, hoverEnd;
         private Color accentColor,accentColor2,activeColor;
         private bool showLyrics,isScrubbing;
         private double lyricsPanelProgress,pendingSeek,progressCurrent;
-        private RectangleF headerBounds;
+        private RectangleF seekBounds;
         private int flipDirection,currentLineIndex,lineTop,fallbackLineIndex;
         private DateTime lastRequestTime,lastResponseTime;
         private string shownTitle = "";
@@ -146,14 +146,14 @@ namespace App
         private int mediaStep;
         internal CaptureHistory historyStore;
         private bool isCapturing;
-        private float bounceOffset;
-        private float accentWidth,contentWidth;
+        private float sideWindowWidth;
+        private float sideWindowHeight,contentWidth;
         private float sidebarInset;
         private readonly ItemAnimator itemAnimator;
         private double frameStep, playingLevel;
         private double extraWidth,sideHeightOffset;
         private bool playStateKnown,lastPlaying;
-        private bool wasSideEdge,isPlaying;
+        private bool wasSideEdge,hoverSuppressed;
         private DateTime playToggledAt;
         internal Action<String> urlOpener;
         private OnboardingForm whatsNewWindow;
@@ -224,7 +224,7 @@ namespace App
 
         private void DrawTranslatorToggle(Graphics g, float width)
         {
-            RectangleF bounds = ToolbarLayout.ClockIconBounds(width, (float)layoutScale);
+            RectangleF bounds = ToolbarLayout.ClockIconBounds(width, (float)mediaLevel);
             this.DrawButton(g, StringTable.CachedString98(), StringTable.CachedString98(), bounds, StartTranslation, showTranslation ? Color.FromArgb(112, 183, 255) : GetBarForeColor(bounds.X + 14f),
                    this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
         }

@@ -39,7 +39,7 @@ namespace App
       return false;
     }
 
-    internal void ResetNotifications()
+    internal void CollapseAll()
     { foreach (MainForm others in AllWindows()) { others.isExpanded = false; others.hoverSuppressed = true; others.hoverSince = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.showLyrics = false; others.isObsPanelOpen = false; if (others.notificationProgress > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
 
     private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)

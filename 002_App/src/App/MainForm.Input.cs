@@ -504,13 +504,13 @@ namespace App
                 {
                     // The catch also covers disposal that happens between the IsDisposed check and
                     // BeginInvoke.
-                    BeginInvoke(new Action(ApplyObsChange));
+                    BeginInvoke(new Action(RefreshAllWindows));
                 }
             }
             catch { }
         }
 
-        private void ApplyObsChange()
+        private void RefreshAllWindows()
         {
             foreach (MainForm window in AllWindows())
             {

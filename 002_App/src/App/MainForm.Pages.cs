@@ -452,7 +452,7 @@ namespace App {
                 // The browser command is raised apart from CommandReceived, so it is run here like
                 // any other voice command; either way every window is refreshed.
                 if (google) Owner.OnVoiceCommandAsync(Owner.Voice.State.LastCommand);
-                Owner.ApplyObsChange();
+                Owner.RefreshAllWindows();
             }
         }
     }

@@ -163,31 +163,31 @@ namespace App
 				}
 				else if (kind == StringTable.kX())
 				{
-					string target2 = command.Target;
-					if (target2 == null)
+					string target = command.Target;
+					if (target == null)
 					{
 						return;
 					}
-					if (target2 == StringTable.kU())
+					if (target == StringTable.kU())
 					{
 						OpenSettings();
 					}
-					else if (target2 == StringTable.kV())
+					else if (target == StringTable.kV())
 					{
 						Restore();
 					}
-					else if (target2 == StringTable.ku())
+					else if (target == StringTable.ku())
 					{
 						SetStowed(true);
 					}
-					else if (target2 == StringTable.kv())
+					else if (target == StringTable.kv())
 					{
 						// Resuming rebuilds the end time from the seconds left, so time spent
 						// paused is not counted.
 						Focus.End = DateTime.UtcNow.AddSeconds(Focus.Left);
 						Focus.Paused = false;
 					}
-					else if (target2 == StringTable.kW())
+					else if (target == StringTable.kW())
 					{
 						// The remaining time is captured before the end is cleared, since it is
 						// read from that end.
@@ -195,7 +195,7 @@ namespace App
 						Focus.End = null;
 						Focus.Paused = true;
 					}
-					else if (target2 == StringTable.kw())
+					else if (target == StringTable.kw())
 					{
 						Focus.End = null;
 						Focus.Left = AppState.TimerSeconds;
@@ -368,12 +368,12 @@ namespace App
 				}
 				else
 				{
-					string channel2 = VideoChannelMonitor.NormalizeChannelId(AppState.YouTubeChannel);
-					if (channel2.Length == 0)
+					string channel = VideoChannelMonitor.NormalizeChannelId(AppState.YouTubeChannel);
+					if (channel.Length == 0)
 					{
 						return;
 					}
-					YouTube.AddChannel(AppState, channel2);
+					YouTube.AddChannel(AppState, channel);
 				}
 			}
 			// Turning a link off also dismisses any call card of that kind in every window.

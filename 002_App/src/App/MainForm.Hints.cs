@@ -385,7 +385,7 @@ namespace App
       PointF point = new PointF(e.X / dpiScale, e.Y / dpiScale);
       if (!IsInteractivePoint(point)) return;
       isSwipePending = true;
-      listLoadedAt = listRefreshAt = DateTime.UtcNow;
+      swipeStartedAt = swipeMovedAt = DateTime.UtcNow;
       dragOrigin = e.Location;
       dragOffsetX = swipeTarget = dragVelocity = 0d;
       dragStartIndex = committedPage = currentPage;
@@ -404,11 +404,11 @@ namespace App
         Capture = true;
         isExpanded = true;
       }
-      double dt = Math.Max(0.001, (DateTime.UtcNow - listRefreshAt).TotalSeconds);
+      double dt = Math.Max(0.001, (DateTime.UtcNow - swipeMovedAt).TotalSeconds);
       double clamped = Math.Max(-GetSwipeLimit() * 0.96, Math.Min(GetSwipeLimit() * 0.96, dx));
       dragVelocity = dragVelocity * 0.4 + (clamped - swipeTarget) / dt * 0.6;
       swipeTarget = clamped;
-      listRefreshAt = DateTime.UtcNow;
+      swipeMovedAt = DateTime.UtcNow;
       committedPage = GetItemAt(dragOffsetX < 0d ? 1 : -1);
       frameTimer.Rate = 120;
       return true;
@@ -417,7 +417,7 @@ namespace App
     private void EndDrag()
     {
       if (!isSwiping) { isSwipePending = false; return; }
-      if ((DateTime.UtcNow - listRefreshAt).TotalMilliseconds > 90d) dragVelocity = 0d;
+      if ((DateTime.UtcNow - swipeMovedAt).TotalMilliseconds > 90d) dragVelocity = 0d;
       bool commit = SpringMath.IsOutsideDeadZone(dragOffsetX, dragVelocity, (double)GetSwipeLimit());
       dragDistance = commit ? Math.Sign(dragOffsetX) * GetSwipeLimit() : 0f;
       if (!commit) committedPage = dragStartIndex;

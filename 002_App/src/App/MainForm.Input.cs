@@ -358,7 +358,7 @@ namespace App
             {
                 return;
             }
-            int n = 0;
+            int added = 0;
             foreach (string path in paths)
             {
                 if (File.Exists(path) || Directory.Exists(path))
@@ -369,7 +369,7 @@ namespace App
                     if (!AppState.Files.Contains(path, StringComparer.OrdinalIgnoreCase))
                     {
                         AppState.Files.Add(path);
-                        n++;
+                        added++;
                     }
                 }
             }
@@ -378,7 +378,7 @@ namespace App
             // files give (11-1)/5 = page 2. An empty list gives (0-1)/5 = 0 because integer
             // division truncates toward zero, and Max keeps the result at 0 or above.
             filePageIndex = Math.Max(0, (AppState.Files.Count - 1) / 5);
-            ShowNotice(n + GetLocalizedText(" yol eklendi.", " rows were added."));
+            ShowNotice(added + GetLocalizedText(" yol eklendi.", " rows were added."));
             lastDragEnd = DateTime.UtcNow;
         }
 

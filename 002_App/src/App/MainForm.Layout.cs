@@ -202,11 +202,11 @@ namespace App
 					else
 					{
 						LastPageDrawCount = 1;
-						float alpha2 = TextPainter.Alpha;
+						float pageAlpha = TextPainter.Alpha;
 						// The swipeable page dims to 45% when contentVisibility is 0.
 						TextPainter.Alpha *= 0.45f + 0.55f * (float)contentVisibility;
 						DrawWithSwipe(graphics);
-						TextPainter.Alpha = alpha2;
+						TextPainter.Alpha = pageAlpha;
 						DrawModeTabs(graphics);
 					}
 				}
@@ -670,7 +670,7 @@ namespace App
 			{
 				return true;
 			}
-			if (showLyrics && (DateTime.UtcNow - lastResponseTime).TotalSeconds < 0.15)
+			if (showLyrics && (DateTime.UtcNow - lineChangedAt).TotalSeconds < 0.15)
 			{
 				return true;
 			}

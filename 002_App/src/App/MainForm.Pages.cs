@@ -70,12 +70,12 @@ namespace App {
             filePageIndex = System.Math.Min(filePageIndex, (AppState.Files.Count - 1) / 5);
             // At most five tiles per page, and the last page may hold fewer. With 12 files, page 2
             // shows indices 10 and 11 only.
-            for (var inx = 0; inx < 5 && filePageIndex * 5 + inx < AppState.Files.Count; inx++) {
-                var index = filePageIndex * 5 + inx;
+            for (var slot = 0; slot < 5 && filePageIndex * 5 + slot < AppState.Files.Count; slot++) {
+                var index = filePageIndex * 5 + slot;
                 var file = AppState.Files[index];
                 // Tiles sit 84 units apart and are 78 wide, so a 6-unit gap separates them. Tile 0
                 // starts at 51 and tile 4 at 387.
-                var x = 51 + inx * 84;
+                var x = 51 + slot * 84;
                 var rect = new System.Drawing.RectangleF(x, 43f, 78f, 96f);
                 var progress = (float)GetHoverLevel(file, rect);
                 if (progress > .01) TextPainter.FillRoundedRect(graphics, rect, Color.FromArgb((int)(progress * 75f), 104, 151, 214), 11f);
@@ -193,9 +193,9 @@ namespace App {
             var artWidth = width - 104f;
             // As the lyrics panel opens, the art column shrinks by up to 42 percent. For example,
             // a 300-unit column at full progress becomes 174.
-            var artWidthReal = artWidth * (1f - ((float)lyricsPanelProgress) * .42f);
-            var textWidth = 52f + artWidthReal;
-            var center = 52f + artWidthReal / 2f;
+            var currentArtWidth = artWidth * (1f - ((float)lyricsPanelProgress) * .42f);
+            var textWidth = 52f + currentArtWidth;
+            var center = 52f + currentArtWidth / 2f;
             var accent = ColorExtractor.Lighten(this.accentColor2);
             // Both terms scale with flipDirection, so the sign sets the direction. At avatarFade 0
             // the title starts 16 units off and settles as the fade reaches 1.
@@ -228,25 +228,25 @@ namespace App {
                 return;
             }
 
-            var p = this.GetSmoothedPosition();
+            var position = this.GetSmoothedPosition();
             // seekBounds is 16 units tall around a 2.5-unit track, so the scrub bar is easier to
             // grab. UpdateScrubPosition reads it.
-            this.seekBounds = new System.Drawing.RectangleF(52f, 119f, artWidthReal, 16f);
-            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, artWidthReal, 2.5f),
+            this.seekBounds = new System.Drawing.RectangleF(52f, 119f, currentArtWidth, 16f);
+            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, currentArtWidth, 2.5f),
                 BlendColor(System.Drawing.Color.FromArgb(49, 54, 65), System.Drawing.Color.FromArgb(100, 20, 24, 30), ((float)this.ghostLevel)), 1f);
             if (cachedState.Duration > 0) {
                 // The fill is at least 1 unit wide, so a position of 0 still shows a dot. The
                 // Duration > 0 guard prevents division by zero.
-                var progress = System.Math.Max(1f, artWidthReal * ((float)(p / cachedState.Duration)));
+                var progress = System.Math.Max(1f, currentArtWidth * ((float)(position / cachedState.Duration)));
                 TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, progress, 2.5f), accent, 1f);
                 if (this.isScrubbing || this.IsCursorOver(this.seekBounds)) {
                     using (var knob = new SolidBrush(TextPainter.ApplyAlpha(accent))) graphics.FillEllipse(knob, 49f + progress, 123.5f, 7f, 7f);
                 }
             }
 
-            TextPainter.DrawText(graphics, cachedState.Duration > 0 ? FormatDuration(p) : this.GetLocalizedText(StringTable.CachedString264(), StringTable.CachedString265()), 52f, 132f, 58f, 22f, 7.5f, GetMutedColor(), false, false, false, false);
+            TextPainter.DrawText(graphics, cachedState.Duration > 0 ? FormatDuration(position) : this.GetLocalizedText(StringTable.CachedString264(), StringTable.CachedString265()), 52f, 132f, 58f, 22f, 7.5f, GetMutedColor(), false, false, false, false);
             TextPainter.DrawText(graphics, cachedState.Duration > 0
-                ? StringTable.CachedString150() + FormatDuration(cachedState.Duration - p)
+                ? StringTable.CachedString150() + FormatDuration(cachedState.Duration - position)
                 : StringTable.CachedString3(), textWidth - 58f, 132f, 58f, 22f, 7.5f, GetMutedColor(), false, true, false, false);
             // The volume slider ends 78 units left of center and is at least 22 wide. Its start
             // never goes below 97, leaving room for the icon drawn 17 units to the left.
@@ -300,12 +300,12 @@ namespace App {
                 // moving forward by exactly one line.
                 lineTop = currentLineIndex;
                 currentLineIndex = current;
-                lastResponseTime = DateTime.UtcNow;
+                lineChangedAt = DateTime.UtcNow;
             }
 
             // The slide lasts 120 ms. The cubic ease starts at 17 units and is about 2.1 units at
             // 60 ms, since 17 × 0.5³ ≈ 2.1.
-            var progress = Math.Min(1, (DateTime.UtcNow - lastResponseTime).TotalMilliseconds / 120);
+            var progress = Math.Min(1, (DateTime.UtcNow - lineChangedAt).TotalMilliseconds / 120);
             var lyricOffset = current == lineTop + 1 ? (float)(17.0 * Math.Pow(1.0 - progress, 3)) : 0f;
             var alpha = TextPainter.Alpha;
             var clip = graphics.Save();

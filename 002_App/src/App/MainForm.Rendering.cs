@@ -163,8 +163,8 @@ namespace App
 					this.SyncWindowState(false);
 					double maxStep = 0.05;
 					double minStep = 0.001;
-					double deltaSeconds = Math.Min(maxStep, Math.Max(minStep, (DateTime.UtcNow - this.hoverStart).TotalSeconds));
-					this.hoverStart = DateTime.UtcNow;
+					double deltaSeconds = Math.Min(maxStep, Math.Max(minStep, (DateTime.UtcNow - this.lastTickTime).TotalSeconds));
+					this.lastTickTime = DateTime.UtcNow;
 					this.UpdateAnimations(deltaSeconds);
 					this.AdvanceAnimation(deltaSeconds);
 					this.UpdateMediaProgress(deltaSeconds);
@@ -246,7 +246,7 @@ namespace App
 					this.ghostLevel = MainForm.Approach(this.ghostLevel, this.AppState.Ghost ? 1.0 : 0.0, 0.14);
 					this.contentVisibility = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRenderTime).TotalSeconds / 0.28);
 					this.copiesScroll = MainForm.Approach(this.copiesScroll, (double)this.copiesIndex, 0.25);
-					this.avatarFade = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRequestTime).TotalSeconds / 0.28);
+					this.avatarFade = MainForm.EaseOutCubic((DateTime.UtcNow - this.trackChangedAt).TotalSeconds / 0.28);
 					this.lyricsPanelProgress = MainForm.Approach(this.lyricsPanelProgress, this.showLyrics ? 1.0 : 0.0, 0.16);
 					this.progressCurrent = MainForm.Approach(this.progressCurrent, 0.0, 0.17);
 					this.accentColor2 = ColorExtractor.Blend(this.accentColor2, this.activeColor, 0.1);
@@ -279,7 +279,7 @@ namespace App
 						this.previousArtist = this.shownArtist;
 						this.shownTitle = this.Media.State.Title;
 						this.shownArtist = this.Media.State.Artist;
-						this.lastRequestTime = DateTime.UtcNow;
+						this.trackChangedAt = DateTime.UtcNow;
 						this.currentLineIndex = -2;
 						this.fallbackLineIndex = 0;
 						this.currentTrackKey = text;
@@ -293,11 +293,11 @@ namespace App
 						{
 							try
 							{
-								using (MemoryStream memoryStream = new MemoryStream(this.Media.State.Cover))
+								using (MemoryStream stream = new MemoryStream(this.Media.State.Cover))
 								{
-									using (Image image = Image.FromStream(memoryStream))
+									using (Image cover = Image.FromStream(stream))
 									{
-										this.albumArt = new Bitmap(image);
+										this.albumArt = new Bitmap(cover);
 										this.activeColor = ColorExtractor.DominantColor(this.albumArt);
 									}
 								}
@@ -314,11 +314,11 @@ namespace App
 						{
 							try
 							{
-								using (MemoryStream memoryStream2 = new MemoryStream(this.Media.State.Cover))
+								using (MemoryStream stream = new MemoryStream(this.Media.State.Cover))
 								{
-									using (Image image2 = Image.FromStream(memoryStream2))
+									using (Image cover = Image.FromStream(stream))
 									{
-										this.albumArt = new Bitmap(image2);
+										this.albumArt = new Bitmap(cover);
 										this.activeColor = ColorExtractor.DominantColor(this.albumArt);
 									}
 								}
@@ -535,9 +535,9 @@ namespace App
 					int pixelWidth = Math.Max(1, (int)Math.Ceiling((double)(width * this.dpiScale * zoom)));
 					int pixelHeight = Math.Max(1, (int)Math.Ceiling((double)(height * this.dpiScale * zoom)));
 					Screen screen = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))];
-					Rectangle rc = DockLayout.ComputePosition(screen.WorkingArea, new Size(pixelWidth, pixelHeight), this.GetLayout(), false);
-					int left = rc.X;
-					int top = rc.Y;
+					Rectangle position = DockLayout.ComputePosition(screen.WorkingArea, new Size(pixelWidth, pixelHeight), this.GetLayout(), false);
+					int left = position.X;
+					int top = position.Y;
 					if (!this.GetLayout().Floating)
 					{
 						int inset = (int)(6f * this.dpiScale * stowProgress);

@@ -265,7 +265,7 @@ public partial class MainForm : Form {
         lastInputTime = DateTime.MinValue;
         lastRenderTime = DateTime.MinValue;
         hitScale = 1f;
-        hoverStart = DateTime.UtcNow;
+        lastTickTime = DateTime.UtcNow;
         hoverEnd = DateTime.UtcNow;
         accentColor = Color.White;
         accentColor2 = Color.FromArgb(48, 135, 255);
@@ -273,8 +273,8 @@ public partial class MainForm : Form {
         flipDirection = 1;
         currentLineIndex = -2;
         lineTop = -2;
-        lastRequestTime = DateTime.UtcNow;
-        lastResponseTime = DateTime.UtcNow;
+        trackChangedAt = DateTime.UtcNow;
+        lineChangedAt = DateTime.UtcNow;
         shownTitle = StringTable.CachedString3();
         shownArtist = StringTable.CachedString3();
         previousTitle = StringTable.CachedString3();

@@ -109,13 +109,13 @@ namespace App
         private Rectangle clipBounds;
         private float hitScale;
         private double expandVelocity;
-        private DateTime hoverStart, hoverEnd;
+        private DateTime lastTickTime, hoverEnd;
         private Color accentColor,accentColor2,activeColor;
         private bool showLyrics,isScrubbing;
         private double lyricsPanelProgress,pendingSeek,progressCurrent;
         private RectangleF seekBounds;
         private int flipDirection,currentLineIndex,lineTop,fallbackLineIndex;
-        private DateTime lastRequestTime,lastResponseTime;
+        private DateTime trackChangedAt,lineChangedAt;
         private string shownTitle = "";
         private string shownArtist = "";
         private string previousTitle = "";
@@ -165,7 +165,7 @@ namespace App
         private readonly List<RectangleF> blockedRegions = new List<RectangleF>();
         private bool isHitTesting,isSwipePending;
         private bool isSwiping,isSnapping;
-        private DateTime listLoadedAt,listRefreshAt;
+        private DateTime swipeStartedAt,swipeMovedAt;
         private Point dragOrigin;
         private double dragOffsetX,swipeTarget,dragVelocity,dragDistance;
         private int dragStartIndex,committedPage;

@@ -42,7 +42,7 @@ namespace App
     internal void CollapseAll()
     { foreach (MainForm others in AllWindows()) { others.isExpanded = false; others.hoverSuppressed = true; others.hoverSince = DateTime.MaxValue; others.ResetDrag(); others.drawerOpen = false; others.Recognition.Stop(); others.CloseTranslator(); others.showLyrics = false; others.isObsPanelOpen = false; if (others.notificationProgress > 0.1) others.DismissAllNotifications(); others.frameTimer.Rate = 120; others.frameTimer.Wake(); } }
 
-    private void DrawPulse(Graphics graphics, RectangleF bounds, Color color, bool interactive)
+    private void DrawPlayPauseButton(Graphics graphics, RectangleF bounds, Color color, bool interactive)
     {
       double sinceToggle = (DateTime.UtcNow - playToggledAt).TotalSeconds;
       float pop = sinceToggle >= 0d && sinceToggle < 0.24 ? 1f + 0.12f * (float)Math.Sin(Math.PI * sinceToggle / 0.24) : 1f;

@@ -529,7 +529,7 @@ namespace App
             }
         }
 
-        private bool IsNotBlocked(string id)
+        private bool IsGoneScene(string id)
         {
             return !obsClient.state.GN.Contains(id);
         }

@@ -432,7 +432,7 @@ namespace App
 			TextPainter.DrawText(g, (state.Duration > 0.0) ? (StringTable.CachedString150() + FormatDuration(state.Duration - position)) : StringTable.CachedString3(), content.Right - 60f, y + 14f, 60f, 22f, 7.5f, this.GetMutedColor(), false, true, false, false);
 			y += 43f;
 			this.DrawModeIcon(g, new RectangleF(content.X + content.Width / 2f - 61f, y, 28f, 34f), -1, true);
-			this.DrawPulse(g, new RectangleF(content.X + content.Width / 2f - 21f, y, 42f, 34f), color, true);
+			this.DrawPlayPauseButton(g, new RectangleF(content.X + content.Width / 2f - 21f, y, 42f, 34f), color, true);
 			this.DrawModeIcon(g, new RectangleF(content.X + content.Width / 2f + 33f, y, 28f, 34f), 1, true);
 			y += 48f;
 			IconPainter.DrawIcon(g, StringTable.CachedString266(), new RectangleF(content.X, y + 4f, 15f, 15f), this.GetForeColor(), 1.7f);

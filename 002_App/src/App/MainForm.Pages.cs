@@ -261,7 +261,7 @@ namespace App {
             using (var knob = new System.Drawing.SolidBrush(TextPainter.ApplyAlpha(Audio.VolumeAvailable ? accent : this.GetMutedColor()))) graphics.FillEllipse(knob, knobX - 3f, 151f, 6f, 6f);
             this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.showLyrics ? accent : GetForeColor(), interactive);
             this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);
-            this.DrawPulse(graphics, new System.Drawing.RectangleF(center - 18f, 138f, 36f, 28f), accent, interactive);
+            this.DrawPlayPauseButton(graphics, new System.Drawing.RectangleF(center - 18f, 138f, 36f, 28f), accent, interactive);
             this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center + 35f, 139f, 29f, 27f), 1, interactive);
             if (this.lyricsPanelProgress > .01) {
                 TextPainter.Alpha = alpha * ((float)this.lyricsPanelProgress);

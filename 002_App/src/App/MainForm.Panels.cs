@@ -375,7 +375,7 @@ public partial class MainForm : Form {
     /// A redraw is needed while the panel fade or the scroll smoothing has not settled, or a scene
     /// highlight is still animating.
     /// </summary>
-    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isObsPanelOpen?1:0))>0.001||Math.Abs(obsScroll-obsScrollTarget)>0.05||hasChannelAnimation||isGesturing;
+    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isObsPanelOpen?1:0))>0.001||Math.Abs(obsScroll-obsScrollTarget)>0.05||hasSceneAnimation||isGesturing;
     private void ToggleObsPanel() {
         if(!IsObsConnected()) return;
         isObsPanelOpen = !isObsPanelOpen;
@@ -401,17 +401,17 @@ public partial class MainForm : Form {
         if(!IsObsConnected()) isObsPanelOpen=false;
         // While a drawer is active the fade snaps to its target instead of easing.
         fadeProgress = snapshotPath != null ? (isObsPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isObsPanelOpen?1:0),21d,elapsed);
-        obsScroll = Easing.Damp(obsScroll,obsScrollTarget,27d,elapsed);hasChannelAnimation=false;
+        obsScroll = Easing.Damp(obsScroll,obsScrollTarget,27d,elapsed);hasSceneAnimation=false;
         foreach(string name in obsClient.state.Items) {
-            channelFade.TryGetValue(name,out double current);
+            sceneFade.TryGetValue(name,out double current);
             double target = (obsClient.state.Label==name?1:0);
             double value = Easing.Damp(current,target,24d,elapsed);
             // Each scene highlight eases toward 1 for the current scene and 0 otherwise; animation
             // continues until within 0.004.
-            channelFade[name]=value;hasChannelAnimation|=Math.Abs(value-target)>0.004;
+            sceneFade[name]=value;hasSceneAnimation|=Math.Abs(value-target)>0.004;
         }
-        foreach(string stale in channelFade.Keys.Where(IsNotBlocked).ToArray())
-            channelFade.Remove(stale);
+        foreach(string stale in sceneFade.Keys.Where(IsGoneScene).ToArray())
+            sceneFade.Remove(stale);
         // The list hit area is cleared once fully closed, so wheel events no longer scroll a
         // hidden list.
         if(!isObsPanelOpen&&fadeProgress<0.001)obsListBounds=RectangleF.Empty;
@@ -440,7 +440,7 @@ public partial class MainForm : Form {
             state=g.Save();g.SetClip(new RectangleF(16f,36f,Math.Max(1f,offset-21f),GetCurrentHeight()-44),CombineMode.Intersect);
             // The global alpha is scaled for the list and restored afterwards, so later drawing is
             // not faded.
-            float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;DrawChannelList(g,new RectangleF(offset-GetPanelWidth()+20f,38f,GetPanelWidth()-33f,GetCurrentHeight()-48),isObsPanelOpen);
+            float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;DrawSceneList(g,new RectangleF(offset-GetPanelWidth()+20f,38f,GetPanelWidth()-33f,GetCurrentHeight()-48),isObsPanelOpen);
             TextPainter.Alpha=alpha;g.Restore(state);
             using(Pen pen=new Pen(TextPainter.ApplyAlpha(Color.FromArgb((int)(fadeProgress*100d),IconPainter.Mint)),1f))
                 g.DrawLine(pen,offset-3,45,offset-3,GetCurrentHeight()-19);
@@ -450,10 +450,10 @@ public partial class MainForm : Form {
     private void DrawMediaPanel(Graphics g) {
         RectangleF bounds = GetContentBounds();
         float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;
-        DrawChannelList(g,new RectangleF(bounds.X,bounds.Y-12f,bounds.Width,bounds.Height+35f),isObsPanelOpen);
+        DrawSceneList(g,new RectangleF(bounds.X,bounds.Y-12f,bounds.Width,bounds.Height+35f),isObsPanelOpen);
         TextPainter.Alpha=alpha;
     }
-    private void DrawChannelList(Graphics g, RectangleF bounds, bool interactive) {
+    private void DrawSceneList(Graphics g, RectangleF bounds, bool interactive) {
         IconPainter.DrawIcon(g,StringTable.CachedString211(),new RectangleF(bounds.X+1,bounds.Y+3,17,17),GetForeColor(),1.7f);
         TextPainter.DrawText(g,DateTime.UtcNow<obsStatusUntil?obsStatusText:StringTable.CachedString352()+GetLocalizedText(StringTable.CachedString353(),StringTable.CachedString354()),bounds.X+26,bounds.Y,bounds.Width-58,23,9f,GetForeColor(),true,false,false,false);
         DrawIconAction(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),CloseObsPanel,GetMutedColor(),interactive);
@@ -472,7 +472,7 @@ public partial class MainForm : Form {
             RectangleF row=new RectangleF(list.X,list.Y+i*28-(float)obsScroll,list.Width-7,25);
             // Rows entirely outside the visible list are skipped.
             if(row.Bottom<=list.Top||row.Top>=list.Bottom)continue;
-            channelFade.TryGetValue(name,out double fade);
+            sceneFade.TryGetValue(name,out double fade);
             float hover=(float)GetHoverLevel(StringTable.CachedString355()+name,row);
             TextPainter.FillRoundedRect(g,row,ColorExtractor.Blend(ColorExtractor.Blend(GetCardColor(),Color.FromArgb(43,64,101),(float)fade),Color.FromArgb(55,73,103),hover*0.3f),7f);
             if(fade>0.005)TextPainter.FillRoundedRect(g,new RectangleF(row.X+1,row.Y+5,2,15),Color.FromArgb((int)(fade*255d),IconPainter.Mint),1f);

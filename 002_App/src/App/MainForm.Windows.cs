@@ -283,7 +283,7 @@ public partial class MainForm : Form {
         hoverLevels = new Dictionary<string, double>();
         iconCache = new Dictionary<string, Icon>(StringComparer.OrdinalIgnoreCase);
         obsStatusText = StringTable.CachedString3();
-        channelFade = new Dictionary<string, double>();
+        sceneFade = new Dictionary<string, double>();
         positionSmoother = new SmoothingFilter();
         lastRefreshTime = DateTime.MinValue;
         itemAnimator = new ItemAnimator();

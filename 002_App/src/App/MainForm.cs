@@ -136,8 +136,8 @@ namespace App
         private string obsStatusText = "";
         private DateTime obsStatusUntil;
         private RectangleF obsListBounds;
-        private readonly Dictionary<string, double> channelFade = new Dictionary<string, double>();
-        private bool hasChannelAnimation;
+        private readonly Dictionary<string, double> sceneFade = new Dictionary<string, double>();
+        private bool hasSceneAnimation;
         private readonly SmoothingFilter positionSmoother;
         private double heldSeekPosition;
         private DateTime heldSeekUntil, lastRefreshTime;

@@ -33,10 +33,10 @@ namespace App {
         else {
           // The probe is told whether the window belongs to this process. The mode argument is
           // optional, and if it is missing the value is false.
-          bool fixture = argv.Length > 2 && int.TryParse(argv[2], out var mode) && FocusProbe.IsOwnProcessWindow(new IntPtr(window), mode);
+          bool ownWindow = argv.Length > 2 && int.TryParse(argv[2], out var mode) && FocusProbe.IsOwnProcessWindow(new IntPtr(window), mode);
           // Runs the probe on a pool thread and blocks for its result.
-          result = System.Threading.Tasks.Task.Run(() => FocusProbe.ProbeFocusedElement(new IntPtr(window), !fixture)).GetAwaiter().GetResult();
-          result.Detail += StringTable.CachedString536() + fixture;
+          result = System.Threading.Tasks.Task.Run(() => FocusProbe.ProbeFocusedElement(new IntPtr(window), !ownWindow)).GetAwaiter().GetResult();
+          result.Detail += StringTable.CachedString536() + ownWindow;
         }
         // UTF-8 without a byte-order mark, so whatever reads the output gets plain JSON.
         using (var output = new StreamWriter(Console.OpenStandardOutput(), new System.Text.UTF8Encoding(false)))

@@ -30,7 +30,7 @@ namespace App
     }
 
     private bool IsPointInAnchor(Point point)
-    { Rectangle anchor = clipBounds; return anchor.Contains(point); }
+    { Rectangle anchor = windowBounds; return anchor.Contains(point); }
 
     internal bool HasBlockingWindow()
     {
@@ -68,8 +68,8 @@ namespace App
       Rectangle area = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))].WorkingArea;
       Size size = new Size((int)Math.Ceiling((double)((side ? GetLayout().SideWidth : GetTotalWidth()) * dpiScale)), (int)Math.Ceiling((double)((side ? GetLayout().SideHeight + (int)Math.Ceiling(sideHeightOffset) : GetCurrentHeight()) * dpiScale)));
       Rectangle bounds = DockLayout.ComputePosition(area, size, GetLayout(), false);
-      if (!side) return new PointF((bounds.Left + size.Width / 2 - clipBounds.Left) / dpiScale, 17f);
-      return new PointF(0f, (bounds.Top + size.Height / 2 - clipBounds.Top) / dpiScale);
+      if (!side) return new PointF((bounds.Left + size.Width / 2 - windowBounds.Left) / dpiScale, 17f);
+      return new PointF(0f, (bounds.Top + size.Height / 2 - windowBounds.Top) / dpiScale);
     }
 
     internal static RectangleF LerpRect(RectangleF from, RectangleF to, float amount)
@@ -298,7 +298,7 @@ namespace App
       Rectangle screen = Screen.AllScreens[Math.Max(0, Math.Min(monitorIndex, Screen.AllScreens.Length - 1))].Bounds;
       Rectangle panel = DockLayout.ComputePosition(screen, new Size((int)(520f * dpiScale), (int)(198f * dpiScale)), GetLayout(), false);
       if (mode == HintMode.RestoreEye)
-        return new Rectangle(clipBounds.Left + clipBounds.Width / 2 - (int)(17f * dpiScale), clipBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
+        return new Rectangle(windowBounds.Left + windowBounds.Width / 2 - (int)(17f * dpiScale), windowBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
       return panel;
     }
 
@@ -309,11 +309,11 @@ namespace App
         if (primaryWindow.settingsForm == null || !primaryWindow.settingsForm.Visible) return Rectangle.Empty;
         return primaryWindow.settingsForm.RectangleToScreen(Rectangle.Round(primaryWindow.settingsForm.GetCategoryRect(1)));
       }
-      if (!Visible || clipBounds.IsEmpty || (DateTime.UtcNow - startedAt).TotalSeconds < 1.5) return Rectangle.Empty;
+      if (!Visible || windowBounds.IsEmpty || (DateTime.UtcNow - startedAt).TotalSeconds < 1.5) return Rectangle.Empty;
       if (mode == HintMode.Settings)
       {
         if (isStowed || stowProgress > 0.01 || expandLevel < 0.98) return Rectangle.Empty;
-        float width = clipBounds.Width / dpiScale;
+        float width = windowBounds.Width / dpiScale;
         List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutHorizontalItems(GetLayout(), GetLayout().IsSideEdge() ? 520f : width, true, mediaLevel > 0.02, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
         RectangleF rect = items.Find(MatchesBadgeKey).Value;
         if (GetLayout().IsSideEdge())
@@ -321,13 +321,13 @@ namespace App
           List<KeyValuePair<string, RectangleF>> vertical = ActionBarLayout.LayoutVerticalItems(GetLayout(), GetLayout().Edge == StringTable.CachedString232() ? sideWindowWidth - 42f + 2f : 2f, sideWindowHeight, true, Media.State.Playing, AppState.DiscordEnabled && Discord.VoiceActive, 7, false);
           rect = vertical.Find(MatchesBadgeKeyAlt).Value;
         }
-        return new Rectangle(clipBounds.Left + (int)(rect.X * dpiScale), clipBounds.Top + (int)(rect.Y * dpiScale), (int)(rect.Width * dpiScale), (int)(rect.Height * dpiScale));
+        return new Rectangle(windowBounds.Left + (int)(rect.X * dpiScale), windowBounds.Top + (int)(rect.Y * dpiScale), (int)(rect.Width * dpiScale), (int)(rect.Height * dpiScale));
       }
       if (mode == HintMode.RestoreEye)
       {
         if (stowProgress < 0.98) return Rectangle.Empty;
-        if (GetLayout().IsSideEdge()) return clipBounds;
-        return new Rectangle(clipBounds.Left + clipBounds.Width / 2 - (int)(17f * dpiScale), clipBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
+        if (GetLayout().IsSideEdge()) return windowBounds;
+        return new Rectangle(windowBounds.Left + windowBounds.Width / 2 - (int)(17f * dpiScale), windowBounds.Top, (int)(34f * dpiScale), (int)(30f * dpiScale));
       }
       return Rectangle.Empty;
     }
@@ -461,7 +461,7 @@ namespace App
           isSnapping = false;
           dragOffsetX = 0d;
           contentVisibility = 1d;
-          lastRenderTime = DateTime.UtcNow.AddSeconds(-1d);
+          pageEnteredAt = DateTime.UtcNow.AddSeconds(-1d);
         }
       }
       if (isSwiping || isSnapping) isExpanded = true;

@@ -95,7 +95,7 @@ namespace App
 
 		internal Color GetAccentColor()
 		{
-			return accentColor2;
+			return coverTint;
 		}
 
 		private RectangleF GetContentBounds()
@@ -135,7 +135,7 @@ namespace App
 			int pixelWidth = Math.Max(1, (int)Math.Ceiling((double)(sideWindowWidth * dpiScale)));
 			int pixelHeight = Math.Max(1, (int)Math.Ceiling((double)(sideWindowHeight * dpiScale)));
 			Rectangle bounds = DockLayout.ComputePosition(workingArea, new Size(pixelWidth, pixelHeight), GetLayout(), false);
-			clipBounds = bounds;
+			windowBounds = bounds;
 			// The back buffer is reallocated only when the pixel size changes. Otherwise it is
 			// reused, which is why it is cleared to transparent below.
 			if (backBuffer == null || backBuffer.Width != pixelWidth || backBuffer.Height != pixelHeight)
@@ -227,7 +227,7 @@ namespace App
 				TextPainter.Alpha = 1f;
 			}
 			// On the other edge, the bar is placed at the far right of the window.
-			float barLeft = ((GetLayout().Edge != StringTable.CachedString232()) ? 1f : (clipBounds.Width / dpiScale - 42f + 1f));
+			float barLeft = ((GetLayout().Edge != StringTable.CachedString232()) ? 1f : (windowBounds.Width / dpiScale - 42f + 1f));
 			this.ResetTooltip();
 			List<KeyValuePair<string, RectangleF>> items = ActionBarLayout.LayoutVerticalItems(GetLayout(), barLeft + 1f, CalculateAnchorPoint(true).Y * 2f, expand > 0.001, Media.State.Playing, IsDiscordVoiceActive(), GetDiscordFlags(), IsObsConnected());
 			DrawItems(graphics, items, new PointF(barLeft + 20f, CalculateAnchorPoint(true).Y));
@@ -420,7 +420,7 @@ namespace App
 				seekBounds = (volumeBounds = RectangleF.Empty);
 				return;
 			}
-			Color color = ColorExtractor.Lighten(accentColor2);
+			Color color = ColorExtractor.Lighten(coverTint);
 			double position = GetSmoothedPosition();
 			seekBounds = new RectangleF(content.X, y, content.Width, 17f);
 			TextPainter.FillRoundedRect(g, new RectangleF(content.X, y + 7f, content.Width, 3f), IconPainter.Line, 1.5f);

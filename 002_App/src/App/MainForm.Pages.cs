@@ -196,10 +196,10 @@ namespace App {
             var currentArtWidth = artWidth * (1f - ((float)lyricsPanelProgress) * .42f);
             var textWidth = 52f + currentArtWidth;
             var center = 52f + currentArtWidth / 2f;
-            var accent = ColorExtractor.Lighten(this.accentColor2);
-            // Both terms scale with flipDirection, so the sign sets the direction. At avatarFade 0
+            var accent = ColorExtractor.Lighten(this.coverTint);
+            // Both terms scale with flipDirection, so the sign sets the direction. At trackFade 0
             // the title starts 16 units off and settles as the fade reaches 1.
-            var slide = (float)(flipDirection * (1.0 - avatarFade) * 16.0 + flipDirection * progressCurrent * 3.0);
+            var slide = (float)(flipDirection * (1.0 - trackFade) * 16.0 + flipDirection * stepBump * 3.0);
             var thumb = new System.Drawing.RectangleF(51f, 47f, 68f, 68f);
             TextPainter.FillRoundedRect(graphics, thumb, GetCardColor(), 11f);
             this.DrawAlbumArt(graphics, thumb, 11f);
@@ -208,15 +208,15 @@ namespace App {
             var clip = graphics.Save();
             graphics.SetClip(new System.Drawing.RectangleF(128f, 40f, Math.Max(60f, textWidth - 128f), 78f), System.Drawing.Drawing2D.CombineMode.Intersect);
             var alpha = TextPainter.Alpha;
-            // While avatarFade rises, the previous title fades out as the current one fades in.
+            // While trackFade rises, the previous title fades out as the current one fades in.
             // Both are drawn against the same saved base alpha.
-            if (avatarFade < 1.0 && !string.IsNullOrEmpty(previousTitle)) {
-                TextPainter.Alpha = alpha * (float)(1.0 - avatarFade);
-                TextPainter.DrawText(graphics, previousTitle, 134f - (float)(flipDirection * avatarFade * 14.0), 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
-                TextPainter.DrawText(graphics, previousArtist, 135f - (float)(flipDirection * avatarFade * 14.0), 78f, Math.Max(60f, textWidth - 136f), 23f, 9f, GetMutedColor(), false, false, false, false);
+            if (trackFade < 1.0 && !string.IsNullOrEmpty(previousTitle)) {
+                TextPainter.Alpha = alpha * (float)(1.0 - trackFade);
+                TextPainter.DrawText(graphics, previousTitle, 134f - (float)(flipDirection * trackFade * 14.0), 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
+                TextPainter.DrawText(graphics, previousArtist, 135f - (float)(flipDirection * trackFade * 14.0), 78f, Math.Max(60f, textWidth - 136f), 23f, 9f, GetMutedColor(), false, false, false, false);
             }
 
-            TextPainter.Alpha = alpha * (float)avatarFade;
+            TextPainter.Alpha = alpha * (float)trackFade;
             TextPainter.DrawText(graphics, cachedState.Title.Length == 0 ? this.GetLocalizedText(StringTable.CachedString258(), StringTable.CachedString259()) : cachedState.Title, 134f + slide, 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
             TextPainter.DrawText(graphics, cachedState.Title.Length == 0 ? this.GetLocalizedText(StringTable.CachedString260(), StringTable.CachedString261()) : cachedState.Artist, 135f + slide, 78f, Math.Max(60f, textWidth - 137f), 23f, 9f, GetMutedColor(), false, false, false, false);
             TextPainter.Alpha = alpha;
@@ -296,9 +296,9 @@ namespace App {
             // before the start.
             if (lyricDocument.Timed) current = lyricDocument.LineIndexAt(Math.Max(0d, (this.isScrubbing ? pendingSeek : Media.State.Current) + ClampedLyricsOffset()));else current = fallbackLineIndex;
             if (current != currentLineIndex) {
-                // lineTop keeps the previous line so the slide animation below runs only when
+                // lastLineIndex keeps the previous line so the slide animation below runs only when
                 // moving forward by exactly one line.
-                lineTop = currentLineIndex;
+                lastLineIndex = currentLineIndex;
                 currentLineIndex = current;
                 lineChangedAt = DateTime.UtcNow;
             }
@@ -306,7 +306,7 @@ namespace App {
             // The slide lasts 120 ms. The cubic ease starts at 17 units and is about 2.1 units at
             // 60 ms, since 17 × 0.5³ ≈ 2.1.
             var progress = Math.Min(1, (DateTime.UtcNow - lineChangedAt).TotalMilliseconds / 120);
-            var lyricOffset = current == lineTop + 1 ? (float)(17.0 * Math.Pow(1.0 - progress, 3)) : 0f;
+            var lyricOffset = current == lastLineIndex + 1 ? (float)(17.0 * Math.Pow(1.0 - progress, 3)) : 0f;
             var alpha = TextPainter.Alpha;
             var clip = graphics.Save();
             var timed = new System.Drawing.RectangleF(bounds.X, bounds.Y, bounds.Width, 99f);

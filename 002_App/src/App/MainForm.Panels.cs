@@ -385,10 +385,10 @@ public partial class MainForm : Form {
             frameTimer.Rate = 120;frameTimer.Wake();
     }
     /// <summary>
-    /// Until lastCheckAt passes, a locally set playing state overrides the one reported by the
+    /// Until playOverrideUntil passes, a locally set playing state overrides the one reported by the
     /// media source.
     /// </summary>
-    private bool IsMediaPlaying() => DateTime.UtcNow<lastCheckAt?isMediaPending:Media.State.Playing;
+    private bool IsMediaPlaying() => DateTime.UtcNow<playOverrideUntil?overridePlaying:Media.State.Playing;
     private void UpdateMediaProgress(double elapsed) {
         MediaTrack track=Media.State;
         // While scrubbing the pending seek is shown; for a short time after a change the held
@@ -512,7 +512,7 @@ public partial class MainForm : Form {
         DateTime now=DateTime.UtcNow;double since=(now-lastRefreshTime).TotalSeconds;
         // For 0.25 s after a refresh the art tilts by a half sine bump that returns to zero.
         float bump=since>=0&&since<0.25?(float)Math.Sin(since/0.25*Math.PI):0f;
-        float progress=(float)avatarFade;
+        float progress=(float)trackFade;
         float angle=flipDirection*(1f-progress)*6f+mediaStep*bump*2.5f;
         GraphicsState state;
         // The previous art fades out and slides away while the new art fades in, until progress
@@ -536,7 +536,7 @@ public partial class MainForm : Form {
                 bounds.Height),progress,radius);
             g.Restore(state);
         }
-        else IconPainter.DrawIcon(g,StringTable.CachedString131(),new RectangleF(bounds.X+bounds.Width/2f-13,bounds.Y+bounds.Height/2f-13,26,26),accentColor2,1.7f);
+        else IconPainter.DrawIcon(g,StringTable.CachedString131(),new RectangleF(bounds.X+bounds.Width/2f-13,bounds.Y+bounds.Height/2f-13,26,26),coverTint,1.7f);
     }
 
 }

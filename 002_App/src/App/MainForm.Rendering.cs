@@ -171,7 +171,7 @@ namespace App
 					this.StepMotion(deltaSeconds);
 					if (this.snapshotPath == null)
 					{
-						bool cursorInside = this.GetLayout().IsSideEdge() ? this.clipBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.clipBounds, Cursor.Position, this.isExpanded || this.expandLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.showLyrics ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
+						bool cursorInside = this.GetLayout().IsSideEdge() ? this.windowBounds.Contains(Cursor.Position) : MainForm.ContainsExpanded(this.windowBounds, Cursor.Position, this.isExpanded || this.expandLevel > 0.05, this.dpiScale, this.GetLayout().IsSideEdge() ? this.GetLayout().SideWidth : (this.GetTotalWidth() + (this.showLyrics ? 120 : 0) + (this.drawerOpen ? 208 : 0)), this.GetLayout().IsSideEdge() ? this.GetLayout().SideHeight : (this.GetCurrentHeight() + (this.showTranslation ? 108 : 0)));
 						if (!cursorInside)
 						{
 							this.hoverSuppressed = false;
@@ -244,12 +244,12 @@ namespace App
 					}
 					this.mediaLevel = Easing.Damp(this.mediaLevel, this.Media.State.Playing ? 1.0 : 0.0, 18.0, deltaSeconds);
 					this.ghostLevel = MainForm.Approach(this.ghostLevel, this.AppState.Ghost ? 1.0 : 0.0, 0.14);
-					this.contentVisibility = MainForm.EaseOutCubic((DateTime.UtcNow - this.lastRenderTime).TotalSeconds / 0.28);
+					this.contentVisibility = MainForm.EaseOutCubic((DateTime.UtcNow - this.pageEnteredAt).TotalSeconds / 0.28);
 					this.copiesScroll = MainForm.Approach(this.copiesScroll, (double)this.copiesIndex, 0.25);
-					this.avatarFade = MainForm.EaseOutCubic((DateTime.UtcNow - this.trackChangedAt).TotalSeconds / 0.28);
+					this.trackFade = MainForm.EaseOutCubic((DateTime.UtcNow - this.trackChangedAt).TotalSeconds / 0.28);
 					this.lyricsPanelProgress = MainForm.Approach(this.lyricsPanelProgress, this.showLyrics ? 1.0 : 0.0, 0.16);
-					this.progressCurrent = MainForm.Approach(this.progressCurrent, 0.0, 0.17);
-					this.accentColor2 = ColorExtractor.Blend(this.accentColor2, this.activeColor, 0.1);
+					this.stepBump = MainForm.Approach(this.stepBump, 0.0, 0.17);
+					this.coverTint = ColorExtractor.Blend(this.coverTint, this.coverColor, 0.1);
 					for (int i = 0; i < 5; i++)
 					{
 						this.pageDotWidths[i] = Easing.Damp(this.pageDotWidths[i], (double)((this.GetActivePage() == MainForm.modeOrder[i]) ? 19 : 6), 32.0, deltaSeconds);
@@ -298,7 +298,7 @@ namespace App
 									using (Image cover = Image.FromStream(stream))
 									{
 										this.albumArt = new Bitmap(cover);
-										this.activeColor = ColorExtractor.DominantColor(this.albumArt);
+										this.coverColor = ColorExtractor.DominantColor(this.albumArt);
 									}
 								}
 							}
@@ -306,7 +306,7 @@ namespace App
 							{
 							}
 						}
-						this.avatarFade = 0.0;
+						this.trackFade = 0.0;
 					}
 					else
 					{
@@ -319,7 +319,7 @@ namespace App
 									using (Image cover = Image.FromStream(stream))
 									{
 										this.albumArt = new Bitmap(cover);
-										this.activeColor = ColorExtractor.DominantColor(this.albumArt);
+										this.coverColor = ColorExtractor.DominantColor(this.albumArt);
 									}
 								}
 							}
@@ -330,16 +330,16 @@ namespace App
 					}
 					if (this.snapshotPath != null)
 					{
-						this.avatarFade = 1.0;
-						this.accentColor2 = this.activeColor;
+						this.trackFade = 1.0;
+						this.coverTint = this.coverColor;
 						this.lyricsPanelProgress = (this.showLyrics ? 1.0 : 0.0);
 					}
 					this.Paint();
 					this.UpdateCursor();
-					this.frameTimer.Rate = ((this.isExpanded || (this.expandLevel > 0.001 && this.expandLevel < 0.999) || this.IsFrameStable() || this.avatarFade < 0.999 || (this.notificationProgress > 0.001 && this.notificationProgress < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
-					if (DateTime.UtcNow >= this.lastFrameTime)
+					this.frameTimer.Rate = ((this.isExpanded || (this.expandLevel > 0.001 && this.expandLevel < 0.999) || this.IsFrameStable() || this.trackFade < 0.999 || (this.notificationProgress > 0.001 && this.notificationProgress < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
+					if (DateTime.UtcNow >= this.nextTopmostAt)
 					{
-						this.lastFrameTime = DateTime.UtcNow.AddMilliseconds(200.0);
+						this.nextTopmostAt = DateTime.UtcNow.AddMilliseconds(200.0);
 						if (this.HasHint())
 						{
 							this.primaryWindow.hintController.RefreshOverlays();
@@ -475,7 +475,7 @@ namespace App
 			this.isExpanded = expanded;
 			this.currentPage = page;
 			this.contentVisibility = 1.0;
-			this.avatarFade = 1.0;
+			this.trackFade = 1.0;
 			this.ghostLevel = (this.AppState.Ghost ? 1.0 : 0.0);
 			this.mediaLevel = (this.Media.State.Playing ? 1.0 : 0.0);
 			this.startedAt = DateTime.UtcNow.AddSeconds(-3.0);
@@ -492,12 +492,12 @@ namespace App
 
 		private Color GetForeColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(25, 31, 42) : IconPainter.White, accentColor, (float)ghostLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(25, 31, 42) : IconPainter.White, backdropTextColor, (float)ghostLevel);
 		}
 
 		private Color GetMutedColor()
 		{
-			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(77, 87, 103) : IconPainter.Gray, accentColor, (float)ghostLevel);
+			return MainForm.BlendColor(this.GetLayout().ShadowColor().GetBrightness() > 0.65f ? Color.FromArgb(77, 87, 103) : IconPainter.Gray, backdropTextColor, (float)ghostLevel);
 		}
 
 		private Color GetCardColor()
@@ -577,10 +577,10 @@ namespace App
 						Rectangle workingArea = screen.WorkingArea;
 						left = Math.Max(workingArea.Left, Math.Min(screen.WorkingArea.Right - pixelWidth, left + (int)((208.0 * this.layoutProgress * Math.Max(0.0, expandLevel) - (double)GetSlideOffset()) * (double)this.dpiScale / 2.0)));
 					}
-					this.clipBounds = new Rectangle(left, top, pixelWidth, pixelHeight);
-					if (ghostLevel > 0.5 && DateTime.UtcNow >= this.lastInputTime)
+					this.windowBounds = new Rectangle(left, top, pixelWidth, pixelHeight);
+					if (ghostLevel > 0.5 && DateTime.UtcNow >= this.nextBackdropSample)
 					{
-						this.lastInputTime = DateTime.UtcNow.AddMilliseconds(100.0);
+						this.nextBackdropSample = DateTime.UtcNow.AddMilliseconds(100.0);
 						if (this.backdropLine == null || this.backdropLine.Width != pixelWidth)
 						{
 							if (this.backdropLine != null)
@@ -590,7 +590,7 @@ namespace App
 							this.backdropLine = new NativeMethods.DibCanvas(pixelWidth, 1);
 						}
 						this.backdropLine.BlitLine(left, top + (int)(32f * this.dpiScale));
-						this.accentColor = NativeMethods.GetContrastingTextColor(this.backdropLine.GetPixelColor(pixelWidth / 2));
+						this.backdropTextColor = NativeMethods.GetContrastingTextColor(this.backdropLine.GetPixelColor(pixelWidth / 2));
 					}
 					if (this.backBuffer == null || this.backBuffer.Width != pixelWidth || this.backBuffer.Height != pixelHeight)
 					{
@@ -825,7 +825,7 @@ namespace App
 						for (int i = 0; i < 5; i++)
 						{
 							float barHeight = MainForm.GetBarHeight(this.spectrumBars[i], (double)Environment.TickCount / 1000.0, i) * (1f + 0.12f * hover);
-							TextPainter.FillRoundedRect(g, new RectangleF(bounds.X + bounds.Width / 2f - 9f + (float)(i * 4), bounds.Y + bounds.Height / 2f - barHeight / 2f, 2f, barHeight), Color.FromArgb((int)(mediaLevel * 255.0), accentColor2), 1f);
+							TextPainter.FillRoundedRect(g, new RectangleF(bounds.X + bounds.Width / 2f - 9f + (float)(i * 4), bounds.Y + bounds.Height / 2f - barHeight / 2f, 2f, barHeight), Color.FromArgb((int)(mediaLevel * 255.0), coverTint), 1f);
 						}
 					}
 					else
@@ -862,7 +862,7 @@ namespace App
 										{
 											if (key == StringTable.CachedString217())
 											{
-												this.DrawButton(g, key, StringTable.CachedString131(), bounds, new Action(this.ToggleListening), this.drawerOpen ? this.accentColor2 : color, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
+												this.DrawButton(g, key, StringTable.CachedString131(), bounds, new Action(this.ToggleListening), this.drawerOpen ? this.coverTint : color, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
 											}
 											else
 											{

@@ -122,11 +122,11 @@ namespace App
             OpenSettings();
         }
 
-        private void BeginRefresh()
+        private void OnForegroundChanged()
         {
             if (!IsDisposed)
             {
-                BeginInvoke(new Action(RefreshStatus));
+                BeginInvoke(new Action(RaiseWindows));
             }
         }
 
@@ -390,12 +390,12 @@ namespace App
             }
         }
 
-        private void RefreshStatus()
+        private void RaiseWindows()
         {
-            HandleClose();
+            KeepOnTop();
         }
 
-        private void ResetStatus()
+        private void ApplyDisplayChange()
         {
             RefreshScreens();
         }

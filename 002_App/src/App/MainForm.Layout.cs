@@ -15,7 +15,7 @@ namespace App
 	public partial class MainForm : Form
 	{
 
-		private void DrawModeIcon(Graphics g, RectangleF bounds, int step, bool interactive)
+		private void DrawTrackStepButton(Graphics g, RectangleF bounds, int step, bool interactive)
 		{
 			// A fresh runner per call keeps the step bound to this one button's click action.
 			StepRunner runner = new StepRunner();
@@ -23,9 +23,9 @@ namespace App
 			runner.Owner = this;
 			string icon = ((runner.step > 0) ? StringTable.CachedString362() : StringTable.CachedString361());
 			float hover = (float)this.GetHoverLevel(StringTable.CachedString363() + icon, bounds);
-			double elapsed = (DateTime.UtcNow - lastRefreshTime).TotalSeconds;
+			double elapsed = (DateTime.UtcNow - lastStepTime).TotalSeconds;
 			// The bump runs only on the icon whose step matches mediaStep, over the first 0.25 s
-			// after lastRefreshTime. Outside that window, or if the clock went backwards, progress
+			// after lastStepTime. Outside that window, or if the clock went backwards, progress
 			// stays at 1 and there is no animation.
 			float progress = ((runner.step == mediaStep && elapsed >= 0.0 && elapsed < 0.25) ? ((float)(elapsed / 0.25)) : 1f);
 			// Hover grows the icon by up to 12%, and the bump shrinks it along a sine curve. For
@@ -220,7 +220,7 @@ namespace App
 						clickAreas.Clear();
 					}
 					TextPainter.Alpha = alpha;
-					DrawMediaPanel(graphics);
+					DrawScenePanel(graphics);
 				}
 				TextPainter.Alpha = alpha;
 				graphics.Restore(gState2);
@@ -431,9 +431,9 @@ namespace App
 			TextPainter.DrawText(g, FormatDuration(position), content.X, y + 14f, 60f, 22f, 7.5f, this.GetMutedColor(), false, false, false, false);
 			TextPainter.DrawText(g, (state.Duration > 0.0) ? (StringTable.CachedString150() + FormatDuration(state.Duration - position)) : StringTable.CachedString3(), content.Right - 60f, y + 14f, 60f, 22f, 7.5f, this.GetMutedColor(), false, true, false, false);
 			y += 43f;
-			this.DrawModeIcon(g, new RectangleF(content.X + content.Width / 2f - 61f, y, 28f, 34f), -1, true);
+			this.DrawTrackStepButton(g, new RectangleF(content.X + content.Width / 2f - 61f, y, 28f, 34f), -1, true);
 			this.DrawPlayPauseButton(g, new RectangleF(content.X + content.Width / 2f - 21f, y, 42f, 34f), color, true);
-			this.DrawModeIcon(g, new RectangleF(content.X + content.Width / 2f + 33f, y, 28f, 34f), 1, true);
+			this.DrawTrackStepButton(g, new RectangleF(content.X + content.Width / 2f + 33f, y, 28f, 34f), 1, true);
 			y += 48f;
 			IconPainter.DrawIcon(g, StringTable.CachedString266(), new RectangleF(content.X, y + 4f, 15f, 15f), this.GetForeColor(), 1.7f);
 			volumeBounds = new RectangleF(content.X + 26f, y, content.Width - 62f, 23f);
@@ -652,7 +652,7 @@ namespace App
 			{
 				return true;
 			}
-			if ((DateTime.UtcNow - lastRefreshTime).TotalSeconds < 0.3)
+			if ((DateTime.UtcNow - lastStepTime).TotalSeconds < 0.3)
 			{
 				return true;
 			}

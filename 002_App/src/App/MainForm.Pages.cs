@@ -37,7 +37,7 @@ namespace App {
                 } else if (page == 1) {
                     this.DrawNowPlaying(graphics, width, interactive);
                 } else if (page == 2) {
-                    this.DrawPanel(graphics, width, interactive);
+                    this.DrawCapturesPanel(graphics, width, interactive);
                 } else if (page == 3) {
                     this.DrawWeatherPanel(graphics, width, interactive);
                 } else {
@@ -260,9 +260,9 @@ namespace App {
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(volumeBounds.X, 153f, System.Math.Max(1f, knobX - volumeBounds.X), 3f), Audio.VolumeAvailable ? accent : this.GetMutedColor(), 1.5f);
             using (var knob = new System.Drawing.SolidBrush(TextPainter.ApplyAlpha(Audio.VolumeAvailable ? accent : this.GetMutedColor()))) graphics.FillEllipse(knob, knobX - 3f, 151f, 6f, 6f);
             this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.showLyrics ? accent : GetForeColor(), interactive);
-            this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);
+            this.DrawTrackStepButton(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);
             this.DrawPlayPauseButton(graphics, new System.Drawing.RectangleF(center - 18f, 138f, 36f, 28f), accent, interactive);
-            this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center + 35f, 139f, 29f, 27f), 1, interactive);
+            this.DrawTrackStepButton(graphics, new System.Drawing.RectangleF(center + 35f, 139f, 29f, 27f), 1, interactive);
             if (this.lyricsPanelProgress > .01) {
                 TextPainter.Alpha = alpha * ((float)this.lyricsPanelProgress);
                 this.DrawLyrics(graphics, new System.Drawing.RectangleF(textWidth + 23f + (float)(1.0 - lyricsPanelProgress) * 14f, 42f, Math.Max(120f, width - textWidth - 75f), 117f), interactive && showLyrics);

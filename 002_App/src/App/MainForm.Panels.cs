@@ -447,7 +447,7 @@ public partial class MainForm : Form {
         }
         else obsListBounds=RectangleF.Empty;
     }
-    private void DrawMediaPanel(Graphics g) {
+    private void DrawScenePanel(Graphics g) {
         RectangleF bounds = GetContentBounds();
         float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;
         DrawSceneList(g,new RectangleF(bounds.X,bounds.Y-12f,bounds.Width,bounds.Height+35f),isObsPanelOpen);
@@ -509,7 +509,7 @@ public partial class MainForm : Form {
         return true;
     }
     private void DrawAlbumArt(Graphics g, RectangleF bounds, float radius) {
-        DateTime now=DateTime.UtcNow;double since=(now-lastRefreshTime).TotalSeconds;
+        DateTime now=DateTime.UtcNow;double since=(now-lastStepTime).TotalSeconds;
         // For 0.25 s after a refresh the art tilts by a half sine bump that returns to zero.
         float bump=since>=0&&since<0.25?(float)Math.Sin(since/0.25*Math.PI):0f;
         float progress=(float)trackFade;

@@ -37,9 +37,9 @@ namespace App
 				{
 					this.backdropLine.Dispose();
 				}
-				if (this.pendingResource != null)
+				if (this.winEventHook != null)
 				{
-					this.pendingResource.Dispose();
+					this.winEventHook.Dispose();
 				}
 				if (primaryWindow == this)
 				{

@@ -20,7 +20,7 @@ public partial class MainForm : Form {
     /// are on the right. Hit areas are registered only when interactive is true, so the same routine can
     /// paint without becoming clickable.
     /// </summary>
-    private void DrawPanel(Graphics g, float width, bool interactive) {
+    private void DrawCapturesPanel(Graphics g, float width, bool interactive) {
         float half = width / 2f;
         int count = Copies.Entries.Count;
         // Both copiesIndex and the scroll level are clamped to the last full page of three. With 5
@@ -117,7 +117,7 @@ public partial class MainForm : Form {
         this.SaveSettings();
     }
 
-    private void DrawTray(Graphics g, float width) {
+    private void DrawMuteButton(Graphics g, float width) {
         RectangleF bounds = ToolbarLayout.MinusButtonBounds(width);
         this.DrawHoverIcon(g, StringTable.CachedString172(), AppState.NotificationsMuted ? StringTable.CachedString173() : StringTable.CachedString172(), bounds, new RectangleF(bounds.X + 3, 9f, 16f, 16f), this.GetBarForeColor(bounds.X + 11f), AppState.NotificationsMuted ? this.GetLocalizedText(StringTable.CachedString176(), StringTable.CachedString177()) : this.GetLocalizedText(StringTable.CachedString174(), StringTable.CachedString175()));
         this.AddHitArea(bounds, ToggleMute);
@@ -285,7 +285,7 @@ public partial class MainForm : Form {
         obsStatusText = StringTable.CachedString3();
         sceneFade = new Dictionary<string, double>();
         positionSmoother = new SmoothingFilter();
-        lastRefreshTime = DateTime.MinValue;
+        lastStepTime = DateTime.MinValue;
         itemAnimator = new ItemAnimator();
         frameStep = 1d / 120d;
         playToggledAt = DateTime.MinValue;
@@ -388,7 +388,7 @@ public partial class MainForm : Form {
             trayIcon.DoubleClick += (sender, ev) => SetLocked(false);
             ContextMenuStrip = menu;
             SystemEvents.DisplaySettingsChanged += OnDisplaySettingsChanged;
-            pendingResource = NativeMethods.SubscribeWinEvent(new Action(BeginRefresh));
+            winEventHook = NativeMethods.SubscribeWinEvent(new Action(OnForegroundChanged));
         }
         if (primary == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
         // Each window has its own 120 Hz frame timer driving UpdateFrame.
@@ -438,9 +438,9 @@ public partial class MainForm : Form {
         if (m.Msg == 797 && primaryWindow == this && Copies != null) { Copies.StartPolling(); return; }
         base.WndProc(ref m);
     }
-    private void OnDisplaySettingsChanged(object sender, EventArgs e) { if (!IsDisposed) BeginInvoke(new Action(ResetStatus)); }
-    private void HandleClose() { this.SyncWindowState(true);
-        // When a hint exists, the close is handed to hintController and no window is forced
+    private void OnDisplaySettingsChanged(object sender, EventArgs e) { if (!IsDisposed) BeginInvoke(new Action(ApplyDisplayChange)); }
+    private void KeepOnTop() { this.SyncWindowState(true);
+        // When a hint exists, the work is handed to hintController and no window is forced
         // topmost.
         if (HasHint()) { primaryWindow.hintController.RefreshOverlays(); return; } foreach (MainForm window in this.AllWindows()) { NativeMethods.ForceTopmost(window); if (window.previewForm != null) NativeMethods.ForceTopmost(window.previewForm); } if (primaryWindow.hintController != null) primaryWindow.hintController.RefreshOverlays(); }
     public void SaveSettings() {

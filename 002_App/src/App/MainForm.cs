@@ -99,7 +99,7 @@ namespace App
         private DateTime hoverBlockedUntil;
         private NativeMethods.DibCanvas backBuffer, backdropLine;
         private TrayIconForm previewForm;
-        private IDisposable pendingResource;
+        private IDisposable winEventHook;
         private DateTime nextTopmostAt = DateTime.MinValue;
         private DateTime nextBackdropSample = DateTime.MinValue;
         private DateTime pageEnteredAt = DateTime.MinValue;
@@ -140,7 +140,7 @@ namespace App
         private bool hasSceneAnimation;
         private readonly SmoothingFilter positionSmoother;
         private double heldSeekPosition;
-        private DateTime heldSeekUntil, lastRefreshTime;
+        private DateTime heldSeekUntil, lastStepTime;
         private DateTime playOverrideUntil;
         private bool overridePlaying;
         private int mediaStep;

@@ -223,7 +223,7 @@ namespace App
 				LaunchTarget target = await Task.Run(() => AppLocator.Find(name));
 				if (target == null)
 				{
-					ShowNotice(name, owner);
+					ShowAppNotFound(name, owner);
 					return false;
 				}
 				if (name == StringTable.gu())
@@ -257,7 +257,7 @@ namespace App
 				LaunchTarget target = await Task.Run(() => AppLocator.Find((kind == StringTable.CachedString347()) ? StringTable.fC() : StringTable.gu()));
 				if (target == null)
 				{
-					ShowNotice((kind == StringTable.CachedString347()) ? StringTable.fC() : StringTable.gu(), owner);
+					ShowAppNotFound((kind == StringTable.CachedString347()) ? StringTable.fC() : StringTable.gu(), owner);
 					return;
 				}
 			}

@@ -409,7 +409,7 @@ namespace App
       dragVelocity = dragVelocity * 0.4 + (clamped - swipeTarget) / dt * 0.6;
       swipeTarget = clamped;
       swipeMovedAt = DateTime.UtcNow;
-      committedPage = GetItemAt(dragOffsetX < 0d ? 1 : -1);
+      committedPage = GetPageAt(dragOffsetX < 0d ? 1 : -1);
       frameTimer.Rate = 120;
       return true;
     }
@@ -465,7 +465,7 @@ namespace App
         }
       }
       if (isSwiping || isSnapping) isExpanded = true;
-      frameTimer.Rate = IsFrameStable() || IsGestureActive() || (expandLevel > 0.001 && expandLevel < 0.999) ? 120 : 60;
+      frameTimer.Rate = NeedsFrames() || IsGestureActive() || (expandLevel > 0.001 && expandLevel < 0.999) ? 120 : 60;
     }
 
     private void DrawPages(Graphics graphics, float width)
@@ -480,7 +480,7 @@ namespace App
         pageShiftX = 0f;
         return;
       }
-      int next = committedPage == dragStartIndex ? GetItemAt(dragOffsetX < 0d ? 1 : -1) : committedPage;
+      int next = committedPage == dragStartIndex ? GetPageAt(dragOffsetX < 0d ? 1 : -1) : committedPage;
       float offset = (float)dragOffsetX;
       float span = offset < 0f ? GetSwipeLimit() : -GetSwipeLimit();
       GraphicsState current = graphics.Save();

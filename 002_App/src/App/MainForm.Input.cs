@@ -418,12 +418,12 @@ namespace App
 
         private void PreviousPage()
         {
-            SnapToPage(GetItemAt(-1));
+            SnapToPage(GetPageAt(-1));
         }
 
         private void NextPage()
         {
-            SnapToPage(GetItemAt(1));
+            SnapToPage(GetPageAt(1));
         }
 
         private void PageUp()

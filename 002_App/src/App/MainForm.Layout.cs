@@ -345,7 +345,7 @@ namespace App
 				{
 					// Once the swipe commits to a new page, that page is the neighbour. Otherwise
 					// the neighbour is the next or previous page, depending on drag direction.
-					int neighbourPage = ((committedPage == dragStartIndex) ? GetItemAt((!(dragOffsetX < 0.0)) ? (-1) : 1) : committedPage);
+					int neighbourPage = ((committedPage == dragStartIndex) ? GetPageAt((!(dragOffsetX < 0.0)) ? (-1) : 1) : committedPage);
 					float offset = (float)dragOffsetX;
 					// The neighbour is drawn one swipe width beyond the dragged page, on the side
 					// the drag is revealing.
@@ -646,7 +646,7 @@ namespace App
 		/// seek or response animations, bar size targets not yet reached, a card mid-animation, a
 		/// clock change, or the play glow not yet at its target.
 		/// </summary>
-		internal bool IsFrameStable()
+		internal bool NeedsFrames()
 		{
 			if (NeedsRedraw() || positionSmoother.Changed)
 			{

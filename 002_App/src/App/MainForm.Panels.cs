@@ -233,7 +233,7 @@ public partial class MainForm : Form {
         :kind==StringTable.CachedString348()?AppState.TwitchEnabled
         :kind==StringTable.CachedString349()?AppState.YouTubeEnabled
         :true;
-    public void ShowNotice(string name, Form owner) =>
+    public void ShowAppNotFound(string name, Form owner) =>
         MessageBox.Show(owner,
             string.Format(GetLocalizedText(StringTable.CachedString350(),
             StringTable.CachedString351()), name),

@@ -122,7 +122,7 @@ namespace App
 			}
 		}
 
-		private int GetItemAt(int offset)
+		private int GetPageAt(int offset)
 		{
 			return MainForm.modeOrder[(Array.IndexOf<int>(MainForm.modeOrder, this.currentPage) + offset + 5) % 5];
 		}
@@ -336,7 +336,7 @@ namespace App
 					}
 					this.Paint();
 					this.UpdateCursor();
-					this.frameTimer.Rate = ((this.isExpanded || (this.expandLevel > 0.001 && this.expandLevel < 0.999) || this.IsFrameStable() || this.trackFade < 0.999 || (this.notificationProgress > 0.001 && this.notificationProgress < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
+					this.frameTimer.Rate = ((this.isExpanded || (this.expandLevel > 0.001 && this.expandLevel < 0.999) || this.NeedsFrames() || this.trackFade < 0.999 || (this.notificationProgress > 0.001 && this.notificationProgress < 0.999)) ? 120 : (this.Media.State.Playing ? 60 : 30));
 					if (DateTime.UtcNow >= this.nextTopmostAt)
 					{
 						this.nextTopmostAt = DateTime.UtcNow.AddMilliseconds(200.0);

@@ -254,7 +254,7 @@ public partial class MainForm : Form {
             AppState.WhatsAppBlockedChats = new List<string>();
         // Any existing entry is removed first, ignoring case, so unblocking removes it and
         // blocking never adds a duplicate.
-        AppState.WhatsAppBlockedChats.RemoveAll(pp => string.Equals(pp, id, StringComparison.OrdinalIgnoreCase));
+        AppState.WhatsAppBlockedChats.RemoveAll(chat => string.Equals(chat, id, StringComparison.OrdinalIgnoreCase));
         if (!enabled)
             AppState.WhatsAppBlockedChats.Add(id);
         if (!enabled)
@@ -272,7 +272,7 @@ public partial class MainForm : Form {
         if (!TelegramNotifier.IsChatIdValid(id)) return;
         if (AppState.TelegramBlockedChats == null)
             AppState.TelegramBlockedChats = new List<string>();
-        AppState.TelegramBlockedChats.RemoveAll(pp => string.Equals(pp, id, StringComparison.OrdinalIgnoreCase));
+        AppState.TelegramBlockedChats.RemoveAll(chat => string.Equals(chat, id, StringComparison.OrdinalIgnoreCase));
         if (!enabled)
             AppState.TelegramBlockedChats.Add(id);
         if (!enabled)

@@ -39,17 +39,17 @@ namespace App
         private readonly float[] levelHistory = new float[29];
         private DateTime nextLevelSample, recognitionDeadline, autoHideAt;
         private CaptureState lastRecognitionState;
-        private ChimePlayer notifier;
+        private ChimePlayer chime;
         internal Action<String> clipboardWriter;
         public ClipboardMonitor Copies;
         private int copiesIndex,historyIndex;
-        private double panelAnimationLevel;
-        private String pendingSourceText = "";
-        private string pendingTargetText;
-        private string pendingStatusText;
-        private RectangleF pendingBounds;
-        private DateTime pendingSince;
-        private double pendingAnimation;
+        private double copiesScroll;
+        private String shownTooltipKey = "";
+        private string tooltipKey;
+        private string tooltipText;
+        private RectangleF tooltipBounds;
+        private DateTime tooltipSince;
+        private double tooltipFade;
         private PointF? pressedPoint;
         public MailWatcher Gmail;
         public AppSettings AppState;
@@ -61,115 +61,115 @@ namespace App
         public VideoChannelMonitor YouTube;
         private bool telegramNotified;
         public WhatsAppSession WhatsApp;
-        private bool isDraggingCopies;
+        private bool whatsAppNotified;
         public NotificationWatcher Discord;
         public KickChannelNotifier Kick;
         public VoiceListener Voice;
-        private double copiesAnimation = 0, copiesTarget = 0;
+        private double voicePanelProgress = 0, voiceLevel = 0;
         private readonly List<ClickArea> clickAreas = new List<ClickArea>();
-        private bool isBusy;
+        private bool isStowed;
         private bool isLocked;
-        private double cardAnimation = 0;
-        private bool isCardPressed;
-        private RectangleF cardBounds;
-        private Notification activeCall;
-        private double cardOffset;
+        private double stowProgress = 0;
+        private bool isVolumeDragging;
+        private RectangleF volumeBounds;
+        private Notification activeNotification;
+        private double notificationProgress;
         public AudioMeter Audio;
         public CountdownState Focus;
         private MainForm primaryWindow;
         private readonly List<MainForm> openWindows = new List<MainForm>();
         private int monitorIndex = 0;
         private NotifyIcon trayIcon;
-        private LiveMonitor.OverlayForm trayMenu;
+        private LiveMonitor.OverlayForm settingsForm;
         private Boolean showAll = false;
-        private NativeMethods.FrameTimer hotkeyListener;
+        private NativeMethods.FrameTimer frameTimer;
         private System.Windows.Forms.Timer refreshTimer;
-        private DateTime lastPingTime, hoverUntil, lastDragEnd, lastClickTime, hideAfterTime;
-        private bool isDragActive, isAnimating, isDragging, isResizing, isClosing;
-        private double bounceLevel, layoutScale, fadeInLevel, contentVisibility, avatarFade;
-        private int pageIndex2, rowCount, filePageIndex;
+        private DateTime startedAt, hoverSince, lastDragEnd, nextWeatherLoad, nextServicePoll;
+        private bool isExpanded, isFileDragOver, isDragging, isClosing, isDialogOpen;
+        private double expandLevel, mediaLevel, ghostLevel, contentVisibility, trackFade;
+        private int currentPage, rowCount, filePageIndex;
         private float dpiScale, lastScale;
         private Point lastMouseLocation;
-        private string currentTitle, currentArtist, currentAlbum;
+        private string pressedFile, currentTrackKey, noticeText;
         private DateTime toastUntilUtc = DateTime.MinValue;
         private Image albumArt, placeholderArt;
         private SoundPlayer alertSound;
-        private double[] waveformSamples = new double[24];
+        private double[] pageDotWidths = new double[24];
         private readonly float[] spectrumBars = new float[24];
-        private DateTime animationStart;
-        private NativeMethods.DibCanvas backBuffer, rightSlide;
+        private DateTime hoverBlockedUntil;
+        private NativeMethods.DibCanvas backBuffer, backdropLine;
         private TrayIconForm previewForm;
-        private IDisposable pendingResource;
-        private DateTime lastFrameTime = DateTime.MinValue;
-        private DateTime lastInputTime = DateTime.MinValue;
-        private DateTime lastRenderTime = DateTime.MinValue;
+        private IDisposable winEventHook;
+        private DateTime nextTopmostAt = DateTime.MinValue;
+        private DateTime nextBackdropSample = DateTime.MinValue;
+        private DateTime pageEnteredAt = DateTime.MinValue;
         public long PresentedFrames;
         public int LastPageDrawCount;
-        private float cornerRadius,cardHeight;
-        private Rectangle clipBounds;
+        private float pageShiftX,contentShiftX;
+        private Rectangle windowBounds;
         private float hitScale;
-        private double hoverLevel;
-        private DateTime hoverStart, hoverEnd;
-        private Color accentColor,accentColor2,activeColor;
-        private bool isAccentLocked,isScrubbing;
-        private double lyricsPanelProgress,pendingSeek,progressCurrent;
-        private RectangleF headerBounds;
-        private int flipDirection,currentLineIndex,lineTop,fallbackLineIndex;
-        private DateTime lastRequestTime,lastResponseTime;
-        private string searchQuery = "";
-        private string activeQuery = "";
-        private string pendingQuery = "";
-        private string displayQuery = "";
+        private double expandVelocity;
+        private DateTime lastTickTime, hoverEnd;
+        private Color backdropTextColor,coverTint,coverColor;
+        private bool showLyrics,isScrubbing;
+        private double lyricsPanelProgress,pendingSeek,stepBump;
+        private RectangleF seekBounds;
+        private int flipDirection,currentLineIndex,lastLineIndex,fallbackLineIndex;
+        private DateTime trackChangedAt,lineChangedAt;
+        private string shownTitle = "";
+        private string shownArtist = "";
+        private string previousTitle = "";
+        private string previousArtist = "";
         private readonly List<KeyValuePair<RectangleF, Action>> hitButtons = new List<KeyValuePair<RectangleF, Action>>();
-        private readonly Dictionary<string, double> serviceLevels = new Dictionary<string, double>();
+        private readonly Dictionary<string, double> hoverLevels = new Dictionary<string, double>();
         private readonly Dictionary<string, Icon> iconCache = new Dictionary<string, Icon>();
-        private string activeDrawerKey = null;
+        private string snapshotPath = null;
         // 綁定界面狀態的欄位
-        private int pageIndex;
-        private bool isPageLoaded;
-        private bool isPageScrolling;
+        private int voiceRequest;
+        private bool isAutoHidden;
+        private bool isClickThrough;
         private DateTime nextSyncTime;
         internal RelayClient obsClient;
-        private bool isPanelOpen;
+        private bool isObsPanelOpen;
         private bool isGesturing;
-        private double fadeProgress,previousSeekPosition,scrollPosition;
-        private string lastTitle = "";
-        private DateTime statusExpiry;
-        private RectangleF statusBounds;
-        private readonly Dictionary<string, double> channelFade = new Dictionary<string, double>();
-        private bool hasChannelAnimation;
-        private readonly SmoothingFilter layoutEngine;
-        private double layoutOffset;
-        private DateTime layoutChangedAt, lastRefreshTime;
-        private DateTime lastCheckAt;
-        private bool isMediaPending;
-        private int badgeCount;
+        private double fadeProgress,obsScroll,obsScrollTarget;
+        private string obsStatusText = "";
+        private DateTime obsStatusUntil;
+        private RectangleF obsListBounds;
+        private readonly Dictionary<string, double> sceneFade = new Dictionary<string, double>();
+        private bool hasSceneAnimation;
+        private readonly SmoothingFilter positionSmoother;
+        private double heldSeekPosition;
+        private DateTime heldSeekUntil, lastStepTime;
+        private DateTime playOverrideUntil;
+        private bool overridePlaying;
+        private int mediaStep;
         internal CaptureHistory historyStore;
-        private bool isHistoryOpen;
-        private float bounceOffset;
-        private float accentWidth,contentWidth;
+        private bool isCapturing;
+        private float sideWindowWidth;
+        private float sideWindowHeight,contentWidth;
         private float sidebarInset;
-        private readonly ItemAnimator clockGate;
-        private double glowLevel, glowTarget;
-        private double expectedScrollA,sideHeightOffset;
-        private bool isFavorite,isRepeat;
-        private bool isMuted,isPlaying;
-        private DateTime lastSeekTime;
+        private readonly ItemAnimator itemAnimator;
+        private double frameStep, playingLevel;
+        private double extraWidth,sideHeightOffset;
+        private bool playStateKnown,lastPlaying;
+        private bool wasSideEdge,hoverSuppressed;
+        private DateTime playToggledAt;
         internal Action<String> urlOpener;
-        private OnboardingForm connectionMonitor;
-        private UpdateChecker sessionStore;
-        private bool isConnected,isReady;
-        private ToolStripItem trayItem;
-        private ToolStripSeparator trayDivider;
-        private HintController channelState;
+        private OnboardingForm whatsNewWindow;
+        private UpdateChecker updateChecker;
+        private bool updatePending,isUpdateDialogOpen;
+        private ToolStripItem updateMenuItem;
+        private ToolStripSeparator updateMenuSeparator;
+        private HintController hintController;
         private readonly List<RectangleF> blockedRegions = new List<RectangleF>();
-        private bool isHitTesting,isHidden;
-        private bool isItemSelected,isDragging2;
-        private DateTime listLoadedAt,listRefreshAt;
+        private bool isHitTesting,isSwipePending;
+        private bool isSwiping,isSnapping;
+        private DateTime swipeStartedAt,swipeMovedAt;
         private Point dragOrigin;
-        private double dragOffsetX,dragOffsetY,dragVelocity,dragDistance;
+        private double dragOffsetX,swipeTarget,dragVelocity,dragDistance;
         private int dragStartIndex,committedPage;
-        internal KeyboardHook commandBus;
+        internal KeyboardHook keyboardHook;
         
 
         // 基本方法成員
@@ -224,8 +224,8 @@ namespace App
 
         private void DrawTranslatorToggle(Graphics g, float width)
         {
-            RectangleF bounds = ToolbarLayout.ClockIconBounds(width, (float)layoutScale);
-            this.DrawButton(g, StringTable.CachedString98(), StringTable.CachedString98(), bounds, RunStartupAsync, showTranslation ? Color.FromArgb(112, 183, 255) : GetBarForeColor(bounds.X + 14f),
+            RectangleF bounds = ToolbarLayout.ClockIconBounds(width, (float)mediaLevel);
+            this.DrawButton(g, StringTable.CachedString98(), StringTable.CachedString98(), bounds, StartTranslation, showTranslation ? Color.FromArgb(112, 183, 255) : GetBarForeColor(bounds.X + 14f),
                    this.GetLocalizedText(StringTable.CachedString99(), StringTable.CachedString100()));
         }
         private void DrawTranslatorPanel(Graphics g, float width)
@@ -297,7 +297,7 @@ namespace App
             // Opens the translator already fully expanded and collapses the recognition drawer, so
             // the two panels never animate over each other.
             showTranslation = true; translatorProgress = 1; 
-            drawerOpen = false; layoutProgress = 0; isAccentLocked = false; lyricsPanelProgress = 0;
+            drawerOpen = false; layoutProgress = 0; showLyrics = false; lyricsPanelProgress = 0;
             AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16();
             Translator.State = new TranslationResult { Status = StringTable.CachedString66(), Text = text, Source = source, Target = target };
             this.RenderSnapshot(title, true, 0);
@@ -331,8 +331,8 @@ namespace App
                 // Muted notifications and preview mode stay silent, and the player is created
                 // lazily on first use.
                 if (ReferenceEquals(primaryWindow, this) && state.Status == StringTable.CachedString106() && !AppState.NotificationsMuted && !Program.Preview) {
-                    if (notifier == null) notifier = new ChimePlayer();
-                    notifier.Play();
+                    if (chime == null) chime = new ChimePlayer();
+                    chime.Play();
                 }
             }
             // Auto-hide closes the drawer only while the result is still the success status.
@@ -389,7 +389,7 @@ namespace App
             IconPainter.DrawIcon(g, StringTable.CachedString131(), new RectangleF(x + 2f, 43, 14, 14), accent, 1.7f);
             TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()), x + 22, 39, innerWidth - 39, 22, 8.5f,
                   GetForeColor(), true, false, false, true);
-            this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(width - 45f, 34, 25, 27), StopListening2, GetMutedColor(), drawerOpen);
+            this.DrawIconAction(g, StringTable.CachedString101(), new RectangleF(width - 45f, 34, 25, 27), CloseRecognitionDrawer, GetMutedColor(), drawerOpen);
             if (state.Status == StringTable.CachedString106()) {
                 float hover = (float)this.GetHoverLevel(StringTable.CachedString134(), new RectangleF(x, 68, innerWidth, 54));
                 if (hover > 0.01)
@@ -401,7 +401,7 @@ namespace App
                 // The copy target spans the title, the artist and the copy label. It is registered
                 // only while the drawer is open, so a panel that is closing cannot take clicks.
                 if (drawerOpen) this.AddHitArea(new RectangleF(x - 3, 66, innerWidth + 6, 88), CopyRecognitionTitle);
-                this.DrawIconAction(g, StringTable.CachedString135(), new RectangleF(width - 45f, 143, 25, 25), PollRecognitionAsync, accent, drawerOpen);
+                this.DrawIconAction(g, StringTable.CachedString135(), new RectangleF(width - 45f, 143, 25, 25), RestartListening, accent, drawerOpen);
             } else {
                 this.DrawWaveform(g, new RectangleF(x, 69, innerWidth, 49), accent);
                 TextPainter.DrawText(g, this.LocalizeRecognitionStatus(state.Status), x, 120, innerWidth, 31, 9f, state.Busy ? GetForeColor() : GetMutedColor(), state.Busy, true, true, false);
@@ -410,7 +410,7 @@ namespace App
                           StringTable.CachedString137() : StringTable.CachedString136(), state.Status == StringTable.CachedString107() ? StringTable.CachedString139() : StringTable.CachedString138()), x, 152, innerWidth, 16, 6.5f, GetMutedColor(), false, true, false, false);
                 } else {
                     TextPainter.DrawText(g, this.GetLocalizedText(StringTable.CachedString140(), StringTable.CachedString141()), x, 151, innerWidth, 18, 8f, accent, true, true, false, false);
-                    if (drawerOpen) this.AddHitArea(new RectangleF(x, 146, innerWidth, 24), PollRecognitionAsync);
+                    if (drawerOpen) this.AddHitArea(new RectangleF(x, 146, innerWidth, 24), RestartListening);
                 }
             }
             TextPainter.Alpha = previousAlpha; g.Restore(saved);
@@ -458,12 +458,12 @@ namespace App
         private void DrawRecognitionToggle(Graphics g, float width)
         {
             RectangleF bounds = GetTranslatorButtonBounds(width);
-            this.DrawButton(g, StringTable.CachedString142(), StringTable.CachedString131(), bounds, RefreshRecognitionAsync, drawerOpen ? Color.FromArgb(82, 174, 255) : GetBarForeColor(bounds.X + 14f),
+            this.DrawButton(g, StringTable.CachedString142(), StringTable.CachedString131(), bounds, ToggleListening, drawerOpen ? Color.FromArgb(82, 174, 255) : GetBarForeColor(bounds.X + 14f),
                    this.GetLocalizedText(StringTable.CachedString132(), StringTable.CachedString133()));
         }
         internal void ShowRecognition(String title, string status, bool primaryLanguage) {
             drawerOpen = true; layoutProgress = 1; 
-            isAccentLocked = false; lyricsPanelProgress = 0;
+            showLyrics = false; lyricsPanelProgress = 0;
             Recognition.State = new CaptureState { Status = status, Title = status == StringTable.CachedString106() ? StringTable.CachedString143() : StringTable.CachedString3(), Artist = status == StringTable.CachedString106() ? StringTable.CachedString144() : StringTable.CachedString3() };
             AppState.Language = primaryLanguage ? StringTable.CachedString6() : StringTable.CachedString16();
             // Fills the history with a fixed sine pattern in the range 0.15..0.85, so the waveform
@@ -543,10 +543,10 @@ namespace App
                 // Wheel up moves toward index 0. The upper bound keeps the index valid when the
                 // list is empty (0) or has a single entry.
                 copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - 1), copiesIndex + (delta > 0 ? -1 : 1)));
-            } else if (PointToClient(Cursor.Position).X / dpiScale < GetBodyHeight() / 2f) {
+            } else if (PointToClient(Cursor.Position).X / dpiScale < GetBodyWidth() / 2f) {
                 // In the split layout the side under the cursor picks the list, and each list
-                // stops three entries before its end. GetBodyHeight gives the body's width (the
-                // layout uses it as the width), so the cursor's x is compared with half of it.
+                // stops three entries before its end. The cursor's x is compared with half of
+                // GetBodyWidth.
                 historyIndex = Math.Max(0, Math.Min(Math.Max(0, historyStore.Entries.Count - 3), historyIndex + (delta > 0 ? -1 : 1)));
             } else {
                 copiesIndex = Math.Max(0, Math.Min(Math.Max(0, Copies.Entries.Count - 3), copiesIndex + (delta > 0 ? -1 : 1)));

@@ -25,12 +25,12 @@ namespace App
         private static readonly int[] modeOrder = new int[] { 1, 2, 3, 4, 0 };
 
 
-        private void RefreshMuteState()
+        private void ToggleMute()
         {
             SetMuted(!AppState.NotificationsMuted);
         }
 
-        private void RefreshView()
+        private void SaveOnGmailCode()
         {
             SaveSettings();
         }
@@ -42,31 +42,31 @@ namespace App
                 telegramNotified = true;
                 SaveSettings();
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 
-        private void RequestRedraw()
+        private void SaveOnYouTubeChange()
         {
             SaveSettings();
         }
 
         private void UpdateWhatsAppLink()
         {
-            if (AppState.WhatsAppLinked && !isDraggingCopies)
+            if (AppState.WhatsAppLinked && !whatsAppNotified)
             {
-                isDraggingCopies = true;
+                whatsAppNotified = true;
                 SaveSettings();
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 
-        private void InvokeSafely()
+        private void QueueDiscordCatalogRefresh()
         {
             // BeginInvoke needs a window handle. The check skips the call before the handle exists
             // or after disposal, and the catch covers the handle being destroyed between the check
@@ -77,22 +77,22 @@ namespace App
             }
             try
             {
-                BeginInvoke(new Action(SyncDiscordPresence));
+                BeginInvoke(new Action(RefreshDiscordCatalog));
             }
             catch (InvalidOperationException) { }
         }
 
-        private void RefreshLayout()
+        private void SaveOnDiscordCatalogChange()
         {
             SaveSettings();
         }
 
-        private void HideOverlay()
+        private void OnVoiceCommandRecognized()
         {
             OnGoogleStateChanged(false);
         }
 
-        private void ShowOverlay()
+        private void OnGoogleRequested()
         {
             OnGoogleStateChanged(true);
         }
@@ -122,45 +122,45 @@ namespace App
             OpenSettings();
         }
 
-        private void BeginRefresh()
+        private void OnForegroundChanged()
         {
             if (!IsDisposed)
             {
-                BeginInvoke(new Action(RefreshStatus));
+                BeginInvoke(new Action(RaiseWindows));
             }
         }
 
         private void OnFormMouseDown(object sender, MouseEventArgs e)
         {
-            if (HasBridgeState() || isBusy || IsActiveOwner() || isHistoryOpen)
+            if (HasHint() || isStowed || IsAutoHidden() || isCapturing)
             {
                 return;
             }
-            if (GetLayout().IsSideEdge() && isPanelOpen)
+            if (GetLayout().IsSideEdge() && isObsPanelOpen)
             {
-                headerBounds = cardBounds = RectangleF.Empty;
+                seekBounds = volumeBounds = RectangleF.Empty;
             }
             // A rectangle left over from an earlier frame must not stay clickable after the media
             // page is hidden, or when there is no duration to seek in or no title to show. These
             // two lines zero the rectangles in those cases.
-            headerBounds = pageIndex2 == 1 && Media.State.Duration > 0 ? headerBounds : RectangleF.Empty;
-            cardBounds = pageIndex2 == 1 && Media.State.Title.Length > 0 ? cardBounds : RectangleF.Empty;
+            seekBounds = currentPage == 1 && Media.State.Duration > 0 ? seekBounds : RectangleF.Empty;
+            volumeBounds = currentPage == 1 && Media.State.Title.Length > 0 ? volumeBounds : RectangleF.Empty;
             // Both hit rectangles are stored in unscaled coordinates measured from the content's
             // left edge, so the mouse X is divided by dpiScale and then GetLeftOffset() is
             // subtracted before testing. Y is only divided by dpiScale. For example, at dpiScale
             // 1.5 with a left offset of 40, a click at X=150 tests at 150/1.5-40 = 60.
-            if (e.Button == MouseButtons.Left && pageIndex2 == 1 && bounceLevel > 0.98 && cardBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)))
+            if (e.Button == MouseButtons.Left && currentPage == 1 && expandLevel > 0.98 && volumeBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)))
             {
-                isCardPressed = true;
+                isVolumeDragging = true;
                 Capture = true;
-                SeekAudio(e.X);
+                SetVolumeAt(e.X);
                 return;
             }
             lastMouseLocation = e.Location;
-            currentTitle = HitTestFile(e.Location);
-            // Scrubbing starts only once the bounce animation has nearly finished (above 0.98), so
+            pressedFile = HitTestFile(e.Location);
+            // Scrubbing starts only once the expand animation has nearly finished (above 0.98), so
             // a press during the animation cannot hit a bar that is still moving.
-            if (e.Button == MouseButtons.Left && pageIndex2 == 1 && bounceLevel > 0.98 && headerBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)) && Media.State.Duration > 0)
+            if (e.Button == MouseButtons.Left && currentPage == 1 && expandLevel > 0.98 && seekBounds.Contains(new PointF(e.X / dpiScale - GetLeftOffset(), e.Y / dpiScale)) && Media.State.Duration > 0)
             {
                 isScrubbing = true;
                 Capture = true;
@@ -175,16 +175,16 @@ namespace App
         {
             // The card seek is applied again at the release point, so the final position wins over
             // the one taken at the press.
-            if (isCardPressed)
+            if (isVolumeDragging)
             {
-                SeekAudio(e.X);
-                isCardPressed = false;
+                SetVolumeAt(e.X);
+                isVolumeDragging = false;
                 Capture = false;
             }
             // The drag is ended and the hovered file cleared before the scrub check, because that
             // check can return early.
             EndDrag();
-            currentTitle = null;
+            pressedFile = null;
             if (!isScrubbing)
             {
                 return;
@@ -194,12 +194,12 @@ namespace App
             UpdateScrubPosition(e.X);
             isScrubbing = false;
             Capture = false;
-            await WaitSecondsAsync(pendingSeek);
+            await SeekToAsync(pendingSeek);
         }
 
         private void OnFormMouseWheel(object sender, MouseEventArgs e)
         {
-            if (HasBridgeState() || IsActiveOwner())
+            if (HasHint() || IsAutoHidden())
             {
                 return;
             }
@@ -214,12 +214,12 @@ namespace App
             {
                 return;
             }
-            if (pageIndex2 == 2)
+            if (currentPage == 2)
             {
                 ScrollCopies(e.Delta);
                 return;
             }
-            if (pageIndex2 == 1 && isAccentLocked && !Lyrics.Document.Timed)
+            if (currentPage == 1 && showLyrics && !Lyrics.Document.Timed)
             {
                 // Wheel up (positive Delta) moves one line back and wheel down moves one line
                 // forward. The result is clamped to 0..Lines.Count-1, so with no lines it stays at
@@ -232,20 +232,20 @@ namespace App
         {
             // While an item is selected or a drag is in progress, only clicks in the top 35
             // unscaled pixels are handled.
-            if (isItemSelected || isDragging2)
+            if (isSwiping || isSnapping)
             {
                 if (e.Y / dpiScale >= 35)
                 {
                     return;
                 }
             }
-            if (HasBridgeState() || IsActiveOwner())
+            if (HasHint() || IsAutoHidden())
             {
                 return;
             }
-            // A left click is ignored while the card animation is above 0.01, so a click can never
-            // land on a half-animated card.
-            if (e.Button != MouseButtons.Left || isDragging || Locked || isBusy || cardAnimation > 0.01)
+            // A left click is ignored while the stow animation is above 0.01, so a click can never
+            // land on a half-animated bar.
+            if (e.Button != MouseButtons.Left || isDragging || Locked || isStowed || stowProgress > 0.01)
             {
                 return;
             }
@@ -271,7 +271,7 @@ namespace App
             }
             // A click in the top strip dismisses notifications only when a call is present, the
             // card is shown (offset above 0.1), and no button or line was hit first.
-            if (activeCall != null && cardOffset > 0.1 && point.Y < 35)
+            if (activeNotification != null && notificationProgress > 0.1 && point.Y < 35)
             {
                 DismissAllNotifications();
             }
@@ -279,7 +279,7 @@ namespace App
 
         private void OnFormDoubleClick(object sender, MouseEventArgs e)
         {
-            if (HasBridgeState() || IsActiveOwner())
+            if (HasHint() || IsAutoHidden())
             {
                 return;
             }
@@ -287,12 +287,11 @@ namespace App
             {
                 return;
             }
-            if (isBusy)
+            if (isStowed)
             {
                 // While busy, a double click restores the bar either in the side-docked layout
-                // or when the click falls within 24 unscaled pixels of the horizontal centre
-                // (GetBodyHeight gives the body's width).
-                if (GetLayout().IsSideEdge() || Math.Abs(e.X / dpiScale - GetBodyHeight() / 2f) < 24)
+                // or when the click falls within 24 unscaled pixels of the horizontal centre.
+                if (GetLayout().IsSideEdge() || Math.Abs(e.X / dpiScale - GetBodyWidth() / 2f) < 24)
                 {
                     Restore();
                 }
@@ -318,20 +317,20 @@ namespace App
 
         private void OnFormDragEnter(object sender, DragEventArgs e)
         {
-            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isBusy && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasHint() && !IsAutoHidden() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 // Link is used when the drag source allows it, and Copy otherwise. Dropped paths
                 // are only stored as references, never copied.
                 e.Effect = (e.AllowedEffect & DragDropEffects.Link) != 0 ? DragDropEffects.Link : DragDropEffects.Copy;
-                isAnimating = true;
+                isFileDragOver = true;
                 SnapToPage(0);
-                isDragActive = true;
+                isExpanded = true;
             }
         }
 
         private void OnFormDragOver(object sender, DragEventArgs e)
         {
-            if (!HasBridgeState() && !IsActiveOwner() && !Locked && !isBusy && e.Data.GetDataPresent(DataFormats.FileDrop))
+            if (!HasHint() && !IsAutoHidden() && !Locked && !isStowed && e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 e.Effect = (e.AllowedEffect & DragDropEffects.Link) != 0 ? DragDropEffects.Link : DragDropEffects.Copy;
                 // The time of the last drag activity is recorded on every DragOver, on DragLeave
@@ -342,7 +341,7 @@ namespace App
 
         private void OnFormDragLeave(object sender, EventArgs e)
         {
-            isAnimating = false;
+            isFileDragOver = false;
             lastDragEnd = DateTime.UtcNow;
         }
 
@@ -350,8 +349,8 @@ namespace App
         {
             // The animation flag is cleared before the guards, so a rejected drop still ends the
             // drag visuals.
-            isAnimating = false;
-            if (HasBridgeState() || Locked)
+            isFileDragOver = false;
+            if (HasHint() || Locked)
             {
                 return;
             }
@@ -359,7 +358,7 @@ namespace App
             {
                 return;
             }
-            int n = 0;
+            int added = 0;
             foreach (string path in paths)
             {
                 if (File.Exists(path) || Directory.Exists(path))
@@ -370,7 +369,7 @@ namespace App
                     if (!AppState.Files.Contains(path, StringComparer.OrdinalIgnoreCase))
                     {
                         AppState.Files.Add(path);
-                        n++;
+                        added++;
                     }
                 }
             }
@@ -379,11 +378,11 @@ namespace App
             // files give (11-1)/5 = page 2. An empty list gives (0-1)/5 = 0 because integer
             // division truncates toward zero, and Max keeps the result at 0 or above.
             filePageIndex = Math.Max(0, (AppState.Files.Count - 1) / 5);
-            ShowNotice(n + GetLocalizedText(" yol eklendi.", " rows were added."));
+            ShowNotice(added + GetLocalizedText(" yol eklendi.", " rows were added."));
             lastDragEnd = DateTime.UtcNow;
         }
 
-        private void SyncDiscordPresence()
+        private void RefreshDiscordCatalog()
         {
             if (!IsDisposed)
             {
@@ -391,12 +390,12 @@ namespace App
             }
         }
 
-        private void RefreshStatus()
+        private void RaiseWindows()
         {
-            HandleClose();
+            KeepOnTop();
         }
 
-        private void ResetStatus()
+        private void ApplyDisplayChange()
         {
             RefreshScreens();
         }
@@ -406,10 +405,10 @@ namespace App
             return screen.DeviceName == AppState.MonitorDevice;
         }
 
-        private void StartFocusSession()
+        private void StowWithHint()
         {
             SetStowed(true);
-            primaryWindow.ShowSettingsIfAllowed();
+            primaryWindow.ShowRestorePanelUnlessPreview();
         }
 
         private void ToggleNotifications()
@@ -417,14 +416,14 @@ namespace App
             SetMuted(!AppState.NotificationsMuted);
         }
 
-        private void PreviousTrack()
+        private void PreviousPage()
         {
-            SnapToPage(GetItemAt(-1));
+            SnapToPage(GetPageAt(-1));
         }
 
-        private void NextTrack()
+        private void NextPage()
         {
-            SnapToPage(GetItemAt(1));
+            SnapToPage(GetPageAt(1));
         }
 
         private void PageUp()
@@ -439,32 +438,32 @@ namespace App
             filePageIndex = Math.Min((AppState.Files.Count - 1) / 5, filePageIndex + 1);
         }
 
-        private void StartTranslation()
+        private void OpenMediaApp()
         {
-            ShowDisconnectDialog();
+            LaunchMediaApp();
         }
 
-        private void StopTranslation()
+        private void ReloadLyrics()
         {
             RefreshLyrics();
         }
 
-        private void ResetVoiceState()
+        private void StopVoiceSession()
         {
             Voice.State.StopSession();
         }
 
-        private void StartVoiceRecognition()
+        private void ReloadWeather()
         {
             RefreshWeather();
         }
 
-        private void SeekBackward()
+        private void SubtractFocusMinute()
         {
             AddFocusMinutes(-1);
         }
 
-        private void SeekForward()
+        private void AddFocusMinute()
         {
             AddFocusMinutes(1);
         }
@@ -497,7 +496,7 @@ namespace App
             Focus.Paused = false;
         }
 
-        private void RefreshAsync()
+        private void OnObsChanged()
         {
             try
             {
@@ -517,27 +516,27 @@ namespace App
             {
                 if (!window.IsObsConnected())
                 {
-                    window.isPanelOpen = false;
+                    window.isObsPanelOpen = false;
                 }
-                // Every window's hotkey listener is set to rate 120 and woken. The panel flag
+                // Every window's frame timer is set to rate 120 and woken. The panel flag
                 // stays set only on windows where IsObsConnected() returns true.
-                window.hotkeyListener.Rate = 120;
-                window.hotkeyListener.Wake();
+                window.frameTimer.Rate = 120;
+                window.frameTimer.Wake();
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 
-        private bool IsNotBlocked(string id)
+        private bool IsGoneScene(string id)
         {
             return !obsClient.state.GN.Contains(id);
         }
 
-        private void ClearPausedFlag()
+        private void CloseObsPanel()
         {
-            isPanelOpen = false;
+            isObsPanelOpen = false;
         }
 
         private static bool IsVisibleWindow(MainForm window)
@@ -545,9 +544,9 @@ namespace App
             return window.Visible;
         }
 
-        private void StartAutoRefresh()
+        private void OpenMediaAppAgain()
         {
-            ShowDisconnectDialog();
+            LaunchMediaApp();
         }
 
         private void PageUpAgain()
@@ -555,12 +554,12 @@ namespace App
             filePageIndex = Math.Max(0, filePageIndex - 1);
         }
 
-        private void SeekBackwardAgain()
+        private void SubtractFocusMinuteAgain()
         {
             AddFocusMinutes(-1);
         }
 
-        private void SeekForwardAgain()
+        private void AddFocusMinuteAgain()
         {
             AddFocusMinutes(1);
         }
@@ -595,15 +594,15 @@ namespace App
         }
 
         /// <summary>
-        /// The mouse is captured only when the bar is not busy and something is visible (a drag, a
-        /// bounce above 0.1, or a card offset above 0.1), and even then only while the cursor is
+        /// The mouse is captured only when the bar is not busy and something is visible (the bar expanded,
+        /// an expand level above 0.1, or a notification progress above 0.1), and even then only while the cursor is
         /// inside the anchor.
         /// </summary>
         private static bool ShouldCaptureMouse(MainForm window)
         {
-            if (!window.isBusy)
+            if (!window.isStowed)
             {
-                if (window.isDragActive || window.bounceLevel > 0.1 || window.cardOffset > 0.1)
+                if (window.isExpanded || window.expandLevel > 0.1 || window.notificationProgress > 0.1)
                 {
                     return window.IsPointInAnchor(Cursor.Position);
                 }
@@ -611,13 +610,13 @@ namespace App
             return false;
         }
 
-        private async void StartListeningLoop()
+        private async void TogglePlayback()
         {
             // Command 0 toggles play and pause of the current media session.
             await Media.SendCommandAsync(0);
         }
 
-        private void RunStartupAsync()
+        private void StartTranslation()
         {
             TranslateStateMachine stateMachine = default(TranslateStateMachine);
             stateMachine.Owner = this;
@@ -627,7 +626,7 @@ namespace App
             builder.Start(ref stateMachine);
         }
 
-        private void RefreshRecognitionAsync()
+        private void ToggleListening()
         {
             ToggleListeningStateMachine stateMachine = default(ToggleListeningStateMachine);
             stateMachine.Owner = this;
@@ -637,9 +636,9 @@ namespace App
             builder.Start(ref stateMachine);
         }
 
-        private void PollRecognitionAsync()
+        private void RestartListening()
         {
-            StopListeningStateMachine stateMachine = default(StopListeningStateMachine);
+            RestartListeningStateMachine stateMachine = default(RestartListeningStateMachine);
             stateMachine.Owner = this;
             stateMachine.Builder = AsyncVoidMethodBuilder.Create();
             stateMachine.State = -1;
@@ -658,26 +657,26 @@ namespace App
             {
                 return 1f;
             }
-            // The keys listed above fade in with the bounce level, which is clamped to 0..1. Every
+            // The keys listed above fade in with the expand level, which is clamped to 0..1. Every
             // other key is drawn fully opaque.
-            return (float)Math.Max(0d, Math.Min(1d, bounceLevel));
+            return (float)Math.Max(0d, Math.Min(1d, expandLevel));
         }
 
-        private void OnResizeRequested(object sender, EventArgs e)
+        private void OnUpdateItemClick(object sender, EventArgs e)
         {
-            ShowLicenseDialog();
+            ShowUpdateDialog();
         }
 
-        private void UpdateMenuVisibility(object sender, CancelEventArgs e)
+        private void OnTrayMenuOpening(object sender, CancelEventArgs e)
         {
             // GetReleaseInfo is evaluated again when the label is built. The version is shown with
             // three parts, for example 2.4.1.
             bool available = GetReleaseInfo() != null;
-            trayItem.Visible = trayDivider.Visible = available;
+            updateMenuItem.Visible = updateMenuSeparator.Visible = available;
             if (available)
             {
                 // A version string that Version cannot parse makes the constructor throw here.
-                trayItem.Text = GetLocalizedText("🛠 Bileşenler ve GitHub sürüm kontrolü", "🛠 Components and GitHub version check") + " | " + new Version(GetReleaseInfo().version).ToString(3);
+                updateMenuItem.Text = GetLocalizedText("🛠 Bileşenler ve GitHub sürüm kontrolü", "🛠 Components and GitHub version check") + " | " + new Version(GetReleaseInfo().version).ToString(3);
             }
         }
 
@@ -688,32 +687,32 @@ namespace App
 
         private void ApplyUpdateInfo(UpdatePackage manifest)
         {
-            // Update results that arrive after disposal or during a resize are dropped.
-            if (isResizing || IsDisposed)
+            // Update results that arrive after disposal or while closing are dropped.
+            if (isClosing || IsDisposed)
             {
                 return;
             }
-            isConnected = !AppState.NotificationsMuted;
-            if (trayItem != null)
+            updatePending = !AppState.NotificationsMuted;
+            if (updateMenuItem != null)
             {
-                trayItem.Visible = trayDivider.Visible = true;
+                updateMenuItem.Visible = updateMenuSeparator.Visible = true;
             }
-            if (trayMenu != null && !trayMenu.IsDisposed)
+            if (settingsForm != null && !settingsForm.IsDisposed)
             {
-                trayMenu.Invalidate();
+                settingsForm.Invalidate();
             }
         }
 
         /// <summary>
         /// The bar counts as busy, and recognition as not idle, while a call is active at the
-        /// current time, a drag is active, or isBusy is set. Otherwise the result is the Locked
+        /// current time, the bar is expanded, or isStowed is set. Otherwise the result is the Locked
         /// flag.
         /// </summary>
-        private static bool IsRecognitionIdle(MainForm window)
+        private static bool IsBarBusy(MainForm window)
         {
-            if (window.activeCall == null || !window.activeCall.IsActive(DateTime.UtcNow))
+            if (window.activeNotification == null || !window.activeNotification.IsActive(DateTime.UtcNow))
             {
-                if (!window.isDragActive && !window.isBusy)
+                if (!window.isExpanded && !window.isStowed)
                 {
                     return window.Locked;
                 }
@@ -721,7 +720,7 @@ namespace App
             return true;
         }
 
-        private static bool IsScreenSupported(Screen screen)
+        private static bool ShouldHideOnScreen(Screen screen)
         {
             return NativeMethods.ShouldHideOnMonitor(screen.Bounds);
         }
@@ -766,13 +765,13 @@ namespace App
                         // The voice drawer and recording are shut before the translator opens, so
                         // the two never run at once. Scroll offsets are reset to 0 so the new text
                         // starts at the top.
-                        Owner.isPanelOpen = false;
+                        Owner.isObsPanelOpen = false;
                         Owner.showTranslation = true;
                         Owner.drawerOpen = false;
                         Owner.Recognition.Stop();
-                        Owner.isAccentLocked = false;
+                        Owner.showLyrics = false;
                         Owner.lyricsScrollOffset = Owner.translatorScrollTarget = 0f;
-                        Owner.isDragActive = true;
+                        Owner.isExpanded = true;
                         awaiter = Owner.Translator.Translate(LanguageCatalog.ResolveLanguage(Owner.AppState)).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
@@ -826,7 +825,7 @@ namespace App
                     bool awaited = false;
                     if (State != 0)
                     {
-                        Owner.isPanelOpen = false;
+                        Owner.isObsPanelOpen = false;
                         // Toggling off stops recording. Toggling on closes the translator first
                         // and starts a recording only when none is in progress, so a second
                         // recording never starts.
@@ -843,7 +842,7 @@ namespace App
                             {
                                 Owner.CloseTranslator();
                             }
-                            Owner.isAccentLocked = false;
+                            Owner.showLyrics = false;
                             // MinValue clears any previous recognition deadline.
                             Owner.recognitionDeadline = DateTime.MinValue;
                             if (!Owner.Recognition.State.Busy)
@@ -890,7 +889,7 @@ namespace App
         }
 
         [StructLayout(LayoutKind.Auto)]
-        private struct StopListeningStateMachine : IAsyncStateMachine
+        private struct RestartListeningStateMachine : IAsyncStateMachine
         {
             public int State;
 
@@ -1064,7 +1063,7 @@ namespace App
 
             public void OnFormLoad(object sender, EventArgs e)
             {
-                owner.lastPingTime = DateTime.UtcNow;
+                owner.startedAt = DateTime.UtcNow;
                 // Only the window without a parent plays the sound, loads the screens, shows
                 // settings, attaches clipboard monitoring and checks for updates. In preview mode,
                 // settings open only when asked for, and there is no monitoring and no update
@@ -1083,7 +1082,7 @@ namespace App
                     owner.RefreshScreens();
                     if (!Program.Preview)
                     {
-                        owner.ShowSettingsOrFirstRun();
+                        owner.ShowWhatsNewOrFirstRun();
                     }
                     else if (Program.ShowSettings)
                     {
@@ -1112,8 +1111,8 @@ namespace App
 
             public void OnOpening(object sender, CancelEventArgs e)
             {
-                // The menu is not shown at all while the bridge state is active.
-                if (load.owner.HasBridgeState())
+                // The menu is not shown at all while a hint is active.
+                if (load.owner.HasHint())
                 {
                     e.Cancel = true;
                     return;

@@ -55,7 +55,7 @@ public partial class MainForm : Form {
                 ?GetLocalizedText(StringTable.CachedString320(),StringTable.CachedString321())
                 :GetLocalizedText(StringTable.CachedString318(),StringTable.CachedString319()),
                 184f,82f,width-235f,55f,9f,GetMutedColor(),false,true,true,false);
-        DrawTextButton(g, Weather.Busy?StringTable.CachedString324():GetLocalizedText(StringTable.CachedString322(), StringTable.CachedString323()), new RectangleF(51f, 133f, 111f, 29f), StartVoiceRecognition, false, interactive);
+        DrawTextButton(g, Weather.Busy?StringTable.CachedString324():GetLocalizedText(StringTable.CachedString322(), StringTable.CachedString323()), new RectangleF(51f, 133f, 111f, 29f), ReloadWeather, false, interactive);
     }
     private void AddFocusMinutes(int minutes) {
         // Remaining time is rounded up before minutes are added, so 59.2 seconds plus one minute
@@ -65,9 +65,9 @@ public partial class MainForm : Form {
     private void DrawFocusPanel(Graphics g, float width, bool interactive) {
         TextPainter.DrawText(g, GetLocalizedText(StringTable.CachedString325(), StringTable.CachedString326()), 0f, 43f, width, 23f, 9f, GetMutedColor(), false, true, false, false);
         TextPainter.DrawText(g, FormatDuration(Focus.Remaining), 0f, 66f, width, 58f, 36f, GetForeColor(), true, true, false, false);
-        if (interactive) AddHitArea(new RectangleF(width / 2f - 91f, 66f, 182f, 58f), new Action(ShowSettingsDialog));
-        DrawTextButton(g, StringTable.CachedString327(), new RectangleF(width / 2f - 150f, 82f, 46f, 31f), SeekBackward, false, interactive);
-        DrawTextButton(g, StringTable.CachedString328(), new RectangleF(width / 2f + 104f, 82f, 46f, 31f), SeekForward, false, interactive);
+        if (interactive) AddHitArea(new RectangleF(width / 2f - 91f, 66f, 182f, 58f), new Action(ShowFocusTimeDialog));
+        DrawTextButton(g, StringTable.CachedString327(), new RectangleF(width / 2f - 150f, 82f, 46f, 31f), SubtractFocusMinute, false, interactive);
+        DrawTextButton(g, StringTable.CachedString328(), new RectangleF(width / 2f + 104f, 82f, 46f, 31f), AddFocusMinute, false, interactive);
         DrawTextButton(g, Focus.End.HasValue ? GetLocalizedText(StringTable.CachedString333(), StringTable.CachedString334()) : Focus.Paused ? GetLocalizedText(StringTable.CachedString331(), StringTable.CachedString332()) : GetLocalizedText(StringTable.CachedString329(), StringTable.CachedString330()), new RectangleF(width / 2f - 95f, 133f, 116f, 30f), ToggleFocusTimer, true, interactive);
         DrawTextButton(g, GetLocalizedText(StringTable.CachedString335(), StringTable.CachedString336()), new RectangleF(width / 2f + 32f, 133f, 63f, 30f), ResetFocusTimer, false, interactive);
     }
@@ -101,10 +101,10 @@ public partial class MainForm : Form {
         return null;
     }
     private string HitTestFile(Point point) {
-        if (GetLayout().IsSideEdge() && isPanelOpen) return null;
+        if (GetLayout().IsSideEdge() && isObsPanelOpen) return null;
         // Dragging is refused while the page or content is still animating in (below 0.98), on any
         // page other than the first, or when locked.
-        if (pageIndex2 != 0 || bounceLevel < 0.98 || contentVisibility < 0.98 || isAnimating || Locked) return null;
+        if (currentPage != 0 || expandLevel < 0.98 || contentVisibility < 0.98 || isFileDragOver || Locked) return null;
         if (GetLayout().IsSideEdge()) return GetFileAt(point);
         float x = point.X/dpiScale-GetLeftOffset();float y = point.Y/dpiScale;
         // Each file slot is 84 units wide starting at x 51, with a 78-unit hit area; for example x
@@ -119,9 +119,9 @@ public partial class MainForm : Form {
         if (index >= AppState.Files.Count) return null;
         return AppState.Files[index];
     }
-    private void OnFileMouseDown(object sender, MouseEventArgs e) {
-        if (isCardPressed) {
-            SeekAudio(e.X);
+    private void OnFormMouseMove(object sender, MouseEventArgs e) {
+        if (isVolumeDragging) {
+            SetVolumeAt(e.X);
             return;
         }
         if (isScrubbing) {
@@ -130,15 +130,15 @@ public partial class MainForm : Form {
         }
         if (HandleMouseMove(e))
             return;
-        if (e.Button != MouseButtons.Left || currentTitle == null || isDragging)
+        if (e.Button != MouseButtons.Left || pressedFile == null || isDragging)
             return;
         // The drag starts only after the pointer moves at least half the system drag size from the
         // press point, so a plain click does not begin a drag.
         if (Math.Abs(e.X - lastMouseLocation.X) < SystemInformation.DragSize.Width / 2 && Math.Abs(e.Y - lastMouseLocation.Y) < SystemInformation.DragSize.Height / 2)
             return;
-        string path = currentTitle;
+        string path = pressedFile;
         // The pending path is cleared before the drag so one press can start at most one drag.
-        currentTitle = null;
+        pressedFile = null;
         // A pinned file that was deleted or moved since pinning gets a notice instead of an empty
         // drag.
         if (!File.Exists(path) && !Directory.Exists(path)) {
@@ -156,7 +156,7 @@ public partial class MainForm : Form {
     private void ShowFilePicker() {
         // The closing flag is held while the modal dialog is open and cleared in finally, whatever
         // the dialog result.
-        isClosing = true;
+        isDialogOpen = true;
         try {
             using (OpenFileDialog dialog = new OpenFileDialog()) {
                 dialog.Multiselect = true;
@@ -171,17 +171,17 @@ public partial class MainForm : Form {
                 }
             }
         } finally {
-            isClosing = false;
+            isDialogOpen = false;
             lastDragEnd = DateTime.UtcNow;
         }
     }
     private void DrawNotificationPanel(Graphics g, float width) {
         // The call is captured once so the button callbacks act on this notification even if a
         // different one replaces it before the click.
-        Notification current = activeCall;
+        Notification current = activeNotification;
         if (current == null) return;
-        // As cardOffset goes from 0 to 1 the card slides up 8 units into place.
-        float top = 42f + (float)(1 - cardOffset) * 8f;
+        // As notificationProgress goes from 0 to 1 the card slides up 8 units into place.
+        float top = 42f + (float)(1 - notificationProgress) * 8f;
         RectangleF avatarBounds = new RectangleF(25f, top, 36f, 36f);
         if (current.Avatar != null)
             IconPainter.DrawImageCover(g, current.Avatar, avatarBounds, 1f, 18f);
@@ -201,12 +201,12 @@ public partial class MainForm : Form {
     // A button acts only while its call is still the one on the card and still active; the card is
     // dismissed before the call's own action runs.
     private void DeclineIfCurrent(Notification call) {
-        if (call != activeCall || !call.IsActive(DateTime.UtcNow)) return;
+        if (call != activeNotification || !call.IsActive(DateTime.UtcNow)) return;
         call.Dismissed = true;
         call.Decline?.Invoke();
     }
     private void AnswerIfCurrent(Notification call) {
-        if (call != activeCall || !call.IsActive(DateTime.UtcNow)) return;
+        if (call != activeNotification || !call.IsActive(DateTime.UtcNow)) return;
         call.Dismissed = true;
         call.Answer?.Invoke();
     }
@@ -233,7 +233,7 @@ public partial class MainForm : Form {
         :kind==StringTable.CachedString348()?AppState.TwitchEnabled
         :kind==StringTable.CachedString349()?AppState.YouTubeEnabled
         :true;
-    public void ShowNotice(string name, Form owner) =>
+    public void ShowAppNotFound(string name, Form owner) =>
         MessageBox.Show(owner,
             string.Format(GetLocalizedText(StringTable.CachedString350(),
             StringTable.CachedString351()), name),
@@ -243,8 +243,8 @@ public partial class MainForm : Form {
         // Blocking a channel also dismisses a matching call already showing in every window.
         if (!enabled)
             foreach (MainForm form in AllWindows())
-                if (form.activeCall != null && form.activeCall.Kind == StringTable.CachedString77() && form.activeCall.ChannelId == channelId)
-                    form.activeCall.Dismissed = true;
+                if (form.activeNotification != null && form.activeNotification.Kind == StringTable.CachedString77() && form.activeNotification.ChannelId == channelId)
+                    form.activeNotification.Dismissed = true;
         SaveSettings();
     }
     public void SetWhatsAppChatBlocked(string id, bool enabled) {
@@ -254,44 +254,44 @@ public partial class MainForm : Form {
             AppState.WhatsAppBlockedChats = new List<string>();
         // Any existing entry is removed first, ignoring case, so unblocking removes it and
         // blocking never adds a duplicate.
-        AppState.WhatsAppBlockedChats.RemoveAll(pp => string.Equals(pp, id, StringComparison.OrdinalIgnoreCase));
+        AppState.WhatsAppBlockedChats.RemoveAll(chat => string.Equals(chat, id, StringComparison.OrdinalIgnoreCase));
         if (!enabled)
             AppState.WhatsAppBlockedChats.Add(id);
         if (!enabled)
             foreach (MainForm form in AllWindows())
-                if (form.activeCall != null && form.activeCall.Kind == StringTable.CachedString78() && form.activeCall.ChannelId == id)
-                    form.activeCall.Dismissed = true;
+                if (form.activeNotification != null && form.activeNotification.Kind == StringTable.CachedString78() && form.activeNotification.ChannelId == id)
+                    form.activeNotification.Dismissed = true;
         SaveSettings();
     }
     public void DismissNotifications(string kind) {
         foreach (MainForm form in AllWindows())
-            if (form.activeCall != null && form.activeCall.Kind == kind)
-                form.activeCall.Dismissed = true;
+            if (form.activeNotification != null && form.activeNotification.Kind == kind)
+                form.activeNotification.Dismissed = true;
     }
     public void SetTelegramChatBlocked(string id, bool enabled) {
         if (!TelegramNotifier.IsChatIdValid(id)) return;
         if (AppState.TelegramBlockedChats == null)
             AppState.TelegramBlockedChats = new List<string>();
-        AppState.TelegramBlockedChats.RemoveAll(pp => string.Equals(pp, id, StringComparison.OrdinalIgnoreCase));
+        AppState.TelegramBlockedChats.RemoveAll(chat => string.Equals(chat, id, StringComparison.OrdinalIgnoreCase));
         if (!enabled)
             AppState.TelegramBlockedChats.Add(id);
         if (!enabled)
             foreach (MainForm form in AllWindows())
-                if (form.activeCall != null && form.activeCall.Kind == StringTable.CachedString249() && form.activeCall.ChannelId == id)
-                    form.activeCall.Dismissed = true;
+                if (form.activeNotification != null && form.activeNotification.Kind == StringTable.CachedString249() && form.activeNotification.ChannelId == id)
+                    form.activeNotification.Dismissed = true;
         SaveSettings();
     }
     private void RefreshTelegramAvatar(string chatId) {
         if (IsDisposed) return;
         foreach (MainForm form in AllWindows()){
-            if (form.activeCall != null && form.activeCall.Kind==StringTable.CachedString249() && form.activeCall.ChannelId == chatId) {
+            if (form.activeNotification != null && form.activeNotification.Kind==StringTable.CachedString249() && form.activeNotification.ChannelId == chatId) {
             // The avatar is fetched for each window showing this chat; the old image is disposed
             // only when a new one was actually returned.
             Image avatar = Telegram.GetAvatar(chatId);
                 if (avatar != null) {
-                    if (form.activeCall.Avatar != null)
-                        form.activeCall.Avatar.Dispose();
-                    form.activeCall.Avatar = avatar;
+                    if (form.activeNotification.Avatar != null)
+                        form.activeNotification.Avatar.Dispose();
+                    form.activeNotification.Avatar = avatar;
                 }
             }
         }
@@ -299,17 +299,17 @@ public partial class MainForm : Form {
     private void RefreshWhatsAppAvatar(string chatId) {
         if (IsDisposed) return;
         foreach (MainForm form in AllWindows()){
-            if (form.activeCall != null && form.activeCall.Kind==StringTable.CachedString78() && form.activeCall.ChannelId == chatId) {
+            if (form.activeNotification != null && form.activeNotification.Kind==StringTable.CachedString78() && form.activeNotification.ChannelId == chatId) {
             Image avatar = WhatsApp.GetChatAvatar(chatId);
                 if (avatar != null) {
-                    if (form.activeCall.Avatar != null)
-                        form.activeCall.Avatar.Dispose();
-                    form.activeCall.Avatar = avatar;
+                    if (form.activeNotification.Avatar != null)
+                        form.activeNotification.Avatar.Dispose();
+                    form.activeNotification.Avatar = avatar;
                 }
             }
         }
     }
-    internal bool IsActiveOwner() => primaryWindow.isPageLoaded;
+    internal bool IsAutoHidden() => primaryWindow.isAutoHidden;
     private void SyncWindowState(bool force = false) {
         // Only the primary window runs the sync; other windows forward to it, so every window is
         // updated together.
@@ -322,14 +322,14 @@ public partial class MainForm : Form {
         // Syncs are limited to one per 35 ms unless forced.
         nextSyncTime = DateTime.UtcNow.AddMilliseconds(35d);
         bool hidden = !Program.Preview && NativeMethods.ShouldAutoHide();
-        isPageLoaded = hidden;
+        isAutoHidden = hidden;
         foreach (MainForm form in AllWindows()) {
             bool clickThrough = Locked || hidden;
             // Click-through is changed only when it differs from the tracked state, which avoids
             // redundant native calls.
-            if (form.isPageScrolling != clickThrough) {
+            if (form.isClickThrough != clickThrough) {
                 NativeMethods.SetClickThrough(form, clickThrough);
-                form.isPageScrolling = clickThrough;
+                form.isClickThrough = clickThrough;
             }
             if (form.previewForm != null)
                 NativeMethods.SetClickThrough(form.previewForm, hidden);
@@ -337,10 +337,10 @@ public partial class MainForm : Form {
             // capture released so no gesture stays stuck.
             if (hidden) {
                 form.ResetDrag();
-                form.isDragActive = false;
-                form.hoverUntil = DateTime.MaxValue;
-                if (form.isCardPressed || form.isScrubbing) {
-                    form.isCardPressed = form.isScrubbing = false; form.Capture = false;
+                form.isExpanded = false;
+                form.hoverSince = DateTime.MaxValue;
+                if (form.isVolumeDragging || form.isScrubbing) {
+                    form.isVolumeDragging = form.isScrubbing = false; form.Capture = false;
                 }
             }
         }
@@ -349,7 +349,7 @@ public partial class MainForm : Form {
         // Only the primary window owns the broadcast connection.
         if (primaryWindow != this) return;
         obsClient = new RelayClient();
-        obsClient.AddChanged(RefreshAsync);
+        obsClient.AddChanged(OnObsChanged);
         if (!Program.Preview) {
             if (Program.ConnectObs) {
                 // The one-time connect request is cleared before connecting so it is honoured only
@@ -369,110 +369,110 @@ public partial class MainForm : Form {
         // bound the result.
         return Math.Max(180f,Math.Min(248f,area.Width/Math.Max(0.8f,dpiScale)-GetTotalWidth()-28f));
     }
-    private float GetSlideOffset() => GetPanelWidth()*(float)fadeProgress*(float)Math.Max(0d,Math.Min(1d,bounceLevel));
+    private float GetSlideOffset() => GetPanelWidth()*(float)fadeProgress*(float)Math.Max(0d,Math.Min(1d,expandLevel));
     private float GetLeftOffset() => GetLayout().IsSideEdge()?0f:GetSlideOffset();
     /// <summary>
     /// A redraw is needed while the panel fade or the scroll smoothing has not settled, or a scene
     /// highlight is still animating.
     /// </summary>
-    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isPanelOpen?1:0))>0.001||Math.Abs(previousSeekPosition-scrollPosition)>0.05||hasChannelAnimation||isGesturing;
-    private void ToggleDrawer() {
+    private bool NeedsRedraw() => Math.Abs(fadeProgress-(isObsPanelOpen?1:0))>0.001||Math.Abs(obsScroll-obsScrollTarget)>0.05||hasSceneAnimation||isGesturing;
+    private void ToggleObsPanel() {
         if(!IsObsConnected()) return;
-        isPanelOpen = !isPanelOpen;
+        isObsPanelOpen = !isObsPanelOpen;
         // Opening the list closes the other drawers and resets the scroll to the top.
-        if(isPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();isAccentLocked=false;lastTitle=StringTable.CachedString3();previousSeekPosition=scrollPosition=0d;ResetDrag();}
-            // The listener rate is raised and woken so the open or close animation runs smoothly.
-            hotkeyListener.Rate = 120;hotkeyListener.Wake();
+        if(isObsPanelOpen){drawerOpen=false;Recognition.Stop();CloseTranslator();showLyrics=false;obsStatusText=StringTable.CachedString3();obsScroll=obsScrollTarget=0d;ResetDrag();}
+            // The timer rate is raised and woken so the open or close animation runs smoothly.
+            frameTimer.Rate = 120;frameTimer.Wake();
     }
     /// <summary>
-    /// Until lastCheckAt passes, a locally set playing state overrides the one reported by the
+    /// Until playOverrideUntil passes, a locally set playing state overrides the one reported by the
     /// media source.
     /// </summary>
-    private bool IsMediaPlaying() => DateTime.UtcNow<lastCheckAt?isMediaPending:Media.State.Playing;
+    private bool IsMediaPlaying() => DateTime.UtcNow<playOverrideUntil?overridePlaying:Media.State.Playing;
     private void UpdateMediaProgress(double elapsed) {
         MediaTrack track=Media.State;
         // While scrubbing the pending seek is shown; for a short time after a change the held
         // offset is used instead of the reported position.
-        double position=isScrubbing?pendingSeek:DateTime.UtcNow<layoutChangedAt?layoutOffset:track.Current;
-        layoutEngine.Smooth(track.Title + StringTable.CachedString193() + track.Artist, position, elapsed, activeDrawerKey != null);
+        double position=isScrubbing?pendingSeek:DateTime.UtcNow<heldSeekUntil?heldSeekPosition:track.Current;
+        positionSmoother.Smooth(track.Title + StringTable.CachedString193() + track.Artist, position, elapsed, snapshotPath != null);
     }
-    private double GetScrollPosition() => layoutEngine.Smoothed;
+    private double GetSmoothedPosition() => positionSmoother.Smoothed;
     private void UpdateAnimations(double elapsed) {
-        if(!IsObsConnected()) isPanelOpen=false;
+        if(!IsObsConnected()) isObsPanelOpen=false;
         // While a drawer is active the fade snaps to its target instead of easing.
-        fadeProgress = activeDrawerKey != null ? (isPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isPanelOpen?1:0),21d,elapsed);
-        previousSeekPosition = Easing.Damp(previousSeekPosition,scrollPosition,27d,elapsed);hasChannelAnimation=false;
+        fadeProgress = snapshotPath != null ? (isObsPanelOpen ? 1 : 0) : Easing.Damp(fadeProgress,(isObsPanelOpen?1:0),21d,elapsed);
+        obsScroll = Easing.Damp(obsScroll,obsScrollTarget,27d,elapsed);hasSceneAnimation=false;
         foreach(string name in obsClient.state.Items) {
-            channelFade.TryGetValue(name,out double current);
+            sceneFade.TryGetValue(name,out double current);
             double target = (obsClient.state.Label==name?1:0);
             double value = Easing.Damp(current,target,24d,elapsed);
             // Each scene highlight eases toward 1 for the current scene and 0 otherwise; animation
             // continues until within 0.004.
-            channelFade[name]=value;hasChannelAnimation|=Math.Abs(value-target)>0.004;
+            sceneFade[name]=value;hasSceneAnimation|=Math.Abs(value-target)>0.004;
         }
-        foreach(string stale in channelFade.Keys.Where(IsNotBlocked).ToArray())
-            channelFade.Remove(stale);
+        foreach(string stale in sceneFade.Keys.Where(IsGoneScene).ToArray())
+            sceneFade.Remove(stale);
         // The list hit area is cleared once fully closed, so wheel events no longer scroll a
         // hidden list.
-        if(!isPanelOpen&&fadeProgress<0.001)statusBounds=RectangleF.Empty;
+        if(!isObsPanelOpen&&fadeProgress<0.001)obsListBounds=RectangleF.Empty;
     }
     private void DrawContentLayers(Graphics g, float width) {
         float offset = GetSlideOffset();float contentWidth = width - 208f * (float)layoutProgress - offset;
         GraphicsState state = g.Save();
-        g.TranslateTransform(offset, 0f);cardHeight=offset;
+        g.TranslateTransform(offset, 0f);contentShiftX=offset;
         // The clip keeps pages inside the card, with a width of at least 1 so a fully open panel
         // never yields an empty rectangle.
         g.SetClip(new RectangleF(20f, 35f, Math.Max(1f, contentWidth-40f), GetCurrentHeight() - 40), CombineMode.Intersect);
         DrawPages(g, contentWidth);
-        g.Restore(state);cornerRadius=0f;
+        g.Restore(state);pageShiftX=0f;
         state = g.Save();
-        g.TranslateTransform(offset, 0f);cardHeight=offset;
+        g.TranslateTransform(offset, 0f);contentShiftX=offset;
         DrawModeBar(g, contentWidth);
-        g.Restore(state);cardHeight=0f;
+        g.Restore(state);contentShiftX=0f;
         DrawRecognitionPanel(g, width);
         state = g.Save();
-        g.TranslateTransform(offset, 0f);cardHeight=offset;
+        g.TranslateTransform(offset, 0f);contentShiftX=offset;
         DrawTranslatorPanel(g, width - offset);
-        g.Restore(state);cardHeight=0f;
+        g.Restore(state);contentShiftX=0f;
         // The scene list beside the content is drawn only once it has slid out more than 20 units.
         if(fadeProgress>0.001&&offset>20)
         {
             state=g.Save();g.SetClip(new RectangleF(16f,36f,Math.Max(1f,offset-21f),GetCurrentHeight()-44),CombineMode.Intersect);
             // The global alpha is scaled for the list and restored afterwards, so later drawing is
             // not faded.
-            float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;DrawChannelList(g,new RectangleF(offset-GetPanelWidth()+20f,38f,GetPanelWidth()-33f,GetCurrentHeight()-48),isPanelOpen);
+            float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;DrawSceneList(g,new RectangleF(offset-GetPanelWidth()+20f,38f,GetPanelWidth()-33f,GetCurrentHeight()-48),isObsPanelOpen);
             TextPainter.Alpha=alpha;g.Restore(state);
             using(Pen pen=new Pen(TextPainter.ApplyAlpha(Color.FromArgb((int)(fadeProgress*100d),IconPainter.Mint)),1f))
                 g.DrawLine(pen,offset-3,45,offset-3,GetCurrentHeight()-19);
         }
-        else statusBounds=RectangleF.Empty;
+        else obsListBounds=RectangleF.Empty;
     }
-    private void DrawMediaPanel(Graphics g) {
+    private void DrawScenePanel(Graphics g) {
         RectangleF bounds = GetContentBounds();
         float alpha=TextPainter.Alpha;TextPainter.Alpha*=(float)fadeProgress;
-        DrawChannelList(g,new RectangleF(bounds.X,bounds.Y-12f,bounds.Width,bounds.Height+35f),isPanelOpen);
+        DrawSceneList(g,new RectangleF(bounds.X,bounds.Y-12f,bounds.Width,bounds.Height+35f),isObsPanelOpen);
         TextPainter.Alpha=alpha;
     }
-    private void DrawChannelList(Graphics g, RectangleF bounds, bool interactive) {
+    private void DrawSceneList(Graphics g, RectangleF bounds, bool interactive) {
         IconPainter.DrawIcon(g,StringTable.CachedString211(),new RectangleF(bounds.X+1,bounds.Y+3,17,17),GetForeColor(),1.7f);
-        TextPainter.DrawText(g,DateTime.UtcNow<statusExpiry?lastTitle:StringTable.CachedString352()+GetLocalizedText(StringTable.CachedString353(),StringTable.CachedString354()),bounds.X+26,bounds.Y,bounds.Width-58,23,9f,GetForeColor(),true,false,false,false);
-        DrawIconAction(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),ClearPausedFlag,GetMutedColor(),interactive);
+        TextPainter.DrawText(g,DateTime.UtcNow<obsStatusUntil?obsStatusText:StringTable.CachedString352()+GetLocalizedText(StringTable.CachedString353(),StringTable.CachedString354()),bounds.X+26,bounds.Y,bounds.Width-58,23,9f,GetForeColor(),true,false,false,false);
+        DrawIconAction(g,StringTable.CachedString101(),new RectangleF(bounds.Right-27,bounds.Y-2,27,25),CloseObsPanel,GetMutedColor(),interactive);
         RectangleF list=new RectangleF(bounds.X,bounds.Y+28,bounds.Width,bounds.Height-28);
-        statusBounds=RectangleF.Intersect(list,g.ClipBounds);
+        obsListBounds=RectangleF.Intersect(list,g.ClipBounds);
         // Rows are 28 units apart and the last has no 3-unit gap; 10 scenes in a 200-unit list
         // give a max scroll of 77.
         float maxScroll = Math.Max(0,obsClient.state.Items.Length*28-3-list.Height);
         // Both target and smoothed scroll are clamped after a resize or list change, so neither
         // can exceed the content.
-        scrollPosition=Math.Max(0,Math.Min(maxScroll,scrollPosition));previousSeekPosition=Math.Max(0,Math.Min(maxScroll,previousSeekPosition));
+        obsScrollTarget=Math.Max(0,Math.Min(maxScroll,obsScrollTarget));obsScroll=Math.Max(0,Math.Min(maxScroll,obsScroll));
         GraphicsState clipState=g.Save();g.SetClip(list,CombineMode.Intersect);
         for(int i=0;i<obsClient.state.Items.Length;i++)
         {
             string name=obsClient.state.Items[i];
-            RectangleF row=new RectangleF(list.X,list.Y+i*28-(float)previousSeekPosition,list.Width-7,25);
+            RectangleF row=new RectangleF(list.X,list.Y+i*28-(float)obsScroll,list.Width-7,25);
             // Rows entirely outside the visible list are skipped.
             if(row.Bottom<=list.Top||row.Top>=list.Bottom)continue;
-            channelFade.TryGetValue(name,out double fade);
+            sceneFade.TryGetValue(name,out double fade);
             float hover=(float)GetHoverLevel(StringTable.CachedString355()+name,row);
             TextPainter.FillRoundedRect(g,row,ColorExtractor.Blend(ColorExtractor.Blend(GetCardColor(),Color.FromArgb(43,64,101),(float)fade),Color.FromArgb(55,73,103),hover*0.3f),7f);
             if(fade>0.005)TextPainter.FillRoundedRect(g,new RectangleF(row.X+1,row.Y+5,2,15),Color.FromArgb((int)(fade*255d),IconPainter.Mint),1f);
@@ -493,7 +493,7 @@ public partial class MainForm : Form {
             // The thumb matches the visible share of the list, but never shrinks below 18 units.
             float thumb=Math.Max(18f,list.Height*list.Height/Math.Max(1,obsClient.state.Items.Length*28));
             TextPainter.FillRoundedRect(g,new RectangleF(list.Right-3,list.Y,2,list.Height),IconPainter.Line,1f);
-            TextPainter.FillRoundedRect(g,new RectangleF(list.Right-3,list.Y+(list.Height-thumb)*(float)(previousSeekPosition/maxScroll),2,thumb),IconPainter.Mint,1f);
+            TextPainter.FillRoundedRect(g,new RectangleF(list.Right-3,list.Y+(list.Height-thumb)*(float)(obsScroll/maxScroll),2,thumb),IconPainter.Mint,1f);
         }
         if(!IsObsConnected()) TextPainter.DrawText(g,GetLocalizedText(StringTable.CachedString357(),StringTable.CachedString358()),list.X,list.Y,list.Width,42,10f,GetMutedColor(),false,true,true,false);
         else if(obsClient.state.Items.Length == 0) TextPainter.DrawText(g, GetLocalizedText(StringTable.CachedString359(),StringTable.CachedString360()),list.X,list.Y,list.Width,42,10f,GetMutedColor(),false,true,true,false);
@@ -501,19 +501,19 @@ public partial class MainForm : Form {
     private bool HandleListScroll(MouseEventArgs e) {
         // Wheel input is taken only when the list is open, at least half faded in, and the pointer
         // is over it in unscaled units.
-        if(!isPanelOpen||fadeProgress<0.5||!statusBounds.Contains(new PointF(e.X/dpiScale,e.Y/dpiScale))) return false;
-        float maxScroll=Math.Max(0,obsClient.state.Items.Length*28-3-statusBounds.Height);
+        if(!isObsPanelOpen||fadeProgress<0.5||!obsListBounds.Contains(new PointF(e.X/dpiScale,e.Y/dpiScale))) return false;
+        float maxScroll=Math.Max(0,obsClient.state.Items.Length*28-3-obsListBounds.Height);
         // One wheel notch (120) scrolls 56 units, two rows.
-        scrollPosition=Math.Max(0,Math.Min(maxScroll,scrollPosition-e.Delta/120d*56d));
-        hotkeyListener.Rate = 120;hotkeyListener.Wake();
+        obsScrollTarget=Math.Max(0,Math.Min(maxScroll,obsScrollTarget-e.Delta/120d*56d));
+        frameTimer.Rate = 120;frameTimer.Wake();
         return true;
     }
     private void DrawAlbumArt(Graphics g, RectangleF bounds, float radius) {
-        DateTime now=DateTime.UtcNow;double since=(now-lastRefreshTime).TotalSeconds;
+        DateTime now=DateTime.UtcNow;double since=(now-lastStepTime).TotalSeconds;
         // For 0.25 s after a refresh the art tilts by a half sine bump that returns to zero.
         float bump=since>=0&&since<0.25?(float)Math.Sin(since/0.25*Math.PI):0f;
-        float progress=(float)avatarFade;
-        float angle=flipDirection*(1f-progress)*6f+badgeCount*bump*2.5f;
+        float progress=(float)trackFade;
+        float angle=flipDirection*(1f-progress)*6f+mediaStep*bump*2.5f;
         GraphicsState state;
         // The previous art fades out and slides away while the new art fades in, until progress
         // reaches 1.
@@ -536,7 +536,7 @@ public partial class MainForm : Form {
                 bounds.Height),progress,radius);
             g.Restore(state);
         }
-        else IconPainter.DrawIcon(g,StringTable.CachedString131(),new RectangleF(bounds.X+bounds.Width/2f-13,bounds.Y+bounds.Height/2f-13,26,26),accentColor2,1.7f);
+        else IconPainter.DrawIcon(g,StringTable.CachedString131(),new RectangleF(bounds.X+bounds.Width/2f-13,bounds.Y+bounds.Height/2f-13,26,26),coverTint,1.7f);
     }
 
 }

@@ -16,9 +16,9 @@ namespace App {
 
         private void DrawIconButton(System.Drawing.Graphics graphics, string icon, System.Drawing.RectangleF bounds, System.Action onClick) {
             var progress = (float)GetHoverLevel(StringTable.CachedString233() + icon, bounds);
-            var fill = fadeInLevel > .5 ? Color.FromArgb(28, GetForeColor()) : Color.FromArgb(80 + (int)(progress * 70f), 100, 109, 125);
+            var fill = ghostLevel > .5 ? Color.FromArgb(28, GetForeColor()) : Color.FromArgb(80 + (int)(progress * 70f), 100, 109, 125);
             TextPainter.FillRoundedRect(graphics, bounds, fill, 11f);
-            if (progress > .01 && fadeInLevel < .5) {
+            if (progress > .01 && ghostLevel < .5) {
                 using (var pen = new Pen(Color.FromArgb((int)(progress * 160f), 78, 155, 255), 1f)) graphics.DrawEllipse(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             IconPainter.DrawIcon(graphics, icon,
@@ -37,7 +37,7 @@ namespace App {
                 } else if (page == 1) {
                     this.DrawNowPlaying(graphics, width, interactive);
                 } else if (page == 2) {
-                    this.DrawPanel(graphics, width, interactive);
+                    this.DrawCapturesPanel(graphics, width, interactive);
                 } else if (page == 3) {
                     this.DrawWeatherPanel(graphics, width, interactive);
                 } else {
@@ -49,7 +49,7 @@ namespace App {
         }
 
         private void DrawFileList(System.Drawing.Graphics graphics, float width, bool interactive) {
-            if (isAnimating) {
+            if (isFileDragOver) {
                 var panel = new System.Drawing.RectangleF(51f, 44f, width - 102f, 102f);
                 using (var path = TextPainter.CreateRoundedPath(panel, 13f)) {
                     using (var pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(175, 190, 209, 232), 1.1f) { DashStyle = System.Drawing.Drawing2D.DashStyle.Dash, DashOffset = -((Environment.TickCount % 2000) / 120f) }) graphics.DrawPath(pen, path);
@@ -70,12 +70,12 @@ namespace App {
             filePageIndex = System.Math.Min(filePageIndex, (AppState.Files.Count - 1) / 5);
             // At most five tiles per page, and the last page may hold fewer. With 12 files, page 2
             // shows indices 10 and 11 only.
-            for (var inx = 0; inx < 5 && filePageIndex * 5 + inx < AppState.Files.Count; inx++) {
-                var index = filePageIndex * 5 + inx;
+            for (var slot = 0; slot < 5 && filePageIndex * 5 + slot < AppState.Files.Count; slot++) {
+                var index = filePageIndex * 5 + slot;
                 var file = AppState.Files[index];
                 // Tiles sit 84 units apart and are 78 wide, so a 6-unit gap separates them. Tile 0
                 // starts at 51 and tile 4 at 387.
-                var x = 51 + inx * 84;
+                var x = 51 + slot * 84;
                 var rect = new System.Drawing.RectangleF(x, 43f, 78f, 96f);
                 var progress = (float)GetHoverLevel(file, rect);
                 if (progress > .01) TextPainter.FillRoundedRect(graphics, rect, Color.FromArgb((int)(progress * 75f), 104, 151, 214), 11f);
@@ -102,7 +102,7 @@ namespace App {
                 this.DrawTextButton(graphics, StringTable.CachedString247(), new System.Drawing.RectangleF(width - 102f, 143f, 24f, 21f), PageUp, false, interactive);
                 this.DrawTextButton(graphics, StringTable.CachedString248(), new System.Drawing.RectangleF(width - 73f, 143f, 24f, 21f), PageDown, false, interactive);
             }
-            if (System.DateTime.UtcNow < toastUntilUtc) TextPainter.DrawText(graphics, currentAlbum, 51f, 144f, width - 102f, 18f, 7.5f, GetMutedColor(), false, true, false, false);
+            if (System.DateTime.UtcNow < toastUntilUtc) TextPainter.DrawText(graphics, noticeText, 51f, 144f, width - 102f, 18f, 7.5f, GetMutedColor(), false, true, false, false);
         }
 
         private void OnNotificationReceived(Notification notification) {
@@ -126,7 +126,7 @@ namespace App {
             }
         }
 
-        public void Logger() {
+        public void ShowSampleNotification() {
             this.OnNotificationReceived(new Notification {
                 Name = StringTable.CachedString250(),
                 Body = Notification.Summarize(StringTable.CachedString251()),
@@ -136,24 +136,24 @@ namespace App {
 
         private void DrawNotification(System.Drawing.Graphics graphics, float width) {
             var opacity = TextPainter.Alpha;
-            TextPainter.Alpha = (float)this.cardOffset;
-            if (!string.IsNullOrEmpty(this.activeCall.CallId)) {
+            TextPainter.Alpha = (float)this.notificationProgress;
+            if (!string.IsNullOrEmpty(this.activeNotification.CallId)) {
                 this.DrawNotificationPanel(graphics, width);
                 TextPainter.Alpha = opacity;
                 return;
             }
             var iconX = 28f;
-            var iconY = 42f + (float)(1.0 - this.cardOffset) * 8f;
+            var iconY = 42f + (float)(1.0 - this.notificationProgress) * 8f;
             var iconRect = new System.Drawing.RectangleF(iconX, iconY, 38f, 38f);
-            if (this.activeCall.Avatar != null) IconPainter.DrawImageCover(graphics, this.activeCall.Avatar, iconRect, 1f, 19f);
+            if (this.activeNotification.Avatar != null) IconPainter.DrawImageCover(graphics, this.activeNotification.Avatar, iconRect, 1f, 19f);
             else {
-                TextPainter.FillRoundedRect(graphics, iconRect, ServiceStyle.GetBrandColor(this.activeCall.Kind), 19f);
-                IconPainter.DrawIcon(graphics, ServiceStyle.GetDisplayName(this.activeCall.Kind), new System.Drawing.RectangleF(iconX + 7f, iconY + 7f, 24f, 24f), this.activeCall.Kind == StringTable.CachedString252() ? IconPainter.Ink : System.Drawing.Color.White, 1.7f);
+                TextPainter.FillRoundedRect(graphics, iconRect, ServiceStyle.GetBrandColor(this.activeNotification.Kind), 19f);
+                IconPainter.DrawIcon(graphics, ServiceStyle.GetDisplayName(this.activeNotification.Kind), new System.Drawing.RectangleF(iconX + 7f, iconY + 7f, 24f, 24f), this.activeNotification.Kind == StringTable.CachedString252() ? IconPainter.Ink : System.Drawing.Color.White, 1.7f);
             }
-            TextPainter.DrawText(graphics, activeCall.Name, iconX + 49f, iconY - 1f, width - 108f, 23f, 11f, GetForeColor(), true, false, false, false);
-            TextPainter.DrawText(graphics, activeCall.Body, iconX + 49f, iconY + 23f, width - 108f, 24f, 9f, GetMutedColor(), false, false, false, false);
-            if (activeCall.Activate != null && !AppState.NotificationsMuted && activeCall.IsActive(DateTime.UtcNow)) {
-                var action = new ActivateAction { Owner = this, current = activeCall };
+            TextPainter.DrawText(graphics, activeNotification.Name, iconX + 49f, iconY - 1f, width - 108f, 23f, 11f, GetForeColor(), true, false, false, false);
+            TextPainter.DrawText(graphics, activeNotification.Body, iconX + 49f, iconY + 23f, width - 108f, 24f, 9f, GetMutedColor(), false, false, false, false);
+            if (activeNotification.Activate != null && !AppState.NotificationsMuted && activeNotification.IsActive(DateTime.UtcNow)) {
+                var action = new ActivateAction { Owner = this, current = activeNotification };
                 AddHitArea(new System.Drawing.RectangleF(20f, 36f, width - 40f, 60f), action.Run);
             }
             TextPainter.Alpha = opacity;
@@ -164,13 +164,13 @@ namespace App {
             // panel offsets are taken off, and the result is divided by the bar width and clamped
             // to 0..1 before scaling by Duration. A point halfway along a 200-second track gives
             // 100.
-            pendingSeek = System.Math.Max(0f, System.Math.Min(1f, (x / dpiScale - this.GetLeftOffset() - cornerRadius - headerBounds.X) / headerBounds.Width)) * Media.State.Duration;
+            pendingSeek = System.Math.Max(0f, System.Math.Min(1f, (x / dpiScale - this.GetLeftOffset() - pageShiftX - seekBounds.X) / seekBounds.Width)) * Media.State.Duration;
         }
 
         private void OpenLyricsFile() {
-            // isClosing is raised while the modal dialog is open and reset in finally, so it is
+            // isDialogOpen is raised while the modal dialog is open and reset in finally, so it is
             // cleared even if loading fails.
-            isClosing = true;
+            isDialogOpen = true;
             try {
                 using (var dialog = new System.Windows.Forms.OpenFileDialog { Filter = StringTable.CachedString253(), Title = this.GetLocalizedText(StringTable.CachedString254(), StringTable.CachedString255()) }) {
                     if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK) {
@@ -184,7 +184,7 @@ namespace App {
                 Program.LogException(ex);
                 this.ShowNotice(this.GetLocalizedText(StringTable.CachedString256(), StringTable.CachedString257()));
             } finally {
-                isClosing = false;
+                isDialogOpen = false;
             }
         }
 
@@ -193,13 +193,13 @@ namespace App {
             var artWidth = width - 104f;
             // As the lyrics panel opens, the art column shrinks by up to 42 percent. For example,
             // a 300-unit column at full progress becomes 174.
-            var artWidthReal = artWidth * (1f - ((float)lyricsPanelProgress) * .42f);
-            var textWidth = 52f + artWidthReal;
-            var center = 52f + artWidthReal / 2f;
-            var accent = ColorExtractor.Lighten(this.accentColor2);
-            // Both terms scale with flipDirection, so the sign sets the direction. At avatarFade 0
+            var currentArtWidth = artWidth * (1f - ((float)lyricsPanelProgress) * .42f);
+            var textWidth = 52f + currentArtWidth;
+            var center = 52f + currentArtWidth / 2f;
+            var accent = ColorExtractor.Lighten(this.coverTint);
+            // Both terms scale with flipDirection, so the sign sets the direction. At trackFade 0
             // the title starts 16 units off and settles as the fade reaches 1.
-            var slide = (float)(flipDirection * (1.0 - avatarFade) * 16.0 + flipDirection * progressCurrent * 3.0);
+            var slide = (float)(flipDirection * (1.0 - trackFade) * 16.0 + flipDirection * stepBump * 3.0);
             var thumb = new System.Drawing.RectangleF(51f, 47f, 68f, 68f);
             TextPainter.FillRoundedRect(graphics, thumb, GetCardColor(), 11f);
             this.DrawAlbumArt(graphics, thumb, 11f);
@@ -208,64 +208,64 @@ namespace App {
             var clip = graphics.Save();
             graphics.SetClip(new System.Drawing.RectangleF(128f, 40f, Math.Max(60f, textWidth - 128f), 78f), System.Drawing.Drawing2D.CombineMode.Intersect);
             var alpha = TextPainter.Alpha;
-            // While avatarFade rises, the previous title fades out as the current one fades in.
+            // While trackFade rises, the previous title fades out as the current one fades in.
             // Both are drawn against the same saved base alpha.
-            if (avatarFade < 1.0 && !string.IsNullOrEmpty(pendingQuery)) {
-                TextPainter.Alpha = alpha * (float)(1.0 - avatarFade);
-                TextPainter.DrawText(graphics, pendingQuery, 134f - (float)(flipDirection * avatarFade * 14.0), 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
-                TextPainter.DrawText(graphics, displayQuery, 135f - (float)(flipDirection * avatarFade * 14.0), 78f, Math.Max(60f, textWidth - 136f), 23f, 9f, GetMutedColor(), false, false, false, false);
+            if (trackFade < 1.0 && !string.IsNullOrEmpty(previousTitle)) {
+                TextPainter.Alpha = alpha * (float)(1.0 - trackFade);
+                TextPainter.DrawText(graphics, previousTitle, 134f - (float)(flipDirection * trackFade * 14.0), 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
+                TextPainter.DrawText(graphics, previousArtist, 135f - (float)(flipDirection * trackFade * 14.0), 78f, Math.Max(60f, textWidth - 136f), 23f, 9f, GetMutedColor(), false, false, false, false);
             }
 
-            TextPainter.Alpha = alpha * (float)avatarFade;
+            TextPainter.Alpha = alpha * (float)trackFade;
             TextPainter.DrawText(graphics, cachedState.Title.Length == 0 ? this.GetLocalizedText(StringTable.CachedString258(), StringTable.CachedString259()) : cachedState.Title, 134f + slide, 46f, Math.Max(60f, textWidth - 136f), 30f, 14f, GetForeColor(), true, false, false, false);
             TextPainter.DrawText(graphics, cachedState.Title.Length == 0 ? this.GetLocalizedText(StringTable.CachedString260(), StringTable.CachedString261()) : cachedState.Artist, 135f + slide, 78f, Math.Max(60f, textWidth - 137f), 23f, 9f, GetMutedColor(), false, false, false, false);
             TextPainter.Alpha = alpha;
             graphics.Restore(clip);
-            // With no title, only the button is drawn. headerBounds and cardBounds then keep their
+            // With no title, only the button is drawn. seekBounds and volumeBounds then keep their
             // earlier values.
             if (cachedState.Title.Length == 0) {
-                this.DrawTextButton(graphics, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new System.Drawing.RectangleF(134f, 111f, 118f, 29f), StartTranslation, false, interactive);
+                this.DrawTextButton(graphics, this.GetLocalizedText(StringTable.CachedString262(), StringTable.CachedString263()), new System.Drawing.RectangleF(134f, 111f, 118f, 29f), OpenMediaApp, false, interactive);
                 return;
             }
 
-            var p = this.GetScrollPosition();
-            // headerBounds is 16 units tall around a 2.5-unit track, so the scrub bar is easier to
+            var position = this.GetSmoothedPosition();
+            // seekBounds is 16 units tall around a 2.5-unit track, so the scrub bar is easier to
             // grab. UpdateScrubPosition reads it.
-            this.headerBounds = new System.Drawing.RectangleF(52f, 119f, artWidthReal, 16f);
-            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, artWidthReal, 2.5f),
-                BlendColor(System.Drawing.Color.FromArgb(49, 54, 65), System.Drawing.Color.FromArgb(100, 20, 24, 30), ((float)this.fadeInLevel)), 1f);
+            this.seekBounds = new System.Drawing.RectangleF(52f, 119f, currentArtWidth, 16f);
+            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, currentArtWidth, 2.5f),
+                BlendColor(System.Drawing.Color.FromArgb(49, 54, 65), System.Drawing.Color.FromArgb(100, 20, 24, 30), ((float)this.ghostLevel)), 1f);
             if (cachedState.Duration > 0) {
                 // The fill is at least 1 unit wide, so a position of 0 still shows a dot. The
                 // Duration > 0 guard prevents division by zero.
-                var progress = System.Math.Max(1f, artWidthReal * ((float)(p / cachedState.Duration)));
+                var progress = System.Math.Max(1f, currentArtWidth * ((float)(position / cachedState.Duration)));
                 TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(52f, 126f, progress, 2.5f), accent, 1f);
-                if (this.isScrubbing || this.IsCursorOver(this.headerBounds)) {
+                if (this.isScrubbing || this.IsCursorOver(this.seekBounds)) {
                     using (var knob = new SolidBrush(TextPainter.ApplyAlpha(accent))) graphics.FillEllipse(knob, 49f + progress, 123.5f, 7f, 7f);
                 }
             }
 
-            TextPainter.DrawText(graphics, cachedState.Duration > 0 ? FormatDuration(p) : this.GetLocalizedText(StringTable.CachedString264(), StringTable.CachedString265()), 52f, 132f, 58f, 22f, 7.5f, GetMutedColor(), false, false, false, false);
+            TextPainter.DrawText(graphics, cachedState.Duration > 0 ? FormatDuration(position) : this.GetLocalizedText(StringTable.CachedString264(), StringTable.CachedString265()), 52f, 132f, 58f, 22f, 7.5f, GetMutedColor(), false, false, false, false);
             TextPainter.DrawText(graphics, cachedState.Duration > 0
-                ? StringTable.CachedString150() + FormatDuration(cachedState.Duration - p)
+                ? StringTable.CachedString150() + FormatDuration(cachedState.Duration - position)
                 : StringTable.CachedString3(), textWidth - 58f, 132f, 58f, 22f, 7.5f, GetMutedColor(), false, true, false, false);
             // The volume slider ends 78 units left of center and is at least 22 wide. Its start
             // never goes below 97, leaving room for the icon drawn 17 units to the left.
-            this.cardBounds = new System.Drawing.RectangleF(System.Math.Max(97f, center - 141f), 145f, System.Math.Max(22f, center - 78f - System.Math.Max(97f, center - 141f)), 19f);
-            IconPainter.DrawIcon(graphics, StringTable.CachedString266(), new System.Drawing.RectangleF(this.cardBounds.X - 17f, 148f, 12f, 12f), this.Audio.VolumeAvailable ? GetForeColor() : GetMutedColor(), 1.7f);
-            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(this.cardBounds.X, 153f, this.cardBounds.Width, 3f), IconPainter.Line, 1.5f);
-            if (isCardPressed || this.IsCursorOver(cardBounds)) TextPainter.DrawText(graphics, ((int)(Audio.Volume * 100)).ToString() + StringTable.CachedString267(), cardBounds.X, 132f, cardBounds.Width, 13f, 6.5f, GetMutedColor(), false, true, false, false);
+            this.volumeBounds = new System.Drawing.RectangleF(System.Math.Max(97f, center - 141f), 145f, System.Math.Max(22f, center - 78f - System.Math.Max(97f, center - 141f)), 19f);
+            IconPainter.DrawIcon(graphics, StringTable.CachedString266(), new System.Drawing.RectangleF(this.volumeBounds.X - 17f, 148f, 12f, 12f), this.Audio.VolumeAvailable ? GetForeColor() : GetMutedColor(), 1.7f);
+            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(this.volumeBounds.X, 153f, this.volumeBounds.Width, 3f), IconPainter.Line, 1.5f);
+            if (isVolumeDragging || this.IsCursorOver(volumeBounds)) TextPainter.DrawText(graphics, ((int)(Audio.Volume * 100)).ToString() + StringTable.CachedString267(), volumeBounds.X, 132f, volumeBounds.Width, 13f, 6.5f, GetMutedColor(), false, true, false, false);
             // Volume is treated as a 0..1 fraction. At 0.5 the knob sits at the middle of the
             // slider.
-            var knobX = cardBounds.X + Audio.Volume * cardBounds.Width;
-            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(cardBounds.X, 153f, System.Math.Max(1f, knobX - cardBounds.X), 3f), Audio.VolumeAvailable ? accent : this.GetMutedColor(), 1.5f);
+            var knobX = volumeBounds.X + Audio.Volume * volumeBounds.Width;
+            TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(volumeBounds.X, 153f, System.Math.Max(1f, knobX - volumeBounds.X), 3f), Audio.VolumeAvailable ? accent : this.GetMutedColor(), 1.5f);
             using (var knob = new System.Drawing.SolidBrush(TextPainter.ApplyAlpha(Audio.VolumeAvailable ? accent : this.GetMutedColor()))) graphics.FillEllipse(knob, knobX - 3f, 151f, 6f, 6f);
-            this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.isAccentLocked ? accent : GetForeColor(), interactive);
-            this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);
-            this.DrawPulse(graphics, new System.Drawing.RectangleF(center - 18f, 138f, 36f, 28f), accent, interactive);
-            this.DrawModeIcon(graphics, new System.Drawing.RectangleF(center + 35f, 139f, 29f, 27f), 1, interactive);
+            this.DrawIconAction(graphics, StringTable.CachedString268(), new System.Drawing.RectangleF(49f, 142f, 25f, 25f), this.ToggleLyrics, this.showLyrics ? accent : GetForeColor(), interactive);
+            this.DrawTrackStepButton(graphics, new System.Drawing.RectangleF(center - 64f, 139f, 29f, 27f), -1, interactive);
+            this.DrawPlayPauseButton(graphics, new System.Drawing.RectangleF(center - 18f, 138f, 36f, 28f), accent, interactive);
+            this.DrawTrackStepButton(graphics, new System.Drawing.RectangleF(center + 35f, 139f, 29f, 27f), 1, interactive);
             if (this.lyricsPanelProgress > .01) {
                 TextPainter.Alpha = alpha * ((float)this.lyricsPanelProgress);
-                this.DrawLyrics(graphics, new System.Drawing.RectangleF(textWidth + 23f + (float)(1.0 - lyricsPanelProgress) * 14f, 42f, Math.Max(120f, width - textWidth - 75f), 117f), interactive && isAccentLocked);
+                this.DrawLyrics(graphics, new System.Drawing.RectangleF(textWidth + 23f + (float)(1.0 - lyricsPanelProgress) * 14f, 42f, Math.Max(120f, width - textWidth - 75f), 117f), interactive && showLyrics);
                 TextPainter.Alpha = alpha;
             }
         }
@@ -284,7 +284,7 @@ namespace App {
                 TextPainter.DrawText(graphics, this.GetLocalizedText(StringTable.CachedString283(), StringTable.CachedString284()),
                     bounds.X + 72f, bounds.Y + 79f, bounds.Width - 72f, 25f, 8f, GetForeColor(), true, true, false, false);
                 if (interactive) {
-                    this.AddHitArea(new System.Drawing.RectangleF(bounds.X, bounds.Y + 79f, 65f, 25f), this.StopTranslation);
+                    this.AddHitArea(new System.Drawing.RectangleF(bounds.X, bounds.Y + 79f, 65f, 25f), this.ReloadLyrics);
                     this.AddHitArea(new System.Drawing.RectangleF(bounds.X + 72f, bounds.Y + 79f, bounds.Width - 72f, 25f), this.OpenLyricsFile);
                 }
                 return;
@@ -296,17 +296,17 @@ namespace App {
             // before the start.
             if (lyricDocument.Timed) current = lyricDocument.LineIndexAt(Math.Max(0d, (this.isScrubbing ? pendingSeek : Media.State.Current) + ClampedLyricsOffset()));else current = fallbackLineIndex;
             if (current != currentLineIndex) {
-                // lineTop keeps the previous line so the slide animation below runs only when
+                // lastLineIndex keeps the previous line so the slide animation below runs only when
                 // moving forward by exactly one line.
-                lineTop = currentLineIndex;
+                lastLineIndex = currentLineIndex;
                 currentLineIndex = current;
-                lastResponseTime = DateTime.UtcNow;
+                lineChangedAt = DateTime.UtcNow;
             }
 
             // The slide lasts 120 ms. The cubic ease starts at 17 units and is about 2.1 units at
             // 60 ms, since 17 × 0.5³ ≈ 2.1.
-            var progress = Math.Min(1, (DateTime.UtcNow - lastResponseTime).TotalMilliseconds / 120);
-            var lyricOffset = current == lineTop + 1 ? (float)(17.0 * Math.Pow(1.0 - progress, 3)) : 0f;
+            var progress = Math.Min(1, (DateTime.UtcNow - lineChangedAt).TotalMilliseconds / 120);
+            var lyricOffset = current == lastLineIndex + 1 ? (float)(17.0 * Math.Pow(1.0 - progress, 3)) : 0f;
             var alpha = TextPainter.Alpha;
             var clip = graphics.Save();
             var timed = new System.Drawing.RectangleF(bounds.X, bounds.Y, bounds.Width, 99f);
@@ -331,7 +331,7 @@ namespace App {
                     // offsets and scaled by hitScale into the coordinate space clickAreas uses.
                     var hit = System.Drawing.RectangleF.Intersect(entryRect, timed);
                     if (hit.Height > 4f) clickAreas.Add(new ClickArea {
-                        Rect = new System.Drawing.RectangleF((hit.X + cornerRadius + cardHeight) * hitScale, hit.Y * hitScale, hit.Width * hitScale, hit.Height * hitScale),
+                        Rect = new System.Drawing.RectangleF((hit.X + pageShiftX + contentShiftX) * hitScale, hit.Y * hitScale, hit.Width * hitScale, hit.Height * hitScale),
                         Time = entry.Time, Key = lyricDocument.Key
                     });
                 }
@@ -368,14 +368,14 @@ namespace App {
 
         private void DrawVoicePanel(System.Drawing.Graphics graphics, float width) {
             var opacity = TextPainter.Alpha;
-            TextPainter.Alpha = (float)copiesAnimation;
+            TextPainter.Alpha = (float)voicePanelProgress;
             TextPainter.FillRoundedRect(graphics, new System.Drawing.RectangleF(28f, 45f, 36f, 36f), System.Drawing.Color.FromArgb(24, 52, 79), 18f);
             IconPainter.DrawIcon(graphics, StringTable.CachedString224(), new System.Drawing.RectangleF(37f, 53f, 18f, 21f), System.Drawing.Color.FromArgb(111, 204, 255), 1.7f);
             TextPainter.DrawText(graphics, Voice.State.Listening ? StringTable.CachedString288() : Voice.State.Status, 78f, 39f, width - 132f, 27f, 11f, GetForeColor(), true, false, false, false);
             var waveformWidth = width - 145F;
             // The level is clamped to 0..1 and raised to 0.65, which lifts quiet input. 0.1
             // becomes about 0.22.
-            var levelWeight= Math.Pow(Math.Max(0.0, Math.Min(1.0, copiesTarget)), .65);
+            var levelWeight= Math.Pow(Math.Max(0.0, Math.Min(1.0, voiceLevel)), .65);
             for (int bar = 0;bar < 36;bar += 1) {
                 // Each bar is at least 3 units tall. Its phase is offset by bar × 0.7, so the bars
                 // ripple over time instead of moving together.
@@ -384,7 +384,7 @@ namespace App {
                     System.Drawing.Color.FromArgb(124, 218, 255), 1.5f);
             }
 
-            this.DrawIconAction(graphics, StringTable.CachedString101(), new System.Drawing.RectangleF(width - 53f, 44f, 27f, 27f), this.ResetVoiceState, this.GetMutedColor(), true);
+            this.DrawIconAction(graphics, StringTable.CachedString101(), new System.Drawing.RectangleF(width - 53f, 44f, 27f, 27f), this.StopVoiceSession, this.GetMutedColor(), true);
             TextPainter.Alpha = opacity;
         }
 
@@ -418,8 +418,8 @@ namespace App {
                 // The card shows in every window. A replaced notification is disposed unless it
                 // is the incoming one itself.
                 foreach (var window in Owner.AllWindows()) {
-                    var previous = window.activeCall;
-                    window.activeCall = incoming;
+                    var previous = window.activeNotification;
+                    window.activeNotification = incoming;
                     if (previous != null && previous != incoming) previous.Dispose();
                 }
             }

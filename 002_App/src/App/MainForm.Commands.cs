@@ -27,7 +27,7 @@ namespace App
 			// Each enable request takes a fresh number; if another request starts while the
 			// restart below is awaited, the older request sees a different number and leaves the
 			// newer outcome alone.
-			int request = ++pageIndex;
+			int request = ++voiceRequest;
 			AppState.VoiceEnabled = enabled;
 			if (!enabled)
 			{
@@ -41,7 +41,7 @@ namespace App
 			bool restarted = await Voice.TryStartListeningAsync();
 			// A superseded request or a closed window must not overwrite state, so the result is
 			// stored only by the latest live request.
-			if (request != pageIndex || IsDisposed)
+			if (request != voiceRequest || IsDisposed)
 			{
 				return;
 			}
@@ -82,8 +82,8 @@ namespace App
 					Restore();
 					foreach (MainForm item in AllWindows())
 					{
-						item.isDragActive = false;
-						item.animationStart = DateTime.UtcNow.AddSeconds(8.0);
+						item.isExpanded = false;
+						item.hoverBlockedUntil = DateTime.UtcNow.AddSeconds(8.0);
 					}
 					await Voice.HandleTextAsync(VoiceCommands.ResolveCommandReply(command.Target, AppState.Now));
 				}
@@ -163,31 +163,31 @@ namespace App
 				}
 				else if (kind == StringTable.kX())
 				{
-					string target2 = command.Target;
-					if (target2 == null)
+					string target = command.Target;
+					if (target == null)
 					{
 						return;
 					}
-					if (target2 == StringTable.kU())
+					if (target == StringTable.kU())
 					{
 						OpenSettings();
 					}
-					else if (target2 == StringTable.kV())
+					else if (target == StringTable.kV())
 					{
 						Restore();
 					}
-					else if (target2 == StringTable.ku())
+					else if (target == StringTable.ku())
 					{
 						SetStowed(true);
 					}
-					else if (target2 == StringTable.kv())
+					else if (target == StringTable.kv())
 					{
 						// Resuming rebuilds the end time from the seconds left, so time spent
 						// paused is not counted.
 						Focus.End = DateTime.UtcNow.AddSeconds(Focus.Left);
 						Focus.Paused = false;
 					}
-					else if (target2 == StringTable.kW())
+					else if (target == StringTable.kW())
 					{
 						// The remaining time is captured before the end is cleared, since it is
 						// read from that end.
@@ -195,7 +195,7 @@ namespace App
 						Focus.End = null;
 						Focus.Paused = true;
 					}
-					else if (target2 == StringTable.kw())
+					else if (target == StringTable.kw())
 					{
 						Focus.End = null;
 						Focus.Left = AppState.TimerSeconds;
@@ -216,14 +216,14 @@ namespace App
 			await Weather.LoadAsync(AppState);
 		}
 
-		internal async Task<bool> ConfirmDisconnectAsync(string name, Form owner)
+		internal async Task<bool> LaunchAppAsync(string name, Form owner)
 		{
 			try
 			{
 				LaunchTarget target = await Task.Run(() => AppLocator.Find(name));
 				if (target == null)
 				{
-					ShowNotice(name, owner);
+					ShowAppNotFound(name, owner);
 					return false;
 				}
 				if (name == StringTable.gu())
@@ -243,28 +243,28 @@ namespace App
 			}
 		}
 
-		internal async Task SetMutedAsync(string kind, bool value, Form owner)
+		internal async Task SetServiceEnabledAsync(string kind, bool enabled, Form owner)
 		{
 			if (primaryWindow != this)
 			{
-				await primaryWindow.SetMutedAsync(kind, value, owner);
+				await primaryWindow.SetServiceEnabledAsync(kind, enabled, owner);
 				return;
 			}
 			// Before enabling either of these two links, the companion app must be found; if it is
 			// missing the user is told and nothing changes.
-			if (value && (kind == StringTable.CachedString347() || kind == StringTable.CachedString77()))
+			if (enabled && (kind == StringTable.CachedString347() || kind == StringTable.CachedString77()))
 			{
 				LaunchTarget target = await Task.Run(() => AppLocator.Find((kind == StringTable.CachedString347()) ? StringTable.fC() : StringTable.gu()));
 				if (target == null)
 				{
-					ShowNotice((kind == StringTable.CachedString347()) ? StringTable.fC() : StringTable.gu(), owner);
+					ShowAppNotFound((kind == StringTable.CachedString347()) ? StringTable.fC() : StringTable.gu(), owner);
 					return;
 				}
 			}
 			if (kind == StringTable.CachedString211())
 			{
-				AppState.ObsEnabled = value;
-				if (value)
+				AppState.ObsEnabled = enabled;
+				if (enabled)
 				{
 					obsClient.RunPeriodicCheck(AppState);
 				}
@@ -275,20 +275,20 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString347())
 			{
-				AppState.SpotifyEnabled = value;
-				Media.SetEnabled(value);
-				if (!value)
+				AppState.SpotifyEnabled = enabled;
+				Media.SetEnabled(enabled);
+				if (!enabled)
 				{
-					isAccentLocked = false;
-					isCardPressed = false;
+					showLyrics = false;
+					isVolumeDragging = false;
 					isScrubbing = false;
-					headerBounds = RectangleF.Empty;
-					cardBounds = RectangleF.Empty;
+					seekBounds = RectangleF.Empty;
+					volumeBounds = RectangleF.Empty;
 				}
 			}
 			else if (kind == StringTable.CachedString77())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					Discord.Disconnect(AppState);
 				}
@@ -300,9 +300,9 @@ namespace App
 					{
 						using (ActionBar.OverlayForm install = new ActionBar.OverlayForm(this))
 						{
-							if (trayMenu != null && !trayMenu.IsDisposed)
+							if (settingsForm != null && !settingsForm.IsDisposed)
 							{
-								trayMenu.ShowChildDialog(install);
+								settingsForm.ShowChildDialog(install);
 							}
 							else
 							{
@@ -314,7 +314,7 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString252())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					Kick.DisableNotifications(AppState);
 					Kick.StopSounds();
@@ -333,19 +333,19 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString192())
 			{
-				Gmail.SetEnabled(AppState, value);
+				Gmail.SetEnabled(AppState, enabled);
 			}
 			else if (kind == StringTable.CachedString78())
 			{
-				WhatsApp.A(AppState, value);
+				WhatsApp.A(AppState, enabled);
 			}
 			else if (kind == StringTable.CachedString249())
 			{
-				Telegram.SetEnabled(AppState, value);
+				Telegram.SetEnabled(AppState, enabled);
 			}
 			else if (kind == StringTable.CachedString348())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					Twitch.DeactivateSettings(AppState);
 				}
@@ -362,35 +362,35 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString349())
 			{
-				if (!value)
+				if (!enabled)
 				{
 					YouTube.DisableChannels(AppState);
 				}
 				else
 				{
-					string channel2 = VideoChannelMonitor.NormalizeChannelId(AppState.YouTubeChannel);
-					if (channel2.Length == 0)
+					string channel = VideoChannelMonitor.NormalizeChannelId(AppState.YouTubeChannel);
+					if (channel.Length == 0)
 					{
 						return;
 					}
-					YouTube.AddChannel(AppState, channel2);
+					YouTube.AddChannel(AppState, channel);
 				}
 			}
 			// Turning a link off also dismisses any call card of that kind in every window.
-			if (!value)
+			if (!enabled)
 			{
 				foreach (MainForm current in AllWindows())
 				{
-					if (current.activeCall != null && current.activeCall.Kind == kind)
+					if (current.activeNotification != null && current.activeNotification.Kind == kind)
 					{
-						current.activeCall.Dismissed = true;
+						current.activeNotification.Dismissed = true;
 					}
 				}
 			}
 			SaveSettings();
-			if (trayMenu != null && !trayMenu.IsDisposed)
+			if (settingsForm != null && !settingsForm.IsDisposed)
 			{
-				trayMenu.Invalidate();
+				settingsForm.Invalidate();
 			}
 		}
 

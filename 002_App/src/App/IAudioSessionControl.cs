@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace App
 {
     /// <summary>
-    /// A session's control interface. GetProcessId, which AudioMeter calls as A, belongs to
+    /// A session's control interface. GetProcessId, which AudioMeter calls, belongs to
     /// IAudioSessionControl2, so this carries that interface's id and vtable: IAudioSessionControl's
     /// nine methods, then its own five.
     /// </summary>
@@ -22,7 +22,7 @@ namespace App
         void UnregisterAudioSessionNotification(IntPtr events);
         void GetSessionIdentifier([MarshalAs(UnmanagedType.LPWStr)] out string id);
         void GetSessionInstanceIdentifier([MarshalAs(UnmanagedType.LPWStr)] out string id);
-        void A(out uint processId);
+        void GetProcessId(out uint processId);
         [PreserveSig] int IsSystemSoundsSession();
         void SetDuckingPreference(bool optOut);
     }

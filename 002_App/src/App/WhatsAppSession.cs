@@ -41,7 +41,7 @@ public sealed class WhatsAppSession : IDisposable
     private readonly JavaScriptSerializer serializer = new JavaScriptSerializer { MaxJsonLength=262_144 };
     private DateTime enabledAt=DateTime.UtcNow, lastReport=DateTime.MinValue, retryAfter=DateTime.MinValue;
 
-    public void AddChatImageUpdated(Action<Notification> handler)
+    public void AddNotificationHandler(Action<Notification> handler)
     {
         for(var current=notificationReceived; ;)
         {
@@ -49,7 +49,7 @@ public sealed class WhatsAppSession : IDisposable
             current=Interlocked.CompareExchange(ref notificationReceived,combined,previous); if(ReferenceEquals(current,previous)) break;
         }
     }
-    public void AddChatImageUpdated(Action handler)
+    public void AddStateChangedHandler(Action handler)
     {
         for(var current=stateChanged; ;)
         {
@@ -57,7 +57,7 @@ public sealed class WhatsAppSession : IDisposable
             current=Interlocked.CompareExchange(ref stateChanged,combined,previous); if(ReferenceEquals(current,previous)) break;
         }
     }
-    public void AddChatImageUpdated(Action<string> handler)
+    public void AddAvatarUpdatedHandler(Action<string> handler)
     {
         for(var current=avatarUpdated; ;)
         {
@@ -87,26 +87,22 @@ public sealed class WhatsAppSession : IDisposable
     {
         return avatars.TryGetValue(chatId, out var avatar) ? new Bitmap(avatar) : null;
     }
-    public Image a(string chatId)
-    {
-        return GetChatAvatar(chatId);
-    }
 
     /// <summary>
     /// Enable or disable. Messages sent before the toggle are never shown afterwards.
     /// </summary>
-    public void A(AppSettings settings, bool enabled)
+    public void SetEnabled(AppSettings settings, bool enabled)
     {
         this.settings=settings; settings.WhatsAppEnabled=enabled; generation++; enabledAt=DateTime.UtcNow; seenMessages.Clear();
         if (!enabled) { Connected=false; Status=StringTable.CachedString2(); if(browser!=null){ browser.Dispose(); browser=null; } }
-        else if (settings.WhatsAppLinked&&!Program.Preview) A(settings);
+        else if (settings.WhatsAppLinked&&!Program.Preview) ConnectAsync(settings);
         RaiseStateChanged();
     }
     /// <summary>
     /// The periodic poll: marks the session lost after 15 seconds without a status message and
     /// reopens it while the account is linked.
     /// </summary>
-    public async void A(AppSettings settings)
+    public async void ConnectAsync(AppSettings settings)
     {
         this.settings = settings;
         if (disposed || Program.Preview || !settings.WhatsAppEnabled)
@@ -124,7 +120,7 @@ public sealed class WhatsAppSession : IDisposable
     /// <summary>
     /// Detaches the browser from an owner window that is closing.
     /// </summary>
-    public void A(Form owner)
+    public void ReleaseOwner(Form owner)
     {
         if (browser!=null && !browser.IsDisposed && ReferenceEquals(browser.Owner,owner)) browser.Owner=null;
     }
@@ -132,7 +128,7 @@ public sealed class WhatsAppSession : IDisposable
     /// The user's connect: starts the desktop app when installed, then opens the session and shows
     /// it next to the owner.
     /// </summary>
-    public async Task A(AppSettings settings, Form owner)
+    public async Task EnableAsync(AppSettings settings, Form owner)
     {
         this.settings=settings; int ticket=generation;
         var target=await Task.Run<LaunchTarget>(() => AppLocator.Find(StringTable.gx()));

@@ -29,12 +29,12 @@ namespace App.Core
 
         private event Action changed;
 
-        public void AddChangeHandler(Action<Notification> handler)
+        public void AddNotificationHandler(Action<Notification> handler)
         {
             notificationReceived += handler;
         }
 
-        public void RemoveChangeHandler(Action<Notification> handler)
+        public void RemoveNotificationHandler(Action<Notification> handler)
         {
             notificationReceived -= handler;
         }
@@ -91,27 +91,27 @@ namespace App.Core
             fetchChannel = fetch;
         }
 
-        public static string NormalizeChannelId(string link)
+        public static string NormalizeChannelLink(string link)
         {
             return ChannelWatcher.NormalizeChannelLink(link);
         }
 
-        public static string NormalizeChannelName(string link)
+        public static string ExtractChannelId(string page)
         {
-            return ChannelWatcher.ExtractChannelId(link);
+            return ChannelWatcher.ExtractChannelId(page);
         }
 
-        public static string NormalizeVideoId(string text)
+        public static string ExtractAvatarUrl(string page)
         {
-            return ChannelWatcher.ExtractAvatarUrl(text);
+            return ChannelWatcher.ExtractAvatarUrl(page);
         }
 
-        public static ChannelInfo LoadSnapshot(string content, string link)
+        public static ChannelInfo ParseFeed(string xml, string expectedId)
         {
-            return ChannelWatcher.ParseFeed(content, link);
+            return ChannelWatcher.ParseFeed(xml, expectedId);
         }
 
-        public List<VideoInfo> GetFetchItems(ChannelInfo channel)
+        public List<VideoInfo> GetNewVideos(ChannelInfo channel)
         {
             return watcher.GetNewVideos(channel);
         }
@@ -122,7 +122,7 @@ namespace App.Core
         /// </summary>
         public bool TryAddChannel(AppSettings settings, string link)
         {
-            string text = NormalizeChannelId(link);
+            string text = NormalizeChannelLink(link);
             List<string> list = ChannelList.GetChannels(settings, false);
             if (text.Length == 0 || list.Count >= 50 || list.Contains(text))
             {
@@ -162,7 +162,7 @@ namespace App.Core
 
         public void AddChannel(AppSettings settings, string link)
         {
-            string text = NormalizeChannelId(link);
+            string text = NormalizeChannelLink(link);
             if (text.Length != 0)
             {
                 List<string> list = ChannelList.GetChannels(settings, false);

@@ -112,9 +112,9 @@ namespace App.Core {
 			return entry.Client.Status;
 		}
 		public async void RefreshAsync(AppSettings settings) {
-			await this.AlertRelay(settings);
+			await this.CheckChannelsAsync(settings);
 		}
-		public async Task AlertRelay(AppSettings settings) {
+		public async Task CheckChannelsAsync(AppSettings settings) {
 			if (this.disposed) {
 				return;
 			}
@@ -187,10 +187,10 @@ namespace App.Core {
 				}
 				await Task.WhenAll(tasks);
 				this.Status = string.Concat(StringTable.UB(), channels.Count, StringTable.Vf());
-			} catch (Exception ex2) {
+			} catch (Exception exception) {
 				// Only the exception type name is logged, and the pass ends normally so busy is
 				// still cleared.
-				Program.LogException(new Exception(StringTable.VG() + ex2.GetType().Name));
+				Program.LogException(new Exception(StringTable.VG() + exception.GetType().Name));
 			} finally {
 				this.busy = false;
 				if (!this.disposed && settings.TwitchEnabled) {

@@ -51,31 +51,30 @@ namespace App {
     }
 
     /// <summary>
-    /// These AddCodeReceived overloads attach to three different events, chosen by the delegate
-    /// type. Action&lt;string&gt; receives the code when a notification is activated, and a plain
-    /// Action fires on link changes.
+    /// These adders attach to three different events. A code-activated handler receives the code
+    /// when a notification is activated, and a link-changed handler fires on link changes.
     /// </summary>
-    public void AddCodeReceived(Action<Notification> handler) {
+    public void AddNotificationHandler(Action<Notification> handler) {
       NotificationReady += handler;
     }
 
-    public void RemoveCodeReceived(Action<Notification> handler) {
+    public void RemoveNotificationHandler(Action<Notification> handler) {
       NotificationReady -= handler;
     }
 
-    public void AddCodeReceived(Action<string> handler) {
+    public void AddCodeActivatedHandler(Action<string> handler) {
       CodeActivated += handler;
     }
 
-    public void RemoveCodeReceived(Action<string> handler) {
+    public void RemoveCodeActivatedHandler(Action<string> handler) {
       CodeActivated -= handler;
     }
 
-    public void AddCodeReceived(Action handler) {
+    public void AddLinkChangedHandler(Action handler) {
       LinkChanged += handler;
     }
 
-    public void RemoveCodeReceived(Action handler) {
+    public void RemoveLinkChangedHandler(Action handler) {
       LinkChanged -= handler;
     }
 

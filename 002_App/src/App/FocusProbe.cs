@@ -77,7 +77,7 @@ namespace App
         /// Probes the current foreground window in a helper process of this program. Cancelling
         /// kills the helper and throws OperationCanceledException.
         /// </summary>
-        public static async Task<ApiResponse> WaitForForegroundAsync(CancellationToken token)
+        public static async Task<ApiResponse> ProbeForegroundAsync(CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
             IntPtr window = GetForegroundWindow();

@@ -358,7 +358,7 @@ namespace App
         /// The default pipeline waits for the foreground selection, then calls the online service.
         /// The internal constructor lets either step be replaced.
         /// </summary>
-        public TranslationSession() : this(new Func<CancellationToken, Task<ApiResponse>>(FocusProbe.WaitForForegroundAsync), new Func<string, string, CancellationToken, Task<TranslationResult>>(TranslationService.TranslateAsync))
+        public TranslationSession() : this(new Func<CancellationToken, Task<ApiResponse>>(FocusProbe.ProbeForegroundAsync), new Func<string, string, CancellationToken, Task<TranslationResult>>(TranslationService.TranslateAsync))
         {
         }
 

@@ -42,7 +42,7 @@ namespace App
                         {
                             // A declared length above 2 MiB (2097152 bytes) is refused before any
                             // body is read.
-                            if (response.Content.Headers.ContentLength is long len1 && len1 > 2097152)
+                            if (response.Content.Headers.ContentLength is long contentLength && contentLength > 2097152)
                             {
                                 throw new SessionException(StringTable.sx());
                             }

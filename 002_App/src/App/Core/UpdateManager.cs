@@ -16,7 +16,7 @@ namespace App.Core
 
 	    public void Abort() { request.Abort(); }
 
-	    public System.Net.WebResponse GetResponse2() { return request.GetResponse(); }
+	    public System.Net.WebResponse GetResponse() { return request.GetResponse(); }
 	}
 
 	internal const string PlatformName = "lyra-windows";
@@ -27,7 +27,7 @@ namespace App.Core
         /// <summary>
         /// A path that cannot be resolved counts as not equal instead of throwing.
         /// </summary>
-        internal static bool PathsEqual(string c, string d) { try { return string.Equals(Path.GetFullPath(c), Path.GetFullPath(d), StringComparison.OrdinalIgnoreCase); } catch { return false; } }
+        internal static bool PathsEqual(string first, string second) { try { return string.Equals(Path.GetFullPath(first), Path.GetFullPath(second), StringComparison.OrdinalIgnoreCase); } catch { return false; } }
         internal static UpdatePackage ParseSignedManifest(string c)
         {
             if (string.IsNullOrWhiteSpace(c) || c.Length > 32768) throw new System.IO.InvalidDataException(Localization.StringTable.rs());
@@ -58,25 +58,25 @@ namespace App.Core
                         r.Envelope = c;
                         return r;
         }
-        internal static UpdatePackage SelectNewerRelease(Version installed, UpdatePackage a, UpdatePackage remote)
+        internal static UpdatePackage SelectNewerRelease(Version installed, UpdatePackage cached, UpdatePackage remote)
         {
             var best = remote;
             // The higher of the cached and remote releases wins. On a tie the remote one is kept.
-            if (a!=null) { if(best==null || new Version(a.version)>new Version(best.version)) best=a; }
+            if (cached!=null) { if(best==null || new Version(cached.version)>new Version(best.version)) best=cached; }
             // A release is offered only when it is strictly newer than the installed version.
             // Otherwise the result is null.
             return best!=null && new Version(best.version)>installed ? best : null;
         }
-        internal static System.Net.HttpWebRequest CreateRequest(string u, int t=15000)
+        internal static System.Net.HttpWebRequest CreateRequest(string url, int timeout=15000)
         {
                 System.Net.ServicePointManager.SecurityProtocol=System.Net.SecurityProtocolType.Tls12;
                 // Redirects are off, so the host and port checked in the manifest are the only
                 // ones contacted. Caching is disabled so each check reaches the server.
-                var q=(System.Net.HttpWebRequest)System.Net.WebRequest.Create(u); q.UserAgent=Localization.StringTable.rX(); q.Timeout=t; q.ReadWriteTimeout=t; q.AllowAutoRedirect=false; q.CachePolicy=new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore); return q;
+                var request=(System.Net.HttpWebRequest)System.Net.WebRequest.Create(url); request.UserAgent=Localization.StringTable.rX(); request.Timeout=timeout; request.ReadWriteTimeout=timeout; request.AllowAutoRedirect=false; request.CachePolicy=new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore); return request;
         }
-        internal static string DownloadText(string u)
+        internal static string DownloadText(string url)
         {
-                using (var response=(System.Net.HttpWebResponse)CreateRequest(u,5000).GetResponse())
+                using (var response=(System.Net.HttpWebResponse)CreateRequest(url,5000).GetResponse())
                 {
                         if (response.StatusCode!=System.Net.HttpStatusCode.OK) throw new InvalidDataException();
                         using (var stream=new StreamReader(response.GetResponseStream(),System.Text.Encoding.UTF8))
@@ -143,15 +143,13 @@ namespace App.Core
 		    Directory.CreateDirectory(staging);
 		    string package=Path.Combine(staging,Localization.StringTable.Vj());
 		    try {
-			Action cancelRequest=null;
-			Func<System.Net.WebResponse> getResponse=null;
 			var activeRequest=new CancellableRequest{request=CreateRequest(release.url)};
 			// GetResponse blocks and ignores the token, so cancelling aborts the underlying
 			// request instead.
-			var cancellationRegistration=cancel.Register(cancelRequest ?? (cancelRequest=activeRequest.Abort));
+			var cancellationRegistration=cancel.Register(activeRequest.Abort);
 			try {
 			    // Download outside the UI thread and make explicit cancellation abort the transfer.
-			    System.Net.HttpWebResponse response=(System.Net.HttpWebResponse)await System.Threading.Tasks.Task.Run(getResponse ?? (getResponse=activeRequest.GetResponse2),cancel);
+			    System.Net.HttpWebResponse response=(System.Net.HttpWebResponse)await System.Threading.Tasks.Task.Run(activeRequest.GetResponse,cancel);
 			try {
 			    if(response.StatusCode!=System.Net.HttpStatusCode.OK) throw new InvalidDataException();
 			    using(var input=response.GetResponseStream())
@@ -178,14 +176,14 @@ namespace App.Core
         /// Only recognised arguments are forwarded, each at most once and in their first-seen
         /// order. A null input gives an empty array.
         /// </summary>
-        internal static string[] FilterArguments(string[] a)
+        internal static string[] FilterArguments(string[] arguments)
         {
-            if(a==null) return new string[0];
-            var f=new System.Collections.Generic.List<string>();
-            foreach(var s in a)
-                if(s==Localization.StringTable.rz() || s==Localization.StringTable.dN() || s==Localization.StringTable.Fj())
-                    if(!f.Contains(s)) f.Add(s);
-            return f.ToArray();
+            if(arguments==null) return new string[0];
+            var filtered=new System.Collections.Generic.List<string>();
+            foreach(var argument in arguments)
+                if(argument==Localization.StringTable.rz() || argument==Localization.StringTable.dN() || argument==Localization.StringTable.Fj())
+                    if(!filtered.Contains(argument)) filtered.Add(argument);
+            return filtered.ToArray();
         }
     }
 }

@@ -94,8 +94,7 @@ namespace App {
             try {
                 State = new CaptureState { Status = StringTable.CachedString107() };
                 for (int pass = 0; pass < (hasSecondPass ? 2 : 1); pass++) {
-                    CaptureState mix = new CaptureState { Status = StringTable.CachedString107() };
-                    State = mix;
+                    State = new CaptureState { Status = StringTable.CachedString107() };
                     // The level callback checks the run id so a capture still running after Stop
                     // or a newer RecordAsync cannot overwrite Level for the current run.
                     audio = await System.Threading.Tasks.Task.Run(() => (pass == 0 ? firstCapture : secondCapture)(source.Token, v => { if (run == runId) Level = v; }));
@@ -137,7 +136,7 @@ namespace App {
             // The linked source stops the monitor when transcription ends, even when the outer
             // token never fires.
             using (var source = System.Threading.CancellationTokenSource.CreateLinkedTokenSource(token))
-            { var stop = source; var recording = System.Threading.Tasks.Task.Run(() => AudioCapture.MonitorLevels(stop.Token, level)); CaptureState result = null; Exception workError = null; try { result = await transcribe(audio, token); } catch (Exception ex) { workError = ex; } finally { source.Cancel(); } await recording; if (workError != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(workError).Throw(); return result; }
+            { var recording = System.Threading.Tasks.Task.Run(() => AudioCapture.MonitorLevels(source.Token, level)); CaptureState result = null; Exception workError = null; try { result = await transcribe(audio, token); } catch (Exception ex) { workError = ex; } finally { source.Cancel(); } await recording; if (workError != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(workError).Throw(); return result; }
         }
     }
 }

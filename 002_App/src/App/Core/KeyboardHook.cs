@@ -39,7 +39,7 @@ namespace App.Core {
             hookProc = HookCallback;
             if (install) {
                 // 13 installs a low-level keyboard hook for all threads.
-                hookHandle = SetWindowsHookEx(13, hookProc, GetModuleHandle((string)null), 0);
+                hookHandle = SetWindowsHookEx(13, hookProc, GetModuleHandle(null), 0);
             }
         }
         internal bool IsActive {

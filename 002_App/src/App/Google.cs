@@ -50,8 +50,7 @@ namespace App
             Dictionary<string, string> query = new Dictionary<string, string> { { StringTable.EA (), client.ClientId }, { StringTable.Eh (), redirect }, { StringTable.EL (), StringTable.Eg () }, { StringTable.El (), StringTable.EM () }, { StringTable.EK (), state }, { StringTable.Em (), CreateCodeChallenge (verifier) }, { StringTable.EN (), StringTable.En () }, { StringTable.EO (), StringTable.CachedString272 () }, { StringTable.Eo (), StringTable.EP () } };
             string baseUrl = StringTable.Ep ();
             string separator = StringTable.EQ ();
-            Dictionary<string, string> pairs = query;
-            return baseUrl + String.Join (separator, pairs.Select ((KeyValuePair<string, string> pair) => Uri.EscapeDataString (pair.Key) + StringTable.Er () + Uri.EscapeDataString (pair.Value)));
+            return baseUrl + String.Join (separator, query.Select ((KeyValuePair<string, string> pair) => Uri.EscapeDataString (pair.Key) + StringTable.Er () + Uri.EscapeDataString (pair.Value)));
         }
         public static async Task<AuthTokens> AuthorizeAsync (ClientCredentials client, CancellationToken cancel)
         {
@@ -65,11 +64,9 @@ namespace App
             {
                 System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo (BuildAuthorizationUrl (client, listener.Redirect, state, verifier));
                 startInfo.UseShellExecute = true; System.Diagnostics.Process.Start (startInfo);
-                string received = await listener.WaitForCodeAsync (cancel);
-                string authCode = received;
+                string authCode = await listener.WaitForCodeAsync (cancel);
                 Dictionary<string, object> response = await AuthFlow.RequestTokenAsync (new Dictionary<string, string> { { StringTable.EA (), client.ClientId }, { StringTable.Eg (), authCode }, { StringTable.EH (), verifier }, { StringTable.Eh (), listener.Redirect }, { StringTable.Ee (), StringTable.EF () } }, cancel);
-                Dictionary<string, object> tokenResponse = response;
-                return ToTokenInfo (tokenResponse, null);
+                return ToTokenInfo (response, null);
             }
         }
         /// <summary>

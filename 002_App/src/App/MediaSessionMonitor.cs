@@ -337,8 +337,7 @@ namespace App
             // clamped to the end time.
             position = PlaybackClock.ClampElapsed(timeline.Position.TotalSeconds, timeline.LastUpdatedTime.UtcDateTime, sampleTime, playing, timeline.EndTime.TotalSeconds);
             string trackKey = properties.Title + StringTable.CachedString193() + properties.Artist + StringTable.CachedString193() + properties.AlbumTitle;
-            object gate = this.seekLock;
-            lock (gate)
+            lock (this.seekLock)
             {
                 // Seek hold: for up to 2 s after a successful seek on the same track, a reported
                 // position more than 1.5 s from the seek target plus elapsed play time is replaced

@@ -145,14 +145,14 @@ namespace App
         public static string GetDisplayName(string code, string uiLanguage)
         {
             code = NormalizeCode(code);
-            string[] value;
-            if (Languages.TryGetValue(code, out value))
+            string[] row;
+            if (Languages.TryGetValue(code, out row))
             {
                 // Picks the name column for the UI language. Columns 2 and 4 to 9 hold localized
                 // names, and any unlisted UI language falls back to column 1. Column 0 is the code
                 // and column 3 is only used in option labels.
-                int num = (uiLanguage == StringTable.CachedString6()) ? 2 : ((uiLanguage == StringTable.CachedString17()) ? 4 : ((uiLanguage == StringTable.CachedString18()) ? 5 : ((uiLanguage == StringTable.CachedString7()) ? 6 : ((uiLanguage == StringTable.CachedString19()) ? 7 : ((uiLanguage == StringTable.CachedString20()) ? 8 : ((uiLanguage != StringTable.CachedString21()) ? 1 : 9))))));
-                return value[num];
+                int column = (uiLanguage == StringTable.CachedString6()) ? 2 : ((uiLanguage == StringTable.CachedString17()) ? 4 : ((uiLanguage == StringTable.CachedString18()) ? 5 : ((uiLanguage == StringTable.CachedString7()) ? 6 : ((uiLanguage == StringTable.CachedString19()) ? 7 : ((uiLanguage == StringTable.CachedString20()) ? 8 : ((uiLanguage != StringTable.CachedString21()) ? 1 : 9))))));
+                return row[column];
             }
             try
             {
@@ -226,33 +226,33 @@ namespace App
             }
             try
             {
-                object[] array = new JavaScriptSerializer
+                object[] reply = new JavaScriptSerializer
                 {
                     MaxJsonLength = 1000000
                 }.DeserializeObject(json) as object[];
-                if (array == null || array.Length < 3)
+                if (reply == null || reply.Length < 3)
                 {
                     throw new TranslationException(StringTable.CachedString65());
                 }
-                object[] array2 = array[0] as object[];
-                string text = array[2] as string;
+                object[] segments = reply[0] as object[];
+                string sourceLanguage = reply[2] as string;
                 // The detected source language must be 1 to 14 characters, letters or '-' only.
                 // Anything else is treated as a malformed reply.
-                if (array2 == null || array2.Length == 0 || string.IsNullOrEmpty(text) || text.Length > 14 || text.Any((char value) => !char.IsLetter(value) && value != '-'))
+                if (segments == null || segments.Length == 0 || string.IsNullOrEmpty(sourceLanguage) || sourceLanguage.Length > 14 || sourceLanguage.Any((char value) => !char.IsLetter(value) && value != '-'))
                 {
                     throw new TranslationException(StringTable.CachedString65());
                 }
                 StringBuilder stringBuilder = new StringBuilder();
                 // Each segment's first element is its translated text. The segments are joined in
                 // order.
-                foreach (object obj in array2)
+                foreach (object item in segments)
                 {
-                    object[] array3 = obj as object[];
-                    if (array3 == null || array3.Length == 0 || !(array3[0] is string))
+                    object[] segment = item as object[];
+                    if (segment == null || segment.Length == 0 || !(segment[0] is string))
                     {
                         throw new TranslationException(StringTable.CachedString65());
                     }
-                    stringBuilder.Append((string)array3[0]);
+                    stringBuilder.Append((string)segment[0]);
                     // The translated text stops at 12000 characters, six times the 2000-character
                     // input limit.
                     if (stringBuilder.Length > 12000)
@@ -268,7 +268,7 @@ namespace App
                 {
                     Status = StringTable.CachedString66(),
                     Text = stringBuilder.ToString(),
-                    Source = LanguageCatalog.NormalizeCode(text),
+                    Source = LanguageCatalog.NormalizeCode(sourceLanguage),
                     Target = LanguageCatalog.NormalizeCode(target)
                 };
             }
@@ -321,17 +321,17 @@ namespace App
                     using (MemoryStream buffer = new MemoryStream())
                     {
                         byte[] chunk = new byte[8192];
-                        int num;
-                        while ((num = await stream.ReadAsync(chunk, 0, chunk.Length, token)) > 0)
+                        int count;
+                        while ((count = await stream.ReadAsync(chunk, 0, chunk.Length, token)) > 0)
                         {
                             // The size is checked before writing, so the buffer never holds more
                             // than 1,000,000 bytes. For example, 999,000 bytes plus an 8192-byte
                             // chunk is rejected.
-                            if (buffer.Length + num > 1000000L)
+                            if (buffer.Length + count > 1000000L)
                             {
                                 throw new TranslationException(StringTable.CachedString65());
                             }
-                            buffer.Write(chunk, 0, num);
+                            buffer.Write(chunk, 0, count);
                         }
                         return ParseTranslation(Encoding.UTF8.GetString(buffer.ToArray()), target);
                     }
@@ -358,7 +358,7 @@ namespace App
         /// The default pipeline waits for the foreground selection, then calls the online service.
         /// The internal constructor lets either step be replaced.
         /// </summary>
-        public TranslationSession() : this(new Func<CancellationToken, Task<ApiResponse>>(FocusProbe.ProbeForegroundAsync), new Func<string, string, CancellationToken, Task<TranslationResult>>(TranslationService.TranslateAsync))
+        public TranslationSession() : this(FocusProbe.ProbeForegroundAsync, TranslationService.TranslateAsync)
         {
         }
 

@@ -41,7 +41,7 @@ namespace App
                     brush.CenterPoint = new PointF(centerX, baseline - 6f);
                     // Intensity above 1 is capped, so the centre alpha never exceeds 100 of 255.
                     // The brush fades from this to fully transparent at the edge.
-                    brush.CenterColor = Color.FromArgb((int)(Math.Min(1f, intensity) * 100), (int)color.R, (int)color.G, (int)color.B);
+                    brush.CenterColor = Color.FromArgb((int)(Math.Min(1f, intensity) * 100), color.R, color.G, color.B);
                     brush.SurroundColors = new Color[] {
                         Color.FromArgb(0, color)
                     };
@@ -58,9 +58,9 @@ namespace App
             g.PixelOffsetMode = PixelOffsetMode.HighQuality;
         }
 
-        static public string ResolveText(AppSettings settings, string text, string language)
+        static public string ResolveText(AppSettings settings, string text, string localText)
         {
-            return ZoneCatalog.LocalizeForLanguage(settings, text, language);
+            return ZoneCatalog.LocalizeForLanguage(settings, text, localText);
         }
 
         static public void DrawImageCover(Graphics g, Image image, RectangleF bounds, float opacity = 1f, float radius = 15f)

@@ -16,7 +16,7 @@ namespace App.Core {
         private readonly Action<string> onKeybind;
         private readonly PressedKeys pressedKeys = new PressedKeys();
         private IntPtr hookHandle;
-        internal string pendingText = StringTable.CachedString3();
+        internal string captureId = StringTable.CachedString3();
 
         [DllImport("user32.dll")]
         private static extern IntPtr SetWindowsHookEx(int idHook, HookProc lpfn, IntPtr hMod, uint dwThreadId);
@@ -48,13 +48,13 @@ namespace App.Core {
             }
         }
 
-        internal void SetPendingText(string text) {
-            pendingText = text;
+        internal void SetCaptureId(string id) {
+            captureId = id;
             pressedKeys.Reset();
         }
 
-        internal void ClearPendingText() {
-            pendingText = StringTable.CachedString3();
+        internal void ClearCaptureId() {
+            captureId = StringTable.CachedString3();
             pressedKeys.Reset();
         }
 
@@ -71,7 +71,7 @@ namespace App.Core {
                     int key = Marshal.ReadInt32(lParam);
                     // Escape is swallowed only when no key capture is in progress and a blocking
                     // window is open; returning 1 stops the key reaching other handlers.
-                    if ((message == 256 || message == SYSKEYDOWN) && key == 27 && pendingText.Length == 0) {
+                    if ((message == 256 || message == SYSKEYDOWN) && key == 27 && captureId.Length == 0) {
                         MainForm mainForm = owner as MainForm;
                         if (mainForm != null && mainForm.HasBlockingWindow()) {
                             PostToOwner(mainForm.ResetNotifications);
@@ -82,17 +82,17 @@ namespace App.Core {
                     // still completes after capture ends.
                     bool complete = pressedKeys.SetKeyState(key, message == 256 || message == SYSKEYDOWN);
                     int[] keys = pressedKeys.ActiveKeys;
-                    // pendingText is read once here because it is cleared below while the posted
+                    // captureId is read once here because it is cleared below while the posted
                     // handler still needs this chord's state.
-                    string active = pendingText;
+                    string active = captureId;
                     if (complete) {
                         pressedKeys.Reset();
                     }
-                    // While text is pending, every key change goes to KeysChanged and bindings
+                    // While a capture is pending, every key change goes to KeysChanged and bindings
                     // never fire.
                     if (active.Length > 0) {
                         if (complete) {
-                            pendingText = StringTable.CachedString3();
+                            captureId = StringTable.CachedString3();
                         }
                         PostToOwner(delegate {
                             Action<int[], bool> handler = KeysChanged;

@@ -108,7 +108,7 @@ namespace App
             int generationSnapshot = this.generation;
             try
             {
-                MediaTrack result = await Task.Run(new Func<MediaTrack>(this.ReadState));
+                MediaTrack result = await Task.Run(this.ReadState);
                 if (this.Enabled && generationSnapshot == this.generation)
                 {
                     this.State = result;

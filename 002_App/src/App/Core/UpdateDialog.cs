@@ -192,7 +192,7 @@ namespace App.Core
 				this.Opacity = 1.0;
 				this.titleLabel.Text = this.ResolveText(StringTable.CachedString2205(), StringTable.CachedString2206());
 				this.messageLabel.Text = this.ResolveText(StringTable.CachedString2207(), StringTable.CachedString2208()) + new System.Version(this.release.version).ToString(3) + this.ResolveText(StringTable.CachedString2209(), StringTable.CachedString2210());
-				string installerPath = await UpdateManager.DownloadReleaseAsync(this.release, this.arguments, new Action<long, long>(this.ReportProgress), this.cancellation.Token);
+				string installerPath = await UpdateManager.DownloadReleaseAsync(this.release, this.arguments, this.ReportProgress, this.cancellation.Token);
 				if (this.cancellation.IsCancellationRequested)
 				{
 					return;

@@ -218,15 +218,12 @@ namespace App {
       var cancel = cancellation.Token;
       Busy = true;
       try {
-        List<MailMessage> fetched = new List<MailMessage>();
+        List<MailMessage> messages;
         if (fetchOverride != null) {
-          var result = await fetchOverride(cancel);
-          fetched = result ?? new List<MailMessage>();
+          messages = await fetchOverride(cancel) ?? new List<MailMessage>();
         } else {
-          var result = await FetchMessagesAsync(cancel);
-          fetched = result ?? new List<MailMessage>();
+          messages = await FetchMessagesAsync(cancel) ?? new List<MailMessage>();
         }
-        List<MailMessage> messages = fetched;
         // Results are dropped if the watcher was reset, disposed or disabled while the fetch was
         // awaited. The generation counter detects this, since a Reset increments it.
         if (!(disposed || started != generation || !settings.GmailEnabled)) {

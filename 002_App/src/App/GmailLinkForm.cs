@@ -210,10 +210,10 @@ namespace App {
       } else if (!HasClientCredentials && !Polling) tile(g, T(StringTable.CachedString529(), StringTable.CachedString530()), new RectangleF(29, 324, 522, 39), ImportClientFile, false);
       TextPainter.DrawText(g, T(StringTable.CachedString531(), StringTable.CachedString532()), 31, 379, 518, 32, 10, IconPainter.White, false, false, true, true);
       TextPainter.DrawText(g, T(StringTable.CachedString533(), StringTable.CachedString534()), 31, 417, 518, 30, 8.5F, IconPainter.Gray, false, false, true, true);
-      using var p = new Pen(IconPainter.Line);
+      using var pen = new Pen(IconPainter.Line);
       // The outline is inset by half a pixel so the 1-pixel pen stays inside the clipped region.
       using var path = TextPainter.CreateRoundedPath(new RectangleF(.5F, .5F, Width - 1, Height - 1), 22);
-      g.DrawPath(p, path);
+      g.DrawPath(pen, path);
     }
 
     private void CancelLink() {

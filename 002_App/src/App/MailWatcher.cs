@@ -51,31 +51,30 @@ namespace App {
     }
 
     /// <summary>
-    /// These AddCodeReceived overloads attach to three different events, chosen by the delegate
-    /// type. Action&lt;string&gt; receives the code when a notification is activated, and a plain
-    /// Action fires on link changes.
+    /// These adders attach to three different events. A code-activated handler receives the code
+    /// when a notification is activated, and a link-changed handler fires on link changes.
     /// </summary>
-    public void AddCodeReceived(Action<Notification> handler) {
+    public void AddNotificationHandler(Action<Notification> handler) {
       NotificationReady += handler;
     }
 
-    public void RemoveCodeReceived(Action<Notification> handler) {
+    public void RemoveNotificationHandler(Action<Notification> handler) {
       NotificationReady -= handler;
     }
 
-    public void AddCodeReceived(Action<string> handler) {
+    public void AddCodeActivatedHandler(Action<string> handler) {
       CodeActivated += handler;
     }
 
-    public void RemoveCodeReceived(Action<string> handler) {
+    public void RemoveCodeActivatedHandler(Action<string> handler) {
       CodeActivated -= handler;
     }
 
-    public void AddCodeReceived(Action handler) {
+    public void AddLinkChangedHandler(Action handler) {
       LinkChanged += handler;
     }
 
-    public void RemoveCodeReceived(Action handler) {
+    public void RemoveLinkChangedHandler(Action handler) {
       LinkChanged -= handler;
     }
 
@@ -219,15 +218,12 @@ namespace App {
       var cancel = cancellation.Token;
       Busy = true;
       try {
-        List<MailMessage> fetched = new List<MailMessage>();
+        List<MailMessage> messages;
         if (fetchOverride != null) {
-          var result = await fetchOverride(cancel);
-          fetched = result ?? new List<MailMessage>();
+          messages = await fetchOverride(cancel) ?? new List<MailMessage>();
         } else {
-          var result = await FetchMessagesAsync(cancel);
-          fetched = result ?? new List<MailMessage>();
+          messages = await FetchMessagesAsync(cancel) ?? new List<MailMessage>();
         }
-        List<MailMessage> messages = fetched;
         // Results are dropped if the watcher was reset, disposed or disabled while the fetch was
         // awaited. The generation counter detects this, since a Reset increments it.
         if (!(disposed || started != generation || !settings.GmailEnabled)) {

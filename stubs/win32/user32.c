@@ -519,7 +519,7 @@ W32API BOOL IsIconic(HWND hwnd)
 {
     if (!x_begin()) return 0;
     Window window = (Window)(uintptr_t)hwnd, frame = top_level(window);
-    int iconic = frame && (cardinal_property(window, "WM_STATE", 0) == 3 || cardinal_property(frame, "WM_STATE", 0) == 3);
+    int iconic = frame && (cardinal_property(window, "WM_STATE", 0) == IconicState || cardinal_property(frame, "WM_STATE", 0) == IconicState);
     return x_end() && iconic;
 }
 

@@ -5,7 +5,6 @@ namespace App.LiveMonitor {
     using System.Windows.Automation;
     using System.Windows.Forms;
     using Windows.Management.Deployment;
-    using Windows.Media.SpeechRecognition;
     using Windows.Storage;
     using WA = Windows.UI;
 

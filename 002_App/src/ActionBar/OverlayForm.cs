@@ -115,7 +115,7 @@ public sealed class OverlayForm: Form
                     {
                         // If the connect attempt did not leave the add-on connected, the user is
                         // offered the disconnect/reconnect prompt.
-                        await mainForm.ConfirmDisconnectAsync(StringTable.gu(), this);
+                        await mainForm.LaunchAppAsync(StringTable.gu(), this);
                     }
                 }
                 mainForm.SaveSettings();
@@ -375,7 +375,7 @@ public sealed class OverlayForm: Form
     private void CloseOverlay() => Close();
     private async void Reconnect()
     {
-        await mainForm.ConfirmDisconnectAsync(StringTable.gu(), this);
+        await mainForm.LaunchAppAsync(StringTable.gu(), this);
     }
     private void ScrollPageUp()
     {

@@ -414,14 +414,14 @@ namespace App.Core {
             WindowGeometry.MarkAccount(owner.AppState, owner.GetUserId(), CurrentMode() == HintMode.RestoreEye); owner.SaveSettings(); Dispose();
         }
 
-        internal void RefreshOverlays() { if (disposed || owner.IsActiveOwner()) return; if (overlay != null) NativeMethods.ForceTopmost(overlay); if (bubble != null) NativeMethods.ForceTopmost(bubble); }
+        internal void RefreshOverlays() { if (disposed || owner.IsAutoHidden()) return; if (overlay != null) NativeMethods.ForceTopmost(overlay); if (bubble != null) NativeMethods.ForceTopmost(bubble); }
 
         internal void HandleClick(Point point, int clicks) {
             // Clicks outside the visible panel do nothing. Restoring needs a double click, while
             // the other modes act on a single click.
             if (disposed) return; var target = owner.GetVisiblePanelBounds(CurrentMode()); if (target.IsEmpty || !target.Contains(point)) return;
             if (CurrentMode() == HintMode.Settings && clicks == 1) owner.OpenSettings();
-            else if (CurrentMode() == HintMode.Connects && clicks == 1) owner.PulseConnection();
+            else if (CurrentMode() == HintMode.Connects && clicks == 1) owner.SelectConnectionsCategory();
             else if (CurrentMode() == HintMode.RestoreEye && clicks == 2) owner.Restore();
         }
 
@@ -430,7 +430,7 @@ namespace App.Core {
             // While the owner is active, or auto-hide applies before any overlay exists, both
             // windows are hidden. lastSeen is refreshed so hidden time does not count toward the
             // timeout.
-            if (owner.IsActiveOwner() || (overlay == null && !Program.Preview && NativeMethods.ShouldAutoHide())) {
+            if (owner.IsAutoHidden() || (overlay == null && !Program.Preview && NativeMethods.ShouldAutoHide())) {
                 lastSeen = DateTime.UtcNow; if (bubble != null) bubble.Hide(); if (overlay != null) overlay.Hide(); return;
             }
             var target = owner.GetVisiblePanelBounds(CurrentMode());

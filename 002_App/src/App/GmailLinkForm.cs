@@ -221,7 +221,7 @@ namespace App {
     }
 
     private async void ToggleGmail() {
-      await Ctx.SetMutedAsync(StringTable.CachedString192(), !Ctx.AppState.GmailEnabled, this);
+      await Ctx.SetServiceEnabledAsync(StringTable.CachedString192(), !Ctx.AppState.GmailEnabled, this);
     }
 
     private void Unlink() {

@@ -337,7 +337,7 @@ namespace App
 			}
 			else if (kind == StringTable.CachedString78())
 			{
-				WhatsApp.A(AppState, enabled);
+				WhatsApp.SetEnabled(AppState, enabled);
 			}
 			else if (kind == StringTable.CachedString249())
 			{
@@ -368,7 +368,7 @@ namespace App
 				}
 				else
 				{
-					string channel = VideoChannelMonitor.NormalizeChannelId(AppState.YouTubeChannel);
+					string channel = VideoChannelMonitor.NormalizeChannelLink(AppState.YouTubeChannel);
 					if (channel.Length == 0)
 					{
 						return;

@@ -496,8 +496,8 @@ namespace App
       pageShiftX = 0f;
     }
 
-    private void SendDiscordMessage(string message)
-    { if (AppState.DiscordEnabled && Discord.VoiceActive) Discord.IsChatConnected(message); }
+    private void BeginDiscordVoiceAction(string action)
+    { if (AppState.DiscordEnabled && Discord.VoiceActive) Discord.TryBeginVoice(action); }
 
     private void DrawDiscordControls(Graphics graphics, float width)
     {
@@ -573,7 +573,7 @@ namespace App
       public string action;
 
       public void Invoke()
-      { Owner.SendDiscordMessage(action); }
+      { Owner.BeginDiscordVoiceAction(action); }
     }
   }
 }

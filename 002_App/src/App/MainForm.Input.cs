@@ -87,7 +87,7 @@ namespace App
             SaveSettings();
         }
 
-        private void OnVoiceCommandRecognized()
+        private void OnWakeRecognized()
         {
             OnGoogleStateChanged(false);
         }
@@ -531,7 +531,7 @@ namespace App
 
         private bool IsGoneScene(string id)
         {
-            return !obsClient.state.GN.Contains(id);
+            return !obsClient.state.Items.Contains(id);
         }
 
         private void CloseObsPanel()

@@ -484,7 +484,7 @@ public partial class MainForm : Form {
                 // Click areas are cut to the visible list so a partly hidden row cannot be clicked
                 // outside it.
                 RectangleF hit=RectangleF.Intersect(row,list);
-                if(hit.Width>0&&hit.Height>0)AddHitArea(hit,() => obsClient.RequestNameAsync(name));
+                if(hit.Width>0&&hit.Height>0)AddHitArea(hit,() => obsClient.SwitchSceneAsync(name));
             }
         }
         g.Restore(clipState);

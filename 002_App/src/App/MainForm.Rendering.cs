@@ -871,7 +871,7 @@ namespace App
 													string command = key.Substring(8);
 													this.DrawButton(g, key, (command == StringTable.CachedString219()) ? (this.Discord.VoiceMuted ? StringTable.CachedString225() : StringTable.CachedString224()) : ((command == StringTable.CachedString220()) ? (this.Discord.VoiceDeafened ? StringTable.CachedString223() : StringTable.CachedString222()) : StringTable.CachedString221()), bounds, delegate()
 													{
-														this.Discord.IsChatConnected(command);
+														this.Discord.TryBeginVoice(command);
 													}, (command == StringTable.CachedString221()) ? Color.FromArgb(248, 111, 126) : color, (command == StringTable.CachedString219()) ? this.GetLocalizedText(StringTable.CachedString230(), StringTable.CachedString231()) : ((command == StringTable.CachedString220()) ? this.GetLocalizedText(StringTable.CachedString228(), StringTable.CachedString229()) : this.GetLocalizedText(StringTable.CachedString226(), StringTable.CachedString227())));
 												}
 												else

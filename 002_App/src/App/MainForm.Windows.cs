@@ -232,10 +232,10 @@ public partial class MainForm : Form {
     public bool SettingsVisible => primaryWindow.settingsForm != null && primaryWindow.settingsForm.Visible;
     public MainForm() : this(null, 0) { }
     /// <summary>
-    /// A null primary makes this the primary window, which creates every shared service. A non-null
-    /// primary makes a secondary window for the screen at index monitor that reuses the primary's instances.
+    /// A null bw makes this the primary window, which creates every shared service. A non-null bw
+    /// makes a secondary window for monitor bx that reuses the primary's instances.
     /// </summary>
-    private MainForm(MainForm primary, int monitor) {
+    private MainForm(MainForm bw, int bx) {
         this.AutoScaleMode = AutoScaleMode.None;
         levelHistory = new float[29];
         nextLevelSample = DateTime.MinValue;
@@ -293,10 +293,10 @@ public partial class MainForm : Form {
         blockedRegions = new List<RectangleF>();
         // Only a primary window outside preview needs a valid session. Secondary windows trust the
         // primary that already passed this check.
-        if (primary == null && !Program.Preview && !OAuthClient.Instance.HasValidSession()) throw new SessionException(StringTable.CachedString181());
-        primaryWindow = primary == null ? this : primary;
-        monitorIndex = monitor;
-        if (primary == null) {
+        if (bw == null && !Program.Preview && !OAuthClient.Instance.HasValidSession()) throw new SessionException(StringTable.CachedString181());
+        primaryWindow = bw == null ? this : bw;
+        monitorIndex = bx;
+        if (bw == null) {
             AppState = AppSettings.Load();
             Recognition = new VoiceRecorder((token, level) => AudioCapture.RecordAudio(token, level, 4), RecognizeSongAsync, (token, level) => AudioCapture.RecordAudio(token, level, 8));
             Translator = new TranslationSession();
@@ -313,24 +313,24 @@ public partial class MainForm : Form {
             // Gmail resumes once after startup and the choice is saved at once. The flag is then
             // cleared so it cannot run again.
             if (Program.ResumeGmail && Gmail.Linked) { Gmail.SetEnabled(AppState, true); AppState.Save(); Program.ResumeGmail = false; }
-            Gmail.AddCodeReceived(new Action<Notification>(OnNotificationReceived));
-            Gmail.AddCodeReceived(new Action<string>(CopyWithRetry));
-            Gmail.AddCodeReceived(new Action(SaveOnGmailCode));
+            Gmail.AddNotificationHandler(new Action<Notification>(OnNotificationReceived));
+            Gmail.AddCodeActivatedHandler(new Action<string>(CopyWithRetry));
+            Gmail.AddLinkChangedHandler(new Action(SaveOnGmailCode));
             Telegram = new TelegramNotifier();
             telegramNotified = AppState.TelegramLinked;
-            Telegram.AddAvatarHandler(new Action<Notification>(OnNotificationReceived));
+            Telegram.AddNotificationHandler(new Action<Notification>(OnNotificationReceived));
             Telegram.AddAvatarHandler(new Action<string>(RefreshTelegramAvatar));
-            Telegram.AddAvatarHandler(new Action(UpdateTelegramLink));
+            Telegram.AddStateChangedHandler(new Action(UpdateTelegramLink));
             Twitch = new AlertHub(null);
             Twitch.AddAlertHandler(new Action<Notification>(OnNotificationReceived));
             YouTube = new VideoChannelMonitor(null);
-            YouTube.AddChangeHandler(new Action<Notification>(OnNotificationReceived));
+            YouTube.AddNotificationHandler(new Action<Notification>(OnNotificationReceived));
             YouTube.AddChangeHandler(new Action(SaveOnYouTubeChange));
             WhatsApp = new WhatsAppSession();
             whatsAppNotified = AppState.WhatsAppLinked;
-            WhatsApp.AddChatImageUpdated(new Action<Notification>(OnNotificationReceived));
-            WhatsApp.AddChatImageUpdated(new Action<string>(RefreshWhatsAppAvatar));
-            WhatsApp.AddChatImageUpdated(new Action(UpdateWhatsAppLink));
+            WhatsApp.AddNotificationHandler(new Action<Notification>(OnNotificationReceived));
+            WhatsApp.AddAvatarUpdatedHandler(new Action<string>(RefreshWhatsAppAvatar));
+            WhatsApp.AddStateChangedHandler(new Action(UpdateWhatsAppLink));
             Discord = new NotificationWatcher();
             Discord.RefreshRequested += new Action(QueueDiscordCatalogRefresh);
             Discord.CatalogChanged += new Action(SaveOnDiscordCatalogChange);
@@ -340,7 +340,7 @@ public partial class MainForm : Form {
             Voice = new VoiceListener();
             Voice.SetCommands(AppState);
             Voice.CommandReceived += new Action<VoiceCommand>(OnVoiceCommandAsync);
-            Voice.CommandRecognized += new Action(OnVoiceCommandRecognized);
+            Voice.WakeRecognized += new Action(OnWakeRecognized);
             Voice.GoogleRequested += new Action(OnGoogleRequested);
             Audio = new AudioMeter();
             Focus = new CountdownState(AppState.FocusMinutes) { Left = AppState.TimerSeconds };
@@ -374,7 +374,7 @@ public partial class MainForm : Form {
         AllowDrop = true;
         // The DPI scale is never below 1, so low-DPI screens do not shrink the layout.
         using (Graphics graphics = CreateGraphics()) dpiScale = lastScale = Math.Max(1, graphics.DpiX / 96f);
-        if (primary == null) {
+        if (bw == null) {
             ContextMenuStrip menu = new ContextMenuStrip();
             menu.Items.Add(StringTable.CachedString184(), null, OnSettingsMenuClick);
             menu.Items.Add(StringTable.CachedString185(), null, OnRestoreMenuClick);
@@ -390,11 +390,11 @@ public partial class MainForm : Form {
             SystemEvents.DisplaySettingsChanged += OnDisplaySettingsChanged;
             winEventHook = NativeMethods.SubscribeWinEvent(new Action(OnForegroundChanged));
         }
-        if (primary == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
+        if (bw == null) StartObsConnection(); else obsClient = primaryWindow.obsClient;
         // Each window has its own 120 Hz frame timer driving UpdateFrame.
         frameTimer = new NativeMethods.FrameTimer(this, UpdateFrame) { Rate = 120 };
-        keyboardHook = primary == null ? new KeyboardHook(this, AppState, OnKeybindAsync, !Program.Preview) : primaryWindow.keyboardHook;
-        if (primary == null) {
+        keyboardHook = bw == null ? new KeyboardHook(this, AppState, OnKeybindAsync, !Program.Preview) : primaryWindow.keyboardHook;
+        if (bw == null) {
             refreshTimer = new Timer { Interval = 500 };
             refreshTimer.Tick += (sender, ev) => {
                 // Timer ticks are posted through BeginInvoke, and skipped once the window is
@@ -414,7 +414,7 @@ public partial class MainForm : Form {
         DragLeave += OnFormDragLeave;
         DragDrop += OnFormDragDrop;
         Shown += (sender, ev) => ResetTooltip();
-        Load += new LoadHandler { owner = this, parent = primary }.OnFormLoad;
+        Load += new LoadHandler { owner = this, parent = bw }.OnFormLoad;
     }
     public string GetLocalizedText(string text, string localText) { return IconPainter.ResolveText(AppState, text, localText); }
     protected override bool ShowWithoutActivation { get { return true; } }

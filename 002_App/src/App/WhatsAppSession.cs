@@ -35,7 +35,7 @@ public sealed class WhatsAppSession : IDisposable
 
     public bool Connected { get; private set; }
     public string Status = StringTable.CachedString2();
-    public readonly List<ChannelInfo2> Chats = new List<ChannelInfo2>();
+    public readonly List<WhatsAppChat> Chats = new List<WhatsAppChat>();
     private readonly Dictionary<string, Bitmap> avatars = new Dictionary<string, Bitmap>(StringComparer.Ordinal);
     private readonly HashSet<string> seenMessages = new HashSet<string>(StringComparer.Ordinal);
     private readonly JavaScriptSerializer serializer = new JavaScriptSerializer { MaxJsonLength=262_144 };
@@ -163,7 +163,7 @@ public sealed class WhatsAppSession : IDisposable
                     if (!disposed && ticket == generation && settings.WhatsAppEnabled)
                         HandleMessage(json, settings);
                 });
-                created.AddMessageListener(() =>
+                created.AddClosedListener(() =>
                 {
                     if (disposed || ticket != generation)
                         return;
@@ -246,7 +246,7 @@ public sealed class WhatsAppSession : IDisposable
                                 string chatId = JsonReader.GetString(entry, StringTable.CachedString13());
                                 string chatName = JsonReader.GetString(entry, StringTable.hc());
                                 if (IsValidChatId(chatId) && !string.IsNullOrWhiteSpace(chatName) && chatName.Length <= 120)
-                                    Chats.Add(new ChannelInfo2 { Id = chatId, Name = chatName, Time = GetNumber(entry, StringTable.hD()) });
+                                    Chats.Add(new WhatsAppChat { Id = chatId, Name = chatName, Time = GetNumber(entry, StringTable.hD()) });
                             }
                         }
                     }

@@ -74,7 +74,7 @@ namespace App.Core {
                     if ((message == 256 || message == SYSKEYDOWN) && key == 27 && captureId.Length == 0) {
                         MainForm mainForm = owner as MainForm;
                         if (mainForm != null && mainForm.HasBlockingWindow()) {
-                            PostToOwner(mainForm.ResetNotifications);
+                            PostToOwner(mainForm.CollapseAll);
                             return new IntPtr(1);
                         }
                     }

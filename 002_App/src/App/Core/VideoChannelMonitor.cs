@@ -270,7 +270,7 @@ namespace App.Core
                             // callbacks from a removed or replaced watcher are ignored.
                             string key = channel;
                             ChannelEntry registered = entry;
-                            entry.fetcher.AddNotificationHandler(() => UpdateChannelState(settings, key, registered));
+                            entry.fetcher.AddFeedUpdatedHandler(() => UpdateChannelState(settings, key, registered));
                             entry.fetcher.AddNotificationHandler((Notification notification) => OnNotification(settings, key, registered, notification));
                             entries[channel] = entry;
                         }

@@ -287,7 +287,7 @@ namespace App.LiveMonitor
 
 		private async void LaunchApp()
 		{
-			await this.mainForm.ConfirmDisconnectAsync(StringTable.ServiceName(), this);
+			await this.mainForm.LaunchAppAsync(StringTable.ServiceName(), this);
 		}
 	}
 }

@@ -108,7 +108,7 @@ namespace App.LiveMonitor
         {
             // The two services normalize input differently; an empty result means the text gave no
             // usable channel.
-            string text = input.Text.Trim(), channel = isTwitch ? AlertHub.NormalizeChannel(text) : VideoChannelMonitor.NormalizeChannelId(text);
+            string text = input.Text.Trim(), channel = isTwitch ? AlertHub.NormalizeChannel(text) : VideoChannelMonitor.NormalizeChannelLink(text);
             if (channel.Length == 0) { message = this.Localize(StringTable.CachedString890(), StringTable.CachedString891()); Invalidate(); return; }
             bool added = isTwitch ? main.Twitch.AddChannel(main.AppState, channel) : main.YouTube.TryAddChannel(main.AppState, channel);
             if (!added) { message = this.Localize(StringTable.CachedString892(), StringTable.CachedString893()); Invalidate(); return; }

@@ -149,7 +149,7 @@ namespace App.LiveMonitor
 			// dialog restarts the app.
 			accountButton.Click += async delegate
 			{
-				if (main.HasBridgeState())
+				if (main.HasHint())
 				{
 					return;
 				}
@@ -166,7 +166,7 @@ namespace App.LiveMonitor
 			FormChrome.ApplyFormChrome(this);
 			// Subscribes to key-capture callbacks. Dispose removes the same handler so the bus
 			// does not keep this form alive.
-			main.commandBus.KeysChanged += OnKeysCaptured;
+			main.keyboardHook.KeysChanged += OnKeysCaptured;
 			for (int i = 0; i < serviceToggles.Length; i++)
 			{
 				serviceToggles[i] = (main.IsServiceEnabled(ServiceKinds[i]) ? 1f : 0f);
@@ -199,7 +199,7 @@ namespace App.LiveMonitor
 			// control.
 			MouseWheel += delegate(object sender, MouseEventArgs e)
 			{
-				if (main.HasBridgeState())
+				if (main.HasHint())
 				{
 					return;
 				}
@@ -228,7 +228,7 @@ namespace App.LiveMonitor
 				{
 					return;
 				}
-				if (main.HasBridgeState())
+				if (main.HasHint())
 				{
 					HandleClick(e.Location);
 				}
@@ -449,14 +449,14 @@ namespace App.LiveMonitor
 			if (!Visible && ticker != null)
 			{
 				ticker.Stop();
-				main.ReconnectBridge();
+				main.CompleteConnectsHint();
 			}
 		}
 
 		private void CloseAnimated()
 		{
 			// Cancels any pending key capture on the bus before fading out.
-			main.commandBus.ClearPendingText();
+			main.keyboardHook.ClearCaptureId();
 			captureId = StringTable.CachedString3();
 			closing = true;
 			// Freezes the slide baseline at the current position, so the fade-out drops 20 px from
@@ -597,9 +597,9 @@ namespace App.LiveMonitor
 		{
 			// In bridge mode the only accepted input is the services tab, and only when the bridge
 			// state is Connects.
-			if (main.HasBridgeState())
+			if (main.HasHint())
 			{
-				if (main.GetBridgeState() == HintMode.Connects && CanInteract && GetCategoryRect(1).Contains(p))
+				if (main.GetHintMode() == HintMode.Connects && CanInteract && GetCategoryRect(1).Contains(p))
 				{
 					SelectCategory(1);
 				}
@@ -661,7 +661,7 @@ namespace App.LiveMonitor
 			int index = Math.Max(0, Math.Min(CategoryCount - 1, p));
 			if (index == 1)
 			{
-				main.ResumeBridge();
+				main.FinishConnectsHint();
 			}
 			if (index == category)
 			{
@@ -728,8 +728,8 @@ namespace App.LiveMonitor
 		{
 			if (disposing)
 			{
-				main.commandBus.KeysChanged -= OnKeysCaptured;
-				floatingPanel.CompleteHide();
+				main.keyboardHook.KeysChanged -= OnKeysCaptured;
+				floatingPanel.FlushSave();
 				ticker.Dispose();
 			}
 			base.Dispose(disposing);
@@ -888,9 +888,9 @@ namespace App.LiveMonitor
 							// (9) must be connected, Gmail (7) linked, and Kick, Twitch and
 							// YouTube must be already on or have a channel set. Otherwise the
 							// setup page opens instead.
-							if ((index != 9 || main.IsObsConnected()) && (index != 7 || main.Gmail.Linked) && (index != 2 || main.AppState.KickEnabled || KickChannelNotifier.GetChannels(main.AppState).Count != 0) && (index != 5 || main.AppState.TwitchEnabled || AlertHub.NormalizeChannel(main.AppState.TwitchChannel).Length != 0) && (index != 6 || main.AppState.YouTubeEnabled || VideoChannelMonitor.NormalizeChannelId(main.AppState.YouTubeChannel).Length != 0))
+							if ((index != 9 || main.IsObsConnected()) && (index != 7 || main.Gmail.Linked) && (index != 2 || main.AppState.KickEnabled || KickChannelNotifier.GetChannels(main.AppState).Count != 0) && (index != 5 || main.AppState.TwitchEnabled || AlertHub.NormalizeChannel(main.AppState.TwitchChannel).Length != 0) && (index != 6 || main.AppState.YouTubeEnabled || VideoChannelMonitor.NormalizeChannelLink(main.AppState.YouTubeChannel).Length != 0))
 							{
-								await main.SetMutedAsync(ServiceKinds[index], !main.IsServiceEnabled(ServiceKinds[index]), this);
+								await main.SetServiceEnabledAsync(ServiceKinds[index], !main.IsServiceEnabled(ServiceKinds[index]), this);
 							}
 							else
 							{
@@ -1014,7 +1014,7 @@ namespace App.LiveMonitor
 			}
 			if (index == 0)
 			{
-				await main.ConfirmDisconnectAsync(StringTable.fC(), this);
+				await main.LaunchAppAsync(StringTable.fC(), this);
 				return;
 			}
 			if (index == 1)
@@ -1024,7 +1024,7 @@ namespace App.LiveMonitor
 				LaunchTarget launcher = await Task.Run(FindLauncher);
 				if (launcher == null)
 				{
-					main.ShowNotice(StringTable.gu(), this);
+					main.ShowAppNotFound(StringTable.gu(), this);
 					return;
 				}
 				using (global::ActionBar.OverlayForm overlay = new global::ActionBar.OverlayForm(main))
@@ -1242,7 +1242,7 @@ namespace App.LiveMonitor
 			// bridge consume it, and only after that closes the hub.
 			if (captureId.Length > 0)
 			{
-				main.commandBus.ClearPendingText();
+				main.keyboardHook.ClearCaptureId();
 				captureId = StringTable.CachedString3();
 				ticker.Resume();
 				return;
@@ -1252,7 +1252,7 @@ namespace App.LiveMonitor
 				childForm.Close();
 				return;
 			}
-			if (!main.TryToggleBridge())
+			if (!main.TryCompleteHint())
 			{
 				CloseAnimated();
 			}
@@ -1270,7 +1270,7 @@ namespace App.LiveMonitor
 
 		internal void RefreshVoicePanel()
 		{
-			floatingPanel.CompleteHide();
+			floatingPanel.FlushSave();
 		}
 
 		private void DrawUpdateButton(Graphics g)
@@ -1424,7 +1424,7 @@ namespace App.LiveMonitor
 			captureId = id;
 			keybindStatus = StringTable.CachedString3();
 			capturedKeys = new int[0];
-			main.commandBus.SetPendingText(id);
+			main.keyboardHook.SetCaptureId(id);
 			ticker.Resume();
 		}
 
@@ -1491,7 +1491,7 @@ namespace App.LiveMonitor
 					{
 						// Clearing a binding also cancels any capture in progress and stores an
 						// empty key list rather than removing the entry.
-						main.commandBus.ClearPendingText();
+						main.keyboardHook.ClearCaptureId();
 						captureId = StringTable.CachedString3();
 						main.AppState.Keybinds[id] = new int[0];
 						main.SaveSettings();
@@ -1586,7 +1586,7 @@ namespace App.LiveMonitor
 
 		private void ShowLicense()
 		{
-			main.ShowLicenseDialog();
+			main.ShowUpdateDialog();
 		}
 
 		private static void OpenGuide()

@@ -230,7 +230,7 @@ namespace App
 
         private void OnFormMouseClick(object sender, MouseEventArgs e)
         {
-            // While an item is selected or a drag is in progress, only clicks in the top 35
+            // While a swipe or a snap is in progress, only clicks in the top 35
             // unscaled pixels are handled.
             if (isSwiping || isSnapping)
             {
@@ -289,7 +289,7 @@ namespace App
             }
             if (isStowed)
             {
-                // While busy, a double click restores the bar either in the side-docked layout
+                // While stowed, a double click restores the bar either in the side-docked layout
                 // or when the click falls within 24 unscaled pixels of the horizontal centre.
                 if (GetLayout().IsSideEdge() || Math.Abs(e.X / dpiScale - GetBodyWidth() / 2f) < 24)
                 {
@@ -594,7 +594,7 @@ namespace App
         }
 
         /// <summary>
-        /// The mouse is captured only when the bar is not busy and something is visible (the bar expanded,
+        /// The mouse is captured only when the bar is not stowed and something is visible (the bar expanded,
         /// an expand level above 0.1, or a notification progress above 0.1), and even then only while the cursor is
         /// inside the anchor.
         /// </summary>

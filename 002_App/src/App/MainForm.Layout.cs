@@ -258,7 +258,7 @@ namespace App
 
 		private void DrawTooltip(Graphics g)
 		{
-			// The toast shows only with pending text and the panel almost fully open.
+			// The tooltip shows only with text and the panel almost fully open.
 			if (tooltipText.Length == 0 || expandLevel < 0.98)
 			{
 				return;

@@ -154,7 +154,7 @@ public partial class MainForm : Form {
         }
     }
     private void ShowFilePicker() {
-        // The closing flag is held while the modal dialog is open and cleared in finally, whatever
+        // The dialog flag is held while the modal dialog is open and cleared in finally, whatever
         // the dialog result.
         isDialogOpen = true;
         try {

@@ -113,8 +113,8 @@ public sealed class OverlayForm: Form
                     await mainForm.Discord.UpdateStatus(mainForm.AppState, true);
                     if (!mainForm.Discord.VencordConnected)
                     {
-                        // If the connect attempt did not leave the add-on connected, the user is
-                        // offered the disconnect/reconnect prompt.
+                        // If the connect attempt did not leave the add-on connected, the app is
+                        // found and started.
                         await mainForm.LaunchAppAsync(StringTable.gu(), this);
                     }
                 }

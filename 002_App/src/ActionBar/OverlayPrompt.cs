@@ -427,7 +427,7 @@ namespace App.Core {
 
         private void UpdateHint() {
             if (disposed || owner.IsDisposed) { Dispose(); return; }
-            // While the owner is active, or auto-hide applies before any overlay exists, both
+            // While the owner is auto-hidden, or auto-hide applies before any overlay exists, both
             // windows are hidden. lastSeen is refreshed so hidden time does not count toward the
             // timeout.
             if (owner.IsAutoHidden() || (overlay == null && !Program.Preview && NativeMethods.ShouldAutoHide())) {

@@ -145,7 +145,7 @@ namespace App.LiveMonitor
 				Width = 168,
 				Height = 43
 			};
-			// While a bridge state exists the account button does nothing. A confirmed account
+			// While a hint is shown the account button does nothing. A confirmed account
 			// dialog restarts the app.
 			accountButton.Click += async delegate
 			{
@@ -164,7 +164,7 @@ namespace App.LiveMonitor
 			};
 			Controls.Add(accountButton);
 			FormChrome.ApplyFormChrome(this);
-			// Subscribes to key-capture callbacks. Dispose removes the same handler so the bus
+			// Subscribes to key-capture callbacks. Dispose removes the same handler so the hook
 			// does not keep this form alive.
 			main.keyboardHook.KeysChanged += OnKeysCaptured;
 			for (int i = 0; i < serviceToggles.Length; i++)
@@ -445,7 +445,7 @@ namespace App.LiveMonitor
 		{
 			base.OnVisibleChanged(e);
 			// The ticker may still be null if visibility changes during construction. Once hidden,
-			// the bridge is reconnected.
+			// the connects hint is completed.
 			if (!Visible && ticker != null)
 			{
 				ticker.Stop();
@@ -455,7 +455,7 @@ namespace App.LiveMonitor
 
 		private void CloseAnimated()
 		{
-			// Cancels any pending key capture on the bus before fading out.
+			// Cancels any pending key capture on the keyboard hook before fading out.
 			main.keyboardHook.ClearCaptureId();
 			captureId = StringTable.CachedString3();
 			closing = true;
@@ -574,7 +574,7 @@ namespace App.LiveMonitor
 		}
 
 		/// <summary>
-		/// Clicks in bridge mode count only once the form is fully faded in, stationary, and at
+		/// Clicks in hint mode count only once the form is fully faded in, stationary, and at
 		/// least 0.76 s past showing, which is after most of the splash.
 		/// </summary>
 		internal bool CanInteract
@@ -595,8 +595,8 @@ namespace App.LiveMonitor
 
 		internal void HandleClick(Point p)
 		{
-			// In bridge mode the only accepted input is the services tab, and only when the bridge
-			// state is Connects.
+			// In hint mode the only accepted input is the services tab, and only when the hint
+			// mode is Connects.
 			if (main.HasHint())
 			{
 				if (main.GetHintMode() == HintMode.Connects && CanInteract && GetCategoryRect(1).Contains(p))
@@ -654,7 +654,7 @@ namespace App.LiveMonitor
 
 		/// <summary>
 		/// Clamps to the real tabs, so the help page sentinel can never be chosen here. Choosing
-		/// services always resumes the bridge, even if it is already selected.
+		/// services always finishes the connects hint, even if it is already selected.
 		/// </summary>
 		public void SelectCategory(int p)
 		{
@@ -1239,7 +1239,7 @@ namespace App.LiveMonitor
 		internal void HandleBack()
 		{
 			// Escape first cancels an active capture, then closes an open child, then lets the
-			// bridge consume it, and only after that closes the hub.
+			// hint consume it, and only after that closes the hub.
 			if (captureId.Length > 0)
 			{
 				main.keyboardHook.ClearCaptureId();
@@ -1280,7 +1280,7 @@ namespace App.LiveMonitor
 			{
 				return;
 			}
-			DrawButton(g, Localize(StringTable.dK(), StringTable.dk()) + StringTable.dr() + new Version(release.version).ToString(3), new RectangleF(588f, 637f, 204f, 31f), ShowLicense, true);
+			DrawButton(g, Localize(StringTable.dK(), StringTable.dk()) + StringTable.dr() + new Version(release.version).ToString(3), new RectangleF(588f, 637f, 204f, 31f), ShowUpdateDialog, true);
 		}
 
 		internal RectangleF GetCategoryRect(int index)
@@ -1584,7 +1584,7 @@ namespace App.LiveMonitor
 			}
 		}
 
-		private void ShowLicense()
+		private void ShowUpdateDialog()
 		{
 			main.ShowUpdateDialog();
 		}
